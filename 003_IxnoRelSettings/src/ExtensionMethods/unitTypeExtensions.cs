@@ -1,0 +1,19 @@
+using IxnoRel.Primitives;
+
+namespace IxnoRel.Settings.ExtensionMethods
+{
+  public static class unitTypeExtensions
+  {
+    public static string Text(this unitType unit)
+    {
+      switch (unit)
+      {
+        case unitType.INCH: return Properties.Resource.Unit_inch;
+        case unitType.MILLIMETER: return Properties.Resource.Unit_mm;
+        case unitType.CENTIMETER: return Properties.Resource.Unit_cm;
+      }
+      // Fallback text is not localized.
+      return "UnknownUnit";
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace IxnoRel.Settings.Group
+{
+  public enum EjectMethodType
+  {
+    /// <summary>
+    /// Any value outside these two is displayed as back eject.
+    /// </summary>
+    EJECTBACK = 0,
+    EJECTFRONT
+  }
+}

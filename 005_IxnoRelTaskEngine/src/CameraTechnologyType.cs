@@ -1,0 +1,11 @@
+namespace IxnoRel.TaskEngine
+{
+    /// <summary>
+    /// Camera technology of the scanner.
+    /// </summary>
+    public enum CameraTechnologyType
+    {
+        CCD,
+        CIS
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxnoRel.TaskEngine
+{
+    /// <summary>
+    /// Coarse readiness of the original.
+    /// </summary>
+    public enum OriginalReadyStatusType
+    {
+        Ready,
+        Moving,
+        NotReady
+    }
+}

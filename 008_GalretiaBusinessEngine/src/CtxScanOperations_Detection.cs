@@ -1,0 +1,6 @@
+namespace Galretia.BusinessEngine
+{
+	public partial class CtxScanOperations : CtxOperationsBase
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Galretia.SetupPanel.ExtensionMethods
+{
+    public enum EHistogramScaleMethod
+    {
+        AutoScaling,
+        Fit,
+        FitSkipEnds,
+        Percentage
+    }
+}

@@ -1,0 +1,16 @@
+namespace Galretia.FileSystem
+{
+    /// <summary>
+    /// OK must stay first, because a default FileSystemResult then reads as OK.
+    /// </summary>
+    public enum FileSystemErrorType
+    {
+        OK,
+        Exception,
+        InvalidOperation,
+        AccessDenied,
+        TimeoutSelected,
+        TimeoutInfinite,
+        DirectoryNotFound,
+    }
+}

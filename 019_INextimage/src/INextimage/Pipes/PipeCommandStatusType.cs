@@ -1,0 +1,13 @@
+namespace INextimage.Pipes
+{
+    /// <summary>
+    /// Sent by name over the pipe; an unknown name reads as Ok.
+    /// </summary>
+    public enum PipeCommandStatusType
+    {
+        Ok,
+        Info,
+        Warning,
+        Error
+    }
+}

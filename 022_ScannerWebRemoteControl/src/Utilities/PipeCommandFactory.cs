@@ -1,0 +1,36 @@
+using INextimage.Status;
+using INextimage.Pipes;
+
+namespace ScannerWebRemoteControl.Utilities {
+    public class PipeCommandFactory {
+        public IInterProcessPipe Pipe { get; set; }
+
+        /// <summary>
+        /// Every command carries this factory's pipe. Data defaults to an empty string.
+        /// </summary>
+        public PipeCommand CreateRemoteCommand(CommandType type, string data = "") {
+            return new PipeCommand {
+                Command = type,
+                Pipe = Pipe,
+                Factory = this,
+                Data = data
+            };
+        }
+
+        public PipeCommand CreateAndExecuteRemoteCommand(CommandType type, string data = "") {
+            PipeCommand cmd = CreateRemoteCommand(type, data);
+            cmd.DoExecute();
+            return cmd;
+        }
+
+        /// <summary>
+        /// Data is serialized with SerializeHelper before it is sent, and the call returns only
+        /// after the pipe replies.
+        /// </summary>
+        public PipeCommand CreateAndExecuteRemoteCommand<T>(CommandType type, T data) {
+            PipeCommand cmd = CreateRemoteCommand(type, SerializeHelper.Serialize<T>(data));
+            cmd.DoExecute();
+            return cmd;
+        }
+    }
+}

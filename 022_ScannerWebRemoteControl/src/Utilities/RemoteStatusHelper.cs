@@ -1,0 +1,26 @@
+using System.Linq;
+using INextimage.Status;
+using INextimage.Pipes;
+using ScannerWebRemoteControl.Utilities;
+
+namespace ScannerWebRemoteControl.Utilities {
+    public static class RemoteStatusHelper {
+        /// <summary>
+        /// The thumbnail list is rebuilt from disk on each call, using the session folder that the
+        /// scanning application reports.
+        /// </summary>
+        public static RemoteStatus Receive(PipeCommandFactory Factory) {
+            RemoteStatus status = GetStatus(Factory);
+            status.Thumbnails.Items = ThumbnailHelper.EnumerateThumbnails(status.Thumbnails.Session).ToList();
+            return status;
+        }
+
+        static RemoteStatus GetStatus(PipeCommandFactory Factory) {
+            PipeCommand cmd = Factory.CreateAndExecuteRemoteCommand(CommandType.Status);
+            if (cmd.IsOk) {
+                return SerializeHelper.Deserialize<RemoteStatus>(cmd.Result);
+            }
+            return default(RemoteStatus);
+        }
+    }
+}
