@@ -164,7 +164,7 @@ namespace IxnoRel.Features
             // If conversion yields zero or less, the width falls back to one inch.
             if (size.Width <= 0)
             {
-                size.Width = GalretiaUnits.Convert(1, unitType.inches, GalretiaUnits.CurrentUnits, full.dpiX);
+                size.Width = GalretiaUnits.Convert(1, unitType.inch, GalretiaUnits.CurrentUnits, full.dpiX);
             }
         }
 
@@ -183,7 +183,7 @@ namespace IxnoRel.Features
             }
             if (size.Length <= 0)
             {
-                size.Length = GalretiaUnits.Convert(1, unitType.inches, GalretiaUnits.CurrentUnits, full.dpiY);
+                size.Length = GalretiaUnits.Convert(1, unitType.inch, GalretiaUnits.CurrentUnits, full.dpiY);
             }
         }
 

@@ -105,6 +105,9 @@ namespace IxnoRel.Features
         /// </summary>
         private static bool hasReproFeatures()       => hasScanArchiveFeatures() && !isScanArchive();
 
+        public static bool IsFreeEdition => isFree();
+        public static bool IsNoEdition => isNone();
+
         public static bool UseFreeEditionUI()
         {
             return isFree();
@@ -146,5 +149,6 @@ namespace IxnoRel.Features
         {
             return hasReproFeatures();
         }
+        public static bool AllowCloudFeatures => hasScanArchiveFeatures();
     }
 }

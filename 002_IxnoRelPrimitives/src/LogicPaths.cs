@@ -24,6 +24,7 @@ namespace IxnoRel.Primitives
         private static string programSettings;
         private static string accounts;
         public  static string remote;
+        private static string cloudQueue;
 
         // Paths
         static LogicPaths()
@@ -187,6 +188,23 @@ namespace IxnoRel.Primitives
                 if (!string.IsNullOrEmpty(remote))
                 {
                     FileUtility.CreateFolder(remote, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Folder of the cloud upload queue (Queue.xml and the files waiting for upload).
+        /// </summary>
+        public static string CloudQueue
+        {
+            get => cloudQueue;
+
+            set
+            {
+                cloudQueue = value;
+                if (!string.IsNullOrEmpty(cloudQueue))
+                {
+                    FileUtility.CreateFolder(cloudQueue, true);
                 }
             }
         }

@@ -12,7 +12,10 @@ namespace IxnoRel.Primitives
             Start,
             UserInfo4,
             UserInfo5,
-            UserInfo6
+            UserInfo6,
+            User,
+            Context,
+            Main
         }
 
         public static UserInfo instance;
@@ -130,6 +133,12 @@ namespace IxnoRel.Primitives
                     return "UserInfo";
                 case SectionType.UserInfo6:
                     return "UserInfo6";
+                case SectionType.User:
+                    return "User";
+                case SectionType.Context:
+                    return "Context";
+                case SectionType.Main:
+                    return "Main";
                 default:
                     return null;
             }

@@ -9,7 +9,6 @@ using IxnoRel.Primitives;
 using IxnoRel.Primitives.History;
 using IxnoRel.Settings.Group;
 using Item = IxnoRel.Settings.Item;
-using TELSALIA.Logic.OS.App;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using IxnoRel.TaskEngine;
 
@@ -78,13 +77,13 @@ namespace IxnoRel.StateMachine
 
             switch (id)
             {
-                case Item.PARAMETER_ID.SETTING_OUTPUT_IMAGETYPE:
-                case Item.PARAMETER_ID.SETTING_OUTPUT_BITDEPTH:
-                case Item.PARAMETER_ID.SETTING_OUTPUT_PALETTE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_PIXELTYPE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_FILETYPE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_DPIX:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_DPIY:
+                case Item.PARAMETER_ID.SCAN_MODE:
+                case Item.PARAMETER_ID.FILE_MODE:
+                case Item.PARAMETER_ID.DEST_SCANMODE:
+                case Item.PARAMETER_ID.SCAN_ENABLE_16BIT_FROM_SCANNER_TO_SWS:
+                case Item.PARAMETER_ID.DEST_FILEFORMATTYPE_2016:
+                case Item.PARAMETER_ID.SCAN_RESOLUTION:
+                case Item.PARAMETER_ID.DEST_OUTPUTSCALE:
                     if (go.CurrentStateGroup == StateGroup.Scan)
                     {
                         if (DoAutoIndexColorOnScan())
@@ -100,64 +99,64 @@ namespace IxnoRel.StateMachine
                             DetectionResults.ColorMapClear();
                     }
                     return;
-                case Item.PARAMETER_ID.SETTING_ADJUST_BRIGHTNESS:
-                case Item.PARAMETER_ID.SETTING_ADJUST_CONTRAST:
-                case Item.PARAMETER_ID.SETTING_ADJUST_GAMMA:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTCOLOR:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTREDSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTGREENSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTBLUESENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOINVERT:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORNEGATIVE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DITHER:
-                case Item.PARAMETER_ID.SETTING_ADJUST_MULTIBITDITHER:
-                case Item.PARAMETER_ID.SETTING_ADJUST_REMOVEDESKEWNOISE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_RUNCOUNTLENGTH:
-                case Item.PARAMETER_ID.SETTING_ADJUST_BINARYTHRESHOLD:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEBLACK:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEWHITE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORMANAGEMENTPROFILEID:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORMANAGEMENTPROFILEENABLED:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORSUBSTITUTIONENABLE:
+                case Item.PARAMETER_ID.FILE_BRIGHTNESS:
+                case Item.PARAMETER_ID.FILE_CONTRAST:
+                case Item.PARAMETER_ID.FILE_GAMMA:
+                case Item.PARAMETER_ID.FILE_SATURATION:
+                case Item.PARAMETER_ID.FILE_BALANCER:
+                case Item.PARAMETER_ID.FILE_BALANCEG:
+                case Item.PARAMETER_ID.FILE_BALANCEB:
+                case Item.PARAMETER_ID.FILE_INVERT:
+                case Item.PARAMETER_ID.FILE_ENHANCE_GRAY:
+                case Item.PARAMETER_ID.FILE_THRESHOLD_ERROR_DIFFUSION:
+                case Item.PARAMETER_ID.FILE_SMOOTHEN_INTENSITY:
+                case Item.PARAMETER_ID.FILE_DESPECLE:
+                case Item.PARAMETER_ID.FILE_HOLEFILLING:
+                case Item.PARAMETER_ID.FILE_THRESHOLD:
+                case Item.PARAMETER_ID.FILE_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.FILE_ENHANCE_WHITE:
+                case Item.PARAMETER_ID.FILE_AUTO_INDEXCOLOR_WANTED_NUMBER_OF_COLORS:
+                case Item.PARAMETER_ID.FILE_UNSHARP_INTENSITY:
+                case Item.PARAMETER_ID.FILE_SMOOTHEN_RADIUS:
                     if (DoAutoIndexColorOnFile())
                         QueueUpdateAnalysis(DetectionType.UpdatePalette);
                     else
                         DetectionResults.ColorMapClear();
                     return;
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOBRIGHTNESS:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOCONTRAST:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOGAMMA:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTCOLOR:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTREDSENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTGREENSENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTBLUESENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOINVERT:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORNEGATIVE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DITHER:
-                case Item.PARAMETER_ID.SOURCE_SETTING_MULTIBITDITHER:
-                case Item.PARAMETER_ID.SOURCE_SETTING_REMOVEDESKEWNOISE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_RUNCOUNTLENGTH:
-                case Item.PARAMETER_ID.SOURCE_SETTING_BINARYTHRESHOLD:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEBLACK:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEWHITE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORMANAGEMENTPROFILEID:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORMANAGEMENTPROFILEENABLED:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORSUBSTITUTIONENABLE:
+                case Item.PARAMETER_ID.SCAN_BRIGHTNESS:
+                case Item.PARAMETER_ID.SCAN_CONTRAST:
+                case Item.PARAMETER_ID.SCAN_GAMMA:
+                case Item.PARAMETER_ID.SCAN_SATURATION:
+                case Item.PARAMETER_ID.SCAN_BALANCER:
+                case Item.PARAMETER_ID.SCAN_BALANCEG:
+                case Item.PARAMETER_ID.SCAN_BALANCEB:
+                case Item.PARAMETER_ID.SCAN_INVERT:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_GRAY:
+                case Item.PARAMETER_ID.SCAN_THRESHOLD_ERROR_DIFFUSION:
+                case Item.PARAMETER_ID.SCAN_SMOOTHEN_INTENSITY:
+                case Item.PARAMETER_ID.SCAN_DESPECLE:
+                case Item.PARAMETER_ID.SCAN_HOLEFILLING:
+                case Item.PARAMETER_ID.SCAN_THRESHOLD:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_WHITE:
+                case Item.PARAMETER_ID.SCAN_AUTO_INDEXCOLOR_WANTED_NUMBER_OF_COLORS:
+                case Item.PARAMETER_ID.SCAN_UNSHARP_INTENSITY:
+                case Item.PARAMETER_ID.SCAN_SMOOTHEN_RADIUS:
                     if (DoAutoIndexColorOnScan())
                         QueueUpdateAnalysis(DetectionType.UpdatePalette);
                     else
                         DetectionResults.ColorMapClear();
                     return;
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOINDEXEDCOLOR:
-                case Item.PARAMETER_ID.SETTING_ADJUST_INDEXEDCOLORMAP:
+                case Item.PARAMETER_ID.FILE_AUTO_INDEXCOLOR:
+                case Item.PARAMETER_ID.FILE_INDEXCOLOR_MAP:
                     // After a palette or auto indexed colour change, a new palette is queued only
                     // when none has been detected yet, so a detected map is not replaced. Nothing
                     // is cleared here.
                     if (DoAutoIndexColorOnFile() && !DetectionResults.ColorMapDetected)
                         QueueUpdateAnalysis(DetectionType.UpdatePalette);
                     return;
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOINDEXEDCOLOR:
-                case Item.PARAMETER_ID.SOURCE_SETTING_INDEXEDCOLORMAP:
+                case Item.PARAMETER_ID.SCAN_AUTO_INDEXCOLOR:
+                case Item.PARAMETER_ID.SCAN_INDEXCOLOR_MAP:
                     if (DoAutoIndexColorOnScan() && !DetectionResults.ColorMapDetected)
                         QueueUpdateAnalysis(DetectionType.UpdatePalette);
                     return;
@@ -178,13 +177,13 @@ namespace IxnoRel.StateMachine
 
             switch (id)
             {
-                case Item.PARAMETER_ID.SETTING_OUTPUT_IMAGETYPE:
-                case Item.PARAMETER_ID.SETTING_OUTPUT_BITDEPTH:
-                case Item.PARAMETER_ID.SETTING_OUTPUT_PALETTE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_PIXELTYPE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_FILETYPE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_DPIX:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_DPIY:
+                case Item.PARAMETER_ID.SCAN_MODE:
+                case Item.PARAMETER_ID.FILE_MODE:
+                case Item.PARAMETER_ID.DEST_SCANMODE:
+                case Item.PARAMETER_ID.SCAN_ENABLE_16BIT_FROM_SCANNER_TO_SWS:
+                case Item.PARAMETER_ID.DEST_FILEFORMATTYPE_2016:
+                case Item.PARAMETER_ID.SCAN_RESOLUTION:
+                case Item.PARAMETER_ID.DEST_OUTPUTSCALE:
                     if (go.CurrentStateGroup == StateGroup.Scan)
                     {
                         QueueUpdateBwPoints(DetectionResults, so.ScannerSettings);
@@ -196,65 +195,65 @@ namespace IxnoRel.StateMachine
                         QueueUpdateBwLevels(DetectionResults, fo.AdjustmentSettings);
                     }
                     return;
-                case Item.PARAMETER_ID.SETTING_ADJUST_BRIGHTNESS:
-                case Item.PARAMETER_ID.SETTING_ADJUST_CONTRAST:
-                case Item.PARAMETER_ID.SETTING_ADJUST_GAMMA:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTCOLOR:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTREDSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTGREENSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTBLUESENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOINVERT:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORNEGATIVE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DITHER:
-                case Item.PARAMETER_ID.SETTING_ADJUST_MULTIBITDITHER:
-                case Item.PARAMETER_ID.SETTING_ADJUST_REMOVEDESKEWNOISE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_RUNCOUNTLENGTH:
-                case Item.PARAMETER_ID.SETTING_ADJUST_BINARYTHRESHOLD:
+                case Item.PARAMETER_ID.FILE_BRIGHTNESS:
+                case Item.PARAMETER_ID.FILE_CONTRAST:
+                case Item.PARAMETER_ID.FILE_GAMMA:
+                case Item.PARAMETER_ID.FILE_SATURATION:
+                case Item.PARAMETER_ID.FILE_BALANCER:
+                case Item.PARAMETER_ID.FILE_BALANCEG:
+                case Item.PARAMETER_ID.FILE_BALANCEB:
+                case Item.PARAMETER_ID.FILE_INVERT:
+                case Item.PARAMETER_ID.FILE_ENHANCE_GRAY:
+                case Item.PARAMETER_ID.FILE_THRESHOLD_ERROR_DIFFUSION:
+                case Item.PARAMETER_ID.FILE_SMOOTHEN_INTENSITY:
+                case Item.PARAMETER_ID.FILE_DESPECLE:
+                case Item.PARAMETER_ID.FILE_HOLEFILLING:
+                case Item.PARAMETER_ID.FILE_THRESHOLD:
                     QueueUpdateBwPoints(DetectionResults, fo.AdjustmentSettings);
                     QueueUpdateBwLevels(DetectionResults, fo.AdjustmentSettings);
                     return;
                 // Enhance flag changes affect only the levels, so the points are left as they are.
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEBLACK:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEWHITE:
+                case Item.PARAMETER_ID.FILE_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.FILE_ENHANCE_WHITE:
                     QueueUpdateBwLevels(DetectionResults, fo.AdjustmentSettings);
                     return;
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOBLACKPOINT:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOWHITEPOINT:
+                case Item.PARAMETER_ID.FILE_AUTO_BLACKPOINT:
+                case Item.PARAMETER_ID.FILE_AUTO_WHITEPOINT:
                     // The point analysis is queued only if no point has been detected. The levels
                     // are always re-evaluated, since they depend on the points.
                     if (!DetectionResults.AutoBwPointDetected) QueueUpdateAnalysis(DetectionType.UpdateBwPoint);
                     QueueUpdateBwLevels(DetectionResults, fo.AdjustmentSettings);
                     return;
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOBRIGHTNESS:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOCONTRAST:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOGAMMA:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTCOLOR:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTREDSENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTGREENSENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTBLUESENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOINVERT:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORNEGATIVE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DITHER:
-                case Item.PARAMETER_ID.SOURCE_SETTING_MULTIBITDITHER:
-                case Item.PARAMETER_ID.SOURCE_SETTING_REMOVEDESKEWNOISE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_RUNCOUNTLENGTH:
-                case Item.PARAMETER_ID.SOURCE_SETTING_BINARYTHRESHOLD:
+                case Item.PARAMETER_ID.SCAN_BRIGHTNESS:
+                case Item.PARAMETER_ID.SCAN_CONTRAST:
+                case Item.PARAMETER_ID.SCAN_GAMMA:
+                case Item.PARAMETER_ID.SCAN_SATURATION:
+                case Item.PARAMETER_ID.SCAN_BALANCER:
+                case Item.PARAMETER_ID.SCAN_BALANCEG:
+                case Item.PARAMETER_ID.SCAN_BALANCEB:
+                case Item.PARAMETER_ID.SCAN_INVERT:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_GRAY:
+                case Item.PARAMETER_ID.SCAN_THRESHOLD_ERROR_DIFFUSION:
+                case Item.PARAMETER_ID.SCAN_SMOOTHEN_INTENSITY:
+                case Item.PARAMETER_ID.SCAN_DESPECLE:
+                case Item.PARAMETER_ID.SCAN_HOLEFILLING:
+                case Item.PARAMETER_ID.SCAN_THRESHOLD:
                     QueueUpdateBwPoints(DetectionResults, so.ScannerSettings);
                     QueueUpdateBwLevels(DetectionResults, so.ScannerSettings);
                     return;
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEBLACK:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEWHITE:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_WHITE:
                     QueueUpdateBwLevels(DetectionResults, so.ScannerSettings);
                     return;
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOBLACKPOINT:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOWHITEPOINT:
+                case Item.PARAMETER_ID.SCAN_AUTO_BLACKPOINT:
+                case Item.PARAMETER_ID.SCAN_AUTO_WHITEPOINT:
                     if (!DetectionResults.AutoBwPointDetected) QueueUpdateAnalysis(DetectionType.UpdateBwPoint);
                     QueueUpdateBwLevels(DetectionResults, so.ScannerSettings);
                     return;
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEBWLEVELS:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEBWSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEBWLEVELS:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEBWSENSITIVITY:
+                case Item.PARAMETER_ID.SCAN_AUTO_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.SCAN_AUTO_ENHANCE_WHITE:
+                case Item.PARAMETER_ID.FILE_AUTO_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.FILE_AUTO_ENHANCE_WHITE:
                     // Levels or sensitivity changes queue enhancement only when no enhancement
                     // result exists yet.
                     if (!DetectionResults.AutoEnhanceBwDetected) QueueUpdateAnalysis(DetectionType.UpdateEnhanceBw);
@@ -275,49 +274,49 @@ namespace IxnoRel.StateMachine
 
             switch (id)
             {
-                case Item.PARAMETER_ID.SETTING_OUTPUT_IMAGETYPE:
-                case Item.PARAMETER_ID.SETTING_OUTPUT_BITDEPTH:
-                case Item.PARAMETER_ID.SETTING_OUTPUT_PALETTE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_PIXELTYPE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_FILETYPE:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_DPIX:
-                case Item.PARAMETER_ID.SETTING_DESTINATION_DPIY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_BRIGHTNESS:
-                case Item.PARAMETER_ID.SETTING_ADJUST_CONTRAST:
-                case Item.PARAMETER_ID.SETTING_ADJUST_GAMMA:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTCOLOR:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTREDSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTGREENSENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DROPOUTBLUESENSITIVITY:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOINVERT:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORNEGATIVE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_DITHER:
-                case Item.PARAMETER_ID.SETTING_ADJUST_MULTIBITDITHER:
-                case Item.PARAMETER_ID.SETTING_ADJUST_REMOVEDESKEWNOISE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_RUNCOUNTLENGTH:
-                case Item.PARAMETER_ID.SETTING_ADJUST_BINARYTHRESHOLD:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEBLACK:
-                case Item.PARAMETER_ID.SETTING_ADJUST_AUTOENHANCEWHITE:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORMANAGEMENTPROFILEENABLED:
-                case Item.PARAMETER_ID.SETTING_ADJUST_COLORSUBSTITUTIONENABLE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOBRIGHTNESS:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOCONTRAST:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOGAMMA:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTCOLOR:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTREDSENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTGREENSENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DROPOUTBLUESENSITIVITY:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOINVERT:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORNEGATIVE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_DITHER:
-                case Item.PARAMETER_ID.SOURCE_SETTING_MULTIBITDITHER:
-                case Item.PARAMETER_ID.SOURCE_SETTING_REMOVEDESKEWNOISE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_RUNCOUNTLENGTH:
-                case Item.PARAMETER_ID.SOURCE_SETTING_BINARYTHRESHOLD:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEBLACK:
-                case Item.PARAMETER_ID.SOURCE_SETTING_AUTOENHANCEWHITE:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORMANAGEMENTPROFILEENABLED:
-                case Item.PARAMETER_ID.SOURCE_SETTING_COLORSUBSTITUTIONENABLE:
+                case Item.PARAMETER_ID.SCAN_MODE:
+                case Item.PARAMETER_ID.FILE_MODE:
+                case Item.PARAMETER_ID.DEST_SCANMODE:
+                case Item.PARAMETER_ID.SCAN_ENABLE_16BIT_FROM_SCANNER_TO_SWS:
+                case Item.PARAMETER_ID.DEST_FILEFORMATTYPE_2016:
+                case Item.PARAMETER_ID.SCAN_RESOLUTION:
+                case Item.PARAMETER_ID.DEST_OUTPUTSCALE:
+                case Item.PARAMETER_ID.FILE_BRIGHTNESS:
+                case Item.PARAMETER_ID.FILE_CONTRAST:
+                case Item.PARAMETER_ID.FILE_GAMMA:
+                case Item.PARAMETER_ID.FILE_SATURATION:
+                case Item.PARAMETER_ID.FILE_BALANCER:
+                case Item.PARAMETER_ID.FILE_BALANCEG:
+                case Item.PARAMETER_ID.FILE_BALANCEB:
+                case Item.PARAMETER_ID.FILE_INVERT:
+                case Item.PARAMETER_ID.FILE_ENHANCE_GRAY:
+                case Item.PARAMETER_ID.FILE_THRESHOLD_ERROR_DIFFUSION:
+                case Item.PARAMETER_ID.FILE_SMOOTHEN_INTENSITY:
+                case Item.PARAMETER_ID.FILE_DESPECLE:
+                case Item.PARAMETER_ID.FILE_HOLEFILLING:
+                case Item.PARAMETER_ID.FILE_THRESHOLD:
+                case Item.PARAMETER_ID.FILE_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.FILE_ENHANCE_WHITE:
+                case Item.PARAMETER_ID.FILE_UNSHARP_INTENSITY:
+                case Item.PARAMETER_ID.FILE_SMOOTHEN_RADIUS:
+                case Item.PARAMETER_ID.SCAN_BRIGHTNESS:
+                case Item.PARAMETER_ID.SCAN_CONTRAST:
+                case Item.PARAMETER_ID.SCAN_GAMMA:
+                case Item.PARAMETER_ID.SCAN_SATURATION:
+                case Item.PARAMETER_ID.SCAN_BALANCER:
+                case Item.PARAMETER_ID.SCAN_BALANCEG:
+                case Item.PARAMETER_ID.SCAN_BALANCEB:
+                case Item.PARAMETER_ID.SCAN_INVERT:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_GRAY:
+                case Item.PARAMETER_ID.SCAN_THRESHOLD_ERROR_DIFFUSION:
+                case Item.PARAMETER_ID.SCAN_SMOOTHEN_INTENSITY:
+                case Item.PARAMETER_ID.SCAN_DESPECLE:
+                case Item.PARAMETER_ID.SCAN_HOLEFILLING:
+                case Item.PARAMETER_ID.SCAN_THRESHOLD:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_BLACK:
+                case Item.PARAMETER_ID.SCAN_ENHANCE_WHITE:
+                case Item.PARAMETER_ID.SCAN_UNSHARP_INTENSITY:
+                case Item.PARAMETER_ID.SCAN_SMOOTHEN_RADIUS:
                     QueueUpdateAnalysis(DetectionType.UpdateHistogram);
                     return;
                 default:

@@ -71,7 +71,7 @@ namespace IxnoRel.StateMachine
                     OriginalSettings = new OriginalSettings("FILE-ORIGINAL", o);
                           
                     {
-                        Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup s = new Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup()
+                        IxnoRel.Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup s = new IxnoRel.Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup()
                         {
                             FileMode = true,
 
@@ -91,10 +91,10 @@ namespace IxnoRel.StateMachine
                             Units = GalretiaUnits.File,
                             AlwaysOverwriteOriginalSettings = false
                         };
-                        SizePolicy = new Settings.SizePolicy.TIInputOutputSizePolicy(s);
+                        SizePolicy = new IxnoRel.Settings.SizePolicy.TIInputOutputSizePolicy(s);
 
                         {
-                            Settings.Preset.GalretiaPresets.PresetSetup p = new Settings.Preset.GalretiaPresets.PresetSetup()
+                            IxnoRel.Settings.Preset.GalretiaPresets.PresetSetup p = new IxnoRel.Settings.Preset.GalretiaPresets.PresetSetup()
                             {
                                 FileMode = true,
 
@@ -117,7 +117,7 @@ namespace IxnoRel.StateMachine
 
                                 SizePolicy = SizePolicy
                             };
-                            Presets = new Settings.Preset.GalretiaFilePresets(p);
+                            Presets = new IxnoRel.Settings.Preset.GalretiaFilePresets(p);
                         }
                     }
                 }
@@ -168,11 +168,11 @@ namespace IxnoRel.StateMachine
         public bool MultipageNamingCanceled { get; set; } = false;
         internal bool UseFileOnDisk { get; set; }
 
-        public Settings.Preset.GalretiaFilePresets Presets { get; }
+        public IxnoRel.Settings.Preset.GalretiaFilePresets Presets { get; }
 
         public bool ParameterChangedSinceLastSave { get; internal set; } = false;
 
-        public Settings.SizePolicy.InputOutputSizePolicy SizePolicy { get; }
+        public IxnoRel.Settings.SizePolicy.InputOutputSizePolicy SizePolicy { get; }
 
         // Original Settings
         public OriginalSettings OriginalSettings { get; }
@@ -247,7 +247,7 @@ namespace IxnoRel.StateMachine
 
                 switch (id)
                 {
-                    case PARAMETER_ID.OUTPUT_MODE:
+                    case PARAMETER_ID.FILE_MODE:
                         if (!a.Forced)
                         {
                             // The output mode is copied from the adjustment settings to the
@@ -267,7 +267,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.AUTO_ALIGNMENT:
+                    case PARAMETER_ID.FILE_AUTOALIGN:
                         if (AdjustmentSettings.AutoAlign.Value)
                         {
                             // When no alignment has been detected yet, an analysis is queued
@@ -289,7 +289,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.FILE_DESTINATION_INHERIT_FILENAME:
+                    case PARAMETER_ID.DEST_INHERIT_FILENAME:
                         if (DestinationSettings.InheritFilename.Value
                             && !string.IsNullOrEmpty(FileReaderInterface.CurrentFile))
                         {
@@ -332,7 +332,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.AUTO_ENHANCE_BLACK:
+                    case PARAMETER_ID.FILE_AUTO_ENHANCE_BLACK:
                         if (AdjustmentSettings.AutoEnhanceBlack.Value && go.Analysis.DetectionResults.AutoEnhanceBwDetected)
                         {
                             IxnoRel.Primitives.History.HistoryActionManager.Instance.AddNextToHistory = false;
@@ -341,7 +341,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.AUTO_ENHANCE_WHITE:
+                    case PARAMETER_ID.FILE_AUTO_ENHANCE_WHITE:
                         if (AdjustmentSettings.AutoEnhanceWhite.Value && go.Analysis.DetectionResults.AutoEnhanceBwDetected)
                         {
                             IxnoRel.Primitives.History.HistoryActionManager.Instance.AddNextToHistory = false;
@@ -350,7 +350,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.AUTO_BLACK_POINT:
+                    case PARAMETER_ID.FILE_AUTO_BLACKPOINT:
                         if (AdjustmentSettings.AutoBlackPoint.Value && go.Analysis.DetectionResults.AutoBwPointDetected)
                         {
                             IxnoRel.Primitives.History.HistoryActionManager.Instance.AddNextToHistory = false;
@@ -359,7 +359,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.AUTO_WHITE_POINT:
+                    case PARAMETER_ID.FILE_AUTO_WHITEPOINT:
                         if (AdjustmentSettings.AutoWhitePoint.Value && go.Analysis.DetectionResults.AutoBwPointDetected)
                         {
                             IxnoRel.Primitives.History.HistoryActionManager.Instance.AddNextToHistory = false;
@@ -368,7 +368,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.AUTO_INDEXED_COLOR:
+                    case PARAMETER_ID.FILE_AUTO_INDEXCOLOR:
                         if (AdjustmentSettings.AutoIndexedColor.Value && go.Analysis.DetectionResults.ColorMapDetected)
                         {
                             IxnoRel.Primitives.History.HistoryActionManager.Instance.AddNextToHistory = false;
@@ -379,21 +379,21 @@ namespace IxnoRel.StateMachine
                 }
 
                 // update viewer
-                if ((id >= PARAMETER_ID.OUTPUT_MODE)
-                && (id < PARAMETER_ID.SPAN)
+                if ((id >= PARAMETER_ID.FILE_MODE)
+                && (id < PARAMETER_ID.FILE_LAST_ID)
                 && HaveLoadedFile && !a.Forced)
                 {
                     bool updateViewer;
                     switch (a.ID)
                     {
                         // Changes to contrast per channel do not refresh the viewer.
-                        case PARAMETER_ID.CONTRAST_B:
-                        case PARAMETER_ID.CONTRAST_G:
-                        case PARAMETER_ID.CONTRAST_R:
+                        case PARAMETER_ID.FILE_BALANCEB:
+                        case PARAMETER_ID.FILE_BALANCEG:
+                        case PARAMETER_ID.FILE_BALANCER:
                             updateViewer = false;
                             break;
 
-                        case PARAMETER_ID.INDEXED_COLOR_COUNT:
+                        case PARAMETER_ID.FILE_AUTO_INDEXCOLOR_WANTED_NUMBER_OF_COLORS:
                             // the viewer only shows the change while the indexed colors are displayed in it
                             updateViewer = AdjustmentSettings.IndexedColorShowInViewer.Value;
                             break;
@@ -472,64 +472,49 @@ namespace IxnoRel.StateMachine
 
             switch (id)
             {
-                case PARAMETER_ID.OUTPUT_MODE:
-                case PARAMETER_ID.ACCOUNTING_JOBNAME:
-                case PARAMETER_ID.ACCOUNTING_USERNAME:
-                case PARAMETER_ID.ACCOUNTING_CARE:
-                case PARAMETER_ID.OUTPUT_SCALE:
-                case PARAMETER_ID.OUTPUT_ROTATION_FIXED:
-                case PARAMETER_ID.OUTPUT_ROTATION_FREE:
-                case PARAMETER_ID.OUTPUT_MIRROR:
-                case PARAMETER_ID.COLOR_MANAGEMENT:
-                case PARAMETER_ID.COLOR_MANAGEMENT_ICC_OUTPUT:
-                case PARAMETER_ID.COLOR_MANAGEMENT_CLC:
-                case PARAMETER_ID.COLOR_MANAGEMENT_ICC_INPUT:
-                case PARAMETER_ID.COLOR_MANAGEMENT_OR:
-                case PARAMETER_ID.COLOR_MANAGEMENT_NEUTRAL_PRESERVATION:
-                case PARAMETER_ID.COLOR_MANAGEMENT_BW_CHART:
-                case PARAMETER_ID.COLOR_MANAGEMENT_ADJUST_OUTPUT_TEMPERATURE:
-                case PARAMETER_ID.COLOR_MANAGEMENT_INPUT_PAPER_WHITE:
-                case PARAMETER_ID.COLOR_MANAGEMENT_PRINTER_PAPER_WHITE:
-                case PARAMETER_ID.COLOR_MANAGEMENT_ADJUST_INPUT_TEMPERATURE:
-                case PARAMETER_ID.FILE_DESTINATION_FORMAT:
-                case PARAMETER_ID.FILE_FILENAME_WO_EXTENSION:
-                case PARAMETER_ID.FILE_PATH:
-                case PARAMETER_ID.FILE_JPEG_IMPROVED_COMPRESSION:
-                case PARAMETER_ID.FILE_JPEG_IMPROVED_COMPRESSION_QUALITY:
-                case PARAMETER_ID.FILE_NAMING_METHOD:
-                case PARAMETER_ID.FILE_ROLLING_NUMBER:
-                case PARAMETER_ID.FILE_DATE_NAMING:
-                case PARAMETER_ID.FILE_INCLUDE_PRINTERNAME:
-                case PARAMETER_ID.FILE_2SIDED_NAMING:
-                case PARAMETER_ID.FILE_ROLLING_PAGE_NUMBER:
-                case PARAMETER_ID.FILE_SCAN_FORMAT_TYPE:
-                case PARAMETER_ID.FILE_SEQUENCE_NUMBERING_BY_COLOR:
-                case PARAMETER_ID.FILE_SUFFIX_WO_EXTENSION:
-                case PARAMETER_ID.FILE_PDF_DESTINATION:
-                case PARAMETER_ID.FILE_PDF_COMPATIBILITY:
-                case PARAMETER_ID.FILE_PRINT_ICC_SOURCE:
-                case PARAMETER_ID.FILE_PRINT_ICC_PROFILE:
-                case PARAMETER_ID.FILE_PRINT_ICC_RI_INTENT:
-                case PARAMETER_ID.AUTO_ALIGNMENT_USER:
-                case PARAMETER_ID.AUTO_BRIGHTNESS:
-                case PARAMETER_ID.AUTO_ENHANCE_BLACK:
-                case PARAMETER_ID.AUTO_ENHANCE_WHITE:
-                case PARAMETER_ID.AUTO_BITONAL_THRESHOLD:
-                case PARAMETER_ID.BITONAL_AREA_INDEX:
-                case PARAMETER_ID.INDEXED_COLOR_COUNT:
-                case PARAMETER_ID.INDEXED_COLOR_SHOW_IN_VIEWER:
-                case PARAMETER_ID.MANUAL_ROTATION_DEGREES:
-                case PARAMETER_ID.BRIGHTNESS:
-                case PARAMETER_ID.CONTRAST_R:
-                case PARAMETER_ID.CONTRAST_G:
-                case PARAMETER_ID.CONTRAST_B:
-                case PARAMETER_ID.NEUTRAL_PRESERVATION:
-                case PARAMETER_ID.GAMMA:
-                case PARAMETER_ID.BLACK_POINT:
-                case PARAMETER_ID.WHITE_POINT:
-                case PARAMETER_ID.COLOR_SATURATION:
-                case PARAMETER_ID.AUTO_NEUTRAL_PRESERVATION:
-                case PARAMETER_ID.PAPER_TYPE:
+                case PARAMETER_ID.FILE_MODE:
+                case PARAMETER_ID.ACCOUNT_LASTACCOUNTNAME:
+                case PARAMETER_ID.ACCOUNT_COMMENT:
+                case PARAMETER_ID.DEST_OUTPUTSCALE:
+                case PARAMETER_ID.FILE_FIXED_ROTATION:
+                case PARAMETER_ID.FILE_ALIGN:
+                case PARAMETER_ID.FILE_MIRROR:
+                case PARAMETER_ID.DEST_PRINTCOLORMANAGEMENTMODE:
+                case PARAMETER_ID.DEST_FILE_COLOR_SPACE:
+                case PARAMETER_ID.DEST_PRINTCLCPROFILE:
+                case PARAMETER_ID.DEST_FILE_DEVICE_ICC_FILE:
+                case PARAMETER_ID.DEST_FILE_ICC_RENDERING_INTENT:
+                case PARAMETER_ID.DEST_FILEFORMATTYPE_2016:
+                case PARAMETER_ID.DEST_FILENAME:
+                case PARAMETER_ID.DEST_FILEFOLDER:
+                case PARAMETER_ID.DEST_FILE_JPEG2000_COMPRESSIONMODE:
+                case PARAMETER_ID.DEST_FILE_JPEG_QUALITY:
+                case PARAMETER_ID.DEST_IFFILEEXISTS:
+                case PARAMETER_ID.DEST_SCANMODE:
+                case PARAMETER_ID.DEST_FILE_PDF_QUALITY:
+                case PARAMETER_ID.DEST_FILE_PDF_ARCHIVE:
+                case PARAMETER_ID.DEST_PRINTICCFILESOURCE:
+                case PARAMETER_ID.DEST_PRINTICCPROFILEDESTINATION:
+                case PARAMETER_ID.DEST_PRINTICCRENDERINTENT:
+                case PARAMETER_ID.FILE_AUTOALIGN:
+                case PARAMETER_ID.FILE_ENHANCE_GRAY:
+                case PARAMETER_ID.FILE_AUTO_ENHANCE_BLACK:
+                case PARAMETER_ID.FILE_AUTO_ENHANCE_WHITE:
+                case PARAMETER_ID.FILE_THRESHOLD_ERROR_DIFFUSION:
+                case PARAMETER_ID.FILE_THRESHOLD:
+                case PARAMETER_ID.FILE_AUTO_INDEXCOLOR_WANTED_NUMBER_OF_COLORS:
+                case PARAMETER_ID.FILE_INDEXCOLOR_SHOW_IN_VIEWER:
+                case PARAMETER_ID.FILE_BRIGHTNESS:
+                case PARAMETER_ID.FILE_BALANCER:
+                case PARAMETER_ID.FILE_BALANCEG:
+                case PARAMETER_ID.FILE_BALANCEB:
+                case PARAMETER_ID.FILE_CONTRAST:
+                case PARAMETER_ID.FILE_GAMMA:
+                case PARAMETER_ID.FILE_BLACKPOINT:
+                case PARAMETER_ID.FILE_WHITEPOINT:
+                case PARAMETER_ID.FILE_SATURATION:
+                case PARAMETER_ID.FILE_INVERT:
+                case PARAMETER_ID.ORIGINAL_SIZEMETHOD:
                     // Only the parameters listed above mark the file as changed since the last
                     // save; any other ID leaves the flag as it is.
                     this.ParameterChangedSinceLastSave = true;
@@ -539,7 +524,7 @@ namespace IxnoRel.StateMachine
             }
         }
 
-        internal Errors.IxnoRelErrors.IxnoRelErrorValue UpdateFileEditSettings(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
+        internal Galretia.Errors.IxnoRelErrors.IxnoRelErrorValue UpdateFileEditSettings(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
         {
             using (var trace = new GalretiaLog.LogRegion())
             {
@@ -606,7 +591,7 @@ namespace IxnoRel.StateMachine
                     if ((0 == options.sourceOptions.memoryOptions.Area.Height) ||
                         (0 == options.sourceOptions.memoryOptions.Area.Width))
                     {
-                        return Errors.IxnoRelErrors.IxnoRelErrorValue.CALC_INVALID_FILE_SIZE;
+                        return Galretia.Errors.IxnoRelErrors.IxnoRelErrorValue.CALC_INVALID_FILE_SIZE;
                     }
 
                     // OutputScale is a percentage, so 100 gives a factor of 1.0 and 250 gives 2.5;
@@ -639,7 +624,7 @@ namespace IxnoRel.StateMachine
                 {
                     UpdateMultipageExportSettings(ref options);
                 }
-                return Errors.IxnoRelErrors.IxnoRelErrorValue.CALC_OK;
+                return Galretia.Errors.IxnoRelErrors.IxnoRelErrorValue.NoError;
             }
         }
 
@@ -656,7 +641,7 @@ namespace IxnoRel.StateMachine
             }
 
             // only local file destinations get 16 bit output
-            if (DestinationSettings.Destination != DestinationType.LocalFile)
+            if (DestinationSettings.Destination != DestinationType.File)
             {
                 return false;
             }

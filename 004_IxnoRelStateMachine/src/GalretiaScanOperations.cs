@@ -30,7 +30,7 @@ using TELSALIA.Logic.IO.FileSystem;
 using TELSALIA.Logic.TaskWrapper.Filter;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using IxnoRel.Features.ColorManagement;
-using StateGroup = IxnoRel.StateMachine.Settings.StateGroup;
+using StateGroup = IxnoRel.StateMachine.StateGroup;
 
 namespace IxnoRel.StateMachine
 {
@@ -211,10 +211,10 @@ namespace IxnoRel.StateMachine
             {
                 Debugger.Break();
             }
-            ScannerPropertyInterface = new Logic.TaskEngine.Property.ScannerPropertyInterface(engine);
+            ScannerPropertyInterface = new IxnoRel.TaskEngine.Property.ScannerPropertyInterface(engine);
             // Specs are reset before ScannerSettings is built from this interface.
             ScannerPropertyInterface.ResetSpecs();
-            ScannerSettings = new Logic.Settings.Group.ScannerSettings(ScannerPropertyInterface, go.Analysis.DetectionResults);
+            ScannerSettings = new IxnoRel.Settings.Group.ScannerSettings(ScannerPropertyInterface, go.Analysis.DetectionResults);
             ScannerSettings.BeforeScannerChanged += new EventHandler<string>(ScannerSettings_BeforeScannerChanged);
 
             DestinationSettings.Setup setupDestinationSettings = new DestinationSettings.Setup
@@ -413,84 +413,84 @@ namespace IxnoRel.StateMachine
             {
                 switch (a.ID)
                 {
-                    case PARAMETER_ID.JobScanMode:
-                    case PARAMETER_ID.JobScanClippingMethod:
-                    case PARAMETER_ID.JobScanRotationMethod:
-                    case PARAMETER_ID.JobScanFixedRotation:
-                    case PARAMETER_ID.JobScanBookRotation:
-                    case PARAMETER_ID.JobScanMirror:
-                    case PARAMETER_ID.JobScanStitchThin:
-                    case PARAMETER_ID.JobScanStitchThick:
-                    case PARAMETER_ID.JobScanAdjustment10EnhanceWhite:
-                    case PARAMETER_ID.JobScanAdjustment10EnhanceBlack:
-                    case PARAMETER_ID.JobScanAdjustment10AutoEnhanceBw:
-                    case PARAMETER_ID.JobScanAdjustment10NoiseRemoval:
-                    case PARAMETER_ID.JobScanAdjustment10IndexedColor:
-                    case PARAMETER_ID.JobScanAdjustment10DynamicBw:
-                    case PARAMETER_ID.JobScanBitMode:
-                    case PARAMETER_ID.JobScanAdjustment10DisableFilterPipe:
-                    case PARAMETER_ID.JobScanAdjustment10ApplyCalibration:
-                    case PARAMETER_ID.JobScanAdjustment10Vectorizing:
-                    case PARAMETER_ID.JobScanAdjustment10VectorEdgeSmoothness:
-                    case PARAMETER_ID.JobScanAdjustment10VectorErrorLimit:
-                    case PARAMETER_ID.JobScanAdjustment10FrameJoinMethod:
-                    case PARAMETER_ID.JobScanAdjustment10VectorErrorCorrection:
-                    case PARAMETER_ID.JobScanAdjustment10VectorNoComplexErrorCorrection:
-                    case PARAMETER_ID.JobScanAdjustment10BwFilterLines:
-                    case PARAMETER_ID.JobScanHighQuality:
-                    case PARAMETER_ID.JobScanResolutionMethod:
-                    case PARAMETER_ID.JobScanPanel1:
-                    case PARAMETER_ID.JobScanPanel2:
-                    case PARAMETER_ID.JobScanHeightInPercent:
-                    case PARAMETER_ID.JobScanUseScanLengthOptimization:
-                    case PARAMETER_ID.InstanceScanner_use16BitsImageImport:
-                    case PARAMETER_ID.JobScanManualLoad:
+                    case PARAMETER_ID.SCAN_MODE:
+                    case PARAMETER_ID.SCAN_THRESHOLD:
+                    case PARAMETER_ID.SCAN_ALIGN:
+                    case PARAMETER_ID.SCAN_FIXED_ROTATION:
+                    case PARAMETER_ID.SCAN_INVERT:
+                    case PARAMETER_ID.SCAN_MIRROR:
+                    case PARAMETER_ID.SCAN_STITCHTHIN:
+                    case PARAMETER_ID.SCAN_STITCHTHICK:
+                    case PARAMETER_ID.SCAN_AUTO_ENHANCE_WHITE:
+                    case PARAMETER_ID.SCAN_AUTO_ENHANCE_BLACK:
+                    case PARAMETER_ID.SCAN_ENHANCE_GRAY:
+                    case PARAMETER_ID.SCAN_DESPECLE:
+                    case PARAMETER_ID.SCAN_INDEXCOLOR_MAP:
+                    case PARAMETER_ID.SCAN_LEVEL:
+                    case PARAMETER_ID.SCAN_LEVEL2012:
+                    case PARAMETER_ID.SCAN_BWAMETHOD:
+                    case PARAMETER_ID.SCAN_GAMMA:
+                    case PARAMETER_ID.SCAN_UNSHARP_INTENSITY:
+                    case PARAMETER_ID.SCAN_RESOLUTION:
+                    case PARAMETER_ID.SCAN_UNSHARP_RADIUS:
+                    case PARAMETER_ID.SCAN_UNSHARP_THRESHOLD:
+                    case PARAMETER_ID.SCAN_SMOOTHEN_RADIUS:
+                    case PARAMETER_ID.SCAN_SMOOTHEN_INTENSITY:
+                    case PARAMETER_ID.SCAN_HOLEFILLING:
+                    case PARAMETER_ID.SCAN_HIGHQUALITY:
+                    case PARAMETER_ID.SCAN_RESOLUTIONMETHOD:
+                    case PARAMETER_ID.SCAN_BRIGHTNESS:
+                    case PARAMETER_ID.SCAN_CONTRAST:
+                    case PARAMETER_ID.SCAN_SATURATION:
+                    case PARAMETER_ID.SCAN_FULL_LENGTH_AUTOSIZE:
+                    case PARAMETER_ID.SCAN_ENABLE_16BIT_FROM_SCANNER_TO_SWS:
+                    case PARAMETER_ID.SCAN_MANUALLOAD:
                         ParameterChangedSinceLastSave = true;
                         break;
                 }
 
                 switch (a.ID)
                 {
-                    case PARAMETER_ID.JobScanMode:
+                    case PARAMETER_ID.SCAN_MODE:
                         HandleScanModeParamChanged(a.Forced);
                         HandleAutoAlignParamChanged();
                         break;
 
-                    case PARAMETER_ID.JobScanner:
+                    case PARAMETER_ID.SCAN_SCANNER:
                         HandleScannerParamChanged();
                         DestinationSettings.UpdateInputIcc(false);
                         break;
 
-                    case PARAMETER_ID.JobScanAutoAlign:
+                    case PARAMETER_ID.SCAN_AUTOALIGN:
                         HandleAutoAlignParamChanged();
                         break;
 
-                    case PARAMETER_ID.ModelAutoLoad:
+                    case PARAMETER_ID.SCAN_AUTOPAPERLOAD:
                         HandleAutoPaperLoadParamChanged();
                         break;
 
-                    case PARAMETER_ID.ModelAutoLoadDelay:
+                    case PARAMETER_ID.SCAN_AUTOLOADDELAY:
                         HandleAutoLoadDelayParamChanged();
                         break;
 
-                    case PARAMETER_ID.JobScanFastLoad:
+                    case PARAMETER_ID.SCAN_FASTLOAD:
                         HandleFastLoadParamChanged();
                         break;
 
-                    case PARAMETER_ID.JobScanSoftLoad:
+                    case PARAMETER_ID.SCAN_SOFTLOAD:
                         HandleSoftLoadParamChanged();
                         break;
 
-                    case PARAMETER_ID.JobScanAdjustment10VerticalAdjustmentFactor:
+                    case PARAMETER_ID.SCAN_VERTICALADJUSTMENTFACTOR:
                         if (ScannerPropertyInterface.VerticalAdjustmentFactor.Supported)
                         {
                             ScannerPropertyInterface.VerticalAdjustmentFactor.Value = ScannerSettings.VerticalAdjustmentFactor.Value;
                         }
                         break;
 
-                    case PARAMETER_ID.ModelScanSpeedLimit:
-                    case PARAMETER_ID.ModelScanSpeedLimitImproved:
-                    case PARAMETER_ID.ModelScanSpeedLimitLongStitch:
+                    case PARAMETER_ID.SCAN_SCANSPEEDLIMITUSB:
+                    case PARAMETER_ID.SCAN_SCANSPEEDLIMITFIREWIRE:
+                    case PARAMETER_ID.SCAN_SCANSPEEDLIMITETHERNET:
                         if (ScannerSettings.ScanSpeedLimits.ContainsKey(ScannerPropertyInterface.Connection))
                         {
                             ScannerPropertyInterface.ScanSpeedLimitAbs.Value =
@@ -498,7 +498,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.JobScanAdjustment10EnhanceBlack:
+                    case PARAMETER_ID.SCAN_AUTO_ENHANCE_BLACK:
                         if (ScannerSettings.AutoEnhanceBlack.Value && go.Analysis.DetectionResults.AutoEnhanceBwDetected)
                         {
                             // The auto-detected value is written without history, so it is not
@@ -510,7 +510,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.JobScanAdjustment10EnhanceWhite:
+                    case PARAMETER_ID.SCAN_AUTO_ENHANCE_WHITE:
                         if (ScannerSettings.AutoEnhanceWhite.Value && go.Analysis.DetectionResults.AutoEnhanceBwDetected)
                         {
                             HistoryActionManager.Instance.AddNextToHistory = false;
@@ -519,7 +519,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.JobScanAdjustment10WhitePoint:
+                    case PARAMETER_ID.SCAN_AUTO_WHITEPOINT:
                         if (ScannerSettings.AutoWhitePoint.Value && go.Analysis.DetectionResults.AutoBwPointDetected)
                         {
                             HistoryActionManager.Instance.AddNextToHistory = false;
@@ -528,7 +528,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.JobScanAdjustment10BlackPoint:
+                    case PARAMETER_ID.SCAN_AUTO_BLACKPOINT:
                         if (ScannerSettings.AutoBlackPoint.Value && go.Analysis.DetectionResults.AutoBwPointDetected)
                         {
                             HistoryActionManager.Instance.AddNextToHistory = false;
@@ -537,7 +537,7 @@ namespace IxnoRel.StateMachine
                         }
                         break;
 
-                    case PARAMETER_ID.JobScanAdjustment10IndexedColorMap:
+                    case PARAMETER_ID.SCAN_AUTO_INDEXCOLOR:
                         if (ScannerSettings.AutoIndexedColor.Value && go.Analysis.DetectionResults.ColorMapDetected)
                         {
                             HistoryActionManager.Instance.AddNextToHistory = false;
@@ -554,10 +554,10 @@ namespace IxnoRel.StateMachine
                     // These parameters are skipped for the live edit refresh; an IndexedColor
                     // change is skipped only while the map is hidden from the viewer. Forced
                     // changes never trigger the refresh.
-                    if (!(a.ID == PARAMETER_ID.JobScanResolutionMethod ||
-                        a.ID == PARAMETER_ID.JobScanHighQuality ||
-                        a.ID == PARAMETER_ID.JobScanAdjustment10VectorEdgeSmoothness ||
-                        (a.ID == PARAMETER_ID.JobScanAdjustment10IndexedColor &&
+                    if (!(a.ID == PARAMETER_ID.SCAN_RESOLUTIONMETHOD ||
+                        a.ID == PARAMETER_ID.SCAN_HIGHQUALITY ||
+                        a.ID == PARAMETER_ID.SCAN_RESOLUTION ||
+                        (a.ID == PARAMETER_ID.SCAN_INDEXCOLOR_MAP &&
                         !ScannerSettings.IndexedColorShowInViewer.Value)))
                     {
                         TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions.Default;
@@ -591,12 +591,12 @@ namespace IxnoRel.StateMachine
             {
                 switch (a.ID)
                 {
-                    case PARAMETER_ID.JobEditOriginalSizeMethod:
-                    case PARAMETER_ID.JobEditOriginalWidth:
-                    case PARAMETER_ID.JobEditOriginalLength:
-                    case PARAMETER_ID.JobEditXOffset:
-                    case PARAMETER_ID.JobEditYOffset:
-                    case PARAMETER_ID.JobEditOriginalOverSize:
+                    case PARAMETER_ID.ORIGINAL_SIZEMETHOD:
+                    case PARAMETER_ID.ORIGINAL_WIDTH:
+                    case PARAMETER_ID.ORIGINAL_LENGHT:
+                    case PARAMETER_ID.ORIGINAL_XOFFSET:
+                    case PARAMETER_ID.ORIGINAL_YOFFSET:
+                    case PARAMETER_ID.ORIGINAL_OVERSIZE:
                         ParameterChangedSinceLastSave = true;
                         break;
                 }
@@ -614,18 +614,18 @@ namespace IxnoRel.StateMachine
             {
                 switch (a.ID)
                 {
-                    case PARAMETER_ID.JobDestinationDestination:
-                    case PARAMETER_ID.JobDestinationScanMode:
-                    case PARAMETER_ID.JobDestinationFileFormat:
-                    case PARAMETER_ID.JobDestinationColorSpaceSetup:
-                    case PARAMETER_ID.JobDestinationColorSpace:
+                    case PARAMETER_ID.DEST_FILEDESTINATION:
+                    case PARAMETER_ID.DEST_SCANMODE:
+                    case PARAMETER_ID.DEST_FILEFORMATTYPE_2016:
+                    case PARAMETER_ID.DEST_PRINTCOLORMANAGEMENTMODE:
+                    case PARAMETER_ID.DEST_FILE_COLOR_SPACE:
                         ParameterChangedSinceLastSave = true;
                         break;
-                    case PARAMETER_ID.JobDestinationRenderingIntent:
+                    case PARAMETER_ID.DEST_FILE_ICC_RENDERING_INTENT:
                         break;
-                    case PARAMETER_ID.JobDestinationFileDeviceIccFile:
+                    case PARAMETER_ID.DEST_FILE_DEVICE_ICC_FILE:
                         break;
-                    case PARAMETER_ID.JobDestinationScale:
+                    case PARAMETER_ID.DEST_OUTPUTSCALE:
                         break;
                 }
 
@@ -974,7 +974,7 @@ namespace IxnoRel.StateMachine
                 }
 
                 // Cleanup
-                options.sourceOptions.scannerOptions.enable16BitToSws = ScannerSettings.Enable16BitFromScannerToSws.Value == OptimizeMethodType.Custom;
+                options.sourceOptions.scannerOptions.enable16BitToSws = ScannerSettings.Enable16BitFromScannerToSws.Value == OptimizeMethodType.QUALITY;
                 // The Import path writes the media offsets a second time after all scan-mode
                 // filters are set up, so the values sent to the scanner are the ones current at
                 // the end of this method.
@@ -1349,17 +1349,17 @@ namespace IxnoRel.StateMachine
             {
                 switch (DestinationSettings.FileColorSpace.Value)
                 {
-                    case ColorSpaceType.DeviceIcc:
+                    case ColorSpaceType.sRGB:
                         colorSpace = 255; // Iso_Lab
                         filterOptions.iccOptions.sourcePath = DestinationSettings.FileDeviceIccFile.Value;
                         filterOptions.iccOptions.targetPath = GalretiaColorManagementInputIcc.IccSRGB;
                         break;
-                    case ColorSpaceType.AdobeRgbIcc:
+                    case ColorSpaceType.AdobeRGB:
                         colorSpace = 255; // Iso_Lab
                         filterOptions.iccOptions.sourcePath = DestinationSettings.FileDeviceIccFile.Value;
                         filterOptions.iccOptions.targetPath = GalretiaColorManagementInputIcc.IccAdobeRGB;
                         break;
-                    case ColorSpaceType.Lab:
+                    case ColorSpaceType.DeviceRGB:
                         colorSpace = 255; // Iso_Lab
                         break;
                     default:

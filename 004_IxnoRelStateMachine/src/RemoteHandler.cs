@@ -1,15 +1,7 @@
 using IxnoRel.Primitives;
 using IxnoRel.TaskEngine;
 using TELSALIA.Logic.IO.FileSystem;
-using TELSALIA.Logic.TaskWrapper.Analysis;
-using TELSALIA.Logic.TaskWrapper.Color;
-using TELSALIA.Logic.TaskWrapper.Communication.Target;
-using TELSALIA.Logic.TaskWrapper.Communication.Target.File;
-using TELSALIA.Logic.TaskWrapper.Communication.Target.Thumbnail;
-using TELSALIA.Logic.TaskWrapper.DatTask;
 using TELSALIA.Logic.TaskWrapper.File;
-using TELSALIA.Logic.TaskWrapper.Geometry;
-using TELSALIA.Logic.TaskWrapper.Optics;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using System;
 using System.Collections.Generic;
@@ -149,7 +141,7 @@ namespace IxnoRel.StateMachine
             // Thumbnails are limited to 2000 in both width and length.
             options.targetOptions.thumbnail.maxWidth = MaxSize;
             options.targetOptions.thumbnail.maxLength = MaxSize;
-            options.targetOptions.thumbnail.file.fileFormat = FileFormatType.JPEG;
+            options.targetOptions.thumbnail.file.fileFormat = FileFormatType.FILETYPE_JPEG;
 
             // ART-6667
             string thumbnailFilename;

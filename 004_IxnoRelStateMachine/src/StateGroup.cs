@@ -6,17 +6,13 @@ using TELSALIA.Logic.TaskWrapper.ImageTransfer;
 using TELSALIA.Logic.TaskWrapper.Scanner;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using IxnoRel.Features;
-using IxnoRel.Features.Features;
 using IxnoRel.Primitives;
 using IxnoRel.Settings;
-using IxnoRel.Settings.Definition.History;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using IxnoRel.TaskEngine;
 using IxnoRel.TaskEngine.Interfaces;
 using IxnoRel.TaskEngine.Property;
-using IxnoRel.Templates;
-using IxnoRel.StateMachine.EventArgs;
 
 namespace IxnoRel.StateMachine
 {

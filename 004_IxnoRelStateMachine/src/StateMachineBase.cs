@@ -367,17 +367,17 @@ namespace IxnoRel.StateMachine
         /// </summary>
         private void InitializeHistoryTypes()
         {
-            stateAnalysingFile.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateAnalysingScan.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateEditFile.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateEditScan.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateEmptyFile.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateEmptyScan.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateExportingFile.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateExportingScan.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateImportingFile.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            stateImportingScan.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
-            statePreviewingScan.HistoryType = StateMachineToolkit.HistoryType.HISTORY_NONE;
+            stateAnalysingFile.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateAnalysingScan.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateEditFile.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateEditScan.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateEmptyFile.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateEmptyScan.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateExportingFile.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateExportingScan.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateImportingFile.HistoryType = StateMachineToolkit.HistoryType.None;
+            stateImportingScan.HistoryType = StateMachineToolkit.HistoryType.None;
+            statePreviewingScan.HistoryType = StateMachineToolkit.HistoryType.None;
         }
 
         private void InitializeInitialStates()

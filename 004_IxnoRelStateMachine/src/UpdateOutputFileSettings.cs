@@ -129,17 +129,17 @@ namespace IxnoRel.StateMachine
             // colour-space choice is ignored and sRGB is used.
             var colorSpace = specsScanner != null && specsScanner.SupportsMultipleColorSpaces
                 ? paramsDestination.FileColorSpace.Value
-                : ColorSpaceType.Srgb;
+                : ColorSpaceType.sRGB;
 
             switch (colorSpace)
             {
-                case ColorSpaceType.Device:
+                case ColorSpaceType.DeviceRGB:
                     return paramsDestination.FileDeviceIccFile.Value;
 
-                case ColorSpaceType.Srgb:
+                case ColorSpaceType.sRGB:
                     return GalretiaColorManagementInputIcc.IccSRGB;
 
-                case ColorSpaceType.AdobeRgb:
+                case ColorSpaceType.AdobeRGB:
                     return GalretiaColorManagementInputIcc.IccAdobeRGB;
 
                 default:

@@ -20,8 +20,8 @@ namespace IxnoRel.StateMachine
         internal static void BwThreshold(ref FilterCollectionOptions options, AdjustBaseSettings adjust, int whitePoint)
         {
             UpdateSettings.SetSharpenSmoothen(ref options, adjust);
-            options.colorDepthOptions.colorDepth = ColorDepthType.ColorDepthBlackWhite;
-            options.colorDepthOptions.bwType = BwType.BwThreshold;
+            options.colorDepthOptions.colorDepth = ColorDepthType.COLORDEPTH_BLACKANDWHITE;
+            options.colorDepthOptions.bwType = BwType.btStandard;
             options.colorDepthOptions.bwThresholdOptions.errorDiffusion = adjust.BwErrorDiffusion.Value.ToTaskType();
             // With Invert set the threshold is mirrored so the same visual cut is kept after the
             // negative is applied, e.g. 100 becomes 155.
@@ -41,8 +41,8 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal static void BwAdaptive(ref FilterCollectionOptions options, AdjustBaseSettings adjust)
         {
-            options.colorDepthOptions.colorDepth = ColorDepthType.ColorDepthBlackWhite;
-            options.colorDepthOptions.bwType = BwType.BwAdaptive;
+            options.colorDepthOptions.colorDepth = ColorDepthType.COLORDEPTH_BLACKANDWHITE;
+            options.colorDepthOptions.bwType = BwType.btAdaptive;
 
             SetSharpenSmoothen(ref options, adjust);
 
@@ -67,7 +67,7 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal static void Color(ref FilterCollectionOptions options, AdjustBaseSettings adjust, double[] printGamma, bool scan, bool outputAs16Bit)
         {
-            options.colorDepthOptions.colorDepth = outputAs16Bit ? ColorDepthType.ColorDepthRgb48 : ColorDepthType.ColorDepthRgb24;
+            options.colorDepthOptions.colorDepth = outputAs16Bit ? ColorDepthType.COLORDEPTH_COLOR48 : ColorDepthType.COLORDEPTH_COLOR24;
 
             SetSharpenSmoothen(ref options, adjust);
             SetColor(ref options, adjust, printGamma);
@@ -79,7 +79,7 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal static void Grayscale(ref FilterCollectionOptions options, AdjustBaseSettings adjust, bool scan, bool outputAs16Bit)
         {
-            options.colorDepthOptions.colorDepth = outputAs16Bit ? ColorDepthType.ColorDepthGray16 : ColorDepthType.ColorDepthGray8;
+            options.colorDepthOptions.colorDepth = outputAs16Bit ? ColorDepthType.COLORDEPTH_GRAY16 : ColorDepthType.COLORDEPTH_GRAY8;
 
             SetSharpenSmoothen(ref options, adjust);
             options.lutOptions.contrast = adjust.Contrast.Value;
@@ -103,8 +103,8 @@ namespace IxnoRel.StateMachine
         internal static void IndexedColor(ref FilterCollectionOptions options, AdjustBaseSettings adjust, double[] printGamma, bool applyIndex, bool outputAs16Bit)
         {
             options.colorDepthOptions.colorDepth = applyIndex
-                ? ColorDepthType.ColorDepthPalette
-                : outputAs16Bit ? ColorDepthType.ColorDepthRgb48 : ColorDepthType.ColorDepthRgb24;
+                ? ColorDepthType.COLORDEPTH_COLORINDEXED8
+                : outputAs16Bit ? ColorDepthType.COLORDEPTH_COLOR48 : ColorDepthType.COLORDEPTH_COLOR24;
 
             if (applyIndex)
             {

@@ -21,7 +21,7 @@ namespace IxnoRel.StateMachine
 
         public string ScannerName { get; internal set; } = "";
 
-        public ScanBitModeType BitMode { get; internal set; } = ScanBitModeType.Rgb;
+        public ScanBitModeType BitMode { get; internal set; } = ScanBitModeType.SCANMODE_24BIT;
 
         public string FilePath { get; internal set; } = "";
 

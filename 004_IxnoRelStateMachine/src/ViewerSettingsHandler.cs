@@ -53,7 +53,7 @@ namespace IxnoRel.StateMachine
             {
                 filterOptions.iccOptions.sourcePath = inputIcc;
                 filterOptions.iccOptions.targetPath = GalretiaColorManagementInputIcc.IccSRGB;
-                filterOptions.iccOptions.intent = IccRenderingIntentType.IccRenderingIntentRelColorimetric;
+                filterOptions.iccOptions.intent = IccRenderingIntentType.RELATIVE_COLORIMETRIC;
 
                 foreach (var handle in viewers.Keys)
                 {

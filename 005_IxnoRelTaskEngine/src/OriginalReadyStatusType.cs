@@ -7,6 +7,7 @@ namespace IxnoRel.TaskEngine
     {
         Ready,
         Moving,
+        NotReadyLoadCorrect,
         NotReady
     }
 }

@@ -18,6 +18,11 @@ namespace IxnoRel.TaskEngine
         Busy_EjectingOriginal = 0x23,
         Busy_ScanningOriginal = 0x24,
         Busy_BasicCalibration = 0x25,
+        Busy_Initialising = 0x26,
+        Busy_MovingPaperForward = 0x27,
+        Busy_MovingPaperBackward = 0x28,
+        Busy_ReadingLocalUsb = 0x29,
+        Busy_WritingLocalUsb = 0x2A,
         Ready_Loaded = 0x30,
         Ready_PaperMoved = 0x31
     }

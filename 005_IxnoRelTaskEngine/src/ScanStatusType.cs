@@ -4,6 +4,6 @@ namespace IxnoRel.TaskEngine {
 	/// </summary>
 	public enum ScanStatusType { 
 		Unknown, ProgrammingMode, Initializing, WarmingUp, Ready, Error, TestMode, SelfTest,
-		Calibrating, AutoAdjusting, Standby
+		Calibrating, AutoAdjusting, Standby, NotExisting
 	}
 }

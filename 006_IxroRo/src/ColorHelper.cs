@@ -5,7 +5,7 @@ namespace IxroRo
 {
     public static class ColorHelper
     {
-        public static Color Lighten(Color color, int percent)
+        public static Color Lighten(this Color color, int percent)
         {
             var max = (byte)color.G;
             if (color.B > max)

@@ -260,9 +260,9 @@ namespace IxroRo
         /// Sets the font of control and all its children to 8.25 pt times the current font scale
         /// factor.
         /// </summary>
-        public static void ScaleFont(System.Windows.Forms.Control control, FontFamily fontFamily = null)
+        public static void ScaleFont(this System.Windows.Forms.Control control, FontFamily fontFamily = null)
         {
-            var scaleFactor = AppMode.CurrentFontScaleFactor;
+            double scaleFactor = AppMode.CurrentFontScaleFactor;
             if (control is Form)
             {
                 // A form's scale is capped so the form, taken at 90 percent of its size, still

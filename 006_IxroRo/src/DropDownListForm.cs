@@ -28,7 +28,7 @@ namespace IxroRo
         private readonly object thisLock = new object();
 
         private System.ComponentModel.IContainer components;
-        private FlowScrollPanel scrollPanel;
+        private WrapScrollPanel scrollPanel;
         public event Action<int> ItemSelected;
 
         public DropDownListForm()
@@ -412,7 +412,7 @@ namespace IxroRo
         }
         private void InitializeComponent()
         {
-            this.scrollPanel = new IxroRo.FlowScrollPanel();
+            this.scrollPanel = new IxroRo.WrapScrollPanel();
             ((System.ComponentModel.ISupportInitialize)(this.scrollPanel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.scrollPanel.PanelMain)).BeginInit();
             this.SuspendLayout();
@@ -433,7 +433,7 @@ namespace IxroRo
             | System.Windows.Forms.AnchorStyles.Right)));
             this.scrollPanel.PanelMain.BorderColor = System.Drawing.Color.Black;
             this.scrollPanel.PanelMain.BorderThickness = 0;
-            this.scrollPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.scrollPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.scrollPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.scrollPanel.PanelMain.Location = new System.Drawing.Point(0, 0);
             this.scrollPanel.PanelMain.ManualLayout = false;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace IxroRo
 {
-	public class FlowContainedPanel : FlowPanel
+	public class FlowContainedPanel : WrapPanel
 	{
 		[Browsable(true), Localizable(true)] // Override to add these attributes
 		public override string Text {

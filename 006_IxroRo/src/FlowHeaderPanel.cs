@@ -28,7 +28,7 @@ namespace IxroRo
         public bool CollapseAllOtherPanels { get; set; } = true;
         private IContainer
             components = null;
-        protected FlowPanel
+        protected WrapPanel
             HeaderPanel,
             MainPanel;
         protected HeaderTextControl
@@ -80,6 +80,8 @@ namespace IxroRo
 
             // The panel starts collapsed, so its content cannot take focus or input.
             MainPanel.Enabled = false;
+            // The header's children are placed by LayoutControls, not by the header panel.
+            HeaderPanel.ManualLayout = true;
         }
         protected override void Dispose(bool disposing)
         {
@@ -96,6 +98,7 @@ namespace IxroRo
         }
         public void EndInit()
         {
+            HeaderPanel.ManualLayout = true;
             SetAppearanceValues();
             Size size = TextRenderer.MeasureText(HeaderLabel.Text, HeaderLabel.Font);
             // This is the same header height rule as in LayoutControls, applied once
@@ -119,14 +122,14 @@ namespace IxroRo
         }
         [Browsable(false),
          DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public FlowPanel PanelHeader
+        public WrapPanel PanelHeader
         {
             get => HeaderPanel;
             set => HeaderPanel = value;
         }
         [Browsable(false),
          DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public FlowPanel PanelMain
+        public WrapPanel PanelMain
         {
             get => MainPanel;
             set => MainPanel = value;
@@ -193,7 +196,7 @@ namespace IxroRo
             // afterwards, once the main panel is enabled and sized.
             LayoutControls();
             Height = maxHeight;
-            ButtonExpand.ButtonSimple = ExpandButtonSimple.Expanded;
+            ButtonExpand.ButtonSimple = ExpandButtonState.Expanded;
             MainPanel.Enabled = true;
             LayoutControls();
             Expanded?.Invoke(this, null);
@@ -205,7 +208,7 @@ namespace IxroRo
             panelState = PanelState.Collapsed;
             Height = headerHeight;
             MainPanel.Enabled = false;
-            ButtonExpand.ButtonSimple = ExpandButtonSimple.Collapsed;
+            ButtonExpand.ButtonSimple = ExpandButtonState.Collapsed;
             LayoutControls();
             Collapsed?.Invoke(this, null);
         }
@@ -300,7 +303,7 @@ namespace IxroRo
                 if (Height >= maxHeight)
                 {
                     panelState = PanelState.Expanded;
-                    ButtonExpand.ButtonSimple = ExpandButtonSimple.Expanded;
+                    ButtonExpand.ButtonSimple = ExpandButtonState.Expanded;
                     Expanded?.Invoke(this, null);
                 }
                 else
@@ -320,7 +323,7 @@ namespace IxroRo
                 {
                     panelState = PanelState.Collapsed;
                     MainPanel.Enabled = false;
-                    ButtonExpand.ButtonSimple = ExpandButtonSimple.Collapsed;
+                    ButtonExpand.ButtonSimple = ExpandButtonState.Collapsed;
                     Collapsed?.Invoke(this, null);
                 }
                 else
@@ -367,6 +370,9 @@ namespace IxroRo
                 _ => Size,
             };
         }
+        private bool ButtonOnLeft =>
+            appearance.ButtonAlignment == Alignment.Left || appearance.ButtonAlignment == Alignment.MiddleLeft;
+
         public void LayoutControls()
         {
             // Layout is skipped entirely while the application UI is still being built.
@@ -391,7 +397,7 @@ namespace IxroRo
                     Width,
                     MainPanel.Height
                 );
-            if (appearance.ButtonAlignment == HorizontalAlignment.Left)
+            if (ButtonOnLeft)
             {
                 ButtonExpand.Location = new Point(
                     appearance.ButtonMargin.Left,
@@ -423,7 +429,7 @@ namespace IxroRo
                         int top = (HeaderLabel.Height < c.Height) ?
                             (c.Margin.Top + HeaderPanel.Padding.Top) :
                             (HeaderLabel.Bottom - c.Height);
-                        if (appearance.ButtonAlignment == HorizontalAlignment.Left)
+                        if (ButtonOnLeft)
                         {
                             // Controls anchored both left and right stretch from the caption to
                             // the far edge, or to the expand button. Other controls sit right next
@@ -529,10 +535,10 @@ namespace IxroRo
         }
         private void InitializeComponent()
         {
-            HeaderPanel = new FlowPanel();
+            HeaderPanel = new WrapPanel();
             ButtonExpand = new FlowPanelExpandButton();
             HeaderLabel = new HeaderTextControl();
-            MainPanel = new FlowPanel();
+            MainPanel = new WrapPanel();
             ((ISupportInitialize)HeaderPanel).BeginInit();
             HeaderPanel.SuspendLayout();
             ((ISupportInitialize)MainPanel).BeginInit();
@@ -544,7 +550,7 @@ namespace IxroRo
             HeaderPanel.BorderThickness = 0;
             HeaderPanel.Controls.Add(ButtonExpand);
             HeaderPanel.Controls.Add(HeaderLabel);
-            HeaderPanel.ControlSortingMethod = FlowPanel.ControlSortingMethodEnum.None;
+            HeaderPanel.ControlSortingMethod = WrapPanel.ControlSortingMethodEnum.None;
             HeaderPanel.Flow = FlowDirection.LeftToRight;
             HeaderPanel.Location = new Point(0, 0);
             HeaderPanel.ManualLayout = false;
@@ -556,7 +562,7 @@ namespace IxroRo
             HeaderPanel.TabIndex = 0;
 
             ButtonExpand.ButtonSize = ExpandButtonSize.VerySmall;
-            ButtonExpand.ButtonSimple = ExpandButtonSimple.Collapsed;
+            ButtonExpand.ButtonSimple = ExpandButtonState.Collapsed;
             ButtonExpand.FlatStyle = FlatStyle.Flat;
             ButtonExpand.ForeColor = Color.Black;
             ButtonExpand.Location = new Point(236, 5);
@@ -577,7 +583,7 @@ namespace IxroRo
 
             MainPanel.BorderColor = Color.Transparent;
             MainPanel.BorderThickness = 0;
-            MainPanel.ControlSortingMethod = FlowPanel.ControlSortingMethodEnum.None;
+            MainPanel.ControlSortingMethod = WrapPanel.ControlSortingMethodEnum.None;
             MainPanel.Flow = FlowDirection.TopDown;
             MainPanel.Location = new Point(0, 19);
             MainPanel.ManualLayout = false;

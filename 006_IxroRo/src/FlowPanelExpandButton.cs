@@ -7,7 +7,7 @@ namespace IxroRo {
     /// Self-drawn plus/minus button; a horizontal bar always, plus a vertical bar when collapsed.
     /// </summary>
     public class FlowPanelExpandButton : Button {
-        private ExpandButtonSimple expandButtonSimple = ExpandButtonSimple.Collapsed;
+        private ExpandButtonState expandButtonSimple = ExpandButtonState.Collapsed;
         private ExpandButtonSize buttonSize;
         private int left;
         private int right;
@@ -45,7 +45,7 @@ namespace IxroRo {
 
 
         [System.ComponentModel.Browsable(true)]
-        public ExpandButtonSimple ButtonSimple {
+        public ExpandButtonState ButtonSimple {
             get { return expandButtonSimple; }
             set {
                 expandButtonSimple = value;
@@ -152,7 +152,7 @@ namespace IxroRo {
             base.OnPaint(e);
             using (Pen p = new Pen(ForeColor)) {
                 e.Graphics.DrawLine(p, left, middle, right, middle);
-                if (expandButtonSimple == ExpandButtonSimple.Collapsed) {
+                if (expandButtonSimple == ExpandButtonState.Collapsed) {
                     e.Graphics.DrawLine(p, middle, left, middle, right);
                 }
             }

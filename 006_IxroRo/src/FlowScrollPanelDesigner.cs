@@ -14,8 +14,8 @@ namespace IxroRo {
 
             // Only PanelMain is opened to the designer; other controls use the base designer
             // behaviour.
-            if (Control is FlowScrollPanel) {
-                FlowScrollPanel ctl = component as FlowScrollPanel;
+            if (Control is WrapScrollPanel) {
+                WrapScrollPanel ctl = component as WrapScrollPanel;
                 EnableDesignMode(ctl.PanelMain, ctl.PanelMain.Name);
             }
         }

@@ -341,7 +341,7 @@ namespace IxroRo
         {
             // Free editions are sent to their own start page only when no page is given or the
             // default page is named (case-insensitive); explicit pages are kept.
-            if ((String.IsNullOrEmpty(page) || page.Equals(defaultHelpPage, StringComparison.OrdinalIgnoreCase)) && Logic.Features.ProductInformation.IsFreeEdition)
+            if ((String.IsNullOrEmpty(page) || page.Equals(defaultHelpPage, StringComparison.OrdinalIgnoreCase)) && IxnoRel.Features.ProductInformation.IsFreeEdition)
                 page = "Main - Free.htm";
             ShowUrl(GetHelpURL(page, section));
         }

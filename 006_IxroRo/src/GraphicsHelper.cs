@@ -172,7 +172,7 @@ namespace IxroRo
             return rect;
         }
 
-        public static void FillRoundedRect(Graphics g, Rectangle rect, int cornerRadius, Brush brush)
+        public static void FillRoundedRect(this Graphics g, Rectangle rect, int cornerRadius, Brush brush)
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
 

@@ -23,7 +23,7 @@ namespace IxroRo {
         /// the contents of this method with the code editor.
         /// </summary>
         private void InitializeComponent() {
-            this.ScrollPanel = new IxroRo.FlowScrollPanel();
+            this.ScrollPanel = new IxroRo.WrapScrollPanel();
             ((System.ComponentModel.ISupportInitialize)(this.ScrollPanel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.ScrollPanel.PanelMain)).BeginInit();
             this.ScrollPanel.SuspendLayout();
@@ -71,7 +71,7 @@ namespace IxroRo {
 
         #endregion
 
-        private FlowScrollPanel ScrollPanel;
+        private WrapScrollPanel ScrollPanel;
 
     }
 }

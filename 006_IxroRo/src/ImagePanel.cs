@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using IxnoRel.Primitives;
-using IxnoRel.Primitives.Culture;
-using IxnoRel.Features;
+using TELSALIA.Logic.OS;
 using System.IO;
 
 namespace IxroRo
@@ -50,7 +48,7 @@ namespace IxroRo
             string test = Convert.ToString(ch);
             // Sign strings come from the OS culture. A sign longer than one character never
             // matches a single char.
-            if (test == OSCulture.NumberFormat.PositiveSign)
+            if (test == Culture.OSCulture.NumberFormat.PositiveSign)
             {
                 return true;
             }
@@ -67,12 +65,12 @@ namespace IxroRo
 
             string test = Convert.ToString(ch);
 
-            if (test == OSCulture.NumberFormat.NegativeSign)
+            if (test == Culture.OSCulture.NumberFormat.NegativeSign)
             {
                 return true;
             }
 
-            if (test == OSCulture.NumberFormat.PositiveSign)
+            if (test == Culture.OSCulture.NumberFormat.PositiveSign)
             {
                 return true;
             }
@@ -89,7 +87,7 @@ namespace IxroRo
 
             string test = Convert.ToString(ch);
 
-            if (test == OSCulture.NumberFormat.NumberDecimalSeparator)
+            if (test == Culture.OSCulture.NumberFormat.NumberDecimalSeparator)
             {
                 return true;
             }

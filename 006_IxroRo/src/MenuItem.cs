@@ -233,7 +233,7 @@ namespace IxroRo
             if (Style == MenuItemStyle.Button || Style == MenuItemStyle.PopUpMenuButton)
                 if (mouseDown || !mouseOver)
                 {
-                    var image = mouseDown ? Resources.spaceBar_4_On : Resources.spaceBar_4_Off;
+                    Image image = mouseDown ? Resources.spaceBar_4_On : Resources.spaceBar_4_Off;
 
                     image = NineGridHelper.TransformNineGridImage(image, DisplayRectangle.Size);
                     e.Graphics.DrawImage(image, DisplayRectangle);

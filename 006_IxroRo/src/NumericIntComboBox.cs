@@ -5,7 +5,7 @@ using IxroRo.TouchSupport;
 
 namespace IxroRo
 {
-    public class NumericIntComboBox : ComboBox
+    public class NumericIntComboBox : System.Windows.Forms.ComboBox
     {
         private Timer timer = new Timer();
         private int validationDelay = 2000;

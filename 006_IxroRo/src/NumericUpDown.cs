@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Globalization;
-using IxroRo.Forms;
 using IxroRo.TouchSupport;
 
 namespace IxroRo

@@ -45,6 +45,27 @@ namespace IxroRo
 
     public FlowDirection Flow { get; set; }
 
+    /// <summary>
+    /// Order in which the children are placed. Every value keeps the order of Controls, which is
+    /// the order the designer added them in.
+    /// </summary>
+    public enum ControlSortingMethodEnum
+    {
+      None,
+      DockInOrder,
+      Width,
+      UseControlOrder,
+      Auto,
+      DontSort
+    }
+
+    public ControlSortingMethodEnum ControlSortingMethod { get; set; }
+
+    /// <summary>
+    /// When set, the panel places no children itself; its owner lays them out.
+    /// </summary>
+    public bool ManualLayout { get; set; }
+
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     [Browsable(false)]
     public override bool AutoSize
@@ -71,17 +92,92 @@ namespace IxroRo
     protected override void OnResize(EventArgs eventargs)
     {
       base.OnResize(eventargs);
-      if (this.Flow == FlowDirection.LeftToRight)
-      {
-        this.LayoutControlsLeftToRight(false);
-      }
+      this.LayoutControls();
     }
 
     protected override void OnLayout(LayoutEventArgs e)
     {
+      this.LayoutControls();
+    }
+
+    private void LayoutControls()
+    {
+      if (this.ManualLayout)
+      {
+        return;
+      }
+
       if (this.Flow == FlowDirection.LeftToRight)
       {
         this.LayoutControlsLeftToRight(false);
+      }
+      else if (this.Flow == FlowDirection.TopDown)
+      {
+        this.LayoutControlsTopDown(false);
+      }
+    }
+
+    /// <summary>
+    /// Stacks the visible children one under the other, each as wide as the panel less the
+    /// padding and its own margins, and fits the height to them. With padding 1, width 100 and
+    /// children 20 and 30 high, they sit at y 1 and 21, 98 wide, and the height becomes 52.
+    /// </summary>
+    public int LayoutControlsTopDown(bool force)
+    {
+      if (AppMode.InitalizingUI)
+      {
+        return this.Height;
+      }
+
+      if (this.doingLayout && !force)
+      {
+        return this.Height;
+      }
+
+      this.doingLayout = true;
+      try
+      {
+        if (this.Parent != null)
+        {
+          this.Width = this.Parent.Width - this.Parent.Padding.Size.Width;
+        }
+
+        int y = this.Padding.Top;
+        int currentTabIndex = 0;
+
+        foreach (Control control in this.Controls)
+        {
+          control.TabIndex = currentTabIndex++;
+
+          if (!control.Visible)
+          {
+            continue;
+          }
+
+          control.SetBounds(
+            this.Padding.Left + control.Margin.Left,
+            y + control.Margin.Top,
+            Math.Max(0, this.Width - this.Padding.Horizontal - control.Margin.Horizontal),
+            control.Height);
+          y = control.Bottom + control.Margin.Bottom;
+        }
+
+        int maxY = y + this.Padding.Bottom;
+        if (this.DesignMode && maxY == this.Padding.Size.Height)
+        {
+          maxY = 80;
+        }
+
+        if (this.AutoSize)
+        {
+          this.Height = maxY;
+        }
+
+        return maxY;
+      }
+      finally
+      {
+        this.doingLayout = false;
       }
     }
 

@@ -4,9 +4,15 @@ namespace IxroRo
   using System.ComponentModel;
   using System.Drawing;
   using System.Windows.Forms;
+  using IxroRo.TouchSupport;
 
-  public partial class WrapScrollPanel : UserControl, ISupportInitialize
+  public partial class WrapScrollPanel : UserControl, ISupportInitialize, ITouchScroll
   {
+    /// <summary>
+    /// When false, the touch-mode scroll buttons are never shown, by any panel.
+    /// </summary>
+    public static bool AllowScrollButtons { get; set; } = true;
+
     /// <summary>
     /// Raised on every change of the scroll value, always as EndScroll, with the new value.
     /// </summary>
@@ -366,6 +372,15 @@ namespace IxroRo
       this.LayoutControls();
     }
 
+    /// <summary>
+    /// Scrolls the content by a number of pixels, down for a positive change, within the same
+    /// limits as the wheel.
+    /// </summary>
+    public void PixelScroll(int change)
+    {
+      this.SetScrollBarValue(this.ScrollBar.Value + change);
+    }
+
     public void ScrollUpLargeChange()
     {
       // One step is the first child's height plus its vertical margins, so there must be at least
@@ -381,7 +396,7 @@ namespace IxroRo
     private void SetScrollButtons()
     {
       // Touch buttons appear only when the content is taller than the control.
-      if (AppMode.TouchMode && this.MainPanel.Height > this.Height)
+      if (AllowScrollButtons && AppMode.TouchMode && this.MainPanel.Height > this.Height)
       {
         int width = 45;
         int height = 33;

@@ -5,7 +5,7 @@ namespace Galretia.SetupPanel {
     public partial class AccountingControl : UserControl {
         private System.ComponentModel.IContainer components;
         private IxroRo.FlowPanelAppearance flowPanelAppearance;
-        private IxroRo.FlowPanel flowPanel;
+        private IxroRo.WrapPanel flowPanel;
         private IxroRo.FlowHeaderPanel flowPanelHeaderAccount;
         private IxroRo.TableLayoutPanelSimple tableLayoutPanel1;
         private IxroRo.ButtonSimple buttonStatistics;
@@ -48,7 +48,7 @@ namespace Galretia.SetupPanel {
             this.textBoxAccountComments = new IxroRo.TextBoxSimple();
             this.buttonStatistics = new IxroRo.ButtonSimple();
             this.accountNameMenu = new IxroRo.ComboBox();
-            this.flowPanel = new IxroRo.FlowPanel();
+            this.flowPanel = new IxroRo.WrapPanel();
             this.helpProvider = new IxroRo.GalretiaHelpProvider(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.flowPanelHeaderAccount)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.flowPanelHeaderAccount.PanelHeader)).BeginInit();
@@ -77,7 +77,7 @@ namespace Galretia.SetupPanel {
             this.flowPanelHeaderAccount.PanelHeader.BorderColor = System.Drawing.Color.FromArgb(140, 140, 150);
             this.flowPanelHeaderAccount.PanelHeader.BorderThickness = 1;
             this.flowPanelHeaderAccount.PanelHeader.Controls.Add(this.AccountDropDownMenu);
-            this.flowPanelHeaderAccount.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.flowPanelHeaderAccount.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.flowPanelHeaderAccount.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.helpProvider.SetHelpPage(this.flowPanelHeaderAccount.PanelHeader, "Main.htm");
             this.helpProvider.SetHelpSection(this.flowPanelHeaderAccount.PanelHeader, "AccountingAccount");
@@ -93,7 +93,7 @@ namespace Galretia.SetupPanel {
             this.flowPanelHeaderAccount.PanelMain.BorderColor = System.Drawing.Color.FromArgb(140, 140, 150);
             this.flowPanelHeaderAccount.PanelMain.BorderThickness = 1;
             this.flowPanelHeaderAccount.PanelMain.Controls.Add(this.tableLayoutPanel1);
-            this.flowPanelHeaderAccount.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.flowPanelHeaderAccount.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(this.flowPanelHeaderAccount.PanelMain, "flowPanelHeaderAccount.MainPanel");
             this.flowPanelHeaderAccount.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.flowPanelHeaderAccount.PanelMain.ManualLayout = false;
@@ -218,7 +218,7 @@ namespace Galretia.SetupPanel {
             this.flowPanel.BorderColor = System.Drawing.Color.Black;
             this.flowPanel.BorderThickness = 0;
             this.flowPanel.Controls.Add(this.flowPanelHeaderAccount);
-            this.flowPanel.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.flowPanel.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.flowPanel.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.flowPanel.ForeColor = System.Drawing.Color.Black;
             this.flowPanel.ManualLayout = false;

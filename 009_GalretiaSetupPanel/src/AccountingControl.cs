@@ -4,14 +4,14 @@ namespace Galretia.SetupPanel
     using System.Collections.Generic;
     using System.Windows.Forms;
     using IxroRo;
-    using Galretia.EmbeddedSetup;
+    using TELSALIA.Logic.OS;
     using IxnoRel.Primitives.History;
     using IxnoRel.Settings.Group;
     using IxnoRel.StateMachine;
     using Galretia.SetupPanel.Dialogs;
     using GalretiaLog;
     using Application = IxnoRel.StateMachine.BusinessEngine;
-    using FlowPanel = IxroRo.FlowPanel;
+    using FlowPanel = IxroRo.WrapPanel;
 
     public partial class AccountingControl : UserControl
     {
@@ -53,7 +53,7 @@ namespace Galretia.SetupPanel
         /// </summary>
         private void FixCheckBoxSize(object sender, EventArgs e)
         {
-            if (!EmbeddedOptions.IsEmbeddedEdition)
+            if (!SystemOptions.IsEmbeddedEdition)
             {
                 // we should apply this fix only if we're an embedded edition.
                 return;

@@ -20,7 +20,7 @@ namespace Galretia.SetupPanel
         private System.Windows.Forms.Button LogFileButton;
         private IxroRo.HelpProvider HelpProvider;
         private IxroRo.FlowPanelAppearance flowPanelAppearance1;
-        private IxroRo.FlowPanel flowPanel1;
+        private IxroRo.WrapPanel flowPanel1;
         private IxroRo.FlowHeaderPanel LoggingFlowPanel;
 
         private Galretia.BusinessEngine.GalretiaBusinessEngine engine;
@@ -54,7 +54,7 @@ namespace Galretia.SetupPanel
             this.LogCheckBox = new IxroRo.CheckBoxSimple();
             this.LogTextBox = new IxroRo.TextBoxSimple();
             this.HelpProvider = new IxroRo.HelpProvider(this.components);
-            this.flowPanel1 = new IxroRo.FlowPanel();
+            this.flowPanel1 = new IxroRo.WrapPanel();
             ((System.ComponentModel.ISupportInitialize)(this.LoggingFlowPanel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.LoggingFlowPanel.PanelHeader)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.LoggingFlowPanel.PanelMain)).BeginInit();

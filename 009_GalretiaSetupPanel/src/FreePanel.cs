@@ -9,7 +9,6 @@ using IxnoRel.TaskEngine;
 using Galretia.SetupPanel.FormatControl;
 using Galretia.SetupPanel.Properties;
 using TELSALIA.Logic.IO.FileSystem;
-using TELSALIA.Logic.TaskWrapper.Common;
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -409,7 +408,7 @@ namespace Galretia.SetupPanel
 			}
 
 			// Only validate if destination is Folder
-			if (!viewModel.IsDestination(FileDestinationType.Folder))
+			if (!viewModel.IsDestination(FileDestinationType.FOLDER))
 			{
 				return;
 			}
@@ -540,7 +539,7 @@ namespace Galretia.SetupPanel
 		private void UpdateDestinationControlsVisibility()
 		{
 			var isTwain = viewModel.IsTwain.Value;
-			var isFolder = !isTwain && (viewModel.FileDestination.Value == FileDestinationType.Folder);
+			var isFolder = !isTwain && (viewModel.FileDestination.Value == FileDestinationType.FOLDER);
 
 			folderLabel.Visible = isFolder;
 			folderNameTextBox.Visible = isFolder;

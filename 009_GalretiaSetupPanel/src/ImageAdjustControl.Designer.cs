@@ -119,7 +119,7 @@ namespace Galretia.SetupPanel
             this.cropViewControl = new Galretia.SetupPanel.SubPanels.CropViewControl();
             this.ToolTip = new System.Windows.Forms.ToolTip(this.components);
             this.paletteChangeColorDialog = new System.Windows.Forms.ColorDialog();
-            this.imageAdjustFlowPanel = new IxroRo.FlowPanel();
+            this.imageAdjustFlowPanel = new IxroRo.WrapPanel();
             ((System.ComponentModel.ISupportInitialize)(this.ImageTypeHeaderPanel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.ImageTypeHeaderPanel.PanelHeader)).BeginInit();
             this.ImageTypeHeaderPanel.PanelHeader.SuspendLayout();
@@ -226,7 +226,7 @@ namespace Galretia.SetupPanel
             this.ImageTypeHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ImageTypeHeaderPanel.PanelHeader.BorderThickness = 0;
             this.ImageTypeHeaderPanel.PanelHeader.Controls.Add(this.ImageTypeDropMenu);
-            this.ImageTypeHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ImageTypeHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ImageTypeHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ImageTypeHeaderPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.ImageTypeHeaderPanel.PanelHeader.ManualLayout = false;
@@ -239,7 +239,7 @@ namespace Galretia.SetupPanel
             this.ImageTypeHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             this.ImageTypeHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ImageTypeHeaderPanel.PanelMain.BorderThickness = 1;
-            this.ImageTypeHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ImageTypeHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             resources.ApplyResources(this.ImageTypeHeaderPanel.PanelMain, "ImageTypeHeaderPanel.MainPanel");
             this.ImageTypeHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ImageTypeHeaderPanel.PanelMain.ManualLayout = false;
@@ -291,7 +291,7 @@ namespace Galretia.SetupPanel
             this.PaletteFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.PaletteFlowPanel.PanelHeader.BorderThickness = 0;
             this.PaletteFlowPanel.PanelHeader.Controls.Add(this.PaletteHeaderLabel);
-            this.PaletteFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.PaletteFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.PaletteFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.PaletteFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.PaletteFlowPanel.PanelHeader.ManualLayout = false;
@@ -311,7 +311,7 @@ namespace Galretia.SetupPanel
             this.PaletteFlowPanel.PanelMain.Controls.Add(this.PanelIndexedAuto);
             this.PaletteFlowPanel.PanelMain.Controls.Add(this.IndexedManualRadioButton);
             this.PaletteFlowPanel.PanelMain.Controls.Add(this.PanelIndexedManual);
-            this.PaletteFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.PaletteFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.PaletteFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.PaletteFlowPanel.PanelMain.ManualLayout = false;
             this.PaletteFlowPanel.PanelMain.Name = "MainPanel";
@@ -553,7 +553,7 @@ namespace Galretia.SetupPanel
             this.LevelsFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.LevelsFlowPanel.PanelHeader.BorderThickness = 0;
             this.LevelsFlowPanel.PanelHeader.Controls.Add(this.LevelsDropDownMenu);
-            this.LevelsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.LevelsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.LevelsFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.LevelsFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.LevelsFlowPanel.PanelHeader.ManualLayout = false;
@@ -572,7 +572,7 @@ namespace Galretia.SetupPanel
             this.LevelsFlowPanel.PanelMain.Controls.Add(this.tableNegative);
             this.LevelsFlowPanel.PanelMain.Controls.Add(this.horizontalLine3);
             this.LevelsFlowPanel.PanelMain.Controls.Add(this.AdvancedLevelsFlowPanel);
-            this.LevelsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.LevelsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.LevelsFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.LevelsFlowPanel.PanelMain.ManualLayout = false;
             this.LevelsFlowPanel.PanelMain.Name = "MainPanel";
@@ -606,7 +606,7 @@ namespace Galretia.SetupPanel
             this.ColorHistogramFlowPanel.PanelHeader.BackColor = System.Drawing.Color.Transparent;
             this.ColorHistogramFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ColorHistogramFlowPanel.PanelHeader.BorderThickness = 1;
-            this.ColorHistogramFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ColorHistogramFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ColorHistogramFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ColorHistogramFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.White;
             this.ColorHistogramFlowPanel.PanelHeader.ManualLayout = false;
@@ -621,7 +621,7 @@ namespace Galretia.SetupPanel
             this.ColorHistogramFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ColorHistogramFlowPanel.PanelMain.BorderThickness = 1;
             this.ColorHistogramFlowPanel.PanelMain.Controls.Add(this.ColorHistogram);
-            this.ColorHistogramFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ColorHistogramFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ColorHistogramFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ColorHistogramFlowPanel.PanelMain.ManualLayout = false;
             this.ColorHistogramFlowPanel.PanelMain.Name = "MainPanel";
@@ -902,7 +902,7 @@ namespace Galretia.SetupPanel
             this.AdvancedLevelsFlowPanel.PanelHeader.BackColor = System.Drawing.Color.Transparent;
             this.AdvancedLevelsFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.AdvancedLevelsFlowPanel.PanelHeader.BorderThickness = 1;
-            this.AdvancedLevelsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.AdvancedLevelsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.AdvancedLevelsFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.AdvancedLevelsFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.White;
             this.AdvancedLevelsFlowPanel.PanelHeader.ManualLayout = false;
@@ -917,7 +917,7 @@ namespace Galretia.SetupPanel
             this.AdvancedLevelsFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.AdvancedLevelsFlowPanel.PanelMain.BorderThickness = 1;
             this.AdvancedLevelsFlowPanel.PanelMain.Controls.Add(this.tableColorLevelsAdvanced);
-            this.AdvancedLevelsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.AdvancedLevelsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.AdvancedLevelsFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.AdvancedLevelsFlowPanel.PanelMain.ManualLayout = false;
             this.AdvancedLevelsFlowPanel.PanelMain.Name = "MainPanel";
@@ -1015,7 +1015,7 @@ namespace Galretia.SetupPanel
             this.OutputSizeFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.OutputSizeFlowPanel.PanelHeader.BorderThickness = 0;
             this.OutputSizeFlowPanel.PanelHeader.Controls.Add(this.OutputSizeDropDownMenu);
-            this.OutputSizeFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.OutputSizeFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.OutputSizeFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.OutputSizeFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.OutputSizeFlowPanel.PanelHeader.ManualLayout = false;
@@ -1030,7 +1030,7 @@ namespace Galretia.SetupPanel
             this.OutputSizeFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.OutputSizeFlowPanel.PanelMain.BorderThickness = 0;
             this.OutputSizeFlowPanel.PanelMain.Controls.Add(this.OutputSizeTableLayoutPanel);
-            this.OutputSizeFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.OutputSizeFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.OutputSizeFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.OutputSizeFlowPanel.PanelMain.ManualLayout = false;
             this.OutputSizeFlowPanel.PanelMain.Name = "MainPanel";
@@ -1209,7 +1209,7 @@ namespace Galretia.SetupPanel
             this.RotationMirrorFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.RotationMirrorFlowPanel.PanelHeader.BorderThickness = 0;
             this.RotationMirrorFlowPanel.PanelHeader.Controls.Add(this.RotationTableLayoutPanel);
-            this.RotationMirrorFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.RotationMirrorFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.RotationMirrorFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.RotationMirrorFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.RotationMirrorFlowPanel.PanelHeader.ManualLayout = false;
@@ -1223,7 +1223,7 @@ namespace Galretia.SetupPanel
             this.RotationMirrorFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.RotationMirrorFlowPanel.PanelMain.BorderThickness = 1;
             this.RotationMirrorFlowPanel.PanelMain.Controls.Add(this.RotateMirrorTableLayoutPanel);
-            this.RotationMirrorFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.RotationMirrorFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             resources.ApplyResources(this.RotationMirrorFlowPanel.PanelMain, "RotationMirrorFlowPanel.MainPanel");
             this.RotationMirrorFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.RotationMirrorFlowPanel.PanelMain.ManualLayout = false;
@@ -1397,7 +1397,7 @@ namespace Galretia.SetupPanel
             this.SharpenBlurFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.SharpenBlurFlowPanel.PanelHeader.BorderThickness = 0;
             this.SharpenBlurFlowPanel.PanelHeader.Controls.Add(this.FilterDropDownMenu);
-            this.SharpenBlurFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.SharpenBlurFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.SharpenBlurFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.SharpenBlurFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.SharpenBlurFlowPanel.PanelHeader.ManualLayout = false;
@@ -1418,7 +1418,7 @@ namespace Galretia.SetupPanel
             this.SharpenBlurFlowPanel.PanelMain.Controls.Add(this.SmoothenLabel);
             this.SharpenBlurFlowPanel.PanelMain.Controls.Add(this.SmoothenIntensitySlider);
             this.SharpenBlurFlowPanel.PanelMain.Controls.Add(this.SmoothenRadiusSlider);
-            this.SharpenBlurFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.SharpenBlurFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.SharpenBlurFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.SharpenBlurFlowPanel.PanelMain.ManualLayout = false;
             this.SharpenBlurFlowPanel.PanelMain.Name = "MainPanel";
@@ -1585,7 +1585,7 @@ namespace Galretia.SetupPanel
             this.ColorFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ColorFlowPanel.PanelHeader.BorderThickness = 0;
             this.ColorFlowPanel.PanelHeader.Controls.Add(this.ColorDropDownMenu);
-            this.ColorFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ColorFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ColorFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ColorFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.ColorFlowPanel.PanelHeader.ManualLayout = false;
@@ -1603,7 +1603,7 @@ namespace Galretia.SetupPanel
             this.ColorFlowPanel.PanelMain.Controls.Add(this.BalanceGSlider);
             this.ColorFlowPanel.PanelMain.Controls.Add(this.BalanceBSlider);
             this.ColorFlowPanel.PanelMain.Controls.Add(this.tableLayoutPanelSimple2);
-            this.ColorFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ColorFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ColorFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ColorFlowPanel.PanelMain.ManualLayout = false;
             this.ColorFlowPanel.PanelMain.Name = "MainPanel";
@@ -1766,7 +1766,7 @@ namespace Galretia.SetupPanel
             this.ThresholdingFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ThresholdingFlowPanel.PanelHeader.BorderThickness = 0;
             this.ThresholdingFlowPanel.PanelHeader.Controls.Add(this.ThresholdingDropDownMenu);
-            this.ThresholdingFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ThresholdingFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ThresholdingFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ThresholdingFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.ThresholdingFlowPanel.PanelHeader.ManualLayout = false;
@@ -1781,7 +1781,7 @@ namespace Galretia.SetupPanel
             this.ThresholdingFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ThresholdingFlowPanel.PanelMain.BorderThickness = 0;
             this.ThresholdingFlowPanel.PanelMain.Controls.Add(this.bwaLevels);
-            this.ThresholdingFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.ThresholdingFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.ThresholdingFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ThresholdingFlowPanel.PanelMain.ManualLayout = false;
             this.ThresholdingFlowPanel.PanelMain.Name = "MainPanel";
@@ -1822,7 +1822,7 @@ namespace Galretia.SetupPanel
             this.BWThresholdFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.BWThresholdFlowPanel.PanelHeader.BorderThickness = 0;
             this.BWThresholdFlowPanel.PanelHeader.Controls.Add(this.BWThresholdingDropDownMenu);
-            this.BWThresholdFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.BWThresholdFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.BWThresholdFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.BWThresholdFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.BWThresholdFlowPanel.PanelHeader.ManualLayout = false;
@@ -1837,7 +1837,7 @@ namespace Galretia.SetupPanel
             this.BWThresholdFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.BWThresholdFlowPanel.PanelMain.BorderThickness = 0;
             this.BWThresholdFlowPanel.PanelMain.Controls.Add(this.tableBWNegative);
-            this.BWThresholdFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.BWThresholdFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.BWThresholdFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.BWThresholdFlowPanel.PanelMain.ManualLayout = false;
             this.BWThresholdFlowPanel.PanelMain.Name = "MainPanel";
@@ -1883,7 +1883,7 @@ namespace Galretia.SetupPanel
             this.BWHistogramFlowPanel.PanelHeader.BackColor = System.Drawing.Color.Transparent;
             this.BWHistogramFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.BWHistogramFlowPanel.PanelHeader.BorderThickness = 0;
-            this.BWHistogramFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.BWHistogramFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.BWHistogramFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.BWHistogramFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.White;
             this.BWHistogramFlowPanel.PanelHeader.ManualLayout = false;
@@ -1898,7 +1898,7 @@ namespace Galretia.SetupPanel
             this.BWHistogramFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.BWHistogramFlowPanel.PanelMain.BorderThickness = 1;
             this.BWHistogramFlowPanel.PanelMain.Controls.Add(this.BWHistogram);
-            this.BWHistogramFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.BWHistogramFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.BWHistogramFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.BWHistogramFlowPanel.PanelMain.ManualLayout = false;
             this.BWHistogramFlowPanel.PanelMain.Name = "MainPanel";
@@ -2044,7 +2044,7 @@ namespace Galretia.SetupPanel
             this.CropPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.CropPanel.PanelHeader.BorderThickness = 0;
             this.CropPanel.PanelHeader.Controls.Add(this.CropDropDownMenu);
-            this.CropPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.CropPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.CropPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.CropPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.CropPanel.PanelHeader.ManualLayout = false;
@@ -2059,7 +2059,7 @@ namespace Galretia.SetupPanel
             this.CropPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.CropPanel.PanelMain.BorderThickness = 0;
             this.CropPanel.PanelMain.Controls.Add(this.cropViewControl);
-            this.CropPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.CropPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.CropPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.CropPanel.PanelMain.ManualLayout = false;
             this.CropPanel.PanelMain.Name = "MainPanel";
@@ -2101,7 +2101,7 @@ namespace Galretia.SetupPanel
             this.imageAdjustFlowPanel.Controls.Add(this.RotationMirrorFlowPanel);
             this.imageAdjustFlowPanel.Controls.Add(this.CropPanel);
             this.imageAdjustFlowPanel.Controls.Add(this.OutputSizeFlowPanel);
-            this.imageAdjustFlowPanel.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DockInOrder;
+            this.imageAdjustFlowPanel.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DockInOrder;
             this.imageAdjustFlowPanel.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.imageAdjustFlowPanel.ForeColor = System.Drawing.Color.Transparent;
             this.imageAdjustFlowPanel.ManualLayout = false;

@@ -157,7 +157,7 @@ namespace Galretia.SetupPanel
 
         private FlowPanelAppearance flowPanelAppearance1;
 
-        private FlowPanel imageAdjustFlowPanel;
+        private WrapPanel imageAdjustFlowPanel;
 
         private FlowHeaderPanel OutputSizeFlowPanel;
 

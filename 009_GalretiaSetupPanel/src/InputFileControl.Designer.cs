@@ -47,7 +47,7 @@ namespace Galretia.SetupPanel
             this.SizeTextBox = new IxroRo.TextBoxSimple();
             this.label1 = new System.Windows.Forms.Label();
             this.ToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.flowPanel1 = new IxroRo.FlowPanel();
+            this.flowPanel1 = new IxroRo.WrapPanel();
             ((System.ComponentModel.ISupportInitialize)(this.PropertiesFlowPanel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.PropertiesFlowPanel.PanelHeader)).BeginInit();
             this.PropertiesFlowPanel.PanelHeader.SuspendLayout();
@@ -93,7 +93,7 @@ namespace Galretia.SetupPanel
             this.PropertiesFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.White;
             this.PropertiesFlowPanel.PanelHeader.BorderThickness = 0;
             this.PropertiesFlowPanel.PanelHeader.Controls.Add(this.FileNameHeaderTextBox);
-            this.PropertiesFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.PropertiesFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.PropertiesFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.PropertiesFlowPanel.PanelHeader.ManualLayout = false;
             this.PropertiesFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -107,7 +107,7 @@ namespace Galretia.SetupPanel
             this.PropertiesFlowPanel.PanelMain.BorderColor = System.Drawing.Color.White;
             this.PropertiesFlowPanel.PanelMain.BorderThickness = 0;
             this.PropertiesFlowPanel.PanelMain.Controls.Add(this.PropertiesLayoutPanel);
-            this.PropertiesFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.PropertiesFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.PropertiesFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.PropertiesFlowPanel.PanelMain.ManualLayout = false;
             this.PropertiesFlowPanel.PanelMain.Name = "MainPanel";
@@ -253,7 +253,7 @@ namespace Galretia.SetupPanel
             this.flowPanel1.BorderColor = System.Drawing.Color.Transparent;
             this.flowPanel1.BorderThickness = 0;
             this.flowPanel1.Controls.Add(this.PropertiesFlowPanel);
-            this.flowPanel1.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.flowPanel1.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.flowPanel1.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.flowPanel1.ManualLayout = false;
             this.flowPanel1.Name = "flowPanel1";
@@ -306,7 +306,7 @@ namespace Galretia.SetupPanel
         private IxroRo.TextBoxSimple SizeTextBox;
         private System.Windows.Forms.Label label1;
         private IxroRo.FlowPanelAppearance flowPanelAppearance1;
-        private IxroRo.FlowPanel flowPanel1;
+        private IxroRo.WrapPanel flowPanel1;
         private IxroRo.FlowHeaderPanel PropertiesFlowPanel;
     }
 }

@@ -19,7 +19,7 @@ namespace Galretia.SetupPanel
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainControl));
-            this.ScrollPanel = new IxroRo.FlowScrollPanel();
+            this.ScrollPanel = new IxroRo.WrapScrollPanel();
             this.ScanFlowPanel = new IxroRo.FlowHeaderPanel();
             this.flowPanelAppearance1 = new IxroRo.FlowPanelAppearance(this.components);
             this.FileInputFileFlowPanel = new IxroRo.FlowHeaderPanel();
@@ -110,7 +110,7 @@ namespace Galretia.SetupPanel
             this.ScrollPanel.PanelMain.Controls.Add(this.CopyPrintFlowPanel);
             this.ScrollPanel.PanelMain.Controls.Add(this.FilePrintFlowPanel);
             this.ScrollPanel.PanelMain.Controls.Add(this.AccountingFlowPanel);
-            this.ScrollPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScrollPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScrollPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ScrollPanel.PanelMain.ManualLayout = false;
             this.ScrollPanel.PanelMain.Name = "MainPanel";
@@ -134,7 +134,7 @@ namespace Galretia.SetupPanel
             this.ScanFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ScanFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.ScanFlowPanel.PanelHeader.BorderThickness = 0;
-            this.ScanFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScanFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScanFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ScanFlowPanel.PanelHeader.ManualLayout = false;
             this.ScanFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -148,7 +148,7 @@ namespace Galretia.SetupPanel
             this.ScanFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ScanFlowPanel.PanelMain.BorderThickness = 1;
             this.ScanFlowPanel.PanelMain.Controls.Add(this.ScanControl);
-            this.ScanFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScanFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScanFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ScanFlowPanel.PanelMain.ManualLayout = false;
             this.ScanFlowPanel.PanelMain.Name = "MainPanel";
@@ -189,7 +189,7 @@ namespace Galretia.SetupPanel
             this.FileInputFileFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.FileInputFileFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.FileInputFileFlowPanel.PanelHeader.BorderThickness = 0;
-            this.FileInputFileFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FileInputFileFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FileInputFileFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.FileInputFileFlowPanel.PanelHeader.ManualLayout = false;
             this.FileInputFileFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -203,7 +203,7 @@ namespace Galretia.SetupPanel
             this.FileInputFileFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.FileInputFileFlowPanel.PanelMain.BorderThickness = 0;
             this.FileInputFileFlowPanel.PanelMain.Controls.Add(this.FileInputFileControl);
-            this.FileInputFileFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FileInputFileFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FileInputFileFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.FileInputFileFlowPanel.PanelMain.ManualLayout = false;
             this.FileInputFileFlowPanel.PanelMain.Name = "MainPanel";
@@ -224,7 +224,7 @@ namespace Galretia.SetupPanel
             this.ScanImageAdjustFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ScanImageAdjustFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.ScanImageAdjustFlowPanel.PanelHeader.BorderThickness = 0;
-            this.ScanImageAdjustFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScanImageAdjustFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScanImageAdjustFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ScanImageAdjustFlowPanel.PanelHeader.ManualLayout = false;
             this.ScanImageAdjustFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -238,7 +238,7 @@ namespace Galretia.SetupPanel
             this.ScanImageAdjustFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ScanImageAdjustFlowPanel.PanelMain.BorderThickness = 1;
             this.ScanImageAdjustFlowPanel.PanelMain.Controls.Add(this.ScanImageAdjustControl);
-            this.ScanImageAdjustFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScanImageAdjustFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScanImageAdjustFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ScanImageAdjustFlowPanel.PanelMain.ManualLayout = false;
             this.ScanImageAdjustFlowPanel.PanelMain.Name = "MainPanel";
@@ -259,7 +259,7 @@ namespace Galretia.SetupPanel
             this.FileImageAdjustFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.FileImageAdjustFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.FileImageAdjustFlowPanel.PanelHeader.BorderThickness = 0;
-            this.FileImageAdjustFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FileImageAdjustFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FileImageAdjustFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.FileImageAdjustFlowPanel.PanelHeader.ManualLayout = false;
             this.FileImageAdjustFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -273,7 +273,7 @@ namespace Galretia.SetupPanel
             this.FileImageAdjustFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.FileImageAdjustFlowPanel.PanelMain.BorderThickness = 1;
             this.FileImageAdjustFlowPanel.PanelMain.Controls.Add(this.FileImageAdjustControl);
-            this.FileImageAdjustFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FileImageAdjustFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FileImageAdjustFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.FileImageAdjustFlowPanel.PanelMain.ManualLayout = false;
             this.FileImageAdjustFlowPanel.PanelMain.Name = "MainPanel";
@@ -294,7 +294,7 @@ namespace Galretia.SetupPanel
             this.ScanOutputFileFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ScanOutputFileFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.ScanOutputFileFlowPanel.PanelHeader.BorderThickness = 0;
-            this.ScanOutputFileFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScanOutputFileFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScanOutputFileFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ScanOutputFileFlowPanel.PanelHeader.ManualLayout = false;
             this.ScanOutputFileFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -308,7 +308,7 @@ namespace Galretia.SetupPanel
             this.ScanOutputFileFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ScanOutputFileFlowPanel.PanelMain.BorderThickness = 1;
             this.ScanOutputFileFlowPanel.PanelMain.Controls.Add(this.ScanOutputFileControl);
-            this.ScanOutputFileFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.ScanOutputFileFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.ScanOutputFileFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ScanOutputFileFlowPanel.PanelMain.ManualLayout = false;
             this.ScanOutputFileFlowPanel.PanelMain.Name = "MainPanel";
@@ -329,7 +329,7 @@ namespace Galretia.SetupPanel
             this.FileOutputFileFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.FileOutputFileFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.FileOutputFileFlowPanel.PanelHeader.BorderThickness = 0;
-            this.FileOutputFileFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FileOutputFileFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FileOutputFileFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.FileOutputFileFlowPanel.PanelHeader.ManualLayout = false;
             this.FileOutputFileFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -343,7 +343,7 @@ namespace Galretia.SetupPanel
             this.FileOutputFileFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.FileOutputFileFlowPanel.PanelMain.BorderThickness = 1;
             this.FileOutputFileFlowPanel.PanelMain.Controls.Add(this.FileOutputFileControl);
-            this.FileOutputFileFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FileOutputFileFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FileOutputFileFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.FileOutputFileFlowPanel.PanelMain.ManualLayout = false;
             this.FileOutputFileFlowPanel.PanelMain.Name = "MainPanel";
@@ -364,7 +364,7 @@ namespace Galretia.SetupPanel
             this.CopyPrintFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.CopyPrintFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.CopyPrintFlowPanel.PanelHeader.BorderThickness = 0;
-            this.CopyPrintFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.CopyPrintFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.CopyPrintFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.CopyPrintFlowPanel.PanelHeader.ManualLayout = false;
             this.CopyPrintFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -378,7 +378,7 @@ namespace Galretia.SetupPanel
             this.CopyPrintFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.CopyPrintFlowPanel.PanelMain.BorderThickness = 1;
             this.CopyPrintFlowPanel.PanelMain.Controls.Add(this.CopyPrintControl);
-            this.CopyPrintFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.CopyPrintFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.CopyPrintFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.CopyPrintFlowPanel.PanelMain.ManualLayout = false;
             this.CopyPrintFlowPanel.PanelMain.Name = "MainPanel";
@@ -399,7 +399,7 @@ namespace Galretia.SetupPanel
             this.FilePrintFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.FilePrintFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.FilePrintFlowPanel.PanelHeader.BorderThickness = 0;
-            this.FilePrintFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FilePrintFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FilePrintFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.FilePrintFlowPanel.PanelHeader.ManualLayout = false;
             this.FilePrintFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -413,7 +413,7 @@ namespace Galretia.SetupPanel
             this.FilePrintFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.FilePrintFlowPanel.PanelMain.BorderThickness = 1;
             this.FilePrintFlowPanel.PanelMain.Controls.Add(this.FilePrintControl);
-            this.FilePrintFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.FilePrintFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.FilePrintFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.FilePrintFlowPanel.PanelMain.ManualLayout = false;
             this.FilePrintFlowPanel.PanelMain.Name = "MainPanel";
@@ -434,7 +434,7 @@ namespace Galretia.SetupPanel
             this.AccountingFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.AccountingFlowPanel.PanelHeader.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.AccountingFlowPanel.PanelHeader.BorderThickness = 0;
-            this.AccountingFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.AccountingFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.AccountingFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.AccountingFlowPanel.PanelHeader.ManualLayout = false;
             this.AccountingFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -447,7 +447,7 @@ namespace Galretia.SetupPanel
             this.AccountingFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.AccountingFlowPanel.PanelMain.BorderThickness = 0;
             this.AccountingFlowPanel.PanelMain.Controls.Add(this.AccountingControl);
-            this.AccountingFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.AccountingFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(this.AccountingFlowPanel.PanelMain, "AccountingFlowPanel.MainPanel");
             this.AccountingFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.AccountingFlowPanel.PanelMain.ManualLayout = false;
@@ -617,7 +617,7 @@ namespace Galretia.SetupPanel
         #endregion
 
         private System.Windows.Forms.ToolTip toolTip1;
-        private IxroRo.FlowScrollPanel ScrollPanel;
+        private IxroRo.WrapScrollPanel ScrollPanel;
         private IxroRo.FlowHeaderPanel FileInputFileFlowPanel;
         private IxroRo.FlowPanelAppearance flowPanelAppearance1;
         private InputFileControl FileInputFileControl;

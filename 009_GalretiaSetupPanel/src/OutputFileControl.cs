@@ -71,7 +71,7 @@ namespace Galretia.SetupPanel
     private System.Windows.Forms.Label FileLabel;
     private System.Windows.Forms.Label FolderLabel;
     private IxroRo.TableLayoutPanelSimple OptionsPanel;
-    private IxroRo.FlowPanel flowPanel1;
+    private IxroRo.WrapPanel flowPanel1;
     private IxroRo.FlowPanelAppearance flowPanelAppearance1;
     private IxroRo.FlowPanelAppearance flowPanelAppearance2;
     internal IxroRo.FlowHeaderPanel FileAndFolderFlowPanel;
@@ -155,7 +155,7 @@ namespace Galretia.SetupPanel
       FolderTextBox.Enabled = !multipage;
       FileLabel.Enabled = !multipage;
       FileNameTextBox.Enabled = !multipage;
-      BrowseButton.Enabled = !multipage && viewModel.IsEngineEnabled && viewModel.DestinationSettings.FileDestination.Value == FileDestinationType.File;
+      BrowseButton.Enabled = !multipage && viewModel.IsEngineEnabled && viewModel.DestinationSettings.FileDestination.Value == FileDestinationType.FOLDER;
 
       SetTagInsertButtonEnabled();
 
@@ -1589,7 +1589,7 @@ namespace Galretia.SetupPanel
       this.ICCProfileLabel = new System.Windows.Forms.Label();
       this.ICCProfileComboBox = new IxroRo.ComboBox();
       this.ToolTip = new System.Windows.Forms.ToolTip(this.components);
-      this.flowPanel1 = new IxroRo.FlowPanel();
+      this.flowPanel1 = new IxroRo.WrapPanel();
       this.labelRenderingIntent = new System.Windows.Forms.Label();
       this.comboBoxRenderingIntent = new IxroRo.ComboBox();
       ((System.ComponentModel.ISupportInitialize)(this.DestinationHeaderPanel)).BeginInit();
@@ -1636,7 +1636,7 @@ namespace Galretia.SetupPanel
       this.DestinationHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
       this.DestinationHeaderPanel.PanelHeader.BorderThickness = 0;
       this.DestinationHeaderPanel.PanelHeader.Controls.Add(this.FileDestinationDropDownMenu);
-      this.DestinationHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.DestinationHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.DestinationHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
       this.DestinationHeaderPanel.PanelHeader.ManualLayout = false;
       this.DestinationHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -1648,7 +1648,7 @@ namespace Galretia.SetupPanel
       this.DestinationHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
       this.DestinationHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
       this.DestinationHeaderPanel.PanelMain.BorderThickness = 1;
-      this.DestinationHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.DestinationHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       resources.ApplyResources(this.DestinationHeaderPanel.PanelMain, "DestinationHeaderPanel.MainPanel");
       this.DestinationHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
       this.DestinationHeaderPanel.PanelMain.ManualLayout = false;
@@ -1701,7 +1701,7 @@ namespace Galretia.SetupPanel
       this.FileAndFolderFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
       this.FileAndFolderFlowPanel.PanelHeader.BorderThickness = 0;
       this.FileAndFolderFlowPanel.PanelHeader.Controls.Add(this.SaveAsHeaderLayoutPanel);
-      this.FileAndFolderFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.FileAndFolderFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.FileAndFolderFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
       this.FileAndFolderFlowPanel.PanelHeader.ManualLayout = true;
       this.FileAndFolderFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -1716,7 +1716,7 @@ namespace Galretia.SetupPanel
       this.FileAndFolderFlowPanel.PanelMain.BorderThickness = 0;
       this.FileAndFolderFlowPanel.PanelMain.Controls.Add(this.SaveAsTableLayoutPanel);
       this.FileAndFolderFlowPanel.PanelMain.Controls.Add(this.FileFormatFlowPanel);
-      this.FileAndFolderFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.FileAndFolderFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.FileAndFolderFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
       this.FileAndFolderFlowPanel.PanelMain.ManualLayout = false;
       this.FileAndFolderFlowPanel.PanelMain.Name = "MainPanel";
@@ -1963,7 +1963,7 @@ namespace Galretia.SetupPanel
       this.FileFormatFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(43)))), ((int)(((byte)(43)))), ((int)(((byte)(43)))));
       this.FileFormatFlowPanel.PanelHeader.BorderThickness = 1;
       this.FileFormatFlowPanel.PanelHeader.Controls.Add(this.FileFormatMenu);
-      this.FileFormatFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.FileFormatFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.FileFormatFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
       this.FileFormatFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.White;
       this.FileFormatFlowPanel.PanelHeader.ManualLayout = false;
@@ -1978,7 +1978,7 @@ namespace Galretia.SetupPanel
       this.FileFormatFlowPanel.PanelMain.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(43)))), ((int)(((byte)(43)))), ((int)(((byte)(43)))));
       this.FileFormatFlowPanel.PanelMain.BorderThickness = 1;
       this.FileFormatFlowPanel.PanelMain.Controls.Add(this.outputFileFormatOptionsPanel);
-      this.FileFormatFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.FileFormatFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.FileFormatFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
       this.FileFormatFlowPanel.PanelMain.ManualLayout = false;
       this.FileFormatFlowPanel.PanelMain.Name = "MainPanel";
@@ -2032,7 +2032,7 @@ namespace Galretia.SetupPanel
       this.OptionsFlowPanel.PanelHeader.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(165)))), ((int)(((byte)(165)))), ((int)(((byte)(165)))));
       this.OptionsFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
       this.OptionsFlowPanel.PanelHeader.BorderThickness = 0;
-      this.OptionsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.OptionsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.OptionsFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
       this.OptionsFlowPanel.PanelHeader.ManualLayout = false;
       this.OptionsFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -2046,7 +2046,7 @@ namespace Galretia.SetupPanel
       this.OptionsFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
       this.OptionsFlowPanel.PanelMain.BorderThickness = 0;
       this.OptionsFlowPanel.PanelMain.Controls.Add(this.OptionsPanel);
-      this.OptionsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.OptionsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.OptionsFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
       this.OptionsFlowPanel.PanelMain.ManualLayout = false;
       this.OptionsFlowPanel.PanelMain.Name = "MainPanel";
@@ -2141,7 +2141,7 @@ namespace Galretia.SetupPanel
       this.flowPanel1.Controls.Add(this.DestinationHeaderPanel);
       this.flowPanel1.Controls.Add(this.FileAndFolderFlowPanel);
       this.flowPanel1.Controls.Add(this.OptionsFlowPanel);
-      this.flowPanel1.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.UseControlOrder;
+      this.flowPanel1.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.UseControlOrder;
       this.flowPanel1.Flow = System.Windows.Forms.FlowDirection.TopDown;
       this.flowPanel1.ManualLayout = false;
       this.flowPanel1.Name = "flowPanel1";

@@ -251,11 +251,11 @@ namespace Galretia.SetupPanel
             // three cases leaves both sliders as they were.
             switch (viewModel.Jpeg2000CompressionMode.Value)
             {
-                case Jpeg2000CompressionModeType.ByRatio:
+                case Jpeg2000CompressionModeType.FixedRatio:
                     sliderControlJpeg2000Ratio.Enabled = true;
                     sliderControlJpeg2000FileSize.Enabled = false;
                     break;
-                case Jpeg2000CompressionModeType.ByFileSize:
+                case Jpeg2000CompressionModeType.FixedFileSize:
                     sliderControlJpeg2000Ratio.Enabled = false;
                     sliderControlJpeg2000FileSize.Enabled = true;
                     break;

@@ -59,7 +59,7 @@ namespace Galretia.SetupPanel
             BidirMediaSourceHeaderPanel = new IxroRo.FlowHeaderPanel();
             BidirMediaSourceDropDownMenu = new IxroRo.ComboBox();
             ToolTip = new System.Windows.Forms.ToolTip(components);
-            flowPanel1 = new IxroRo.FlowPanel();
+            flowPanel1 = new IxroRo.WrapPanel();
             ((System.ComponentModel.ISupportInitialize)PrinterHeaderPanel).BeginInit();
             ((System.ComponentModel.ISupportInitialize)PrinterHeaderPanel.PanelHeader).BeginInit();
             PrinterHeaderPanel.PanelHeader.SuspendLayout();
@@ -139,7 +139,7 @@ namespace Galretia.SetupPanel
             PrinterHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             PrinterHeaderPanel.PanelHeader.BorderThickness = 0;
             PrinterHeaderPanel.PanelHeader.Controls.Add(PrinterDropDownMenu);
-            PrinterHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            PrinterHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             PrinterHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             PrinterHeaderPanel.PanelHeader.ManualLayout = false;
             PrinterHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -148,7 +148,7 @@ namespace Galretia.SetupPanel
             PrinterHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             PrinterHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             PrinterHeaderPanel.PanelMain.BorderThickness = 1;
-            PrinterHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            PrinterHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(PrinterHeaderPanel.PanelMain, "PrinterHeaderPanel.MainPanel");
             PrinterHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             PrinterHeaderPanel.PanelMain.ManualLayout = false;
@@ -196,7 +196,7 @@ namespace Galretia.SetupPanel
             PrinterInfoHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             PrinterInfoHeaderPanel.PanelHeader.BorderThickness = 0;
             PrinterInfoHeaderPanel.PanelHeader.Controls.Add(PrinterInfoPanelTextBox);
-            PrinterInfoHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            PrinterInfoHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             PrinterInfoHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             PrinterInfoHeaderPanel.PanelHeader.ManualLayout = false;
             PrinterInfoHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -206,7 +206,7 @@ namespace Galretia.SetupPanel
             PrinterInfoHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             PrinterInfoHeaderPanel.PanelMain.BorderThickness = 1;
             PrinterInfoHeaderPanel.PanelMain.Controls.Add(tableLayoutPanelSimple1);
-            PrinterInfoHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            PrinterInfoHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(PrinterInfoHeaderPanel.PanelMain, "PrinterInfoHeaderPanel.MainPanel");
             PrinterInfoHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             PrinterInfoHeaderPanel.PanelMain.ManualLayout = false;
@@ -320,7 +320,7 @@ namespace Galretia.SetupPanel
             CopiesHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             CopiesHeaderPanel.PanelHeader.BorderThickness = 0;
             CopiesHeaderPanel.PanelHeader.Controls.Add(CopiesDropDownMenu);
-            CopiesHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            CopiesHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             CopiesHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             CopiesHeaderPanel.PanelHeader.ManualLayout = false;
             CopiesHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -330,7 +330,7 @@ namespace Galretia.SetupPanel
             CopiesHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             CopiesHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             CopiesHeaderPanel.PanelMain.BorderThickness = 1;
-            CopiesHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            CopiesHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(CopiesHeaderPanel.PanelMain, "CopiesHeaderPanel.MainPanel");
             CopiesHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             CopiesHeaderPanel.PanelMain.ManualLayout = false;
@@ -363,7 +363,7 @@ namespace Galretia.SetupPanel
             QualityHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             QualityHeaderPanel.PanelHeader.BorderThickness = 0;
             QualityHeaderPanel.PanelHeader.Controls.Add(QualityDropDownMenu);
-            QualityHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            QualityHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             QualityHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             QualityHeaderPanel.PanelHeader.ManualLayout = false;
             QualityHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -372,7 +372,7 @@ namespace Galretia.SetupPanel
             QualityHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             QualityHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             QualityHeaderPanel.PanelMain.BorderThickness = 1;
-            QualityHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            QualityHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(QualityHeaderPanel.PanelMain, "QualityHeaderPanel.MainPanel");
             QualityHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             QualityHeaderPanel.PanelMain.ManualLayout = false;
@@ -400,7 +400,7 @@ namespace Galretia.SetupPanel
             MediaSourceHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             MediaSourceHeaderPanel.PanelHeader.BorderThickness = 0;
             MediaSourceHeaderPanel.PanelHeader.Controls.Add(MediaSourceDropDownMenu);
-            MediaSourceHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            MediaSourceHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             MediaSourceHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             MediaSourceHeaderPanel.PanelHeader.ManualLayout = false;
             MediaSourceHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -409,7 +409,7 @@ namespace Galretia.SetupPanel
             MediaSourceHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             MediaSourceHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             MediaSourceHeaderPanel.PanelMain.BorderThickness = 1;
-            MediaSourceHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            MediaSourceHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(MediaSourceHeaderPanel.PanelMain, "MediaSourceHeaderPanel.MainPanel");
             MediaSourceHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             MediaSourceHeaderPanel.PanelMain.ManualLayout = false;
@@ -437,7 +437,7 @@ namespace Galretia.SetupPanel
             ColorManagementCollapsableMultiFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             ColorManagementCollapsableMultiFlowPanel.PanelHeader.BorderThickness = 0;
             ColorManagementCollapsableMultiFlowPanel.PanelHeader.Controls.Add(colorManagementMenu);
-            ColorManagementCollapsableMultiFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            ColorManagementCollapsableMultiFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             ColorManagementCollapsableMultiFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             ColorManagementCollapsableMultiFlowPanel.PanelHeader.ManualLayout = false;
             ColorManagementCollapsableMultiFlowPanel.PanelHeader.Name = "HeaderPanel";
@@ -447,7 +447,7 @@ namespace Galretia.SetupPanel
             ColorManagementCollapsableMultiFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             ColorManagementCollapsableMultiFlowPanel.PanelMain.BorderThickness = 1;
             ColorManagementCollapsableMultiFlowPanel.PanelMain.Controls.Add(tableLayoutPanelSimple2);
-            ColorManagementCollapsableMultiFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            ColorManagementCollapsableMultiFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(ColorManagementCollapsableMultiFlowPanel.PanelMain, "ColorManagementCollapsableMultiFlowPanel.MainPanel");
             ColorManagementCollapsableMultiFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             ColorManagementCollapsableMultiFlowPanel.PanelMain.ManualLayout = false;
@@ -630,7 +630,7 @@ namespace Galretia.SetupPanel
             CompensateForMarginsFlowHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             CompensateForMarginsFlowHeaderPanel.PanelHeader.BorderThickness = 0;
             CompensateForMarginsFlowHeaderPanel.PanelHeader.Controls.Add(CompensateForMarginsDropDownMenu);
-            CompensateForMarginsFlowHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            CompensateForMarginsFlowHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             CompensateForMarginsFlowHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.RightToLeft;
             CompensateForMarginsFlowHeaderPanel.PanelHeader.ManualLayout = false;
             CompensateForMarginsFlowHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -639,7 +639,7 @@ namespace Galretia.SetupPanel
             CompensateForMarginsFlowHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             CompensateForMarginsFlowHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             CompensateForMarginsFlowHeaderPanel.PanelMain.BorderThickness = 1;
-            CompensateForMarginsFlowHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            CompensateForMarginsFlowHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(CompensateForMarginsFlowHeaderPanel.PanelMain, "CompensateForMarginsFlowHeaderPanel.MainPanel");
             CompensateForMarginsFlowHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             CompensateForMarginsFlowHeaderPanel.PanelMain.ManualLayout = false;
@@ -667,7 +667,7 @@ namespace Galretia.SetupPanel
             MediaDestinationPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             MediaDestinationPanel.PanelHeader.BorderThickness = 0;
             MediaDestinationPanel.PanelHeader.Controls.Add(MediaDestinationDropDownMenu);
-            MediaDestinationPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            MediaDestinationPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             MediaDestinationPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.RightToLeft;
             MediaDestinationPanel.PanelHeader.ManualLayout = false;
             MediaDestinationPanel.PanelHeader.Name = "HeaderPanel";
@@ -676,7 +676,7 @@ namespace Galretia.SetupPanel
             MediaDestinationPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             MediaDestinationPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             MediaDestinationPanel.PanelMain.BorderThickness = 1;
-            MediaDestinationPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            MediaDestinationPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(MediaDestinationPanel.PanelMain, "MediaDestinationPanel.MainPanel");
             MediaDestinationPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             MediaDestinationPanel.PanelMain.ManualLayout = false;
@@ -704,7 +704,7 @@ namespace Galretia.SetupPanel
             FoldingStylePanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             FoldingStylePanel.PanelHeader.BorderThickness = 0;
             FoldingStylePanel.PanelHeader.Controls.Add(FoldingStyleDropDownMenu);
-            FoldingStylePanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            FoldingStylePanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             FoldingStylePanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.RightToLeft;
             FoldingStylePanel.PanelHeader.ManualLayout = false;
             FoldingStylePanel.PanelHeader.Name = "HeaderPanel";
@@ -713,7 +713,7 @@ namespace Galretia.SetupPanel
             FoldingStylePanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             FoldingStylePanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             FoldingStylePanel.PanelMain.BorderThickness = 1;
-            FoldingStylePanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            FoldingStylePanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(FoldingStylePanel.PanelMain, "FoldingStylePanel.MainPanel");
             FoldingStylePanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             FoldingStylePanel.PanelMain.ManualLayout = false;
@@ -741,7 +741,7 @@ namespace Galretia.SetupPanel
             NestingHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             NestingHeaderPanel.PanelHeader.BorderThickness = 0;
             NestingHeaderPanel.PanelHeader.Controls.Add(NestingDropDownMenu);
-            NestingHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            NestingHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             NestingHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             NestingHeaderPanel.PanelHeader.ManualLayout = false;
             NestingHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -750,7 +750,7 @@ namespace Galretia.SetupPanel
             NestingHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             NestingHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             NestingHeaderPanel.PanelMain.BorderThickness = 1;
-            NestingHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            NestingHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(NestingHeaderPanel.PanelMain, "NestingHeaderPanel.MainPanel");
             NestingHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             NestingHeaderPanel.PanelMain.ManualLayout = false;
@@ -778,7 +778,7 @@ namespace Galretia.SetupPanel
             ReverseOrderHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             ReverseOrderHeaderPanel.PanelHeader.BorderThickness = 0;
             ReverseOrderHeaderPanel.PanelHeader.Controls.Add(ReverseOrderDropDownMenu);
-            ReverseOrderHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            ReverseOrderHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             ReverseOrderHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             ReverseOrderHeaderPanel.PanelHeader.ManualLayout = false;
             ReverseOrderHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -787,7 +787,7 @@ namespace Galretia.SetupPanel
             ReverseOrderHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             ReverseOrderHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             ReverseOrderHeaderPanel.PanelMain.BorderThickness = 1;
-            ReverseOrderHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            ReverseOrderHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(ReverseOrderHeaderPanel.PanelMain, "ReverseOrderHeaderPanel.MainPanel");
             ReverseOrderHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             ReverseOrderHeaderPanel.PanelMain.ManualLayout = false;
@@ -815,7 +815,7 @@ namespace Galretia.SetupPanel
             BidirMediaSourceHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             BidirMediaSourceHeaderPanel.PanelHeader.BorderThickness = 0;
             BidirMediaSourceHeaderPanel.PanelHeader.Controls.Add(BidirMediaSourceDropDownMenu);
-            BidirMediaSourceHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            BidirMediaSourceHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             BidirMediaSourceHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             BidirMediaSourceHeaderPanel.PanelHeader.ManualLayout = false;
             BidirMediaSourceHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -824,7 +824,7 @@ namespace Galretia.SetupPanel
             BidirMediaSourceHeaderPanel.PanelMain.BackColor = System.Drawing.Color.Transparent;
             BidirMediaSourceHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             BidirMediaSourceHeaderPanel.PanelMain.BorderThickness = 0;
-            BidirMediaSourceHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            BidirMediaSourceHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             resources.ApplyResources(BidirMediaSourceHeaderPanel.PanelMain, "BidirMediaSourceHeaderPanel.MainPanel");
             BidirMediaSourceHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             BidirMediaSourceHeaderPanel.PanelMain.ManualLayout = false;
@@ -859,7 +859,7 @@ namespace Galretia.SetupPanel
             flowPanel1.Controls.Add(FoldingStylePanel);
             flowPanel1.Controls.Add(NestingHeaderPanel);
             flowPanel1.Controls.Add(ReverseOrderHeaderPanel);
-            flowPanel1.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            flowPanel1.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             flowPanel1.Flow = System.Windows.Forms.FlowDirection.TopDown;
             flowPanel1.ManualLayout = false;
             flowPanel1.Name = "flowPanel1";
@@ -969,7 +969,7 @@ namespace Galretia.SetupPanel
         internal IxroRo.NumericComboBox CopiesDropDownMenu;
         internal IxroRo.ComboBox QualityDropDownMenu;
         private IxroRo.ComboBox MediaSourceDropDownMenu;
-        private IxroRo.FlowPanel flowPanel1;
+        private IxroRo.WrapPanel flowPanel1;
         private IxroRo.FlowHeaderPanel ColorManagementCollapsableMultiFlowPanel;
         private IxroRo.FlowPanelAppearance flowPanelAppearance1;
         private IxroRo.FlowHeaderPanel PrinterHeaderPanel;

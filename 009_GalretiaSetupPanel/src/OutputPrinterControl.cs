@@ -386,8 +386,8 @@ namespace Galretia.SetupPanel
             colorManagementControlGroups = new
                 List<Tuple<Control, ColorManagementType>>(new[]
                 {
-                    new Tuple<Control, ColorManagementType>(mediaNameLabel, ColorManagementType.Media),
-                    new Tuple<Control, ColorManagementType>(mediaNameMenu, ColorManagementType.Media),
+                    new Tuple<Control, ColorManagementType>(mediaNameLabel, ColorManagementType.OFF),
+                    new Tuple<Control, ColorManagementType>(mediaNameMenu, ColorManagementType.OFF),
                     new Tuple<Control, ColorManagementType>(clcMediaProfileLabel, ColorManagementType.CLC),
                     new Tuple<Control, ColorManagementType>(clcProfileMenu, ColorManagementType.CLC),
                     new Tuple<Control, ColorManagementType>(clcProfileButton, ColorManagementType.CLC),
@@ -780,8 +780,8 @@ namespace Galretia.SetupPanel
         {
             // The media-name row needs both conditions: Media mode must be selected and the view
             // model must report the field as visible.
-            mediaNameLabel.Visible = mediaType == ColorManagementType.Media && ViewModel.PrintMediaName.IsVisible;
-            mediaNameMenu.Visible = mediaType == ColorManagementType.Media && ViewModel.PrintMediaName.IsVisible;
+            mediaNameLabel.Visible = mediaType == ColorManagementType.OFF && ViewModel.PrintMediaName.IsVisible;
+            mediaNameMenu.Visible = mediaType == ColorManagementType.OFF && ViewModel.PrintMediaName.IsVisible;
         }
 
         /// <summary>
@@ -931,7 +931,7 @@ namespace Galretia.SetupPanel
 
                     // Reaching this point means the CLC checks passed; this call hands a warning
                     // status to StatusController.LeaveStatus.
-                    var warning = new Controls.Interfaces.StatusMessage(IxroRo.Interfaces.StatusType.WARNING, Properties.Resources.OutputPrinterControlMsgMissingCLCProfileText,
+                    var warning = new Controls.Interfaces.StatusMessage(IxroRo.Interfaces.StatusType.Warning, Properties.Resources.OutputPrinterControlMsgMissingCLCProfileText,
                         Properties.Resources.OutputPrinterControlMsgMissingCLCProfileTitle, false);
                     IxroRo.AppMode.StatusController.LeaveStatus(warning);
                 }

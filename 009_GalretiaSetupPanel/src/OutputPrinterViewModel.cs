@@ -56,23 +56,23 @@ namespace Galretia.SetupPanel
 
     public readonly List<Tuple<ColorManagementType, string>> ColorManagementTuples = new List<Tuple<ColorManagementType, string>>
     {
-      new Tuple<ColorManagementType, string>(ColorManagementType.CM_NONE,
+      new Tuple<ColorManagementType, string>(ColorManagementType.OFF,
         Resources.OutputPrinterControl_SelectedColorManagementProfile_None),
-      new Tuple<ColorManagementType, string>(ColorManagementType.CM_ICC,
+      new Tuple<ColorManagementType, string>(ColorManagementType.ICC,
         Resources.OutputPrinterControl_SelectedColorManagementProfile_ICC),
-      new Tuple<ColorManagementType, string>(ColorManagementType.CM_CLC,
+      new Tuple<ColorManagementType, string>(ColorManagementType.CLC,
         Resources.OutputPrinterControl_SelectedColorManagementProfile_CLC)
     };
 
     public readonly List<Tuple<IccRenderIntentType, string>> IccRenderIntentTuples = new List<Tuple<IccRenderIntentType, string>>
     {
-      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.RenderingIntentPerceptual,
+      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.PERCEPTUAL,
         Resources.RenderingIntentPerceptual),
-      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.RenderingIntentSaturation,
+      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.SATURATION,
         Resources.RenderingIntentSaturation),
-      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.RenderingIntentRelativeColorimetric,
+      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.RELATIVE_COLORIMETRIC,
         Resources.RenderingIntentRelativeColorimetric),
-      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.RenderingIntentAbsoluteColorimetric,
+      new Tuple<IccRenderIntentType, string>(IccRenderIntentType.ABSOLUTE_COLORIMETRIC,
         Resources.RenderingIntentAbsoluteColorimetric)
     };
 
@@ -384,7 +384,7 @@ namespace Galretia.SetupPanel
         // Only the first tuple is offered here, so CM_NONE must stay first in
         // ColorManagementTuples.
         ColorManager.Entries = this.ColorManagementTuples.Take(1).ToList();
-        ColorManager.Value = ColorManagementType.CM_NONE;
+        ColorManager.Value = ColorManagementType.OFF;
       }
     }
 
@@ -434,7 +434,7 @@ namespace Galretia.SetupPanel
           }
           // Under CLC colour management, the profile follows the chosen source's media name and is
           // stored at once.
-          if (ColorManager.Entries != null && ColorManager.Value == ColorManagementType.CM_CLC)
+          if (ColorManager.Entries != null && ColorManager.Value == ColorManagementType.CLC)
           {
             CLCColorProfile.Value = mediaName;
             DestinationParams.PrintCLCProfile.Value = CLCColorProfile.Value;
@@ -498,19 +498,19 @@ namespace Galretia.SetupPanel
     {
       switch (e.ID)
       {
-        case PARAMETER_ID.SCAN_COLOR_MANAGEMENT_MODE:
+        case PARAMETER_ID.DEST_PRINTCOLORMANAGEMENTMODE:
           UpdateColorManagement();
           break;
-        case PARAMETER_ID.SCAN_PRINT_CLC_PROFILE:
+        case PARAMETER_ID.DEST_PRINTCLCPROFILE:
           UpdateCLCProfile();
           break;
-        case PARAMETER_ID.SCAN_PRINT_ICC_FILE_SOURCE:
+        case PARAMETER_ID.DEST_PRINTICCFILESOURCE:
           UpdateICCColorInputFile();
           break;
-        case PARAMETER_ID.SCAN_PRINT_ICC_PROFILE_DESTINATION:
+        case PARAMETER_ID.DEST_PRINTICCPROFILEDESTINATION:
           UpdateICCColorOutputFile();
           break;
-        case PARAMETER_ID.SCAN_PRINT_ICC_RENDER_INTENT:
+        case PARAMETER_ID.DEST_PRINTICCRENDERINTENT:
           ICCColorRenderIntent.Value = DestinationParams.PrintICCRenderIntent.Value;
           break;
       }
@@ -521,7 +521,7 @@ namespace Galretia.SetupPanel
       switch (e.ID)
       {
         // UpdatePrinter runs first because InitializeInfoPanel reads the rebuilt printer list.
-        case PARAMETER_ID.PRINT_PRINTER:
+        case PARAMETER_ID.PRINTER_PRINTER:
           UpdatePrinter();
           InitializeInfoPanel();
           UpdateNoOfCopies();
@@ -537,38 +537,37 @@ namespace Galretia.SetupPanel
           UpdateNesting();
           UpdateReverseOrder();
           break;
-        case PARAMETER_ID.PRINT_COPIES:
+        case PARAMETER_ID.PRINTER_COPIES:
           UpdateNoOfCopies();
           break;
-        case PARAMETER_ID.PRINT_QUALITY:
+        case PARAMETER_ID.PRINTER_QUALITY:
           UpdateQuality();
           break;
-        case PARAMETER_ID.PRINT_PAPER_SOURCE:
+        case PARAMETER_ID.PRINTER_PAPERSOURCE:
           UpdateMediaSource();
           break;
-        case PARAMETER_ID.PRINT_PAPER_SOURCE_NAME:
+        case PARAMETER_ID.PRINTER_BIDIRMEDIASOURCE:
           UpdateMediaSource();
           break;
-        case PARAMETER_ID.PRINT_SUPPORTED_MEDIA_NAMES:
+        case PARAMETER_ID.PRINTER_MEDIANAME:
           UpdateColorMediaName();
           break;
-        case PARAMETER_ID.PRINT_SCAN_MODE:
-        case PARAMETER_ID.PRINT_PRINTER_IS_COLOR:
+        case PARAMETER_ID.DEST_SCANMODE:
           UpdateColorManagement();
           break;
-        case PARAMETER_ID.PRINT_COMPENSATE_FOR_MARGINS:
+        case PARAMETER_ID.PRINTER_COMPENSATEFORMARGINS:
           UpdateCompensateForMargin();
           break;
-        case PARAMETER_ID.PRINT_MEDIA_DESTINATION:
+        case PARAMETER_ID.PRINTER_MEDIADESTINATION:
           UpdateMediaDestination();
           break;
-        case PARAMETER_ID.PRINT_FOLDING_STYLE:
+        case PARAMETER_ID.PRINTER_FOLDINGSTYLE:
           UpdateFoldingStyle();
           break;
-        case PARAMETER_ID.PRINT_FOLDING_METHOD:
+        case PARAMETER_ID.PRINTER_NESTING:
           UpdateNesting();
           break;
-        case PARAMETER_ID.PRINT_FOLDING_ORIENTATION:
+        case PARAMETER_ID.PRINTER_REVERSEORDER:
           UpdateReverseOrder();
           break;
       }

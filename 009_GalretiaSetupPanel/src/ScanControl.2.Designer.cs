@@ -116,7 +116,7 @@ namespace Galretia.SetupPanel
             this.label5 = new IxroRo.LabelSimple();
             this.imageListRefresh = new System.Windows.Forms.ImageList(this.components);
             this.ToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.flowPanel1 = new IxroRo.FlowPanel();
+            this.flowPanel1 = new IxroRo.WrapPanel();
             ((System.ComponentModel.ISupportInitialize)(this.InputSizeFlowPanel)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.InputSizeFlowPanel.PanelHeader)).BeginInit();
             this.InputSizeFlowPanel.PanelHeader.SuspendLayout();
@@ -179,7 +179,7 @@ namespace Galretia.SetupPanel
             this.InputSizeFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.InputSizeFlowPanel.PanelHeader.BorderThickness = 0;
             this.InputSizeFlowPanel.PanelHeader.Controls.Add(this.InputSizeDropDownMenu);
-            this.InputSizeFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.InputSizeFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.InputSizeFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.InputSizeFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.InputSizeFlowPanel.PanelHeader.ManualLayout = false;
@@ -192,7 +192,7 @@ namespace Galretia.SetupPanel
             this.InputSizeFlowPanel.PanelMain.BorderThickness = 0;
             this.InputSizeFlowPanel.PanelMain.Controls.Add(this.InputSizeTableLayoutPanel);
             this.InputSizeFlowPanel.PanelMain.Controls.Add(this.InputSizeOptionsFlowPanel);
-            this.InputSizeFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.InputSizeFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.InputSizeFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.InputSizeFlowPanel.PanelMain.ForeColor = System.Drawing.Color.White;
             this.InputSizeFlowPanel.PanelMain.ManualLayout = false;
@@ -312,7 +312,7 @@ namespace Galretia.SetupPanel
             this.InputSizeOptionsFlowPanel.PanelHeader.BackColor = System.Drawing.Color.Transparent;
             this.InputSizeOptionsFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.InputSizeOptionsFlowPanel.PanelHeader.BorderThickness = 0;
-            this.InputSizeOptionsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.InputSizeOptionsFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.InputSizeOptionsFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.InputSizeOptionsFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.White;
             this.InputSizeOptionsFlowPanel.PanelHeader.ManualLayout = false;
@@ -324,7 +324,7 @@ namespace Galretia.SetupPanel
             this.InputSizeOptionsFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.InputSizeOptionsFlowPanel.PanelMain.BorderThickness = 1;
             this.InputSizeOptionsFlowPanel.PanelMain.Controls.Add(this.OversizeTableLayoutPanel);
-            this.InputSizeOptionsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.InputSizeOptionsFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.InputSizeOptionsFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.InputSizeOptionsFlowPanel.PanelMain.ManualLayout = false;
             this.InputSizeOptionsFlowPanel.PanelMain.Name = "MainPanel";
@@ -429,7 +429,7 @@ namespace Galretia.SetupPanel
             this.ResolutionFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.ResolutionFlowPanel.PanelHeader.BorderThickness = 2;
             this.ResolutionFlowPanel.PanelHeader.Controls.Add(this.ResolutionNumericDropDownMenu);
-            this.ResolutionFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.ResolutionFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.ResolutionFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.ResolutionFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.ResolutionFlowPanel.PanelHeader.ManualLayout = false;
@@ -440,7 +440,7 @@ namespace Galretia.SetupPanel
             this.ResolutionFlowPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.ResolutionFlowPanel.PanelMain.BorderThickness = 0;
             this.ResolutionFlowPanel.PanelMain.Controls.Add(this.tableLayoutPanel6);
-            this.ResolutionFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.ResolutionFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             resources.ApplyResources(this.ResolutionFlowPanel.PanelMain, "ResolutionFlowPanel.MainPanel");
             this.ResolutionFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.ResolutionFlowPanel.PanelMain.ManualLayout = false;
@@ -510,7 +510,7 @@ namespace Galretia.SetupPanel
             this.AdvancedFlowPanel.PanelHeader.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(165)))), ((int)(((byte)(165)))), ((int)(((byte)(165)))));
             this.AdvancedFlowPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.AdvancedFlowPanel.PanelHeader.BorderThickness = 0;
-            this.AdvancedFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.AdvancedFlowPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.AdvancedFlowPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.AdvancedFlowPanel.PanelHeader.ForeColor = System.Drawing.Color.Black;
             this.AdvancedFlowPanel.PanelHeader.ManualLayout = false;
@@ -524,7 +524,7 @@ namespace Galretia.SetupPanel
             this.AdvancedFlowPanel.PanelMain.Controls.Add(this.tableLayoutPanel3);
             this.AdvancedFlowPanel.PanelMain.Controls.Add(this.AdvancedHorizontalLine);
             this.AdvancedFlowPanel.PanelMain.Controls.Add(this.FlowHeaderPanel);
-            this.AdvancedFlowPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.AdvancedFlowPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             resources.ApplyResources(this.AdvancedFlowPanel.PanelMain, "AdvancedFlowPanel.MainPanel");
             this.AdvancedFlowPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.AdvancedFlowPanel.PanelMain.ManualLayout = false;
@@ -654,7 +654,7 @@ namespace Galretia.SetupPanel
             this.FlowHeaderPanel.PanelHeader.BackColor = System.Drawing.Color.Transparent;
             this.FlowHeaderPanel.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.FlowHeaderPanel.PanelHeader.BorderThickness = 0;
-            this.FlowHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.FlowHeaderPanel.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.FlowHeaderPanel.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.FlowHeaderPanel.PanelHeader.ManualLayout = false;
             this.FlowHeaderPanel.PanelHeader.Name = "HeaderPanel";
@@ -664,7 +664,7 @@ namespace Galretia.SetupPanel
             this.FlowHeaderPanel.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.FlowHeaderPanel.PanelMain.BorderThickness = 1;
             this.FlowHeaderPanel.PanelMain.Controls.Add(this.AdvancedOptionsTabControl);
-            this.FlowHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.FlowHeaderPanel.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             resources.ApplyResources(this.FlowHeaderPanel.PanelMain, "FlowHeaderPanel.MainPanel");
             this.FlowHeaderPanel.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.FlowHeaderPanel.PanelMain.ManualLayout = false;
@@ -1197,7 +1197,7 @@ namespace Galretia.SetupPanel
             this.flowPanel1.Controls.Add(this.InputSizeFlowPanel);
             this.flowPanel1.Controls.Add(this.ResolutionFlowPanel);
             this.flowPanel1.Controls.Add(this.AdvancedFlowPanel);
-            this.flowPanel1.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Width;
+            this.flowPanel1.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Width;
             this.flowPanel1.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.flowPanel1.ForeColor = System.Drawing.Color.White;
             this.flowPanel1.ManualLayout = false;

@@ -39,7 +39,7 @@ namespace Galretia.SetupPanel
         private IxroRo.TableLayoutPanelSimple InputSizeTableLayoutPanel;
         private IxroRo.TableLayoutPanelSimple tableLayoutPanel6;
         private IxroRo.ComboBox InputSizeDropDownMenu;
-        private IxroRo.FlowPanel flowPanel1;
+        private IxroRo.WrapPanel flowPanel1;
         private IxroRo.FlowHeaderPanel AdvancedFlowPanel;
         private IxroRo.FlowHeaderPanel InputSizeFlowPanel;
         private IxroRo.FlowHeaderPanel ResolutionFlowPanel;

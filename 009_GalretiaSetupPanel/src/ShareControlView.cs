@@ -14,6 +14,7 @@ using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine.RegistryInfo;
 using Galretia.SetupPanel.Dialogs;
 using TELSALIA.Logic.IO.Cloud.BelmetorCloud;
+using TELSALIA.Logic.IO.Cloud;
 using GalretiaLog;
 using MessageBox = IxroRo.MessageBox;
 
@@ -306,7 +307,7 @@ namespace Galretia.SetupPanel
         /// <summary>
         /// Returns null on any non-success result; callers treat null as "no workspaces".
         /// </summary>
-        private List<OutputEntry> GetWorkspaces(string tenant)
+        private List<OneOutputEntry> GetWorkspaces(string tenant)
         {
             var response = Command.GetWorkspaces(viewModel.CurrentShare.Value.ToBelmetorCloudType(), tenant);
             var result = response.Item1;
@@ -325,7 +326,7 @@ namespace Galretia.SetupPanel
         /// Returns null on any failure. An expired session also shows a message, after which null
         /// is still returned so the caller clears the item list.
         /// </summary>
-        private List<OutputEntry> GetItems(int workspace)
+        private List<OneOutputEntry> GetItems(int workspace)
         {
             var response = Command.GetItems(viewModel.CurrentShare.Value.ToBelmetorCloudType(), viewModel.CurrentPlmTenant.Value, workspace);
             var result = response.Item1;
@@ -335,7 +336,8 @@ namespace Galretia.SetupPanel
                 case ResultType.Success:
                     return items;
 
-                case ResultType.Failure_InvalidCredentialsOrExpiredSession:
+                case ResultType.TokenNotValid:
+                case ResultType.TokenExpired:
                     MessageBox.Show(this, Galretia.SetupPanel.Properties.Resources.ShareControl_AutodeskPlm360_InvalidWorkspaceText, Galretia.SetupPanel.Properties.Resources.ShareControl_AutodeskPlm360_InvalidWorkspaceTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     // Do not return now to clear items
                     break;

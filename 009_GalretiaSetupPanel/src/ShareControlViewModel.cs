@@ -90,9 +90,9 @@ namespace Galretia.SetupPanel
 
 
 
-        private List<TELSALIA.Logic.IO.Cloud.BelmetorCloud.OutputEntry> currentPlmWorkspaces;
+        private List<TELSALIA.Logic.IO.Cloud.BelmetorCloud.OneOutputEntry> currentPlmWorkspaces;
 
-        public List<TELSALIA.Logic.IO.Cloud.BelmetorCloud.OutputEntry> CurrentPlmWorkspaces
+        public List<TELSALIA.Logic.IO.Cloud.BelmetorCloud.OneOutputEntry> CurrentPlmWorkspaces
         {
             get { return currentPlmWorkspaces; }
             set
@@ -106,9 +106,9 @@ namespace Galretia.SetupPanel
 
 
 
-        private List<OutputEntry> currentPlmItems;
+        private List<OneOutputEntry> currentPlmItems;
 
-        public List<OutputEntry> CurrentPlmItems
+        public List<OneOutputEntry> CurrentPlmItems
         {
             get { return currentPlmItems; }
             set
@@ -126,8 +126,8 @@ namespace Galretia.SetupPanel
             CurrentPlmTenant = new NotifyingString(nameof(CurrentPlmTenant));
             CurrentPlmWorkspace = new NotifyingInt(nameof(CurrentPlmWorkspace));
             CurrentPlmItem = new NotifyingInt(nameof(CurrentPlmItem));
-            CurrentPlmWorkspaces = new List<OutputEntry>();
-            CurrentPlmItems = new List<OutputEntry>();
+            CurrentPlmWorkspaces = new List<OneOutputEntry>();
+            CurrentPlmItems = new List<OneOutputEntry>();
         }
 
 
@@ -160,7 +160,7 @@ namespace Galretia.SetupPanel
         {
             switch (e.ID)
             {
-                case PARAMETER_ID.ShareDestination:
+                case PARAMETER_ID.DEST_SHARE_DESTINATION:
                     // Captured before the assignment so an unchanged value still notifies the
                     // screen once; a changed value notifies through the wrapper instead.
                     bool isEqual = Equals(CurrentShare.Value, settings.ShareDestination.Value);
@@ -170,15 +170,15 @@ namespace Galretia.SetupPanel
                         OnPropertyChanged(nameof(CurrentShare));
                     break;
 
-                case PARAMETER_ID.SharePlmTenant:
+                case PARAMETER_ID.DEST_SHARE_PLM_TENANT:
                     CurrentPlmTenant.Value = settings.SharePlmTenant.Value;
                     break;
 
-                case PARAMETER_ID.SharePlmWorkspace:
+                case PARAMETER_ID.DEST_SHARE_PLM_WORKSPACE:
                     CurrentPlmWorkspace.Value = settings.SharePlmWorkspace.Value;
                     break;
 
-                case PARAMETER_ID.SharePlmItem:
+                case PARAMETER_ID.DEST_SHARE_PLM_ITEM:
                     CurrentPlmItem.Value = settings.SharePlmItem.Value;
                     break;
             }

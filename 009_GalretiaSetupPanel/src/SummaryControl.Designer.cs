@@ -28,7 +28,7 @@ namespace Galretia.SetupPanel
       /// </summary>
       private void InitializeComponent()
       {
-         this.flowPanel1 = new IxroRo.FlowPanel();
+         this.flowPanel1 = new IxroRo.WrapPanel();
          this.tableLayoutPanelSimple1 = new IxroRo.TableLayoutPanelSimple();
          this.labelSimple1 = new IxroRo.LabelSimple();
          this.labelSimple2 = new IxroRo.LabelSimple();
@@ -403,7 +403,7 @@ namespace Galretia.SetupPanel
 
       #endregion
 
-      private IxroRo.FlowPanel flowPanel1;
+      private IxroRo.WrapPanel flowPanel1;
       private IxroRo.TableLayoutPanelSimple tableLayoutPanelSimple1;
       private IxroRo.LabelSimple labelSimple1;
       private IxroRo.LabelSimple labelSimple2;

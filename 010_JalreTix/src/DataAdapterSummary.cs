@@ -421,7 +421,7 @@ namespace JalreTix
                 this.summaryData.Features.ScanFeatures.AutoLoad++;
             }
 
-            if (data.FileDestination == IxnoRel.Settings.Group.FileDestinationType.Email)
+            if (data.FileDestination == IxnoRel.Settings.Group.FileDestinationType.EMAIL)
             {
                 this.summaryData.Features.ScanFeatures.Email++;
             }

@@ -217,7 +217,7 @@ namespace JalreTix
                         var dest = scanOperations.DestinationSettings.Destination;
                         switch (dest)
                         {
-                            case DestinationType.Port:
+                            case DestinationType.File:
                                 actionData.Action = UsageAction.Edit2File;
                                 break;
                             case DestinationType.Email:
@@ -243,7 +243,7 @@ namespace JalreTix
                         {
                             actionData.Action = UsageAction.File2Print;
                         }
-                        else if (dest == DestinationType.Port)
+                        else if (dest == DestinationType.File)
                         {
                             actionData.Action = UsageAction.File2File;
                         }
@@ -255,7 +255,7 @@ namespace JalreTix
                         var dest = scanOperations.DestinationSettings.Destination;
                         switch (dest)
                         {
-                            case DestinationType.Port:
+                            case DestinationType.File:
                                 // When history is active, port, email and printer scans count as a
                                 // history load instead of a new scan. Twain and preview scans do
                                 // not check this.
@@ -273,7 +273,7 @@ namespace JalreTix
                             case DestinationType.Twain:
                                 actionData.Action = UsageAction.Scan2Twain;
                                 break;
-                            case DestinationType.ScreenPreview:
+                            case DestinationType.Memory:
                                 actionData.Action = UsageAction.Scan2Preview;
                                 break;
                         }
@@ -408,7 +408,7 @@ namespace JalreTix
                 // 16-bit receive is only counted when the scanner supports it and the setting is
                 // auto.
                 actionData.Receive16Bit = BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.Supports16BitOutput
-                    && scanOperations.ScannerSettings.Enable16BitFromScannerToSws.Value == OptimizeMethodType.auto;
+                    && scanOperations.ScannerSettings.Enable16BitFromScannerToSws.Value == OptimizeMethodType.QUALITY;
 
                 actionData.ExposuresPerLine = scanOperations.ScannerSettings.ExposuresPerLine.Value;
 
@@ -466,7 +466,7 @@ namespace JalreTix
 
                 switch (dest)
                 {
-                    case DestinationType.Port:
+                    case DestinationType.File:
                         actionData.Action = generalOperations.History.Active ?
                             UsageAction.HistoryLoad : UsageAction.Scan2File;
                         break;
@@ -481,7 +481,7 @@ namespace JalreTix
                     case DestinationType.Twain:
                         actionData.Action = UsageAction.Scan2Twain;
                         break;
-                    case DestinationType.ScreenPreview:
+                    case DestinationType.Memory:
                         actionData.Action = UsageAction.Scan2Preview;
                         break;
                 }

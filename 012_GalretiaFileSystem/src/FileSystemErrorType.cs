@@ -1,4 +1,4 @@
-namespace Galretia.FileSystem
+namespace TELSALIA.Logic.IO.FileSystem
 {
     /// <summary>
     /// OK must stay first, because a default FileSystemResult then reads as OK.

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Security;
 
-namespace Galretia.FileSystem
+namespace TELSALIA.Logic.IO.FileSystem
 {
     public struct FileSystemResult : IEquatable<FileSystemResult>
     {

@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using GalretiaLog;
 
-namespace Galretia.EmbeddedSetup
+namespace TELSALIA.Logic.OS.Setup
 {
     internal class CommandLine
     {

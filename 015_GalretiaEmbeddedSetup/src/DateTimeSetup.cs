@@ -1,8 +1,8 @@
 using System;
 using AMS.Profile;
-using Galretia.EmbeddedSetup.PInvoke;
+using TELSALIA.Logic.OS.Setup.PInvoke;
 
-namespace Galretia.EmbeddedSetup
+namespace TELSALIA.Logic.OS.Setup
 {
     public class DateTimeSetup
     {

@@ -1,12 +1,12 @@
 using System;
 using Microsoft.VisualBasic.Devices;
 
-namespace Galretia.EmbeddedSetup
+namespace TELSALIA.Logic.OS
 {
     /// <summary>
     /// Options for working under normal OS and embedded OS to look the same.
     /// </summary>
-    public static class EmbeddedOptions
+    public static partial class SystemOptions
     {
         /// <summary>
         /// Used for debugging only. Allow running the application on

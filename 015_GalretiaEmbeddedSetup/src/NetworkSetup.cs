@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using GalretiaLog;
-using Galretia.EmbeddedSetup.Network;
+using TELSALIA.Logic.OS.Setup.Network;
 
-namespace Galretia.EmbeddedSetup
+namespace TELSALIA.Logic.OS.Setup
 {
     public struct AdapterInfo
     {
@@ -128,6 +130,11 @@ namespace Galretia.EmbeddedSetup
         /// </summary>
         public static List<AdapterInfo> GetAdapters()
         {
+            // Outside Windows there is no WMI; the adapters then come from the network interfaces
+            // that the runtime lists.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return GetAdaptersWithoutWmi();
+
             var adaptmerList =
                 Win32_NetworkAdapterSetting.GetList().
                     Where(x => x.Element.IsEthernetAdapter && !x.Element.IsVirtualAdapter && !x.Element.IsBluetooth).
@@ -135,7 +142,33 @@ namespace Galretia.EmbeddedSetup
             return adaptmerList.ToList();
         }
 
-        public static void LogAdapterSettings(Log.Level level, bool logAll)
+        private static List<AdapterInfo> GetAdaptersWithoutWmi()
+        {
+            return NetworkInterface.GetAllNetworkInterfaces()
+                .Where(x => x.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
+                .Select(x =>
+                {
+                    var properties = x.GetIPProperties();
+                    var address = properties.UnicastAddresses.FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
+                    var gateway = properties.GatewayAddresses.FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
+                    var dns = properties.DnsAddresses.FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
+                    var ipv4 = properties.GetIPv4Properties();
+                    var info = AdapterInfo.Default;
+                    info.Caption = x.Description;
+                    info.InterfaceIndex = ipv4 == null ? 0xFFFFFFFF : (uint)ipv4.Index;
+                    info.MACAddress = string.Join(":", x.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
+                    info.IPEnabled = address != null;
+                    info.DHCP = ipv4 != null && ipv4.IsDhcpEnabled;
+                    info.IPAddress = address == null ? "0.0.0.0" : address.Address.ToString();
+                    info.SubnetMask = address == null ? "0.0.0.0" : address.IPv4Mask.ToString();
+                    info.Gateway = gateway == null ? "0.0.0.0" : gateway.Address.ToString();
+                    info.DNS = dns == null ? "0.0.0.0" : dns.ToString();
+                    info.NetEnabled = x.OperationalStatus == OperationalStatus.Up;
+                    return info;
+                }).ToList();
+        }
+
+        public static void LogAdapterSettings(Log.Level level, bool logAll = false)
         {
             if (!Log.IsLogLevelEnabled(level)) return;
 

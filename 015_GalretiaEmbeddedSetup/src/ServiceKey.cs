@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using AMS.Profile;
 
-namespace Galretia.EmbeddedSetup
+namespace TELSALIA.Logic.OS.Setup
 {
     public class ServiceKey
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 
-namespace Galretia.EmbeddedSetup
+namespace TELSALIA.Logic.OS.Setup
 {
     public class TimeZoneSetup
     {

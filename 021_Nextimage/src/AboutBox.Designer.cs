@@ -21,9 +21,9 @@ namespace Nextimage
 			this.labelProductName = new System.Windows.Forms.Label();
 			this.labelRegistredTo = new System.Windows.Forms.Label();
 			this.labelEdition = new System.Windows.Forms.Label();
-			this.groupBox1 = new IxroRo.CtxGroupBox();
+			this.groupBox1 = new IxroRo.GalretiaGroupBox();
 			this.button1 = new System.Windows.Forms.Button();
-			this.groupBox2 = new IxroRo.CtxGroupBox();
+			this.groupBox2 = new IxroRo.GalretiaGroupBox();
 			this.patentText = new System.Windows.Forms.Label();
 			this.logoControl = new Galretia.SetupPanel.LogoControl();
 			this.groupBox1.SuspendLayout();
@@ -118,9 +118,9 @@ namespace Nextimage
 		private System.Windows.Forms.Label labelProductName;
 		private System.Windows.Forms.Label labelRegistredTo;
 		private System.Windows.Forms.Label labelEdition;
-		private IxroRo.CtxGroupBox groupBox1;
+		private IxroRo.GalretiaGroupBox groupBox1;
 		private System.Windows.Forms.Button button1;
-		private IxroRo.CtxGroupBox groupBox2;
+		private IxroRo.GalretiaGroupBox groupBox2;
 		private System.Windows.Forms.Label patentText;
 		private Galretia.SetupPanel.LogoControl logoControl;
 	}

@@ -41,10 +41,10 @@ namespace Nextimage
 		private void AboutBox_Shown(object sender, EventArgs e)
 		{
 			// Set window label (about NEXTimage, about WideSystem)
-			this.Text = string.Format("{0} {1}", global::Nextimage.Properties.Resources.About, VelnoTiaModule.NextImage.Product);
+			this.Text = string.Format("{0} {1}", global::Nextimage.Properties.Resources.About, VelnoTiaModule.Nextimage.Product);
 
 			// Configure ordinary labels
-			this.labelProductName.Text = VelnoTiaModule.NextImage.Product + " " + string.Format("{0} {1} {2}", VelnoTiaModule.NextImage.Version, global::Nextimage.Properties.Resources.AboutBoxBuild, VelnoTiaModule.NextImage.InstallBuild);
+			this.labelProductName.Text = VelnoTiaModule.Nextimage.Product + " " + string.Format("{0} {1} {2}", VelnoTiaModule.Nextimage.Version, global::Nextimage.Properties.Resources.AboutBoxBuild, VelnoTiaModule.Nextimage.InstallBuild);
 			this.labelEdition.Text = ProductInformation.Edition.GetName();
 			// The registered user text comes from the UserRegistration passed to the constructor.
 			this.labelRegistredTo.Text = this.userRegistration.RegisteredUserLabelText;

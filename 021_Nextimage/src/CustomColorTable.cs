@@ -16,11 +16,11 @@ namespace Nextimage
 
         public override Color ToolStripDropDownBackground => Color.FromArgb(240, 240, 240);
 
-        public override Color MenuItemPressedGradientBegin => CtxColors.PanelBlue;
+        public override Color MenuItemPressedGradientBegin => GalretiaColors.PanelBlue;
 
-        public override Color MenuItemPressedGradientEnd => CtxColors.PanelBlue;
+        public override Color MenuItemPressedGradientEnd => GalretiaColors.PanelBlue;
 
-        public override Color MenuStripGradientBegin => CtxColors.PanelBlue;
+        public override Color MenuStripGradientBegin => GalretiaColors.PanelBlue;
 
         public override Color ImageMarginGradientBegin => Color.FromArgb(240, 240, 240);
 

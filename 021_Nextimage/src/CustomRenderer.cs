@@ -77,7 +77,7 @@ namespace Nextimage
                 // One pixel wide line inside the vertical padding, for example height 25 with
                 // padding 2 and 2 gives a line 20 pixels tall.
                 System.Drawing.Rectangle rc = new System.Drawing.Rectangle(0, e.Item.Padding.Top, 1, e.Item.Height - e.Item.Padding.Size.Height - 1);
-                using (System.Drawing.Brush b = new System.Drawing.SolidBrush ( CtxColors.BackColorFrame ))
+                using (System.Drawing.Brush b = new System.Drawing.SolidBrush ( GalretiaColors.BackColorFrame ))
                 {
                     e.Graphics.FillRectangle(b, rc);
                 }

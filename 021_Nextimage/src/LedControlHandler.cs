@@ -7,7 +7,7 @@ namespace Nextimage
     {
         private bool disposed;
         private NextimageForm mainForm;
-        private CtxScanOperations scanOperations;
+        private GalretiaScanOperations scanOperations;
 
         ~LedControlHandler()
         {
@@ -53,7 +53,7 @@ namespace Nextimage
 
         public bool IsLedAvailable => scanOperations.ScannerPropertyInterface.IsReadyLedAvailable;
 
-        public void Initialize(NextimageForm newMainForm, CtxScanOperations iscanner) // NOSONAR
+        public void Initialize(NextimageForm newMainForm, GalretiaScanOperations iscanner) // NOSONAR
         {
             scanOperations = iscanner;
 

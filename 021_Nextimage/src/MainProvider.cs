@@ -14,7 +14,7 @@ namespace Nextimage
     {
         public static Helpers.PropertyCollection StateMachineProperties { get; set; }
 
-        public static CtxPresets Presets
+        public static GalretiaPresets Presets
         {
             get
             {

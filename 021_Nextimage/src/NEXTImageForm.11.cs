@@ -38,17 +38,13 @@ using TELSALIA.Logic.IO;
 using TELSALIA.Logic.IO.Cloud.UploadQueue;
 using TELSALIA.Logic.IO.Email;
 using TELSALIA.Logic.IO.FileSystem;
-using TELSALIA.Logic.IO.Folder;
-using TELSALIA.Logic.IO.Permissions;
-using TELSALIA.Logic.IO.SimpleBackup;
 using TELSALIA.Logic.OS;
 using TELSALIA.Logic.TaskWrapper;
-using TELSALIA.Logic.TaskWrapper.Wrappers.Service;
 using Nextimage.Helpers;
 using Nextimage.Nextimage_Deprecated;
 using Nextimage.Properties;
 using Nextimage.Viewer;
-using CtxScanOperations = IxnoRel.StateMachine.CtxScanOperations;
+using GalretiaScanOperations = IxnoRel.StateMachine.GalretiaScanOperations;
 
 namespace Nextimage
 {
@@ -63,46 +59,46 @@ namespace Nextimage
         /// </summary>
         private void InitializedMethod()
         {
-            CtxScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
-            CtxFileOperations fileOperations = BusinessEngine.Instance.FileOperations;
+            GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
+            GalretiaFileOperations fileOperations = BusinessEngine.Instance.FileOperations;
 
             // Scan parameters listed here are kept out of updates. The list is rebuilt on every
             // call.
             scanParamsNotToUpdate = new List<PARAMETER_ID>();
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_SOURCE);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_COLOR_FORMAT);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_ROTATION);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_RESOLUTION);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_BRIGHTNESS);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_CONTRAST);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_AUTO_CROP);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_AUTO_DESKEW);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_COLOR_REMOVAL);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_MIRROR);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_NEGATIVE);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_IMAGE_SMOOTHING);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_FILL_HOLES);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_IMPROVE_DEFINITION);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_NOISE_REDUCTION);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_SPECKLE_DESPECKLE);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_BLANK_PAGE_AUTO_DETECTION);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_BLANK_PAGE_REMOVAL);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_PAGE_SEPARATION);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_SPLIT_IMAGES);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_AUTO_BRIGHTNESS);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_PREVIEW_SCAN);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_ONETOUCH_QUALITY);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_IMAGE_WIDTH);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_IMAGE_HEIGHT);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_COLOR_CHANNEL);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_COLOR_BALANCE);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_PAGE_STARTPOS);
-            scanParamsNotToUpdate.Add(PARAMETER_ID.SP_POST_CROP);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_LIGHT_SOURCE);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_EHA);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_FIXED_ROTATION);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_SOFTLOAD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_ALE);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_ALIGNMENT_METHOD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGAB);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGBC);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGCD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_FULL_LENGTH_AUTOSIZE);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_EXPOSURES_PER_LINE);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGDE);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGEF);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGFG);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_STITCHINGGH);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_VERTICALADJUSTMENTFACTOR);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_LOADPOSITION);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_AUTOPAPERLOAD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_AUTOLOADDELAY);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_EJECTMETHOD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_HORIZONTALADJUSTMENTFACTOR);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_HIGHQUALITY);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_TOPOFFSET);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_LEFTOFFSET);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_OFFSETLOAD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_MANUALLOAD);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_BOTTOMOFFSET);
+            scanParamsNotToUpdate.Add(PARAMETER_ID.SCAN_FASTLOAD);
 
             BusinessEngine.Instance.Events.NotifySetGuiMode += SetHistoryMode;
             // The first mode event is queued, not applied at once, so the state machine processes
             // it in order with later events.
-            BusinessEngine.Instance.StateMachine.QueueEvent(MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.CHANGE_TO_FILE_MODE : StateMachine.EventIdType.CHANGE_TO_SCAN_MODE);
+            BusinessEngine.Instance.StateMachine.QueueEvent(MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.ToFile : StateMachine.EventIdType.ToScan);
 
             scanOperations.DestinationSettings.FileDestination.ParamChanged += (_, __) => SetActionButtonsVisible(MainProvider.StateMachineProperties);
 
@@ -143,7 +139,7 @@ namespace Nextimage
             // the settings name.
             if (Twain.Enabled)
             {
-                scanOperations.DestinationSettings.Destination = DestinationType.Clipboard;
+                scanOperations.DestinationSettings.Destination = DestinationType.Memory;
             }
 
             ActionPanelHandler.InitializeEngine(BusinessEngine.Instance);

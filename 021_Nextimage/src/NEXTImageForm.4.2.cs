@@ -23,13 +23,12 @@ using Galretia.SetupPanel.Dialogs;
 using Galretia.WinErrorsWrapper;
 using TELSALIA.Logic.IO;
 using TELSALIA.Logic.IO.Cloud;
+using BelmetorCloud = TELSALIA.Logic.IO.Cloud.BelmetorCloud;
 using TELSALIA.Logic.IO.FileSystem;
-using TELSALIA.Logic.IO.Printing;
 using TELSALIA.Logic.TaskWrapper;
 using TELSALIA.Logic.OS;
 using TELSALIA.GUI.Viewer.PDF;
 using TELSALIA.GUI.Viewer.PDF.Events;
-using TELSALIA.Logic.OS.CurrentMonitorHelper;
 using Nextimage.Dialogs;
 using Nextimage.Dialogs.StitchingWizard;
 using Nextimage.Helpers;
@@ -63,7 +62,7 @@ namespace Nextimage
 					// only sees the event once the close task has finished.
 					BusinessEngine.Instance.TaskEngine.ClosePage(true).ContinueWith(x =>
 					{
-						BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.ScanPageOpen_Cancel);
+						BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
 					});
 
 					break;
@@ -79,7 +78,7 @@ namespace Nextimage
 						// state at prompt time, not after the document closed.
 						if (dialog.PageOpen)
 						{
-							BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.ScanPageOpen_Cancel);
+							BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
 						}
 						else
 						{
@@ -236,7 +235,7 @@ namespace Nextimage
                     return false;
                 }
 
-                case TaskTab.Function.None:
+                case TaskTab.Function.Undefined:
                 {
                     return true;
                 }
@@ -261,7 +260,7 @@ namespace Nextimage
 			}
 
 			// Just start the import for preview
-			return this.Import(DestinationType.Preview);
+			return this.Import(DestinationType.Memory);
 		}
 
 		private bool CheckUnsavedChanges()
@@ -385,23 +384,23 @@ namespace Nextimage
 					// scan.
 					if (!this.LoginToShare(BusinessEngine.Instance.ScanOperations))
 					{
-						return DestinationType.Undefined;
+						return DestinationType.None;
 					}
 					return DestinationType.Email;
 				}
 				case TaskTab.Visible.File:
 				{
 					// Any file destination other than Path maps to File.
-					if (BusinessEngine.Instance.ScanOperations.DestinationSettings.FileDestination.Value != FileDestinationType.Path)
+					if (BusinessEngine.Instance.ScanOperations.DestinationSettings.FileDestination.Value != FileDestinationType.FOLDER)
 					{
 						return DestinationType.File;
 					}
-					return DestinationType.Path;
+					return DestinationType.File;
 				}
 				default:
 				{
 					Log.WriteLine(Log.Level.Error, string.Format("Invalid mode ({0})", MainProvider.StateMachineProperties.Mode));
-					return DestinationType.Undefined;
+					return DestinationType.None;
 				}
 			}
 		}
@@ -429,20 +428,20 @@ namespace Nextimage
 					{
 						return DestinationType.Email;
 					}
-					return DestinationType.Undefined;
+					return DestinationType.None;
 				}
 				case TaskTab.Visible.File:
 				{
-					if (BusinessEngine.Instance.ScanOperations.DestinationSettings.FileDestination.Value == FileDestinationType.Path)
+					if (BusinessEngine.Instance.ScanOperations.DestinationSettings.FileDestination.Value == FileDestinationType.FOLDER)
 					{
-						return DestinationType.Path;
+						return DestinationType.File;
 					}
 					return DestinationType.File;
 				}
 				default:
 				{
 					Log.WriteLine(Log.Level.Error, string.Format("Invalid mode ({0})", MainProvider.StateMachineProperties.Mode));
-					return DestinationType.Undefined;
+					return DestinationType.None;
 				}
 			}
 		}
@@ -513,7 +512,7 @@ namespace Nextimage
 		    var scanDestination = this.GetScanDestination();
 		    // GetScanDestination can return Undefined after a failed Share login or an unexpected
 		    // mode.
-		    if (scanDestination == DestinationType.Undefined)
+		    if (scanDestination == DestinationType.None)
 			{
 				// This shouldn't happen, but must be handled since the mode may have changed.
 				return false;
@@ -624,7 +623,7 @@ namespace Nextimage
             // Continuous scanning is always switched off here, after its state was used above.
             ContinuousScanning.Enabled = false;
 
-			BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Scan);
+			BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Import);
 
 			this.SetAutoUpdateState(true);
 
@@ -669,7 +668,7 @@ namespace Nextimage
                     // Without the copy edition feature, color management must be None; OK resets
                     // it to None and Cancel aborts.
                     if (this.MainHelper.AllowCopyEditionFeatures == false &&
-                        MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value != ColorManagementType.None)
+                        MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value != ColorManagementType.OFF)
                     {
                         var result = MessageBox.Show(this, Resources.EditionErrorColorManagementDialogText,
                             Resources.EditionErrorDialogTitle, MessageBoxButtons.OKCancel,
@@ -679,7 +678,7 @@ namespace Nextimage
                         {
                             // Move to default of no color management if unregistered
                             MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value =
-                                ColorManagementType.None;
+                                ColorManagementType.OFF;
                         }
                         else
                         {
@@ -759,10 +758,10 @@ namespace Nextimage
 
 			// While a file is still loading the state is set directly instead of queuing a page
 			// cancel event.
-			if (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.OccupiedLoadFileLoading)
+			if (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.ImportingFile)
 			{
 				// Remove the page from the view
-				BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.ScanPageOpen_Cancel);
+				BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
 			}
 			else
 			{
@@ -784,7 +783,7 @@ namespace Nextimage
 
 			DestinationType updateDestination = this.GetUpdateDestination();
 
-			if (updateDestination == DestinationType.Undefined)
+			if (updateDestination == DestinationType.None)
 			{
 				// This shouldn't happen, but must be handled since the mode may have changed.
 				return false;
@@ -826,7 +825,7 @@ namespace Nextimage
 			}
 			else
 			{
-				BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Save);
+				BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Export);
 
 				this.SetAutoUpdateState(true);
 			}
@@ -846,7 +845,7 @@ namespace Nextimage
 				so.DestinationSettings.ShareDestination.Value.ToBelmetorCloudType(),
 				so.DestinationSettings.SharePlmTenant.Value);
 
-			if (loginResult == BelmetorCloud.ResultType.Ok)
+			if (loginResult == BelmetorCloud.ResultType.Success)
 			{
 				this.sharePanel.UpdateLogout();
 

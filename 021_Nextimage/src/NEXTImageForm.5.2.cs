@@ -100,7 +100,7 @@ namespace Nextimage
 
         private void EnterScanHistoryMode()
         {
-            CtxGeneralOperations generalOps = BusinessEngine.Instance.GeneralOperations;
+            GalretiaGeneralOperations generalOps = BusinessEngine.Instance.GeneralOperations;
 
             using (ScanHistoryForm scanHistoryForm = new ScanHistoryForm())
             {
@@ -208,12 +208,12 @@ namespace Nextimage
 
         private void NEXTImageHelpToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            CtxHelpProvider.ShowHelp(this, "Help.htm", "");
+            GalretiaHelpProvider.ShowHelp(this, "Help.htm", "");
         }
 
         private void ReleaseNotesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            CtxHelpProvider.ShowReleaseNotes(this, "");
+            GalretiaHelpProvider.ShowReleaseNotes(this, "");
         }
 
         private void OptionsToolStripMenuItem_Click(object sender, EventArgs e)
@@ -404,7 +404,7 @@ namespace Nextimage
                             return null;
                         // For a single email destination, the status shows the email resource text
                         // instead of a file name.
-                        return MainProvider.ParamsDestinationCurrent.FileDestination.Value == FileDestinationType.EmailOne ? Resources.DestinationEmail :
+                        return MainProvider.ParamsDestinationCurrent.FileDestination.Value == FileDestinationType.EMAIL ? Resources.DestinationEmail :
                                                                                  BusinessEngine.Instance.ScanOperations.DestinationSettings.SaveFileNames?[0];
                     }
                 }
@@ -467,7 +467,7 @@ namespace Nextimage
         /// </summary>
         private void SetTitleAndStatus()
         {
-            string programName = " " + VelnoTiaModule.NextImage.Product.Trim();
+            string programName = " " + VelnoTiaModule.Nextimage.Product.Trim();
             string statusText = " ";
             
             var inputStatus = CurrentInputStatus;
@@ -492,7 +492,7 @@ namespace Nextimage
                 string notifyText;
                 if (Twain.Enabled)
                 {
-                    notifyText = VelnoTiaModule.NextImage.Product.Trim() + " TWAIN ";
+                    notifyText = VelnoTiaModule.Nextimage.Product.Trim() + " TWAIN ";
                     notifyText += " - ";
                     if(!string.IsNullOrEmpty(BusinessEngine.Instance.ScanOperations.ScannerSettings.Scanner.Value))
                         notifyText += BusinessEngine.Instance.ScanOperations.ScannerSettings.Scanner.Value.Trim();
@@ -508,7 +508,7 @@ namespace Nextimage
                 }
                 else
                 {
-                    notifyText = VelnoTiaModule.NextImage.Product.Trim();
+                    notifyText = VelnoTiaModule.Nextimage.Product.Trim();
                     TrayNotifyIcon.Text = notifyText;
                 }
             }
@@ -526,7 +526,7 @@ namespace Nextimage
         [Localizable(false)]
         private bool LoadFile(string fileName)
         {
-            CtxFileOperations fileOps = BusinessEngine.Instance.FileOperations;
+            GalretiaFileOperations fileOps = BusinessEngine.Instance.FileOperations;
 
             if (string.IsNullOrEmpty(fileName))
                 return false;
@@ -695,7 +695,7 @@ namespace Nextimage
                             return GetMultipageScanInfoLabelText(BusinessEngine.Instance.TaskEngine.PageCount);
                     }
 
-                    if (so.BookSession != CtxScanOperations.BookSessionType.None)
+                    if (so.BookSession != GalretiaScanOperations.BookSessionType.None)
                         return GetBookInfoLabelText();
                     break;
                 case TaskTab.Visible.SetMode:
@@ -705,7 +705,7 @@ namespace Nextimage
                             return GetMultipageScanInfoLabelText(BusinessEngine.Instance.SetHandler.Count);
                     }
 
-                    if (so.BookSession != CtxScanOperations.BookSessionType.None)
+                    if (so.BookSession != GalretiaScanOperations.BookSessionType.None)
                         return GetBookInfoLabelText();
                     break;
                 case TaskTab.Visible.FileMode:
@@ -721,7 +721,7 @@ namespace Nextimage
             string savingText = ExportingMultipageFile
                                 ? Resources.NEXTImageForm_MultipageInfo_Saving
                                 : Resources.MultipageDialog_Page;
-            CtxFileOperations fileOps = BusinessEngine.Instance.FileOperations;
+            GalretiaFileOperations fileOps = BusinessEngine.Instance.FileOperations;
 
             if (BusinessEngine.Instance.MultipageController.ActivePage == null)
             {

@@ -40,7 +40,7 @@ namespace Nextimage
 		private void OnEntryEditScan()
 		{
 			var engine = BusinessEngine.Instance;
-			engine.GeneralOperations.History.Save();
+			IxnoRel.StateMachine.ScanHistoryManagement.ScanHistoryManager.Update();
 
 			// While the history is still saving, the task settings are reloaded for the current
 			// mode and Twain state and the rest of the edit setup is skipped.

@@ -128,7 +128,7 @@ namespace Nextimage
 
 			if (AppMode.TouchMode)
 			{
-				TELSALIA.Logic.IO.FileSystem.Browse.NetworkNode.UpdateAsync();
+				TELSALIA.Logic.IO.FileSystem.Browse.NetworkNode.UpdateAsync(-1);
 			}
 
 			// A missing or unreadable setting falls back to a scale factor of 2.
@@ -187,10 +187,10 @@ namespace Nextimage
 			PresetDropDownMenu.DropDownButtonImagePressed = Properties.Resources.optionsButton_On;
 			PresetDropDownMenu.MenuItemSelected += PresetDropDownMenu_MenuItemSelected;
 
-			AboutNEXTImageToolStripMenuItem.Text = string.Format("{0} {1}", Properties.Resources.About, VelnoTia.VelnoTiaModule.NextImage.Product);
-			NEXTImageHelpToolStripMenuItem.Text = string.Format("{0} {1}...", VelnoTia.VelnoTiaModule.NextImage.Product, Properties.Resources.Help);
+			AboutNEXTImageToolStripMenuItem.Text = string.Format("{0} {1}", Properties.Resources.About, VelnoTia.VelnoTiaModule.Nextimage.Product);
+			NEXTImageHelpToolStripMenuItem.Text = string.Format("{0} {1}...", VelnoTia.VelnoTiaModule.Nextimage.Product, Properties.Resources.Help);
 
-			FlowScrollPanel.AllowScrollButtons = !SystemOptions.IsEmbeddedEdition;
+			WrapScrollPanel.AllowScrollButtons = !SystemOptions.IsEmbeddedEdition;
 		}
 
 		/// <summary>
@@ -501,9 +501,9 @@ namespace Nextimage
 		{
 			// Checks in order: store state, ask to exit, release resources, then either hide to
 			// the tray or shut down fully.
-			CtxScanOperations so = BusinessEngine.Instance.ScanOperations;
-			CtxFileOperations fo = BusinessEngine.Instance.FileOperations;
-			CtxGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
+			GalretiaScanOperations so = BusinessEngine.Instance.ScanOperations;
+			GalretiaFileOperations fo = BusinessEngine.Instance.FileOperations;
+			GalretiaGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
 
 			AttachTouchScrollToSetupPanel(false);
 
@@ -582,7 +582,7 @@ namespace Nextimage
 				{
 					if (MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionEditing))
 					{
-						BusinessEngine.Instance.StateMachine.QueueEvent(EventIdType.ImageCleared);
+						BusinessEngine.Instance.StateMachine.QueueEvent(EventIdType.Close);
 
 						UpdateViewerArea(false);
 						viewerWrapper.Clear();
@@ -622,7 +622,7 @@ namespace Nextimage
 
 					if (ScanHistoryManager.Enabled)
 					{
-						go.History.Save();
+						ScanHistoryManager.Update();
 					}
 
 					TELSALIA.Logic.IO.Cloud.UploadQueue.UploadWorker.DisposeInstance();
@@ -640,7 +640,7 @@ namespace Nextimage
 
 		}
 
-		private void StoreHistory(CtxScanOperations so)
+		private void StoreHistory(GalretiaScanOperations so)
 		{
 			if (so == null)
 				return;

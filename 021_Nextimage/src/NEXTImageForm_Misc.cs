@@ -2,7 +2,6 @@ namespace Nextimage
 {
     using JalreTix;
     using IxroRo;
-    using IxroRo.StateButton;
     using Ctx.Errors.ETL.Manipulating;
     using Ctx.Errors;
     using Ctx.Log;
@@ -30,10 +29,8 @@ namespace Nextimage
     using VelnoTia;
     using TELSALIA.GUI.Helpers;
     using TELSALIA.Logic.IO.Cloud.BelmetorCloud;
-    using TELSALIA.Logic.IO.Cloud.UploadQueue.Events;
     using TELSALIA.Logic.IO.Cloud.UploadQueue;
     using TELSALIA.Logic.IO.FileSystem;
-    using TELSALIA.Logic.IO.Printing;
     using TELSALIA.Logic.IO;
     using TELSALIA.Logic.OS;
     using Nextimage.Helpers.Thumbnail;
@@ -68,7 +65,7 @@ namespace Nextimage
             MainProvider.BusinessLogic.Events.AskUserToRetryOrCancelDueToScannerNotReady += this.businessLayer_NotifyScannerNotReadyToScanHandler;
             MainProvider.BusinessLogic.Events.AskUserVerifyOrSetNewFilenameOrCancel += this.businessLayer_NotifyVerifyOrSetNextFilenameHandler;
             MainProvider.BusinessLogic.Events.NotifyPathIsNotWritable += this.businessLayer_NotifyInformUserThatPathIsNotWritable;
-            MainProvider.BusinessLogic.Events.NotifyThickOriginal += this.BusinessLogic_NotifyThickOriginal;
+            MainProvider.BusinessLogic.Events.AskUserToSupportThickOriginal += this.BusinessLogic_AskUserToSupportThickOriginal;
             MainProvider.BusinessLogic.Events.NotifySavedFileMissing += this.businessLayer_NotifySavedFileMissingHandler;
             MainProvider.BusinessLogic.Events.NotifyScannedFileMissing += this.businessLayer_NotifyScannedFileMissingHandler;
             MainProvider.BusinessLogic.Events.NotifySendEmail += this.businessLayer_NotifySendEmail;
@@ -333,8 +330,8 @@ namespace Nextimage
 
             if (SystemOptions.IsEmbeddedOS)
             {
-                LogicPaths.AdminPath = Path.Combine(@"D:\System\ProgramData\Belmetor\", VelnoTiaModule.NextImage.Product);
-                LogicPaths.UserPath = Path.Combine(@"D:\System\AppData\Belmetor\", VelnoTiaModule.NextImage.Product);
+                LogicPaths.AdminPath = Path.Combine(@"D:\System\ProgramData\Belmetor\", VelnoTiaModule.Nextimage.Product);
+                LogicPaths.UserPath = Path.Combine(@"D:\System\AppData\Belmetor\", VelnoTiaModule.Nextimage.Product);
             }
 
             LogicPaths.Temp = Path.Combine(LogicPaths.UserPath, "Temp");
@@ -356,7 +353,7 @@ namespace Nextimage
             LogicPaths.CloudQueue = Path.Combine(SystemOptions.IsAdministrator.Value ? LogicPaths.AdminPath : LogicPaths.UserPath, "CloudQueue");
 
             UploadWorker.Instance.JobFile = Path.Combine(LogicPaths.CloudQueue, "Queue.xml");
-            Command.Exe = Path.Combine(LogicPaths.Executable, "Qt", "contexcloud.exe");
+            Command.OneExe = Path.Combine(LogicPaths.Executable, "Qt", "contexcloud.exe");
 
             // These events may arrive on a worker thread. UpdateCloudButtonImage moves the work
             // onto the UI thread itself.
@@ -372,7 +369,7 @@ namespace Nextimage
 
             this.usageStatisticsOutputPath = Path.Combine(LogicPaths.UserPath, "Info");
 
-            SystemOptions.ApplicationName = VelnoTiaModule.NextImage.Product;
+            SystemOptions.ApplicationName = VelnoTiaModule.Nextimage.Product;
 
             AlphaKeyboard.LayoutPath = Path.Combine(LogicPaths.PredefinedPath, "Keyboard Layouts");
         }
@@ -439,7 +436,7 @@ namespace Nextimage
         {
             switch (a.ID)
             {
-                case PARAMETER_ID.FilePrintIccFile:
+                case PARAMETER_ID.DEST_PRINTICCFILESOURCE:
                     if (MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value != MainProvider.ParamsDestinationCurrent.FileIccFile.Value)
                     {
                         MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
@@ -452,7 +449,7 @@ namespace Nextimage
                     }
 
                     break;
-                case PARAMETER_ID.FileIccFile:
+                case PARAMETER_ID.DEST_FILE_DEVICE_ICC_FILE:
                     if (MainProvider.ParamsDestinationCurrent.FileIccFile.Value != MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value)
                     {
                         MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
@@ -465,8 +462,8 @@ namespace Nextimage
         {
             switch (a.ID)
             {
-                case PARAMETER_ID.ScanDestinationCurrent:
-                case PARAMETER_ID.ScanUseIccProfile:
+                case PARAMETER_ID.DEST_SCANMODE:
+                case PARAMETER_ID.DEST_PRINTCOLORMANAGEMENTMODE:
                     this.UpdateScanIccInViewer();
                     break;
             }
@@ -485,9 +482,9 @@ namespace Nextimage
         {
             switch (a.ID)
             {
-                case PARAMETER_ID.Rotation90:
-                case PARAMETER_ID.Rotation180:
-                case PARAMETER_ID.MirrorImage:
+                case PARAMETER_ID.FILE_FIXED_ROTATION:
+                case PARAMETER_ID.FILE_ALIGN:
+                case PARAMETER_ID.FILE_MIRROR:
                     // Rotation and mirror changes re-orient the selected area using the combined
                     // rotation and the current data size.
                     this.viewerWrapper.RotateSelectedArea(MainProvider.ParamsAdjustmentIncludingCurrent.FullRotation, MainProvider.ParamsAdjustmentIncludingCurrent.Mirror.Value, MainProvider.BusinessLogic.FileOperations.DataSize);

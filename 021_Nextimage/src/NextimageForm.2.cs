@@ -33,36 +33,36 @@ namespace Nextimage
             // will not compile.
             foreach (PARAMETER_ID item in new PARAMETER_ID[30]
             {
-            PARAMETER_ID.IlluminationSettings,
-            PARAMETER_ID.TransparencyUnitSettings,
-            PARAMETER_ID.AutorotationSettings,
-            PARAMETER_ID.LiftSettings,
-            PARAMETER_ID.AutoAdjustSettings,
-            PARAMETER_ID.DocumentAlignmentSettings,
-            PARAMETER_ID.AutoSplitSettings,
-            PARAMETER_ID.AutoBreakSettings,
-            PARAMETER_ID.AutoColorSettings,
-            PARAMETER_ID.AutoCropSettings,
-            PARAMETER_ID.AutoCountSettings,
-            PARAMETER_ID.CleanBackSettings,
-            PARAMETER_ID.BlankPageRemovalSettings,
-            PARAMETER_ID.IgnoreBlackSettings,
-            PARAMETER_ID.MirrorSettings,
-            PARAMETER_ID.ColorCorrectionSettings,
-            PARAMETER_ID.AutoCenterSettings,
-            PARAMETER_ID.ContinuousScanningSettings,
-            PARAMETER_ID.BatchModeSettings,
-            PARAMETER_ID.DestinationSettings,
-            PARAMETER_ID.AllSettingsSettings,
-            PARAMETER_ID.MatrixMethodPreferences,
-            PARAMETER_ID.ImageCorrectionSettings,
-            PARAMETER_ID.PaperACommon,
-            PARAMETER_ID.PaperALeft,
-            PARAMETER_ID.PaperATop,
-            PARAMETER_ID.PaperARight,
-            PARAMETER_ID.PaperABottom,
-            PARAMETER_ID.PaperCCommon,
-            PARAMETER_ID.AutoBreakUnits
+            PARAMETER_ID.SCAN_LIGHT_SOURCE,
+            PARAMETER_ID.SCAN_EHA,
+            PARAMETER_ID.SCAN_FIXED_ROTATION,
+            PARAMETER_ID.SCAN_SOFTLOAD,
+            PARAMETER_ID.SCAN_ALE,
+            PARAMETER_ID.SCAN_ALIGNMENT_METHOD,
+            PARAMETER_ID.SCAN_STITCHINGAB,
+            PARAMETER_ID.SCAN_STITCHINGBC,
+            PARAMETER_ID.SCAN_STITCHINGCD,
+            PARAMETER_ID.SCAN_FULL_LENGTH_AUTOSIZE,
+            PARAMETER_ID.SCAN_EXPOSURES_PER_LINE,
+            PARAMETER_ID.SCAN_STITCHINGDE,
+            PARAMETER_ID.SCAN_STITCHINGEF,
+            PARAMETER_ID.SCAN_STITCHINGFG,
+            PARAMETER_ID.SCAN_STITCHINGGH,
+            PARAMETER_ID.SCAN_VERTICALADJUSTMENTFACTOR,
+            PARAMETER_ID.SCAN_LOADPOSITION,
+            PARAMETER_ID.SCAN_AUTOPAPERLOAD,
+            PARAMETER_ID.SCAN_AUTOLOADDELAY,
+            PARAMETER_ID.SCAN_EJECTMETHOD,
+            PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET,
+            PARAMETER_ID.SCAN_HORIZONTALADJUSTMENTFACTOR,
+            PARAMETER_ID.SCAN_HIGHQUALITY,
+            PARAMETER_ID.SCAN_TOPOFFSET,
+            PARAMETER_ID.SCAN_LEFTOFFSET,
+            PARAMETER_ID.SCAN_OFFSETLOAD,
+            PARAMETER_ID.SCAN_MANUALLOAD,
+            PARAMETER_ID.SCAN_BOTTOMOFFSET,
+            PARAMETER_ID.SCAN_FASTLOAD,
+            PARAMETER_ID.SCAN_SCANSPEEDLIMITUSB
             })
             {
                 scanParamsNotToUpdate.Add(item);
@@ -72,7 +72,7 @@ namespace Nextimage
             // The first state-machine event depends on whether the program was started in file
             // mode. The same test picks the GUI state further down, so both must stay in
             // agreement.
-            StateMachine.EventIdType value = (MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.FileMode : StateMachine.EventIdType.ViewMode);
+            StateMachine.EventIdType value = (MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.ToFile : StateMachine.EventIdType.ToScan);
             stateMachine.QueueEvent(value);
             ((Observable)ScanOperations.DestinationSettings.FileDestination).ParamChanged += delegate
             {
@@ -104,7 +104,7 @@ namespace Nextimage
             // overridden whatever was loaded from settings.
             if (Nextimage.Twain.Enabled)
             {
-                ScanOperations.DestinationSettings.Destination = IxnoRel.Settings.Group.DestinationType.Client;
+                ScanOperations.DestinationSettings.Destination = IxnoRel.Settings.Group.DestinationType.Twain;
             }
             ActionPanelHandler.InitializeEngine(BusinessEngine.Instance);
             // The embedded edition watches idle time and powers down on timeout. The blank

@@ -29,7 +29,6 @@ using CtxLog;
 
 using TELSALIA.Logic.IO.Cloud.BelmetorCloud;
 using TELSALIA.Logic.IO.Cloud.UploadQueue;
-using TELSALIA.Logic.TaskWrapper.Dialogs.Fonts;
 using TELSALIA.Logic.OS;
 using TELSALIA.Logic.TaskWrapper;
 using Microsoft.Win32;
@@ -490,20 +489,20 @@ namespace Nextimage
                         // After a successful login the job is retried and the share panel's logout
                         // state refreshed. A failed login leaves UserSolution unset, so the job
                         // keeps waiting for input.
-                        if (loginResult == ResultType.LoggedIn)
+                        if (loginResult == ResultType.Success)
                         {
                             this.sharePanel.UpdateLogout();
-                            UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Retry_Delete;
+                            UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Retry;
                             break;
                         }
 
                         MessageBox.Show(this, Resources.AuthenticationFailedText, Resources.AuthenticationFailedTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
                     case FixUploadIssueDialog.SolutionType.RetryJob:
-                        UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Retry_Delete;
+                        UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Retry;
                         break;
                     case FixUploadIssueDialog.SolutionType.DeleteJob:
-                        UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Delete;
+                        UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.DeleteJob;
                         break;
                 }
             }
@@ -826,7 +825,7 @@ namespace Nextimage
 
             // One-touch actions run only from the empty states. Requests arriving during other
             // work are dropped.
-            if ((BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.State_Empty) && (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.State_EmptyCanSelect))
+            if ((BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.EmptyScan) && (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.EmptyFile))
             {
                 return;
             }
@@ -873,7 +872,7 @@ namespace Nextimage
                 return;
             }
 
-            if (mode == OneTouchModeType.NoAction)
+            if (mode == OneTouchModeType.Unknown)
             {
                 return;
             }
@@ -889,11 +888,11 @@ namespace Nextimage
             this.WasParameterChangedSinceLastSave = BusinessEngine.Instance.ScanOperations.ParameterChangedSinceLastSave;
             switch (mode)
             {
-                case OneTouchModeType.OpenFile:
-                    this.SetMode(IxnoRel.Settings.TaskTab.Visible.OpenFile);
+                case OneTouchModeType.Start:
+                    this.SetMode(IxnoRel.Settings.TaskTab.Visible.File);
                     break;
-                case OneTouchModeType.ImportScanner:
-                    this.SetMode(IxnoRel.Settings.TaskTab.Visible.ImportScanner);
+                case OneTouchModeType.Copy:
+                    this.SetMode(IxnoRel.Settings.TaskTab.Visible.Copy);
                     break;
                 default:
                     return;

@@ -2,7 +2,7 @@
 
 using IxroRo;
 using IxroRo.MessageBox;
-using Ctx.Errors;
+using Galretia.Errors;
 using IxnoRel.Features;
 using IxnoRel.Primitives;
 using IxnoRel.Primitives.History;
@@ -16,7 +16,6 @@ using Galretia.SetupPanel;
 using Galretia.SetupPanel.DropDownButtons;
 using JalreTix;
 using TELSALIA.GUI.Viewer;
-using TELSALIA.Logic.IO.File;
 using TELSALIA.Logic.IO.FileSystem;
 using TELSALIA.Logic.OS;
 using Nextimage.Dialogs;
@@ -177,7 +176,7 @@ namespace Nextimage {
       }
 
       switch (ProductInformation.Edition) {
-        case ProductInformation.EditionEnum.NotRegistered:
+        case ProductInformation.EditionEnum.None:
           ShowProductRegistrationDialog();
           break;
 
@@ -187,7 +186,7 @@ namespace Nextimage {
           }
           break;
 
-        case ProductInformation.EditionEnum.OptInTrial:
+        case ProductInformation.EditionEnum.Free:
           if (ProductInformation.OptInTrialEnabled) {
             MessageBox.ShowDialog(this, Resources.OptInTrialExpired_Text, Resources.OptInTrialExpired_Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
             // The expiry message for an opt-in trial is shown once; clearing the flag stops it
@@ -292,7 +291,7 @@ namespace Nextimage {
     private void FileDestinationParams_ParamChanged(object sender, EventArgsSetting a) {
       switch (a.ID) {
         // Always use print settings if profile changed
-        case PARAMETER_ID.DEVICE_ICC_FILE:
+        case PARAMETER_ID.DEST_PRINTICCFILESOURCE:
           // The file and print ICC profiles are kept equal: a change to one is copied to the
           // other. The inequality check matters, because each assignment raises ParamChanged
           // again; without it the two cases would call each other without end.
@@ -302,7 +301,7 @@ namespace Nextimage {
           break;
 
         // Always use file settings if profile changed
-        case PARAMETER_ID.DEVICE_ICC_PRINT:
+        case PARAMETER_ID.DEST_FILE_DEVICE_ICC_FILE:
           if (MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value != MainProvider.ParamsDestinationCurrent.FileDeviceIccFile.Value) {
             MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileDeviceIccFile.Value;
           }
@@ -311,7 +310,7 @@ namespace Nextimage {
     }
 
     private void ScanDestinationParams_ParamChanged(object sender, EventArgsSetting a) {
-      if (a.ID == PARAMETER_ID.DEVICE_ICC_FILE || a.ID == PARAMETER_ID.FILE_ORIENTATION || a.ID == PARAMETER_ID.FILE_DIRECTION) {
+      if (a.ID == PARAMETER_ID.DEST_FILE_DEVICE_ICC_FILE || a.ID == PARAMETER_ID.DEST_FILE_CALS_ORIENTATION || a.ID == PARAMETER_ID.DEST_FILE_BMP_DIRECTION) {
         // Changes to the profile, orientation or direction move a remote client from the data
         // viewer back to settings.
         if (Remote.CurrentState == RemoteHandler.StateType.DataViewer) {
@@ -324,9 +323,9 @@ namespace Nextimage {
 
     private void OnParamChanged_File(object sender, EventArgsSetting a) {
       switch (a.ID) {
-        case PARAMETER_ID.FILE_ORIENTATION:
+        case PARAMETER_ID.FILE_FIXED_ROTATION:
         case PARAMETER_ID.FILE_MIRROR:
-        case PARAMETER_ID.FILE_DIRECTION:
+        case PARAMETER_ID.FILE_ALIGN:
           viewerWrapper.RotateSelectedArea(BusinessEngine.Instance.FileOperations.AdjustmentSettings.FullRotation, BusinessEngine.Instance.FileOperations.AdjustmentSettings.Mirror.Value, BusinessEngine.Instance.FileOperations.DataSize);
           break;
       }
@@ -339,7 +338,7 @@ namespace Nextimage {
 
     private void OnParamChanged_Scan(object sender, EventArgsSetting a) {
       switch (a.ID) {
-        case PARAMETER_ID.SCAN_DPI:
+        case PARAMETER_ID.SCAN_RESOLUTION:
           // A DPI change makes the current preview invalid. With an image, the state falls back to
           // editing; during an import, scanning stops only when finishing is allowed; with nothing
           // to show, the state returns to empty.
@@ -359,7 +358,7 @@ namespace Nextimage {
 
           break;
 
-        case PARAMETER_ID.SCAN_SCANNER_DEVICE_ID:
+        case PARAMETER_ID.SCAN_SCANNER:
           ShowProductRegistrationDialogIfNeeded();
 
           if (!SystemOptions.IsEmbeddedEdition) {
@@ -396,8 +395,8 @@ namespace Nextimage {
           break;
 
         case PARAMETER_ID.SCAN_MIRROR:
-        case PARAMETER_ID.SCAN_ORIENTATION:
-        case PARAMETER_ID.SCAN_DIRECTION:
+        case PARAMETER_ID.SCAN_FIXED_ROTATION:
+        case PARAMETER_ID.SCAN_ALIGN:
           viewerWrapper.RotateSelectedArea(ScanOperations.ScannerSettings.FullRotation, ScanOperations.ScannerSettings.Mirror.Value, ScanOperations.DataSize);
           break;
       }
@@ -408,7 +407,7 @@ namespace Nextimage {
 
     protected virtual void businessLayer_OnBusinessLogicInitialized(TaskError error) {
       // ...failed: User is informed and program will close
-      if (error.Result != CtxResult.OK) {
+      if (error.Result != GalretiaResult.OK) {
         this.GainFocus();
         // Set before Handle so the error handler treats this failure as fatal and closes the
         // program once the user has seen the message. Execution still continues below after this

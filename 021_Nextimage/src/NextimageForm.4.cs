@@ -219,12 +219,12 @@ namespace Nextimage
                     MainProvider.ParamsDestinationCurrent.FileNameWithoutExtension.Value = Path.GetFileNameWithoutExtension(path);
                     break;
                 case Dialogs.ActionEnum.Overwrite:
-                    MainProvider.ParamsDestinationCurrent.IfFileExists.Value = IfFileExistsType.Overwrite;
+                    MainProvider.ParamsDestinationCurrent.IfFileExists.Value = IfFileExistsType.OVERWRITE;
                     break;
                 // Any action other than a new name or overwrite falls back to appending a number
                 // to the existing name.
                 default:
-                    MainProvider.ParamsDestinationCurrent.IfFileExists.Value = IfFileExistsType.AppendLastNumber;
+                    MainProvider.ParamsDestinationCurrent.IfFileExists.Value = IfFileExistsType.RENAME;
                     break;
             }
 
@@ -332,7 +332,7 @@ namespace Nextimage
         {
             // Forced notifications, such as those raised by a reset, update the title but skip the
             // menu refresh.
-            if (a.ID == IxnoRel.Settings.Item.PARAMETER_ID.MultiPageState)
+            if (a.ID == IxnoRel.Settings.Item.PARAMETER_ID.PREF_SET_ACTION_MODE)
             {
                 this.UpdateCloseMultipageButton();
             }
@@ -342,8 +342,8 @@ namespace Nextimage
             {
                 // Changes to input size and resolution change the preset paths, so the whole menu
                 // is rebuilt. Other changes only refresh which items are enabled.
-                if ((a.ID == IxnoRel.Settings.Item.PARAMETER_ID.InputSize) ||
-                    (a.ID == IxnoRel.Settings.Item.PARAMETER_ID.Resolution))
+                if ((a.ID == IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_SIZEMETHOD) ||
+                    (a.ID == IxnoRel.Settings.Item.PARAMETER_ID.SCAN_RESOLUTION))
                 {
                     this.UpdatePresetDropDownMenu();
                 }

@@ -36,8 +36,6 @@ namespace Nextimage
     using TELSALIA.Logic.IO.FileSystem;
     using TELSALIA.Logic.OS;
     using TELSALIA.Logic.TaskWrapper;
-    using TELSALIA.Logic.TaskWrapper.EventArgs;
-    using TELSALIA.Logic.TaskWrapper.Primitives;
     using Nextimage.Controls;
     using Nextimage.Dialogs;
     using Nextimage.Helpers;
@@ -54,9 +52,9 @@ namespace Nextimage
     public partial class NextimageForm : Form
     {
         internal ContinuousScanning ContinuousScanning { get; set; }
-        internal CtxGeneralOperations GeneralOperations { get; set; }
+        internal GalretiaGeneralOperations GeneralOperations { get; set; }
 
-        internal CtxScanOperations ScanOperations { get; set; }
+        internal GalretiaScanOperations ScanOperations { get; set; }
 
         private bool ExportingMultipageFile { get; set; }
 
@@ -249,7 +247,7 @@ namespace Nextimage
             // stopped by aborting the current transfer.
             if (GeneralOperations.History.Active)
             {
-                BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Shutdown);
+                BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Cancel);
             }
             else
             {
@@ -283,7 +281,7 @@ namespace Nextimage
                 return false;
             }
 
-            CtxScanOperations scanOperation = this.ScanOperations;
+            GalretiaScanOperations scanOperation = this.ScanOperations;
 
             // In copy mode with multipage-or-set enabled, closing exports the set as a multipage
             // file instead of closing the document, and the export result becomes the return
@@ -291,13 +289,13 @@ namespace Nextimage
             if (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.Copy && GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value)
             {
                 BusinessEngine.Instance.SetHandler.ShouldExportSet = true;
-                return Export(DestinationType.MultipageFile);
+                return Export(DestinationType.File);
             }
 
             bool isDocumentOpen = BusinessEngine.Instance.TaskEngine.IsDocumentOpen;
             // Read the destination and the open-document flag before CloseDocument, because
             // closing the document changes what they would report afterwards.
-            bool willSendToEmail = scanOperation.DestinationSettings.FileDestination.Value == FileDestinationType.SendToEmail;
+            bool willSendToEmail = scanOperation.DestinationSettings.FileDestination.Value == FileDestinationType.EMAIL;
             // Wait() blocks the UI thread until the document is closed, so the multipage temp file
             // is complete before its existence and size are checked below.
             BusinessEngine.Instance.TaskEngine.CloseDocument(false).Wait();
@@ -337,9 +335,9 @@ namespace Nextimage
 
             // The Shutdown event is queued only when the state machine is past Initializing; while
             // it is still initializing, the GUI state is reset to ScanEmpty directly instead.
-            if (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.Initializing)
+            if (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.EmptyScan)
             {
-                BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Shutdown);
+                BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
             }
             else
             {
@@ -493,7 +491,7 @@ namespace Nextimage
             }
             else
             {
-                if (ScanOperations.DestinationSettings.FileDestination.Value != FileDestinationType.SendToEmail)
+                if (ScanOperations.DestinationSettings.FileDestination.Value != FileDestinationType.EMAIL)
                 {
                     return true;
                 }
@@ -805,14 +803,14 @@ namespace Nextimage
 
         private void ActionPanelHandler_CancelHistoryScan(object sender, EventArgs e)
         {
-            BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Shutdown);
+            BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Cancel);
         }
 
         private void ActionPanelHandlerCancelSinglePage(object sender, List<string> currentFiles)
         {
             // A single-page cancel is handled only while the remote handler is still Initializing;
             // in any other state the request is ignored.
-            if (this.Remote.CurrentState != RemoteHandler.StateType.Initializing)
+            if (this.Remote.CurrentState != RemoteHandler.StateType.EmptyScan)
             {
                 return;
             }
@@ -864,7 +862,7 @@ namespace Nextimage
             }
 
             // Shutdown is queued even when the list is empty.
-            BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Shutdown);
+            BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
         }
 
         #endregion Form controls

@@ -86,7 +86,7 @@ namespace Nextimage
 						// so the New event never runs against a page that is still open.
 						BusinessEngine.Instance.TaskEngine.ClosePage(true).ContinueWith(x =>
 						{
-							BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.New);
+							BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
 						});
 						break;
 					case CancelMultipageDialog.ResultType.Document:
@@ -101,7 +101,7 @@ namespace Nextimage
 							// again, so the GUI goes straight to ScanEmpty.
 							if (dialog.PageOpen)
 							{
-								BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.New);
+								BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
 							}
 							else
 							{
@@ -239,7 +239,7 @@ namespace Nextimage
 				case TaskTab.Function.PrintCalibration:
 					return false;
 
-				case TaskTab.Function.None:
+				case TaskTab.Function.Undefined:
 					return true;
 
 				default:
@@ -257,7 +257,7 @@ namespace Nextimage
             {
                 return false;
             }
-            return Import(DestinationType.Preview);
+            return Import(DestinationType.Memory);
         }
 
         /// <summary>
@@ -271,11 +271,11 @@ namespace Nextimage
             // changes; other modes check only the scan parameters.
             if (false == MainProvider.ImageAvailable ||
                 Twain.Enabled ||
-                (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.FileOperation &&
+                (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.File &&
                  BusinessEngine.Instance.FileOperations.ParameterChangedSinceLastSave == false &&
                  BusinessEngine.Instance.MultipageController.HasUnsavedChanges() == false) ||
 
-                (MainProvider.StateMachineProperties.Mode != TaskTab.Visible.FileOperation &&
+                (MainProvider.StateMachineProperties.Mode != TaskTab.Visible.File &&
                  ScanOperations.ParameterChangedSinceLastSave == false))
             {
                 return true;
@@ -383,14 +383,14 @@ namespace Nextimage
                     return DestinationType.Printer;
 
                 case TaskTab.Visible.Scan:
-                    if (ScanOperations.DestinationSettings.FileDestination.Value == FileDestinationType.Folder)
+                    if (ScanOperations.DestinationSettings.FileDestination.Value == FileDestinationType.FOLDER)
                     {
-                        return DestinationType.Folder;
+                        return DestinationType.File;
                     }
                     return DestinationType.File;
             }
             Log.WriteLine(Log.Level.Error, $"Invalid mode ({MainProvider.StateMachineProperties.Mode})");
-            return DestinationType.Unknown;
+            return DestinationType.None;
         }
 
         /// <summary>
@@ -405,21 +405,21 @@ namespace Nextimage
             }
             switch (MainProvider.StateMachineProperties.Mode)
             {
-                case TaskTab.Visible.FileOperation:
+                case TaskTab.Visible.File:
                     return DestinationType.File;
 
                 case TaskTab.Visible.Copy:
                     return DestinationType.Printer;
 
                 case TaskTab.Visible.Scan:
-                    if (ScanOperations.DestinationSettings.FileDestination.Value == FileDestinationType.Folder)
+                    if (ScanOperations.DestinationSettings.FileDestination.Value == FileDestinationType.FOLDER)
                     {
-                        return DestinationType.Folder;
+                        return DestinationType.File;
                     }
                     return DestinationType.File;
             }
             Log.WriteLine(Log.Level.Error, $"Invalid mode ({MainProvider.StateMachineProperties.Mode})");
-            return DestinationType.Unknown;
+            return DestinationType.None;
         }
 
 		/// <summary>
@@ -429,7 +429,7 @@ namespace Nextimage
 		/// </summary>
 		private bool HandleScanButtonClick()
         {
-            CtxScanOperations sops = ScanOperations;
+            GalretiaScanOperations sops = ScanOperations;
             if (false == ValidateImportOperation())
             {
                 return false;
@@ -488,14 +488,14 @@ namespace Nextimage
             var scanDestination = GetScanDestination();
             switch (scanDestination)
             {
-                case DestinationType.Unknown:
+                case DestinationType.None:
                     // Should never happen (means a mode without a known destination)
                     return false;
 
                 case DestinationType.Printer:
                     // This is always false in practice, because GetScanDestination returns Printer
                     // only for the Copy tab.
-                    var isBook = MainProvider.StateMachineProperties.Mode == TaskTab.Visible.FileOperation; // If mode is FileOperations else it is Copy (for the time being)
+                    var isBook = MainProvider.StateMachineProperties.Mode == TaskTab.Visible.File; // If mode is FileOperations else it is Copy (for the time being)
 
                     // Printing is refused when the printer's CLC and media do not match; the
                     // printer control reports the mismatch to the user itself.
@@ -512,7 +512,7 @@ namespace Nextimage
         /// <summary>
         ///     Tells if this scanner supports stitching and if the image can actually be stitched. Does not consider any other features.
         /// </summary>
-        public bool IsStitchingPossible(CtxScanOperations so)
+        public bool IsStitchingPossible(GalretiaScanOperations so)
         {
             // Support (stitching can only be done) if
             //  - plustek
@@ -528,7 +528,7 @@ namespace Nextimage
         /// <summary>
         ///     Tells if this scanner supports stitching, if the image can actually be stitched (width exceeds scanner capabilities) and that the size method is such that stitching is possible.
         /// </summary>
-        private bool IsStitchingRequired(CtxScanOperations so)
+        private bool IsStitchingRequired(GalretiaScanOperations so)
         {
             // Only the Custom size method is stitched. Original size with too wide a scan shows a
             // warning and then scans without stitching, because it returns false.
@@ -566,8 +566,8 @@ namespace Nextimage
                 return false;
             }
 
-            CtxScanOperations sops = ScanOperations;
-            CtxGeneralOperations gops = GeneralOperations;
+            GalretiaScanOperations sops = ScanOperations;
+            GalretiaGeneralOperations gops = GeneralOperations;
             // Automatic updates are off while the destination is switched, and history recording
             // is suspended, so the change of destination is not recorded as a user edit.
             SetAutoUpdateState(false);
@@ -631,11 +631,11 @@ namespace Nextimage
                         break;
                     }
 
-                case TaskTab.Visible.FileOperation:
+                case TaskTab.Visible.File:
                     {
                         // An edition without the copy task cannot print with color management. The
                         // user may turn color management off and continue, or cancel the export.
-                        if (!ProductInformation.AllowCopyTask() && MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value != ColorManagementType.None)
+                        if (!ProductInformation.AllowCopyTask() && MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value != ColorManagementType.OFF)
                         {
                             if (IxroRo.MessageBox.MessageBox.ShowDialog(
                                     this,
@@ -644,7 +644,7 @@ namespace Nextimage
                                     MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk
                                 ) == DialogResult.OK)
                             {
-                                MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value = ColorManagementType.None;
+                                MainProvider.ParamsDestinationCurrent.PrintColorManagementMode.Value = ColorManagementType.OFF;
                             }
                             else
                             {
@@ -700,7 +700,7 @@ namespace Nextimage
         /// </summary>
         public void CloseBookSession()
         {
-            if (ScanOperations.BookSession == CtxScanOperations.BookSessionType.None)
+            if (ScanOperations.BookSession == GalretiaScanOperations.BookSessionType.None)
             {
                 return;
             }
@@ -708,9 +708,9 @@ namespace Nextimage
             SetButtons(MainProvider.StateMachineProperties);
 
             // In the Budget state no New event is queued; the GUI state is set directly instead.
-            if (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.Budget)
+            if (BusinessEngine.Instance.StateMachine.CurrentState != StateMachine.StateType.EmptyScan)
             {
-                BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.New);
+                BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Close);
             }
             else
             {
@@ -731,7 +731,7 @@ namespace Nextimage
             }
 
             DestinationType saveDestination = GetUpdateDestination();
-            return (saveDestination != DestinationType.Unknown && Export(saveDestination));
+            return (saveDestination != DestinationType.None && Export(saveDestination));
         }
 
         /// <summary>

@@ -13,7 +13,6 @@ namespace Nextimage
     using TELSALIA.Logic.IO;
     using TELSALIA.Logic.OS;
     using TELSALIA.Logic.TaskWrapper;
-    using TELSALIA.Logic.TaskWrapper.Document;
     using INextimage;
     using System;
     using System.Diagnostics.CodeAnalysis;
@@ -80,7 +79,7 @@ namespace Nextimage
                     // this scan is not missed. The handler removes itself after the first call
                     // that finds History.Active set.
                     Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyEntryEditScan += this.StateMachineOnNotifyEntryEditScan;
-                    Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.BeginScan);
+                    Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.Import);
                 }
             }
         }
@@ -508,7 +507,7 @@ namespace Nextimage
                     }
 
                     // ReSharper disable once AssignNullToNotNullAttribute
-                    return MainProvider.ParamsDestinationCurrent.FileDestination.Value == FileDestinationType.Email
+                    return MainProvider.ParamsDestinationCurrent.FileDestination.Value == FileDestinationType.EMAIL
                         ? Properties.Resources.DestinationEmail :
                         this.ScanOperations.DestinationSettings.SaveFileNames?[0];
                 }
@@ -704,7 +703,7 @@ namespace Nextimage
             Logic.StateMachine.BusinessEngine.Instance.MultipageController.SetMultipageFile(null);
 
             this.SetButtons(MainProvider.StateMachineProperties);
-            Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.BeginScan);
+            Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.Import);
 
             return true;
         }
@@ -808,7 +807,7 @@ namespace Nextimage
             // fast import could finish before it is listening.
             Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyExitImportingFile += eventInstance;
             Logic.StateMachine.BusinessEngine.Instance.FileOperations.FileReaderInterface.PageCurrent = pageInfo.OriginalPageNumber;
-            Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.BeginScan);
+            Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.Import);
         }
 
         /// <summary>
@@ -851,32 +850,32 @@ namespace Nextimage
         {
             switch (props.Mode)
             {
-                case Visible.TaskTab:
+                case Visible.Scan:
                     if (Logic.StateMachine.BusinessEngine.Instance.TaskEngine.IsDocumentOpen && this.ScanOperations.ShouldOutputMultipageOrSet)
                     {
                         return this.GetMultipageScanInfoLabelText(Logic.StateMachine.BusinessEngine.Instance.TaskEngine.PageCount);
                     }
 
-                    if (this.ScanOperations.BookSession != CtxScanOperations.BookSessionType.None)
+                    if (this.ScanOperations.BookSession != GalretiaScanOperations.BookSessionType.None)
                     {
                         return this.GetBookInfoLabelText();
                     }
 
                     break;
-                case Visible.SetTab:
+                case Visible.Copy:
 
                     if (Logic.StateMachine.BusinessEngine.Instance.SetHandler.IsOpen && this.ScanOperations.ShouldOutputMultipageOrSet)
                     {
                         return this.GetMultipageScanInfoLabelText(Logic.StateMachine.BusinessEngine.Instance.SetHandler.Count);
                     }
 
-                    if (this.ScanOperations.BookSession != CtxScanOperations.BookSessionType.None)
+                    if (this.ScanOperations.BookSession != GalretiaScanOperations.BookSessionType.None)
                     {
                         return this.GetBookInfoLabelText();
                     }
 
                     break;
-                case Visible.FileTab:
+                case Visible.File:
                     if (Logic.StateMachine.BusinessEngine.Instance.MultipageController.MultipageFileIsLoaded)
                     {
                         return this.GetMultipageFileInfoLabelText();

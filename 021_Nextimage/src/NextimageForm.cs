@@ -372,13 +372,13 @@ namespace Nextimage
 			switch (scanMode)
 			{
 				case ScanEntry.ScanModeEnum.ScanImage:
-					SetMode(TaskTab.Visible.SetupPanel);
+					SetMode(TaskTab.Visible.Scan);
 					break;
 				case ScanEntry.ScanModeEnum.InspectFile:
-					SetMode(TaskTab.Visible.SetupPanel);
+					SetMode(TaskTab.Visible.Scan);
 					break;
 				case ScanEntry.ScanModeEnum.CopyImage:
-					SetMode(TaskTab.Visible.FreePanel);
+					SetMode(TaskTab.Visible.Copy);
 					break;
 			}
 		}
@@ -410,7 +410,7 @@ namespace Nextimage
 
             // For the copy task this only warns. It does not return, so the switch still goes
             // ahead after the dialog.
-            if (mode == TaskTab.Visible.FreePanel && !ProductInformation.AllowCopyTask())
+            if (mode == TaskTab.Visible.Copy && !ProductInformation.AllowCopyTask())
             {
                 IxroRo.MessageBox.MessageBox.ShowDialog(this, Properties.Resources.EditionErrorCopyTaskDialogText,
                     Properties.Resources.EditionErrorDialogTitle, MessageBoxButtons.OK,
@@ -531,7 +531,7 @@ namespace Nextimage
 
 				switch (visibleTask)
 				{
-					case TaskTab.Visible.SetupPanel:
+					case TaskTab.Visible.Scan:
 						// The scan task shows the free panel in the free edition. In every other
 						// case the full setup panel is shown.
 						SelectPanel(ProductInformation.UseFreeEditionUI() ? PanelType.FreePanel : PanelType.SetupPanel);
@@ -539,12 +539,12 @@ namespace Nextimage
 						freePanel.SetTwain(Twain.Enabled);
 						SetupPanel.Mode = Mode.ScanTask;
 						break;
-					case TaskTab.Visible.FreePanel:
+					case TaskTab.Visible.Copy:
 						SelectPanel(PanelType.SetupPanel);
 						SetupPanel.EnableTwain = false;
 						SetupPanel.Mode = Mode.CopyTask;
 						break;
-					case TaskTab.Visible.SetEditor:
+					case TaskTab.Visible.File:
 						SelectPanel(PanelType.SetupPanel);
 						SetupPanel.EnableTwain = false;
 						SetupPanel.Mode = Mode.SetEditor;
@@ -579,17 +579,17 @@ namespace Nextimage
 		{
 			switch (mode)
 			{
-				case TaskTab.Visible.SetupPanel:
-				case TaskTab.Visible.FreePanel:
+				case TaskTab.Visible.Scan:
+				case TaskTab.Visible.Copy:
 					if (MainProvider.StateMachineProperties.IsFileMode)
 					{
-						return (int)PARAMETER_ID.CopyModeSelectedWhileFileMode;
+						return (int)PARAMETER_ID.TASK_CHANGE_FROM_FILETASK;
 					}
 					break;
-				case TaskTab.Visible.SetEditor:
+				case TaskTab.Visible.File:
 					if (!MainProvider.StateMachineProperties.IsFileMode)
 					{
-						return (int)PARAMETER_ID.SetModeSelectedWhileCopyMode;
+						return (int)PARAMETER_ID.TASK_CHANGE_TO_FILETASK;
 					}
 					break;
 			}
@@ -607,8 +607,8 @@ namespace Nextimage
 
 			switch (mode)
 			{
-				case TaskTab.Visible.SetupPanel:
-				case TaskTab.Visible.FreePanel:
+				case TaskTab.Visible.Scan:
+				case TaskTab.Visible.Copy:
 					return delegate
 					{
 						SetModeNoHistory(mode, true);
@@ -617,18 +617,18 @@ namespace Nextimage
 						{
 						    // Leaving file mode for scan or copy requires the state machine to
 						    // change to its free mode.
-						    BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.FreeMode);
+						    BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.ToScan);
 						}
 						return true;
 					};				    
-				case TaskTab.Visible.SetEditor:
+				case TaskTab.Visible.File:
 					return delegate
 					{
 						SetModeNoHistory(mode, true);
 
 						if (!fileModeBeforeChange)
 						{
-							BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.OpFilesMode);
+							BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.ToFile);
 						}
 						return true;
 					};
@@ -680,7 +680,7 @@ namespace Nextimage
 		{
 			// Only a non-TWAIN scan task that is not exporting a multipage file writes one file
 			// per page, so only that case needs a numbered name. Every other case passes.
-			if (!twain && mode == TaskTab.Visible.SetupPanel && !ExportingMultipageFile)
+			if (!twain && mode == TaskTab.Visible.Scan && !ExportingMultipageFile)
 			{
 				var destinationFileName = BusinessEngine.Instance.ScanOperations.DestinationSettings.FileNameWithoutExtension.Value;
 				// The file name must contain a number placeholder in angle brackets, such as

@@ -75,10 +75,10 @@ namespace Nextimage
             // activity and resets the idle clock.
             switch (BusinessEngine.Instance.StateMachine.CurrentState)
             {
-                case StateMachine.StateType.Idle:
-                case StateMachine.StateType.ScanReady:
-                case StateMachine.StateType.ImageReady:
-                case StateMachine.StateType.FileReady:
+                case StateMachine.StateType.EmptyScan:
+                case StateMachine.StateType.EditScan:
+                case StateMachine.StateType.EditFile:
+                case StateMachine.StateType.EmptyFile:
                     break;
                 default:
                     suspendTimer = true;

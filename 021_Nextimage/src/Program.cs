@@ -11,7 +11,7 @@ namespace Nextimage
     using System.Windows.Forms;
     using IxroRo;
     using IxroRo.MessageBox;
-    using Ctx.Errors;
+    using Galretia.Errors;
     using Nextimage.Helpers;
     using Nextimage.Properties;
     using Nextimage.Remote;
@@ -75,6 +75,9 @@ namespace Nextimage
 
             return null;
         }
+
+        [STAThread]
+        public static void Main(string[] args) => StartNextimage(args);
 
         public static void StartNextimage(string[] args)
         {
@@ -377,12 +380,12 @@ namespace Nextimage
         {
             // Closes the splash first so error dialogs are not hidden behind it.
             SplashScreen.Stop();
-            CtxErrorException ctxException = e as CtxErrorException;
+            GalretiaErrorException ctxException = e as GalretiaErrorException;
             if (ctxException != null)
             {
                 ErrorHandler.Handle(ctxException);
                 // Blocking-input errors are shown to the user but left out of the log.
-                if (ctxException.CtxResult.Category != CtxErrorCategory.BlockingUserInput)
+                if (ctxException.GalretiaResult.Category != GalretiaErrorCategory.Framework)
                 {
                     Log.LogException(ctxException);
                 }

@@ -16,5 +16,9 @@ namespace ScannerWebRemoteControl
         /// </summary>
         public static string NextimageDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Belmetor", "Nextimage");
         public static string AppDataPath = Path.Combine(NextimageDataPath, "Remote");
+        /// <summary>
+        /// The settings store, a SQLite file beside the hosting config.
+        /// </summary>
+        public static string SqliteConn => "Data Source=" + Path.Combine(AppDataPath, "Settings.db");
     }
 }

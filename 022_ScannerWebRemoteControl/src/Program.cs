@@ -34,16 +34,21 @@ namespace ScannerWebRemoteControl {
         }
 
         static bool StartRunningMutex() {
-            var mutexSecurity = new MutexSecurity();
-            var rule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                                           MutexRights.FullControl,
-                                           AccessControlType.Deny);
-            mutexSecurity.AddAccessRule(rule);
-
             // The Global prefix makes the mutex name machine-wide. notRunning is true only when
             // this call created the mutex. The static field keeps it referenced for the life of
-            // the process.
-            runningMutex = new Mutex(false, "Global\\ScannerWebServer", out bool notRunning, mutexSecurity);
+            // the process. On Windows the mutex denies Everyone FullControl (MutexAcl); elsewhere
+            // no access rules exist.
+            bool notRunning;
+            if (OperatingSystem.IsWindows()) {
+                var mutexSecurity = new MutexSecurity();
+                var rule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                                               MutexRights.FullControl,
+                                               AccessControlType.Deny);
+                mutexSecurity.AddAccessRule(rule);
+                runningMutex = MutexAcl.Create(false, "Global\\ScannerWebServer", out notRunning, mutexSecurity);
+            } else {
+                runningMutex = new Mutex(false, "Global\\ScannerWebServer", out notRunning);
+            }
             return notRunning;
         }
 

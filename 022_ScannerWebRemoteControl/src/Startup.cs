@@ -12,6 +12,9 @@ using Serilog;
 using Serilog.Events;
 using INextimage.Pipes;
 using ScannerWebRemoteControl.ExtensionMethods;
+using ScannerWebRemoteControl.Database;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 
 namespace ScannerWebRemoteControl {
     public class Startup {
@@ -46,6 +49,7 @@ namespace ScannerWebRemoteControl {
 
             commandFactory = new PipeCommandFactory { Pipe = nextImagePipe };
 
+            services.AddDistributedMemoryCache();
             services.AddSession(options => {
                 // Session state expires after one idle minute, so screen state resets soon after a
                 // visitor stops sending requests.
@@ -53,7 +57,11 @@ namespace ScannerWebRemoteControl {
                 options.Cookie.HttpOnly = true;
                 options.Cookie.IsEssential = true;
             });
-            services.AddMvc();
+            services.AddMvc(options => options.EnableEndpointRouting = false)
+                    .AddRazorPagesOptions(options => options.RootDirectory = "/src/Pages");
+            // The migrations come from an older EF Core; their snapshot is taken as it stands.
+            services.AddDbContext<SettingsContext>(options => options.UseSqlite(Defines.SqliteConn)
+                    .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
             services.AddSingleton<InterProcessPipe>(nextImagePipe);
             services.AddSingleton<PipeCommandFactory>(commandFactory);
         }
@@ -61,9 +69,18 @@ namespace ScannerWebRemoteControl {
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
         public static void Configure(IApplicationBuilder app, IHostingEnvironment env, ILoggerFactory loggerFactory) {
             loggerFactory.AddSerilog();
+            // The settings store is created or brought up to date, with its one settings row.
+            Directory.CreateDirectory(Defines.AppDataPath);
+            using (var scope = app.ApplicationServices.CreateScope()) {
+                var db = scope.ServiceProvider.GetRequiredService<SettingsContext>();
+                db.Database.Migrate();
+                if (db.CurrentSettings() == null) {
+                    db.Settings.Add(new Settings());
+                    db.SaveChanges();
+                }
+            }
             if (env.IsDevelopment()) {
                 app.UseDeveloperExceptionPage();
-                app.UseBrowserLink();
                 app.UseHttpStatusCodeExceptionMiddleware();
             } else {
                 app.UseHttpStatusCodeExceptionMiddleware();

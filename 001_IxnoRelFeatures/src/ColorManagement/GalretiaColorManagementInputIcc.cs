@@ -66,6 +66,10 @@ namespace IxnoRel.Features.ColorManagement {
             // interface is passed.
             return installedInputIccProfiles ?? (installedInputIccProfiles = propertyInterface.GetEnumeration<string>("TE_IccInstalledInputProfiles"));
         }
+
+        public static System.Collections.Generic.List<string> GetInstalledInputIccProfilesLocalized(IBasePropertyInterface propertyInterface) {
+            return GetInstalledInputIccProfiles(propertyInterface).Localized;
+        }
         #endregion
     }
 }

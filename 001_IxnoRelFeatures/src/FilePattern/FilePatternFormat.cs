@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Galretia.EmbeddedSetup;
+using TELSALIA.Logic.OS;
 using IxnoRel.Features.Properties;
 using GalretiaLog;
 using Microsoft.VisualBasic;
@@ -65,7 +65,7 @@ namespace IxnoRel.Features.FilePattern
 
 			// The pictures folder tag is offered for folders only, and only outside the embedded
 			// edition, matching where FormatStaticInfoTag expands it.
-			if (!EmbeddedOptions.IsEmbeddedEdition)
+			if (!SystemOptions.IsEmbeddedEdition)
 			{
 				result.Add(FileTagType.MyPictures);
 			}
@@ -182,7 +182,7 @@ namespace IxnoRel.Features.FilePattern
 			path = Strings.Replace(path, GetTagInfo(FileTagType.Domain), System.Environment.UserDomainName, 1, -1, CompareMethod.Text);
 			path = Strings.Replace(path, GetTagInfo(FileTagType.Machine), System.Environment.MachineName, 1, -1, CompareMethod.Text);
 			
-			if (!EmbeddedOptions.IsEmbeddedEdition)
+			if (!SystemOptions.IsEmbeddedEdition)
 			{
 				// Not expanded in the embedded edition, so the tag text stays in the path there.
 				path = Strings.Replace(path, GetTagInfo(FileTagType.MyPictures), System.Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), 1, -1, CompareMethod.Text);

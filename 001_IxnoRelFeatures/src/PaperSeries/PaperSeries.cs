@@ -11,7 +11,6 @@ using TELSALIA.Logic.IO.FileSystem;
 using TELSALIA.Logic.OS;
 using Log = GalretiaLog.Log;
 using PathGroup = IxnoRel.Primitives.IO.PathGroup;
-using Scan = IxnoRel.Primitives.GalretiaUnits.Scan;
 
 namespace IxnoRel.Features.PaperSeries
 {
@@ -277,13 +276,13 @@ namespace IxnoRel.Features.PaperSeries
     {
       switch (format.SizeMethod)
       {
-        case SizeMethodType.Square:
+        case SizeMethodType.FIXEDSIZE:
           return format.Width > 1e-06 && format.Length > 1e-06;
-        case SizeMethodType.Length:
+        case SizeMethodType.AUTOWIDTH:
           return format.Length > 1e-06;
-        case SizeMethodType.Width:
+        case SizeMethodType.AUTOLENGTH:
           return format.Width > 1e-06;
-        case SizeMethodType.Keep:
+        case SizeMethodType.AUTOSIZE:
           return true;
         default:
           Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid size method {0}.", format.SizeMethod));
@@ -309,7 +308,7 @@ namespace IxnoRel.Features.PaperSeries
       {
         // Square takes the smaller ratio so the output fits both dimensions. For example, an input
         // of 210 x 297 and an output of 297 x 420 give about 141.4.
-        case SizeMethodType.Square:
+        case SizeMethodType.FIXEDSIZE:
           if (inputSize.Length > 1e-06 && outputSize.Length > 1e-06 && inputSize.Width > 1e-06 && outputSize.Width > 1e-06)
             outputScale.Scale = Math.Min(outputSize.Length / inputSize.Length, outputSize.Width / inputSize.Width) * 100.0;
           else
@@ -318,12 +317,12 @@ namespace IxnoRel.Features.PaperSeries
           // AutoScale is set whenever the input does not fix the dimensions the output uses.
           switch (inputSize.SizeMethod)
           {
-            case SizeMethodType.Square:
+            case SizeMethodType.FIXEDSIZE:
               outputScale.AutoScale = false;
               break;
-            case SizeMethodType.Length:
-            case SizeMethodType.Width:
-            case SizeMethodType.Keep:
+            case SizeMethodType.AUTOWIDTH:
+            case SizeMethodType.AUTOLENGTH:
+            case SizeMethodType.AUTOSIZE:
               outputScale.AutoScale = true;
               break;
             default:
@@ -332,7 +331,7 @@ namespace IxnoRel.Features.PaperSeries
           }
 
           break;
-        case SizeMethodType.Length:
+        case SizeMethodType.AUTOWIDTH:
           // For example, an input length of 297 and an output length of 594 give a scale of 200.
           if (inputSize.Length > 1e-06 && outputSize.Length > 1e-06)
             outputScale.Scale = outputSize.Length / inputSize.Length * 100.0;
@@ -341,12 +340,12 @@ namespace IxnoRel.Features.PaperSeries
 
           switch (inputSize.SizeMethod)
           {
-            case SizeMethodType.Square:
-            case SizeMethodType.Length:
+            case SizeMethodType.FIXEDSIZE:
+            case SizeMethodType.AUTOWIDTH:
               outputScale.AutoScale = false;
               break;
-            case SizeMethodType.Width:
-            case SizeMethodType.Keep:
+            case SizeMethodType.AUTOLENGTH:
+            case SizeMethodType.AUTOSIZE:
               outputScale.AutoScale = true;
               break;
             default:
@@ -355,7 +354,7 @@ namespace IxnoRel.Features.PaperSeries
           }
 
           break;
-        case SizeMethodType.Width:
+        case SizeMethodType.AUTOLENGTH:
           if (inputSize.Width > 1e-06 && outputSize.Width > 1e-06)
             outputScale.Scale = outputSize.Width / inputSize.Width * 100.0;
           else
@@ -363,12 +362,12 @@ namespace IxnoRel.Features.PaperSeries
 
           switch (inputSize.SizeMethod)
           {
-            case SizeMethodType.Square:
-            case SizeMethodType.Width:
+            case SizeMethodType.FIXEDSIZE:
+            case SizeMethodType.AUTOLENGTH:
               outputScale.AutoScale = false;
               break;
-            case SizeMethodType.Length:
-            case SizeMethodType.Keep:
+            case SizeMethodType.AUTOWIDTH:
+            case SizeMethodType.AUTOSIZE:
               outputScale.AutoScale = true;
               break;
             default:
@@ -377,7 +376,7 @@ namespace IxnoRel.Features.PaperSeries
           }
 
           break;
-        case SizeMethodType.Keep:
+        case SizeMethodType.AUTOSIZE:
           break;
         default:
           Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid output size method {0}.", outputSize.SizeMethod));
@@ -426,13 +425,13 @@ namespace IxnoRel.Features.PaperSeries
       switch (method)
       {
         case AutoSizeMethodType.SnapToIsoA:
-          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ISO216A || p.PaperSerie == PaperSeriesType.ISO216Ar).ToList();
+          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ISOA || p.PaperSerie == PaperSeriesType.ISOA_L).ToList();
         case AutoSizeMethodType.SnapToIsoB:
-          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ISO216B || p.PaperSerie == PaperSeriesType.ISO216Br).ToList();
+          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ISOB || p.PaperSerie == PaperSeriesType.ISOB_L).ToList();
         case AutoSizeMethodType.SnapToAnsi:
-          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ANSI || p.PaperSerie == PaperSeriesType.ANSIr).ToList();
+          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ANSI || p.PaperSerie == PaperSeriesType.ANSI_L).ToList();
         case AutoSizeMethodType.SnapToArch:
-          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ARCH || p.PaperSerie == PaperSeriesType.ARCHr).ToList();
+          return allSizeFormats.Where(p => p.PaperSerie == PaperSeriesType.ARCH || p.PaperSerie == PaperSeriesType.ARCH_L).ToList();
         case AutoSizeMethodType.Software:
         default:
           Log.WriteLine(Log.Level.Error, $"Invalid AutoSizeMethod ({method})");
@@ -456,18 +455,18 @@ namespace IxnoRel.Features.PaperSeries
       var rollDims = GetPossiblePaperSizes(method);
 
       // Widths match within 1 mm, converted to the current unit.
-      var validLengths = rollDims.Where(x => Math.Abs(x.Width - width) < Scan.ConvertToCurrent(1, unitType.mm)).Select(x => x.Length).ToList();
+      var validLengths = rollDims.Where(x => Math.Abs(x.Width - width) < GalretiaUnits.Scan.ConvertToCurrent(1, unitType.mm)).Select(x => x.Length).ToList();
 
       if (method != AutoSizeMethodType.SnapToIsoA)
         return validLengths;
 
       // For ISO A, multiples of 210 mm or 297 mm are added as extra lengths.
-      var a4 = Scan.ConvertToCurrent(210, unitType.mm);
-      var a3 = Scan.ConvertToCurrent(297, unitType.mm);
+      var a4 = GalretiaUnits.Scan.ConvertToCurrent(210, unitType.mm);
+      var a3 = GalretiaUnits.Scan.ConvertToCurrent(297, unitType.mm);
 
       Func<double, double> widthDelta = x => Math.Abs(width - (Math.Round(width / x) * x));
       var min = widthDelta(a4) < widthDelta(a3) ? a3 : a4;
-      var deltaRounding = Scan.ConvertToCurrent(5, unitType.mm);
+      var deltaRounding = GalretiaUnits.Scan.ConvertToCurrent(5, unitType.mm);
 
       // Up to 16 multiples of the base are added, for example 297, 594 … 4752 mm. A multiple
       // within 5 mm of a preset length is dropped, so near-duplicates do not appear.

@@ -6,7 +6,6 @@ using AMS.Profile;
 using IxnoRel.Primitives;
 using IxnoRel.Primitives.InputOutputFormat;
 
-using TELSALIA.Logic.IO.XML;
 
 namespace IxnoRel.Features.PaperSeries {
     /// <summary>
@@ -161,8 +160,8 @@ namespace IxnoRel.Features.PaperSeries {
 
             // Defaults fill the fields the format does not use, so every key always exists for
             // Load to parse.
-            PaperSeriesType paperSerie = PaperSeriesType.UserSeries;
-            SizeMethodType sizeMethod = SizeMethodType.Software;
+            PaperSeriesType paperSerie = PaperSeriesType.CUSTOM;
+            SizeMethodType sizeMethod = SizeMethodType.MANUAL;
             double width = 0;
             double length = 0;
             unitType units = GalretiaUnits.CurrentUnits;

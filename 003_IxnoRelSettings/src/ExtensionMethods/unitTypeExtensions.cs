@@ -8,9 +8,9 @@ namespace IxnoRel.Settings.ExtensionMethods
     {
       switch (unit)
       {
-        case unitType.INCH: return Properties.Resource.Unit_inch;
-        case unitType.MILLIMETER: return Properties.Resource.Unit_mm;
-        case unitType.CENTIMETER: return Properties.Resource.Unit_cm;
+        case unitType.inch: return Properties.Resource.Unit_inch;
+        case unitType.mm: return Properties.Resource.Unit_mm;
+        case unitType.cm: return Properties.Resource.Unit_cm;
       }
       // Fallback text is not localized.
       return "UnknownUnit";

@@ -20,7 +20,7 @@ namespace IxnoRel.Settings.Group
     {
       UseAdminSettings = false;
       HistorySize = 0;
-      ImageClearTimeOuts = ImageClearTimeOuts.USE_DEFAULT;
+      ImageClearTimeOuts = ImageClearTimeOuts.Never;
     }
 
     /// <summary>
@@ -64,7 +64,7 @@ namespace IxnoRel.Settings.Group
     {
       // The default written here differs from the constructor defaults: admin settings on and
       // image settings used for timeouts.
-      SaveDefaultAdminConfig(new AdminSettings { HistorySize = 0, ImageClearTimeOuts = ImageClearTimeOuts.USE_IMAGE_SETTINGS, UseAdminSettings = true });
+      SaveDefaultAdminConfig(new AdminSettings { HistorySize = 0, ImageClearTimeOuts = ImageClearTimeOuts.Never, UseAdminSettings = true });
     }
   }
   //AdminSettings

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AMS.Profile;
 using IxnoRel.Primitives;
-using IxnoRel.Primitives.Extensions;
 using IxnoRel.Primitives.History;
 using IxnoRel.Settings.Item;
 

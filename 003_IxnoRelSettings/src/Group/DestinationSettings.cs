@@ -90,6 +90,10 @@ namespace IxnoRel.Settings.Group
         public EnumSetting<ColorSpaceType> FileColorSpace;
 
         public SimpleSetting<bool> InheritFilename;
+        public EnumSetting<ShareDestinationType> ShareDestination;
+        public SimpleSetting<string> SharePlmTenant;
+        public SimpleSetting<int> SharePlmWorkspace;
+        public SimpleSetting<int> SharePlmItem;
 
 
         public EnumSetting<IccRenderIntentType> FileIccRenderingIntent;
@@ -188,7 +192,7 @@ namespace IxnoRel.Settings.Group
             // misses a key. A mode not handled in GetValidFormats gets an empty list.
             lastFormat = new Dictionary<ScanModeType, FormatType>();
             foreach (ScanModeType c in Enum.GetValues(typeof (ScanModeType)))
-                lastFormat[c] = FormatType.TIFF;
+                lastFormat[c] = FormatType.Tiff;
             validFormats = new Dictionary<ScanModeType, List<FormatType>>();
             foreach (ScanModeType c in Enum.GetValues(typeof(ScanModeType)))
                 validFormats[c] = GetValidFormats(c);
@@ -274,6 +278,10 @@ namespace IxnoRel.Settings.Group
             AddToAllParams(PrintColorManagementMode = EnumSetting<ColorManagementType>.CreateNew(PARAMETER_ID.DEST_PRINTCOLORMANAGEMENTMODE, PARAMETER_ID.DEST_PRINTCOLORMANAGEMENTMODE_IN_PRESET, true));
 
             AddToAllParams(InheritFilename = SimpleSetting<bool>.CreateNew(PARAMETER_ID.DEST_INHERIT_FILENAME ,PARAMETER_ID.DEST_INHERIT_FILENAME_IN_PRESET, true));
+            AddToAllParams(ShareDestination = EnumSetting<ShareDestinationType>.CreateNew(PARAMETER_ID.DEST_SHARE_DESTINATION, PARAMETER_ID.DEST_SHARE_IN_PRESET, true));
+            AddToAllParams(SharePlmTenant = SimpleSetting<string>.CreateNew(PARAMETER_ID.DEST_SHARE_PLM_TENANT, PARAMETER_ID.DEST_SHARE_IN_PRESET, true));
+            AddToAllParams(SharePlmWorkspace = SimpleSetting<int>.CreateNew(PARAMETER_ID.DEST_SHARE_PLM_WORKSPACE, PARAMETER_ID.DEST_SHARE_IN_PRESET, true));
+            AddToAllParams(SharePlmItem = SimpleSetting<int>.CreateNew(PARAMETER_ID.DEST_SHARE_PLM_ITEM, PARAMETER_ID.DEST_SHARE_IN_PRESET, true));
 
             // Every persisted setting of this group is listed here. The output size settings are
             // also excluded from the base save and load, because LoadSettings and SaveSettings
@@ -296,7 +304,8 @@ namespace IxnoRel.Settings.Group
                                         FileIccRenderingIntent,
                                         PrintIccFileSource, PrintICCProfileDestination, PrintICCRenderIntent, PrintCLCProfile,
                                         PrintColorManagementMode,
-                                        InheritFilename
+                                        InheritFilename, ShareDestination, SharePlmTenant,
+                                        SharePlmWorkspace, SharePlmItem
                                     };
             ParamsNotToSaveAndLoad = new ISettingPersistance[]
                                          {
@@ -363,32 +372,32 @@ namespace IxnoRel.Settings.Group
             var list = new List<FormatType>();
             switch (scanMode)
             {
-                case ScanModeType.Transmissive:
-                case ScanModeType.Reflective:
-                    list.Add(FormatType.BMP);
-                    list.Add(FormatType.JPEG);
-                    list.Add(FormatType.PDF);
-                    list.Add(FormatType.DWF);
-                    list.Add(FormatType.PNG);
-                    list.Add(FormatType.TIFF);
+                case ScanModeType.GRAYTONE:
+                case ScanModeType.COLOR24BIT:
+                    list.Add(FormatType.Bmp);
+                    list.Add(FormatType.Jpeg);
+                    list.Add(FormatType.Pdf);
+                    list.Add(FormatType.Dwf);
+                    list.Add(FormatType.Png);
+                    list.Add(FormatType.Tiff);
                     break;
-                case ScanModeType.Document:
-                case ScanModeType.CIS:
-                    list.Add(FormatType.BMP);
-                    list.Add(FormatType.PDF);
-                    list.Add(FormatType.JPEG2000);
-                    list.Add(FormatType.CALS);
-                    list.Add(FormatType.RAW);
-                    list.Add(FormatType.DWF);
-                    list.Add(FormatType.PNG);
-                    list.Add(FormatType.TIFF);
+                case ScanModeType.BWTHRESHOLD:
+                case ScanModeType.BWADAPTIVE:
+                    list.Add(FormatType.Bmp);
+                    list.Add(FormatType.Pdf);
+                    list.Add(FormatType.Jpeg2000);
+                    list.Add(FormatType.Cals);
+                    list.Add(FormatType.Jpeg2000Extended);
+                    list.Add(FormatType.Dwf);
+                    list.Add(FormatType.Png);
+                    list.Add(FormatType.Tiff);
                     break;
-                case ScanModeType.Wireless:
-                    list.Add(FormatType.BMP);
-                    list.Add(FormatType.PDF);
-                    list.Add(FormatType.DWF);
-                    list.Add(FormatType.PNG);
-                    list.Add(FormatType.TIFF);
+                case ScanModeType.COLORINDEXED:
+                    list.Add(FormatType.Bmp);
+                    list.Add(FormatType.Pdf);
+                    list.Add(FormatType.Dwf);
+                    list.Add(FormatType.Png);
+                    list.Add(FormatType.Tiff);
                     break;
             }
             return list;
@@ -508,14 +517,14 @@ namespace IxnoRel.Settings.Group
         /// </summary>
         private void ResetParamDefaults()
         {
-            // CIS is the default scan mode when the device offers it, otherwise Document. When
+            // BWADAPTIVE is the default scan mode when the device offers it, otherwise BWTHRESHOLD. When
             // ScanMode has no valid list, both the default and the reset are skipped.
             if (ScanMode.ValidEnums != null)
             {
-                if (ScanMode.ValidEnums.Contains(ScanModeType.CIS))
-                    ScanMode.SetDefault(ScanModeType.CIS);
+                if (ScanMode.ValidEnums.Contains(ScanModeType.BWADAPTIVE))
+                    ScanMode.SetDefault(ScanModeType.BWADAPTIVE);
                 else
-                    ScanMode.SetDefault(ScanModeType.Document);
+                    ScanMode.SetDefault(ScanModeType.BWTHRESHOLD);
             }
 
             FileDestination.SetDefault(FileDestinationType.FOLDER);
@@ -526,6 +535,19 @@ namespace IxnoRel.Settings.Group
             OutputXOffset.Reset(ParameterNotifyType.Never);
             OutputYOffset.Reset(ParameterNotifyType.Never);
             ResetParamOutputPrinter();
+            ResetParamShare();
+        }
+
+        private void ResetParamShare()
+        {
+            ShareDestination.SetDefault(ShareDestinationType.Dropbox);
+            SharePlmTenant.SetDefault("");
+            SharePlmWorkspace.SetDefault(-1);
+            SharePlmItem.SetDefault(-1);
+            ShareDestination.Reset(ParameterNotifyType.Never);
+            SharePlmTenant.Reset(ParameterNotifyType.Never);
+            SharePlmWorkspace.Reset(ParameterNotifyType.Never);
+            SharePlmItem.Reset(ParameterNotifyType.Never);
         }
 
         //Define our default Output File Defaults
@@ -542,7 +564,7 @@ namespace IxnoRel.Settings.Group
             Subject.SetDefault(Resource.SettingsDestination_EmailSubjectDefault);
             // The default message is two resource lines separated by a blank line.
             Message.SetDefault($"{Resource.SettingsDestination_EmailMessageDefault_Line1}{Environment.NewLine}{Environment.NewLine}{Resource.SettingsDestination_EmailMessageDefault_Line2}");
-            FileFormat.SetDefault(FormatType.TIFF);
+            FileFormat.SetDefault(FormatType.Tiff);
             IfFileExists.SetDefault(IfFileExistsType.ASK);
             FileColorSpace.SetDefault(ColorSpaceType.sRGB);
             FileIccRenderingIntent.SetDefault(IccRenderIntentType.RELATIVE_COLORIMETRIC);
@@ -606,7 +628,7 @@ namespace IxnoRel.Settings.Group
             }
             OutputXOffset.SetDefault(0.0);
             OutputYOffset.SetDefault(0.0);
-            OutputSizeMethod.SetDefault(SizeMethodType.ByPercentage);
+            OutputSizeMethod.SetDefault(SizeMethodType.AUTOSIZE);
         }
 
 
@@ -633,6 +655,7 @@ namespace IxnoRel.Settings.Group
             UpdateColorSpaceEnums();
             UpdateInputIccEnums();
             FileIccRenderingIntent.SetValidEnumsUnfiltered();
+            ShareDestination.SetValidEnumsUnfiltered();
         }
 
 
@@ -1043,7 +1066,7 @@ namespace IxnoRel.Settings.Group
                 // An oversized width falls back to the scanner's maximum width. History is
                 // switched off around the write so the correction is not recorded as a user
                 // action, then restored to its prior state.
-                if (OutputWidth.Value > OutputScale.Max * Units.ConvertToCurrent(maxAbsScale,unitType.PixelsPerInch))
+                if (OutputWidth.Value > OutputScale.Max * Units.ConvertToCurrent(maxAbsScale,unitType.pixels))
                 {
                     var historychanged = OutputWidth.UseHistory;
                     OutputWidth.UseHistory = false;
@@ -1052,7 +1075,7 @@ namespace IxnoRel.Settings.Group
                 }
 
                 // An oversized length is set to the width, which was corrected above if needed.
-                if (OutputLength.Value > OutputScale.Max * Units.ConvertToCurrent(maxAbsScale, unitType.PixelsPerInch))
+                if (OutputLength.Value > OutputScale.Max * Units.ConvertToCurrent(maxAbsScale, unitType.pixels))
                 {
                     var historychanged = OutputLength.UseHistory;
                     OutputLength.UseHistory = false;
@@ -1130,8 +1153,8 @@ namespace IxnoRel.Settings.Group
         {
             switch (FileFormat.Value)
             {
-                case FormatType.TIFF: return TiffSaveAs16Bit.Value;
-                case FormatType.PNG: return PngSaveAs16Bit.Value;
+                case FormatType.Tiff: return TiffSaveAs16Bit.Value;
+                case FormatType.Png: return PngSaveAs16Bit.Value;
                 default: return false;
             }
         }

@@ -448,25 +448,25 @@ namespace IxnoRel.Settings.Group
 			// ColorOptimized. Any other native mode accepts all.
 			switch (modeFile)
 			{
-				case ScanModeType.BlackAndWhite:
-				case ScanModeType.Color:
-				case ScanModeType.ColorOptimized:
+				case ScanModeType.BWTHRESHOLD:
+				case ScanModeType.COLOR24BIT:
+				case ScanModeType.COLORINDEXED:
 					return false;
-				case ScanModeType.OptimizedGray:
+				case ScanModeType.GRAYTONE:
 					switch (mode)
 					{
-						case ScanModeType.BlackAndWhite:
-						case ScanModeType.OptimizedGray:
-						case ScanModeType.Color:
+						case ScanModeType.BWTHRESHOLD:
+						case ScanModeType.GRAYTONE:
+						case ScanModeType.COLOR24BIT:
 							return true;
 						default:
 							return false;
 					}
-				case ScanModeType.BlackAndWhiteOptimized:
+				case ScanModeType.BWADAPTIVE:
 					switch (mode)
 					{
-						case ScanModeType.BlackAndWhiteOptimized:
-						case ScanModeType.ColorOptimized:
+						case ScanModeType.BWADAPTIVE:
+						case ScanModeType.COLORINDEXED:
 							return true;
 						default:
 							return false;
@@ -524,25 +524,25 @@ namespace IxnoRel.Settings.Group
 
 			switch (_inputFileSpecs.NativeScanMode)
 			{
-				case ScanModeType.OptimizedGray:
-					possibleScanModesFile.Remove(ScanModeType.BlackAndWhiteOptimized);
-					possibleScanModesFile.Remove(ScanModeType.ColorOptimized);
+				case ScanModeType.GRAYTONE:
+					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.COLORINDEXED);
 					break;
-				case ScanModeType.ColorOptimized:
-					possibleScanModesFile.Remove(ScanModeType.BlackAndWhiteOptimized);
-					possibleScanModesFile.Remove(ScanModeType.OptimizedGray);
+				case ScanModeType.COLORINDEXED:
+					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.GRAYTONE);
 					break;
-				case ScanModeType.Color:
-					possibleScanModesFile.Remove(ScanModeType.BlackAndWhiteOptimized);
-					possibleScanModesFile.Remove(ScanModeType.ColorOptimized);
-					possibleScanModesFile.Remove(ScanModeType.OptimizedGray);
-					possibleScanModesFile.Remove(ScanModeType.BlackAndWhite);
+				case ScanModeType.COLOR24BIT:
+					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.COLORINDEXED);
+					possibleScanModesFile.Remove(ScanModeType.GRAYTONE);
+					possibleScanModesFile.Remove(ScanModeType.BWTHRESHOLD);
 					break;
-				case ScanModeType.BlackAndWhite:
-					possibleScanModesFile.Remove(ScanModeType.BlackAndWhiteOptimized);
-					possibleScanModesFile.Remove(ScanModeType.ColorOptimized);
-					possibleScanModesFile.Remove(ScanModeType.OptimizedGray);
-					possibleScanModesFile.Remove(ScanModeType.Color);
+				case ScanModeType.BWTHRESHOLD:
+					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.COLORINDEXED);
+					possibleScanModesFile.Remove(ScanModeType.GRAYTONE);
+					possibleScanModesFile.Remove(ScanModeType.COLOR24BIT);
 					break;
 			}
 			// The allowed modes are set before SetDefaults, so the native mode used as default is

@@ -111,7 +111,7 @@ namespace IxnoRel.Settings.Group
             OverSize.SetDefault(0);
             OverSize.SetRange(0, 10, 1);
 
-            SizeMethod.SetDefault(SizeMethodType.Auto);
+            SizeMethod.SetDefault(SizeMethodType.AUTOSIZE);
 
             switch (setup.Mode)
             {
@@ -122,7 +122,7 @@ namespace IxnoRel.Settings.Group
                     Length.SetDefault(setup.ScannerInterface.MaxWidth);
                     Width.SetDefault(setup.ScannerInterface.MaxWidth);
 
-                    SizeMethod.SetDefault(SizeMethodType.Manual);
+                    SizeMethod.SetDefault(SizeMethodType.MANUAL);
                     break;
                 case ModeType.File:
                     XOffset.SetDefault(0);
@@ -139,7 +139,7 @@ namespace IxnoRel.Settings.Group
             }
             UpdateAutoSizeMethodsDefault(false);
 
-            SpineCropRadius.SetDefault(Units.ConvertToCurrent(0.5, unitType.Millimeter));
+            SpineCropRadius.SetDefault(Units.ConvertToCurrent(0.5, unitType.mm));
         }
 
         public void SetImportedSize(UnitRectangle size)
@@ -179,7 +179,7 @@ namespace IxnoRel.Settings.Group
                     break;
 
                 case ModeType.File:
-                    methods.Add(SizeMethodType.Auto);
+                    methods.Add(SizeMethodType.AUTOSIZE);
                     break;
             }
 
@@ -206,8 +206,8 @@ namespace IxnoRel.Settings.Group
             var methods = new List<AutoSizeMethodType>();
             methods.Add(AutoSizeMethodType.SnapToAnsi);
             methods.Add(AutoSizeMethodType.SnapToArch);
-            methods.Add(AutoSizeMethodType.SnapToIso_A);
-            methods.Add(AutoSizeMethodType.SnapToIso_B);
+            methods.Add(AutoSizeMethodType.SnapToIsoA);
+            methods.Add(AutoSizeMethodType.SnapToIsoB);
             methods.Add(AutoSizeMethodType.Software);
 
             var names = new List<string>();
@@ -313,7 +313,7 @@ namespace IxnoRel.Settings.Group
             }
 
             double maxWidthMM = (setup.Mode == ModeType.Scan) ? setup.ScannerInterface.MaxWidth : 10;
-            double maxWidthScanUnits = Units.ConvertToCurrent(10000, unitType.Millimeter);
+            double maxWidthScanUnits = Units.ConvertToCurrent(10000, unitType.mm);
 
             if (Width.Value > maxWidthScanUnits)
             {

@@ -369,21 +369,21 @@ namespace IxnoRel.Settings.Group
       // switch together.
       PaperSeries.EnabledPaperSeries = new Dictionary<PaperSeriesType, bool>
       {
-        { PaperSeriesType.Generic, true },
-        { PaperSeriesType.IsoA, ShowPaperSeriesIsoA.Value },
-        { PaperSeriesType.IsoB, ShowPaperSeriesIsoB.Value },
-        { PaperSeriesType.Ansi, ShowPaperSeriesAnsi.Value },
-        { PaperSeriesType.Arch, ShowPaperSeriesArch.Value },
-        { PaperSeriesType.MetricA, ShowPaperSeriesIsoA.Value },
-        { PaperSeriesType.MetricB, ShowPaperSeriesIsoB.Value },
-        { PaperSeriesType.ImperialAnsi, ShowPaperSeriesAnsi.Value },
-        { PaperSeriesType.ImperialArch, ShowPaperSeriesArch.Value }
+        { PaperSeriesType.GENERIC, true },
+        { PaperSeriesType.ISOA, ShowPaperSeriesIsoA.Value },
+        { PaperSeriesType.ISOB, ShowPaperSeriesIsoB.Value },
+        { PaperSeriesType.ANSI, ShowPaperSeriesAnsi.Value },
+        { PaperSeriesType.ARCH, ShowPaperSeriesArch.Value },
+        { PaperSeriesType.ISOA_L, ShowPaperSeriesIsoA.Value },
+        { PaperSeriesType.ISOB_L, ShowPaperSeriesIsoB.Value },
+        { PaperSeriesType.ANSI_L, ShowPaperSeriesAnsi.Value },
+        { PaperSeriesType.ARCH_L, ShowPaperSeriesArch.Value }
       };
     }
 
     public override void Reset()
     {
-      var validUnits = new List<unitType>() { unitType.inches, unitType.mm, unitType.cm };
+      var validUnits = new List<unitType>() { unitType.inch, unitType.mm, unitType.cm };
       var unitNames = new List<string>() { Properties.Resource.Unit_inch, Properties.Resource.Unit_mm, Properties.Resource.Unit_cm };
       // The valid lists are set before defaults, so the defaults and the loaded values can be
       // checked against them.

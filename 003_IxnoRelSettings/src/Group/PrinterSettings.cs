@@ -189,13 +189,13 @@ namespace IxnoRel.Settings.Group
 			setup.Printer.SoftwareOption = setup.Scanner.SoftwareOption;
 			setup.Printer.Clear();
 			// A stored printer that is still offered is kept as it is. Otherwise the first
-			// color-capable preset is chosen, then the first preset of any mode, and an empty list
+			// preset of the default printer is chosen, then the first preset of any mode, and an empty list
 			// clears the printer name.
 			if (setup.Printer.PrinterPresets.Contains(Printer.Value))
 			{
 				return;
 			}
-			var p = setup.Printer.PrinterPresets.Where(x => setup.Printer.GetPrinterMode(x).HasFlag(PrinterModeType.Color)).FirstOrDefault();
+			var p = setup.Printer.PrinterPresets.Where(x => setup.Printer.GetPrinterMode(x).HasFlag(PrinterModeType.Default)).FirstOrDefault();
 
 			if (!string.IsNullOrEmpty(p))
 			{

@@ -6,7 +6,6 @@ using IxnoRel.Features;
 using IxnoRel.Primitives;
 using GalretiaLog;
 
-using IxnoRel.Settings.History;
 using IxnoRel.Settings.Preset;
 using TELSALIA.Logic.OS;
 using IxnoRel.Settings.Properties;
@@ -214,8 +213,8 @@ namespace IxnoRel.Settings.Group
 			// one speed limit per connection type
 			var speedLimitConnections = new[]
 			{
-				ConnectionType.USB, ConnectionType.FIREWIRE,
-				ConnectionType.ETHERNET, ConnectionType.USB3
+				ConnectionType.Usb, ConnectionType.Firewire,
+				ConnectionType.Ethernet, ConnectionType.Usb3
 			};
 			// The order must match speedLimitConnections: entry i is the limit for connection i.
 			var speedLimitIds = new[]
@@ -379,10 +378,10 @@ namespace IxnoRel.Settings.Group
 		private void UpdateResolutionMethodRange()
 		{
 			var enums = new List<ResolutionMethodType>();
-			enums.Add(ResolutionMethodType.RESOLUTION_INTERPOLATED);
+			enums.Add(ResolutionMethodType.NORMAL);
 			if (scannerInterface.Family.AllowTurboResolution)
-				enums.Add(ResolutionMethodType.RESOLUTION_TURBO);
-			enums.Add(ResolutionMethodType.RESOLUTION_OPTICAL);
+				enums.Add(ResolutionMethodType.TURBO);
+			enums.Add(ResolutionMethodType.ANTIALIASING);
 
 			ResolutionMethod.SetValidEnumsUnfiltered(enums);
 		}
@@ -1022,7 +1021,7 @@ namespace IxnoRel.Settings.Group
 				if(value != null)
 					scanmode = (ScanModeType)v;
 				else
-					scanmode = ScanModeType.SCANMODE_24BIT;
+					scanmode = ScanModeType.COLOR24BIT;
 			}
 			catch
 			{
@@ -1052,7 +1051,7 @@ namespace IxnoRel.Settings.Group
 		{
 			// Color scanners default to 24 bit color; the others to 8 bit gray.
 			ScanMode.SetDefault(this.scannerInterface.CanColor ? 
-				ScanModeType.SCANMODE_24BIT : ScanModeType.SCANMODE_LINEARTGRAY8BIT);
+				ScanModeType.COLOR24BIT : ScanModeType.GRAYTONE);
 			SetResolutionDefaults ();
 			SetImageAdjustDefaults ();
 			this.SetQualityDefaults();
@@ -1103,34 +1102,34 @@ namespace IxnoRel.Settings.Group
                 this.HorizontalAdjustmentFactor.SetRange(
                     this.scannerInterface.HorizontalAdjustmentFactor.Range);
 			}
-            this.LightSource.SetDefault(LightSourceType.LIGHTSOURCE_TRANSPARENCY);
+            this.LightSource.SetDefault(LightSourceType.Bottom);
 
-            AlignmentMethod.SetDefault(AlignmentMethodType.PlotChart);
+            AlignmentMethod.SetDefault(AlignmentMethodType.Default);
 		}
 
 		private void UpdateLoadPositionRange()
 		{
 			var validopt = GetValidLoadPositions();
 			this.LoadPosition.SetValidEnumsUnfiltered(validopt);
-			// The default is the first supported position in the order SLOW, FAST, AUTO.
+			// The default is the first supported position in the order Left, Center, Right.
 			this.LoadPosition.SetDefault(validopt[0]);
 		}
 
 		private List<LoadPositionType> GetValidLoadPositions()
 		{
 			var validopt = new List<LoadPositionType>();
-			if (this.scannerInterface.LoadPositions.HasFlag(LoadPositionType.SLOW))
-				validopt.Add(LoadPositionType.SLOW);
-			if (this.scannerInterface.LoadPositions.HasFlag(LoadPositionType.FAST))
-				validopt.Add(LoadPositionType.FAST);
-			if (this.scannerInterface.LoadPositions.HasFlag(LoadPositionType.AUTO))
-				validopt.Add(LoadPositionType.AUTO);
+			if (this.scannerInterface.LoadPositions.HasFlag(LoadPositionType.Left))
+				validopt.Add(LoadPositionType.Left);
+			if (this.scannerInterface.LoadPositions.HasFlag(LoadPositionType.Center))
+				validopt.Add(LoadPositionType.Center);
+			if (this.scannerInterface.LoadPositions.HasFlag(LoadPositionType.Right))
+				validopt.Add(LoadPositionType.Right);
 			return validopt;
 		}
 
 		private void SetResolutionDefaults ()
 		{
-            this.ResolutionMethod.SetDefault(ResolutionMethodType.RESOLUTION_INTERPOLATED);
+            this.ResolutionMethod.SetDefault(ResolutionMethodType.NORMAL);
             this.Resolution.SetDefault(300);
 		}
 
@@ -1222,12 +1221,12 @@ namespace IxnoRel.Settings.Group
 			}
 			else
 			{
-				if (this.scannerInterface.ColorSpace == ColorSpaceType.ColorSpaceGray)
+				if (this.scannerInterface.ColorSpace == (int)TELSALIA.Logic.TaskWrapper.Scanner.ColorSpaceType.Grayscale)
 					Gamma.SetDefault(1.0);
 				else
 					Gamma.SetDefault(2.2);
 
-				if (this.scannerInterface.ColorSpace == ColorSpaceType.ColorSpaceGray)
+				if (this.scannerInterface.ColorSpace == (int)TELSALIA.Logic.TaskWrapper.Scanner.ColorSpaceType.Grayscale)
 					WhitePoint.SetDefault(214);
 				else
 					WhitePoint.SetDefault(232);
@@ -1374,12 +1373,12 @@ namespace IxnoRel.Settings.Group
                 // always offered.
                 if (scannerInterface.CanColor)
                 {
-                    modes.Add(ScanModeType.SCANMODE_24BIT);
-					modes.Add(ScanModeType.SCANMODE_COLOR48BIT);
+                    modes.Add(ScanModeType.COLOR24BIT);
+					modes.Add(ScanModeType.COLORINDEXED);
                 }
-                modes.Add(ScanModeType.SCANMODE_LINEARTGRAY8BIT);
-                modes.Add(ScanModeType.SCANMODE_LINEARTBITMAP);
-                modes.Add(ScanModeType.SCANMODE_COLOR_LINEARTBITMAP);
+                modes.Add(ScanModeType.GRAYTONE);
+                modes.Add(ScanModeType.BWTHRESHOLD);
+                modes.Add(ScanModeType.BWADAPTIVE);
 
                 ScanMode.SetValidEnumsUnfiltered(modes);
             }
@@ -1402,14 +1401,14 @@ namespace IxnoRel.Settings.Group
 		{
 			get
 			{
-				// Offset load support takes precedence: off gives FAST and on gives SLOW.
+				// Offset load support takes precedence: off gives Center and on gives Left.
 				// Otherwise the stored position is used, unless the scanner can detect the
 				// position itself.
 				if (scannerInterface.SupportsOffsetLoad)
 				{
 					if (!OffsetLoad.Value)
-						return LoadPositionType.FAST;
-					return LoadPositionType.SLOW;
+						return LoadPositionType.Center;
+					return LoadPositionType.Left;
 				}
 
 				if (!scannerInterface.CanAutoDetectLoadPosition)
@@ -1448,21 +1447,21 @@ namespace IxnoRel.Settings.Group
 			{
 				case ScanBitModeType.SCANMODE_8BIT:
 					if (!settingOn)
-						return ColorDepthType.BITMAP_8Bitonecolor;
-					return ColorDepthType.BITMAP_48BitColor;
+						return ColorDepthType.COLORDEPTH_GRAY8;
+					return ColorDepthType.COLORDEPTH_GRAY16;
 
 				case ScanBitModeType.SCANMODE_24BIT:
 					if (!settingOn)
-						return ColorDepthType.BITMAP_24Bitcolor;
-					return ColorDepthType.BITMAP_144BitColor;
+						return ColorDepthType.COLORDEPTH_COLOR24;
+					return ColorDepthType.COLORDEPTH_COLOR48;
 
 				default:
 					// Any other bit mode is logged and handled like 24 bit.
 					Log.WriteLine(Log.Level.ERROR, "Unsupported ScanBitMode: " + ScanBitMode);
 					// fallback to 24bit then...
 					if (!settingOn)
-						return ColorDepthType.BITMAP_24Bitcolor;
-					return ColorDepthType.BITMAP_144BitColor;
+						return ColorDepthType.COLORDEPTH_COLOR24;
+					return ColorDepthType.COLORDEPTH_COLOR48;
 			}
 		}
 

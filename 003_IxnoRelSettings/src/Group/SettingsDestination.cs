@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using AMS.Profile;
-using Galretia.EmbeddedSetup;
+using TELSALIA.Logic.OS;
 using IxnoRel.Features.ColorManagement;
 using IxnoRel.Primitives;
 using IxnoRel.Primitives.History;
@@ -651,7 +651,7 @@ namespace IxnoRel.Settings.Group
 		{
 			InheritFilename.SetDefault(true);
 			FileNameWithoutExtension.SetDefault("scan <001>");
-			FilePath.SetDefault(EmbeddedOptions.IsEmbeddedEdition ? @"E:\" : "<MYPICTURES>");
+			FilePath.SetDefault(SystemOptions.IsEmbeddedEdition ? @"E:\" : "<MYPICTURES>");
 			RecipientName.SetDefault("");
 			ToAddress.SetDefault("");
 			IsUsbPrinter.SetDefault(true);

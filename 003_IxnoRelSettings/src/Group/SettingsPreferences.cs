@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using AMS.Profile;
-using Galretia.EmbeddedSetup;
+using TELSALIA.Logic.OS;
 using IxnoRel.Features.PaperSeries;
 using IxnoRel.Primitives;
 using IxnoRel.Primitives.History;
@@ -196,7 +196,7 @@ namespace IxnoRel.Settings.Group
             DataManagerCacheLocation.SetDefault(tmpDir);
             // On the embedded OS the embedded cache location gets a fixed folder. Otherwise it
             // shares the temp path default with DataManagerCacheLocation.
-            if (EmbeddedOptions.IsEmbeddedOS)
+            if (SystemOptions.IsEmbeddedOS)
             {
                 tmpDir = @"D:\DatamanagerCache";
             }
@@ -445,7 +445,7 @@ namespace IxnoRel.Settings.Group
         public string DataCacheLocation {
             get
             {
-                if (EmbeddedOptions.IsEmbeddedOS)
+                if (SystemOptions.IsEmbeddedOS)
                 {
                     return DataManagerCacheLocationEmbedded.Value;
                 }
@@ -462,7 +462,7 @@ namespace IxnoRel.Settings.Group
                 }
                 // Writes only the location that matches the current OS; the other one is left
                 // unchanged.
-                if(EmbeddedOptions.IsEmbeddedOS)
+                if(SystemOptions.IsEmbeddedOS)
                 {
                     DataManagerCacheLocationEmbedded.Value = cacheloc;
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using AMS.Profile;
-using TELSALIA.Logic.IO.XML;
+using IxnoRel.Primitives;
 using IxnoRel.Features;
 
 

@@ -80,10 +80,10 @@ namespace IxnoRel.Settings.Item
             get { return inPreset.Get(); }
             set
             {
-                // NO_GUI_UPDATE_NEEDED marks this history entry as not requiring a user-interface
+                // PREFERENCE marks this history entry as not requiring a user-interface
                 // refresh.
                 genericParamSettingsCmd<bool> cmd = new genericParamSettingsCmd<bool>(value, inPreset,
-                    HISTORY_TYPE.NO_GUI_UPDATE_NEEDED);
+                    HISTORY_TYPE.PREFERENCE);
                 ExecuteCmd(cmd);
             }
         }
@@ -129,7 +129,7 @@ namespace IxnoRel.Settings.Item
             if (typeof(T) != typeof(string) && val as string == "")
                 //Problem with Vista resp. Win7 32bit
                 return;
-            val = val.DoObjectCorrection<T>();
+            val = GalretiaConvert.DoObjectCorrection<T>(val);
             if (val != null)
             {
                 // With bNotify false the value is set silently, e.g. during bulk loading.
@@ -164,7 +164,7 @@ namespace IxnoRel.Settings.Item
             object val = profile.GetValue(sSection, parameter.ToString());
             if (val != null)
             {
-                val = val.DoObjectCorrection<T>();
+                val = GalretiaConvert.DoObjectCorrection<T>(val);
             }
 
             unValidated = val;
@@ -185,7 +185,7 @@ namespace IxnoRel.Settings.Item
             object val = profile.GetValue(sSection, parameter.ToString());
             if (val != null)
             {
-                val = val.DoObjectCorrection<T>();
+                val = GalretiaConvert.DoObjectCorrection<T>(val);
             }
             return val;
         }

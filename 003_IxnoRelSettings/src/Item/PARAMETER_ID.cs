@@ -406,8 +406,13 @@ namespace IxnoRel.Settings.Item
         DEST_FILE_ICC_RENDERING_INTENT,
         DEST_IP_ADDRESS,
         DEST_IP_ADDRESS_IN_PRESET,
+        DEST_SHARE_DESTINATION,
+        DEST_SHARE_IN_PRESET,
+        DEST_SHARE_PLM_TENANT,
+        DEST_SHARE_PLM_WORKSPACE,
+        DEST_SHARE_PLM_ITEM,
         /// <summary>
-        /// Works out to 1611.
+        /// Works out to 1616.
         /// </summary>
         DEST_LAST_ID,
         PREF_FIRST_ID = 1792,

@@ -59,7 +59,7 @@ namespace IxnoRel.Settings.Item
                 Double newVal = (Double)obj;
                 // Values closer than half a pixel, expressed in the current unit, count as
                 // unchanged.
-                if (Math.Abs(newVal - currVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.Pixels))
+                if (Math.Abs(newVal - currVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.pixels))
                 {
                     return 0;
                 }
@@ -79,7 +79,7 @@ namespace IxnoRel.Settings.Item
         /// </summary>
         public void SetDefault(double val)
         {
-            m_var.Default = galretiaUnits.ConvertFromCurrent(val, unitType.Millimeters);
+            m_var.Default = galretiaUnits.ConvertFromCurrent(val, unitType.mm);
         }
 
         public void SetRawDefault(double val)
@@ -89,19 +89,19 @@ namespace IxnoRel.Settings.Item
 
         public new double Default
         {
-            get { return galretiaUnits.ConvertToCurrent(m_var.Default, unitType.Millimeters); }
+            get { return galretiaUnits.ConvertToCurrent(m_var.Default, unitType.mm); }
         }
 
         public override double Value
         {
             get
             {
-                return galretiaUnits.ConvertToCurrent(base.Value, unitType.Millimeters);
+                return galretiaUnits.ConvertToCurrent(base.Value, unitType.mm);
             }
 
             set
             {
-                base.Value = galretiaUnits.ConvertFromCurrent(value, unitType.Millimeters);
+                base.Value = galretiaUnits.ConvertFromCurrent(value, unitType.mm);
             }
 
         }
@@ -128,7 +128,7 @@ namespace IxnoRel.Settings.Item
         /// </summary>
         internal void SetRange(double min, double max, double inc)
         {
-            SetRawRange(galretiaUnits.ConvertFromCurrent(min, unitType.Millimeters), galretiaUnits.ConvertFromCurrent(max, unitType.Millimeters), galretiaUnits.ConvertFromCurrent(inc, unitType.Millimeters));
+            SetRawRange(galretiaUnits.ConvertFromCurrent(min, unitType.mm), galretiaUnits.ConvertFromCurrent(max, unitType.mm), galretiaUnits.ConvertFromCurrent(inc, unitType.mm));
         }
 
         internal void SetRawRange(double min, double max, double inc)
@@ -138,17 +138,17 @@ namespace IxnoRel.Settings.Item
 
         public new double Min
         {
-            get { return galretiaUnits.ConvertToCurrent(base.Min, unitType.Millimeters); }
+            get { return galretiaUnits.ConvertToCurrent(base.Min, unitType.mm); }
         }
 
         public new double Max
         {
-            get { return galretiaUnits.ConvertToCurrent(base.Max, unitType.Millimeters); }
+            get { return galretiaUnits.ConvertToCurrent(base.Max, unitType.mm); }
         }
 
         public new double Increment
         {
-            get { return galretiaUnits.ConvertToCurrent(base.Increment, unitType.Millimeters); }
+            get { return galretiaUnits.ConvertToCurrent(base.Increment, unitType.mm); }
         }
 
         /// <summary>
@@ -156,13 +156,13 @@ namespace IxnoRel.Settings.Item
         /// </summary>
         public void AddValueToHistory(double val, List<HistoryAction> historyActions)
         {
-            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.Millimeters);
+            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.mm);
             historyActions.Add(new genericParamSettingsCmd<double>(storeVal, m_var));
         }
 
         public void AddValueToHistory(double val)
         {
-            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.Millimeters);
+            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.mm);
             HistoryActionManager.Instance.HistoryActions.Add(new genericParamSettingsCmd<double>(storeVal, m_var));
         }
 

@@ -53,7 +53,7 @@ namespace IxnoRel.Settings.Item
                 Double newVal = (Double)obj;
                 // The tolerance is half a pixel in the current unit, so changes smaller than that
                 // are not reported.
-                if (Math.Abs(newVal - currVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.Pixels))
+                if (Math.Abs(newVal - currVal) < galretiaUnits.ConvertToCurrent(0.5, unitType.pixels))
                 {
                     return 0;
                 }
@@ -73,12 +73,12 @@ namespace IxnoRel.Settings.Item
         /// </summary>
         public void SetDefault(double val)
         {
-            m_var.Default = galretiaUnits.ConvertFromCurrent(val, unitType.Millimeters);
+            m_var.Default = galretiaUnits.ConvertFromCurrent(val, unitType.mm);
         }
 
         public new double Default
         {
-            get { return galretiaUnits.ConvertToCurrent(m_var.Default, unitType.Millimeters); }
+            get { return galretiaUnits.ConvertToCurrent(m_var.Default, unitType.mm); }
         }
 
         /// <summary>
@@ -89,19 +89,19 @@ namespace IxnoRel.Settings.Item
         {
             get
             {
-                return galretiaUnits.ConvertToCurrent(base.Value, unitType.Millimeters);
+                return galretiaUnits.ConvertToCurrent(base.Value, unitType.mm);
             }
 
             set
             {
-                base.Value = galretiaUnits.ConvertFromCurrent(value, unitType.Millimeters);
+                base.Value = galretiaUnits.ConvertFromCurrent(value, unitType.mm);
             }
 
         }
 
         public void AddValueToHistory(double val, List<HistoryAction> historyActions)
         {
-            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.Millimeters);
+            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.mm);
             historyActions.Add(new genericParamSettingsCmd<double>(storeVal, m_var));
         }
 
@@ -111,7 +111,7 @@ namespace IxnoRel.Settings.Item
         /// </summary>
         public void AddValueToHistory(double val)
         {
-            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.Millimeters);
+            double storeVal = galretiaUnits.ConvertFromCurrent(val, unitType.mm);
             HistoryActionManager.Instance.HistoryActions.Add(new genericParamSettingsCmd<double>(storeVal, m_var));
         }
     }

@@ -30,7 +30,7 @@ namespace IxnoRel.Settings.Item
             // to the live map.
             m_before = varRef.Get();
             m_refVar = varRef;
-            HistoryType = HISTORY_TYPE.NORMAL;
+            HistoryType = HISTORY_TYPE.PARAMETER;
         }
 
         public genericParamSettingsCmd(T newValue, CTParameter<T> varRef, HISTORY_TYPE type)

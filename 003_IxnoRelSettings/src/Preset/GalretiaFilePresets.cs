@@ -33,13 +33,13 @@ namespace IxnoRel.Settings.Preset
 					// A method the device does not offer falls back to standard when standard is
 					// offered, unless the method is auto. Auto, or no standard, falls back to
 					// custom.
-					if (smAfterIn != SizeMethodType.SizeMethodAuto && Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.SizeMethodStandard))
+					if (smAfterIn != SizeMethodType.AUTOSIZE && Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.FIXEDSIZE))
 					{
-						smAfterIn = SizeMethodType.SizeMethodStandard;
+						smAfterIn = SizeMethodType.FIXEDSIZE;
 					}
 					else
 					{
-						smAfterIn = SizeMethodType.SizeMethodCustom;
+						smAfterIn = SizeMethodType.MANUAL;
 						sMInPresetModified = false;
 					}
 				}
@@ -63,7 +63,7 @@ namespace IxnoRel.Settings.Preset
 				// kept. The preset stores millimetres, which are converted to the current unit.
 				if ((double)lAfterInPreset > 0.000001)
 				{		
-					lAfterIn = GalretiaUnits.File.ConvertToCurrent((double)lAfterInPreset, unitType.unitMM);
+					lAfterIn = GalretiaUnits.File.ConvertToCurrent((double)lAfterInPreset, unitType.mm);
 					UpdatePresetIdValueDict(presetIdValueDict, Setup.OriginalSettings.Length.ParameterID, lAfterIn);
 				}
 			}
@@ -77,7 +77,7 @@ namespace IxnoRel.Settings.Preset
 			if (yAfterInPreset != null)
 			{
 				// The offset has no lower bound here, so a stored zero is applied.
-				yAfterIn = GalretiaUnits.File.ConvertToCurrent((double)yAfterInPreset, unitType.unitMM);
+				yAfterIn = GalretiaUnits.File.ConvertToCurrent((double)yAfterInPreset, unitType.mm);
 				UpdatePresetIdValueDict(presetIdValueDict, Setup.OriginalSettings.YOffset.ParameterID, yAfterIn);
 			}
 			return yAfterIn;
@@ -92,7 +92,7 @@ namespace IxnoRel.Settings.Preset
 				// before it is recorded.
 				if ((double)wAfterInPreset > 0.000001)
 				{
-					wAfterIn = GalretiaUnits.File.ConvertToCurrent((double)wAfterInPreset, unitType.unitMM);
+					wAfterIn = GalretiaUnits.File.ConvertToCurrent((double)wAfterInPreset, unitType.mm);
 					wAfterIn = Math.Min(wAfterIn, maxWidth);
 					UpdatePresetIdValueDict(presetIdValueDict, Setup.OriginalSettings.Width.ParameterID, wAfterIn);
 				}
@@ -106,7 +106,7 @@ namespace IxnoRel.Settings.Preset
 			object xAfterInPreset = Setup.OriginalSettings.XOffset.LoadSetting(profile, "Original settings");
 			if (xAfterInPreset != null)
 			{
-				xAfterIn = GalretiaUnits.File.ConvertToCurrent((double)xAfterInPreset, unitType.unitMM);
+				xAfterIn = GalretiaUnits.File.ConvertToCurrent((double)xAfterInPreset, unitType.mm);
 				// Clamps the offset so the area ends at maxWidth. Example: width 900, offset 200,
 				// maxWidth 1000 gives max(200, 900+200-1000 = 100) = 200, then 900+200 > 1000
 				// moves the offset to 100.
@@ -170,37 +170,37 @@ namespace IxnoRel.Settings.Preset
 				scaleOut = (double)scaleInPreset;
 				// A stored scale forces the fixed method, which skips loading the output length,
 				// width and offsets below.
-				smAfterOut = SizeMethodType.SizeMethodFixed;
+				smAfterOut = SizeMethodType.AUTOSIZE;
 			}
 
             // Explicit output length, width and offsets only matter outside fixed scaling.
-            if (SizeMethodType.SizeMethodFixed != smAfterOut)
+            if (SizeMethodType.AUTOSIZE != smAfterOut)
             {
                 Object lInPreset = Setup.DestinationSettings.OutputLength.LoadSetting(profile, "Destination settings");
                 if (lInPreset != null)
                 {
-                    lOut = GalretiaUnits.File.ConvertToCurrent((double)lInPreset, unitType.unitMM);
+                    lOut = GalretiaUnits.File.ConvertToCurrent((double)lInPreset, unitType.mm);
                     if (! presetIdValueDict.ContainsKey((int)Setup.DestinationSettings.OutputLength.ParameterID))
                         presetIdValueDict.Add((int)Setup.DestinationSettings.OutputLength.ParameterID, lOut);
                 }
                 Object yInPreset = Setup.DestinationSettings.OutputYOffset.LoadSetting(profile, "Destination settings");
                 if (yInPreset != null)
                 {
-                    yOut = GalretiaUnits.File.ConvertToCurrent((double)yInPreset, unitType.unitMM);
+                    yOut = GalretiaUnits.File.ConvertToCurrent((double)yInPreset, unitType.mm);
                     if (! presetIdValueDict.ContainsKey((int)Setup.DestinationSettings.OutputYOffset.ParameterID))
                         presetIdValueDict.Add((int)Setup.DestinationSettings.OutputYOffset.ParameterID, yOut);
                 }
                 Object wInPreset = Setup.DestinationSettings.OutputWidth.LoadSetting(profile, "Destination settings");
                 if (wInPreset != null)
                 {
-                    wOut = GalretiaUnits.File.ConvertToCurrent((double)wInPreset, unitType.unitMM);
+                    wOut = GalretiaUnits.File.ConvertToCurrent((double)wInPreset, unitType.mm);
                     if (! presetIdValueDict.ContainsKey((int)Setup.DestinationSettings.OutputWidth.ParameterID))
                         presetIdValueDict.Add((int)Setup.DestinationSettings.OutputWidth.ParameterID, wOut);
                 }
                 Object xInPreset = Setup.DestinationSettings.OutputXOffset.LoadSetting(profile, "Destination settings");
                 if (xInPreset != null)
                 {
-                    xOut = GalretiaUnits.File.ConvertToCurrent((double)xInPreset, unitType.unitMM);
+                    xOut = GalretiaUnits.File.ConvertToCurrent((double)xInPreset, unitType.mm);
                     if (!presetIdValueDict.ContainsKey((int)Setup.DestinationSettings.OutputXOffset.ParameterID))
                         presetIdValueDict.Add((int)Setup.DestinationSettings.OutputXOffset.ParameterID, xOut);
                 }
@@ -211,7 +211,7 @@ namespace IxnoRel.Settings.Preset
                 var l = LoadAndCorrectL(profile, presetIdValueDict);
                 var y = LoadAndCorrectY(profile, presetIdValueDict);
                 // Input width is limited to 10000 inches, expressed in the current unit.
-                var maxW = GalretiaUnits.File.ConvertToCurrent(10000, unitType.unitInch);
+                var maxW = GalretiaUnits.File.ConvertToCurrent(10000, unitType.inch);
                 var w = LoadAndCorrectW(profile, presetIdValueDict, maxW);
                 // The X offset depends on the corrected width, so W must load before X.
                 var x = LoadAndCorrectX(profile, presetIdValueDict, w, maxW);
@@ -227,12 +227,12 @@ namespace IxnoRel.Settings.Preset
                         // Output scale is set before input size, and explicit output size after
                         // it. This keeps the output scale or size chosen by the preset after the
                         // input size changes.
-                        if (smAfterOut == SizeMethodType.SizeMethodFixed)
+                        if (smAfterOut == SizeMethodType.AUTOSIZE)
                             Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
 
                         Setup.SizePolicy.ChangeInputSize(x, y, w, l);
 
-                        if (smAfterOut == SizeMethodType.SizeMethodCustom)
+                        if (smAfterOut == SizeMethodType.FIXEDSIZE)
                             Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
 
                         HistoryActionManager.Instance.HistoryEnabled = backup_enable;
@@ -247,10 +247,10 @@ namespace IxnoRel.Settings.Preset
                         // matches the size method before the preset.
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
 
-                        if (smBeforeOut == SizeMethodType.SizeMethodFixed)
+                        if (smBeforeOut == SizeMethodType.AUTOSIZE)
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
 
-                        if (smBeforeOut == SizeMethodType.SizeMethodCustom)
+                        if (smBeforeOut == SizeMethodType.FIXEDSIZE)
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
 
                         HistoryActionManager.Instance.HistoryEnabled = backup_enable;

@@ -32,13 +32,13 @@ namespace IxnoRel.Settings.Preset
                 smAfterIn = (SizeMethodType)smAfterInTry;
                 if (!Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(smAfterIn))
                 {
-                    if (smAfterIn != SizeMethodType.AutoSize && Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.FullSize))
+                    if (smAfterIn != SizeMethodType.AUTOWIDTH && Setup.OriginalSettings.SizeMethod.ValidEnums.Contains(SizeMethodType.AUTOLENGTH))
                     {
-                        smAfterIn = SizeMethodType.FullSize;
+                        smAfterIn = SizeMethodType.AUTOLENGTH;
                     }
                     else
                     {
-                        smAfterIn = SizeMethodType.Manual;
+                        smAfterIn = SizeMethodType.MANUAL;
                         correct = false;
                     }
                 }
@@ -61,7 +61,7 @@ namespace IxnoRel.Settings.Preset
             var lTry = Setup.OriginalSettings.Length.LoadSetting(profile, "Original settings");
             if (lTry != null && (double)lTry > 0)
             {
-                l = GalretiaUnits.Scan.ConvertToCurrent((double)lTry, unitType.Millimeter);
+                l = GalretiaUnits.Scan.ConvertToCurrent((double)lTry, unitType.mm);
                 UpdatePresetIdValueDict(presetIdValueDict, Setup.OriginalSettings.Length.ParameterID, l);
             }
             return l;
@@ -75,7 +75,7 @@ namespace IxnoRel.Settings.Preset
             var yTry = Setup.OriginalSettings.YOffset.LoadSetting(profile, "Original settings");
             if (yTry != null && (double)yTry > 0)
             {
-                y = GalretiaUnits.Scan.ConvertToCurrent((double)yTry /*mm*/, unitType.Millimeter);
+                y = GalretiaUnits.Scan.ConvertToCurrent((double)yTry /*mm*/, unitType.mm);
                 UpdatePresetIdValueDict(presetIdValueDict, Setup.OriginalSettings.YOffset.ParameterID, y);
             }
             return y;
@@ -90,8 +90,8 @@ namespace IxnoRel.Settings.Preset
             var wTry = Setup.OriginalSettings.Width.LoadSetting(profile, "Original settings");
             if (wTry != null && (double)wTry > 0)
             {
-                w = GalretiaUnits.Scan.ConvertToCurrent((double)wTry /*mm*/, unitType.Millimeter);
-                if (w > GalretiaUnits.Scan.ConvertToCurrent((double)10000, unitType.InTenThousandths))
+                w = GalretiaUnits.Scan.ConvertToCurrent((double)wTry /*mm*/, unitType.mm);
+                if (w > GalretiaUnits.Scan.ConvertToCurrent((double)10000, unitType.inch))
                 {
                     w = maxW;
                 }
@@ -109,11 +109,11 @@ namespace IxnoRel.Settings.Preset
         {
             var x = Setup.OriginalSettings.XOffset.Value;
             var xTry = Setup.OriginalSettings.XOffset.LoadSetting(profile, "Original settings");
-            if (xTry != null && (double)xTry + GalretiaUnits.Scan.ConvertFromCurrent(w, unitType.Millimeter) > 0)
+            if (xTry != null && (double)xTry + GalretiaUnits.Scan.ConvertFromCurrent(w, unitType.mm) > 0)
             {
-                x = GalretiaUnits.Scan.ConvertToCurrent((double)xTry /*mm*/, unitType.Millimeter);
+                x = GalretiaUnits.Scan.ConvertToCurrent((double)xTry /*mm*/, unitType.mm);
             }
-            if (w + x > GalretiaUnits.Scan.ConvertToCurrent((double)10000, unitType.InTenThousandths))
+            if (w + x > GalretiaUnits.Scan.ConvertToCurrent((double)10000, unitType.inch))
             {
                 x = (maxW - w) / 2;
                 // The table gets an X offset only when it was centred; a plain loaded offset is
@@ -167,34 +167,34 @@ namespace IxnoRel.Settings.Preset
                 // A stored output scale forces the ScaleOnly output method even when the preset
                 // named a different output size method, and the explicit output size below is then
                 // skipped.
-                smAfterOut = SizeMethodType.ScaleOnly;
+                smAfterOut = SizeMethodType.AUTOSIZE;
             }
             // Output length, width and offsets are loaded only when output is not scale-only, so a
             // scale preset leaves them at their current values.
-            if (SizeMethodType.ScaleOnly != smAfterOut)
+            if (SizeMethodType.AUTOSIZE != smAfterOut)
             {
                 var outputLengthTry = Setup.DestinationSettings.OutputLength.LoadSetting(profile, "Destination settings");
                 if (outputLengthTry != null)
                 {
-                    lOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputLengthTry /*mm*/, unitType.Millimeter);
+                    lOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputLengthTry /*mm*/, unitType.mm);
                     UpdatePresetIdValueDict(presetIdValueDict, Setup.DestinationSettings.OutputLength.ParameterID, lOut);
                 }
                 var outputYOffsetTry = Setup.DestinationSettings.OutputYOffset.LoadSetting(profile, "Destination settings");
                 if (outputYOffsetTry != null)
                 {
-                    yOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputYOffsetTry /*mm*/, unitType.Millimeter);
+                    yOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputYOffsetTry /*mm*/, unitType.mm);
                     UpdatePresetIdValueDict(presetIdValueDict, Setup.DestinationSettings.OutputYOffset.ParameterID, yOut);
                 }
                 var outputWidthTry = Setup.DestinationSettings.OutputWidth.LoadSetting(profile, "Destination settings");
                 if (outputWidthTry != null)
                 {
-                    wOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputWidthTry /*mm*/, unitType.Millimeter);
+                    wOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputWidthTry /*mm*/, unitType.mm);
                     UpdatePresetIdValueDict(presetIdValueDict, Setup.DestinationSettings.OutputWidth.ParameterID, wOut);
                 }
                 var outputXOffsetTry = Setup.DestinationSettings.OutputXOffset.LoadSetting(profile, "Destination settings");
                 if (outputXOffsetTry != null)
                 {
-                    xOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputXOffsetTry /*mm*/, unitType.Millimeter);
+                    xOut = GalretiaUnits.Scan.ConvertToCurrent((double)outputXOffsetTry /*mm*/, unitType.mm);
                     UpdatePresetIdValueDict(presetIdValueDict, Setup.DestinationSettings.OutputXOffset.ParameterID, xOut);
                 }
             }
@@ -204,7 +204,7 @@ namespace IxnoRel.Settings.Preset
             var smInOut = new CallbackBasedHistoryAction(770);
             switch (smAfterIn)
             {
-                case SizeMethodType.ScaleOnly:
+                case SizeMethodType.AUTOSIZE:
                     smInOut.DoCmdHandler += () =>
                     {
                         // History is switched off while the handler runs so the SizePolicy calls
@@ -212,12 +212,12 @@ namespace IxnoRel.Settings.Preset
                         // back afterwards, so nesting is kept.
                         var enabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smAfterOut == SizeMethodType.ScaleOnly)
+                        if (smAfterOut == SizeMethodType.AUTOSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                         }
                         Setup.SizePolicy.ChangeInputSizeMethod(smAfterIn);
-                        if (smAfterOut == SizeMethodType.Manual)
+                        if (smAfterOut == SizeMethodType.FIXEDSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                         }
@@ -225,7 +225,7 @@ namespace IxnoRel.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.AutoSize:
+                case SizeMethodType.AUTOWIDTH:
                     {
                         var l = LoadAndCorrectL(profile, presetIdValueDict);
                         var y = LoadAndCorrectY(profile, presetIdValueDict);
@@ -236,7 +236,7 @@ namespace IxnoRel.Settings.Preset
                             // The output scale is set before the input size, and an explicit
                             // output size after the input method, so input size recalculation
                             // cannot overwrite the loaded output values.
-                            if (smAfterOut == SizeMethodType.ScaleOnly)
+                            if (smAfterOut == SizeMethodType.AUTOSIZE)
                             {
                                 Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                             }
@@ -244,7 +244,7 @@ namespace IxnoRel.Settings.Preset
                             // their current values.
                             Setup.SizePolicy.ChangeInputSize(orgX, y, orgW, l);
                             Setup.SizePolicy.ChangeInputSizeMethod(smAfterIn);
-                            if (smAfterOut == SizeMethodType.Manual)
+                            if (smAfterOut == SizeMethodType.FIXEDSIZE)
                             {
                                 Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                             }
@@ -253,7 +253,7 @@ namespace IxnoRel.Settings.Preset
                         };
                         break;
                     }
-                case SizeMethodType.FullSize:
+                case SizeMethodType.AUTOLENGTH:
                     {
                         var w = LoadAndCorrectW(profile, presetIdValueDict, Setup.ScannerInterface.MaxWidth);
                         var x = LoadAndCorrectX(profile, presetIdValueDict, w, Setup.ScannerInterface.MaxWidth);
@@ -262,7 +262,7 @@ namespace IxnoRel.Settings.Preset
                             var enabled = HistoryActionManager.Instance.HistoryEnabled;
                             HistoryActionManager.Instance.HistoryEnabled = false;
 
-                            if (smAfterOut == SizeMethodType.ScaleOnly)
+                            if (smAfterOut == SizeMethodType.AUTOSIZE)
                             {
                                 Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                             }
@@ -270,7 +270,7 @@ namespace IxnoRel.Settings.Preset
                             // their current values.
                             Setup.SizePolicy.ChangeInputSize(x, orgY, w, orgL);
                             Setup.SizePolicy.ChangeInputSizeMethod(smAfterIn);
-                            if (smAfterOut == SizeMethodType.Manual)
+                            if (smAfterOut == SizeMethodType.FIXEDSIZE)
                             {
                                 Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                             }
@@ -279,7 +279,7 @@ namespace IxnoRel.Settings.Preset
                         };
                         break;
                     }
-                case SizeMethodType.Manual:
+                case SizeMethodType.MANUAL:
                     {
                         var l = LoadAndCorrectL(profile, presetIdValueDict);
                         var y = LoadAndCorrectY(profile, presetIdValueDict);
@@ -289,7 +289,7 @@ namespace IxnoRel.Settings.Preset
                         {
                             var enabled = HistoryActionManager.Instance.HistoryEnabled;
                             HistoryActionManager.Instance.HistoryEnabled = false;
-                            if (smAfterOut == SizeMethodType.ScaleOnly)
+                            if (smAfterOut == SizeMethodType.AUTOSIZE)
                             {
                                 Setup.SizePolicy.ChangeOutputScaleOnly(scaleOut);
                             }
@@ -297,7 +297,7 @@ namespace IxnoRel.Settings.Preset
                             // ChangeInputSizeMethod, so the current input size method is left
                             // unchanged.
                             Setup.SizePolicy.ChangeInputSize(x, y, w, l);
-                            if (smAfterOut == SizeMethodType.Manual)
+                            if (smAfterOut == SizeMethodType.FIXEDSIZE)
                             {
                                 Setup.SizePolicy.ChangeOutputSize(xOut, yOut, wOut, lOut);
                             }
@@ -311,17 +311,17 @@ namespace IxnoRel.Settings.Preset
             // restores the values captured before any loading, whatever the preset held.
             switch (smBeforeIn)
             {
-                case SizeMethodType.ScaleOnly:
+                case SizeMethodType.AUTOSIZE:
                     smInOut.UndoCmdHandler += () =>
                     {
                         var enabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smBeforeOut == SizeMethodType.ScaleOnly)
+                        if (smBeforeOut == SizeMethodType.AUTOSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.Manual)
+                        if (smBeforeOut == SizeMethodType.FIXEDSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
 
@@ -330,18 +330,18 @@ namespace IxnoRel.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.AutoSize:
+                case SizeMethodType.AUTOWIDTH:
                     smInOut.UndoCmdHandler += () =>
                     {
                         var enabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smBeforeOut == SizeMethodType.ScaleOnly)
+                        if (smBeforeOut == SizeMethodType.AUTOSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.Manual)
+                        if (smBeforeOut == SizeMethodType.FIXEDSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
 
@@ -350,18 +350,18 @@ namespace IxnoRel.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.FullSize:
+                case SizeMethodType.AUTOLENGTH:
                     smInOut.UndoCmdHandler += () =>
                     {
                         var enabled = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
-                        if (smBeforeOut == SizeMethodType.ScaleOnly)
+                        if (smBeforeOut == SizeMethodType.AUTOSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.Manual)
+                        if (smBeforeOut == SizeMethodType.FIXEDSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
                         }
@@ -369,7 +369,7 @@ namespace IxnoRel.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.Manual:
+                case SizeMethodType.MANUAL:
                     smInOut.UndoCmdHandler += () =>
                     {
                         var enabled = HistoryActionManager.Instance.HistoryEnabled;
@@ -378,11 +378,11 @@ namespace IxnoRel.Settings.Preset
                         // before the output scale.
                         Setup.SizePolicy.ChangeInputSize(orgX, orgY, orgW, orgL);
                         Setup.SizePolicy.ChangeInputSizeMethod(smBeforeIn);
-                        if (smBeforeOut == SizeMethodType.ScaleOnly)
+                        if (smBeforeOut == SizeMethodType.AUTOSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputScaleOnly(orgSO);
                         }
-                        if (smBeforeOut == SizeMethodType.Manual)
+                        if (smBeforeOut == SizeMethodType.FIXEDSIZE)
                         {
                             Setup.SizePolicy.ChangeOutputSize(orgXO, orgYO, orgWO, orgLO);
                         }
@@ -502,7 +502,7 @@ namespace IxnoRel.Settings.Preset
             if (result) result = Setup.AccountingSettings.DoCreatePreset(prof, strAccountSettings);
             return result;
         }
-        protected override void DoApplyPresetGroups(Group.PresetGroups groups)
+        protected override void DoApplyPresetGroups(PresetGroups groups)
         {
             DoApplyOriginalParamsPresetGroup(groups);
             DoApplyScanParamsPresetGroup(groups);
@@ -671,7 +671,7 @@ namespace IxnoRel.Settings.Preset
             set.PngCompression.InPreset = groups.FileName;
             // With a scale-only output the scale is stored; otherwise output length and width are
             // stored. Both are read from the current output method when groups are applied.
-            var autoResize = set.OutputSizeMethod.Value == SizeMethodType.ScaleOnly;
+            var autoResize = set.OutputSizeMethod.Value == SizeMethodType.AUTOSIZE;
             set.OutputSizeMethod.InPreset = groups.Resize;
             set.OutputLength.InPreset = groups.Resize && !autoResize;
             set.OutputWidth.InPreset = groups.Resize && !autoResize;

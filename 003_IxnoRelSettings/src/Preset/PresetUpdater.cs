@@ -203,20 +203,20 @@ namespace IxnoRel.Settings.Preset
             entry = "DEST_FILEFORMATTYPE_2016";
             switch (value)
             {
-                case "BMP": xml.SetValue(section, entry, FormatType.BMP); break;
-                case "CALS": xml.SetValue(section, entry, FormatType.CALS); break;
-                // DWF maps to FormatType.DWG.
-                case "DWF": xml.SetValue(section, entry, FormatType.DWG); break;
-                case "JPG": xml.SetValue(section, entry, FormatType.JPEG); break;
-                case "JP2": xml.SetValue(section, entry, FormatType.JP2); break;
-                case "JPX": xml.SetValue(section, entry, FormatType.JPX); break;
-                case "PDF": xml.SetValue(section, entry, FormatType.PDF); break;
-                case "PNG": xml.SetValue(section, entry, FormatType.PNG); break;
-                case "TIFF": xml.SetValue(section, entry, FormatType.TIFF); break;
+                case "BMP": xml.SetValue(section, entry, FormatType.Bmp); break;
+                case "CALS": xml.SetValue(section, entry, FormatType.Cals); break;
+                // DWF maps to FormatType.Dwf.
+                case "DWF": xml.SetValue(section, entry, FormatType.Dwf); break;
+                case "JPG": xml.SetValue(section, entry, FormatType.Jpeg); break;
+                case "JP2": xml.SetValue(section, entry, FormatType.Jpeg2000); break;
+                case "JPX": xml.SetValue(section, entry, FormatType.Jpeg2000Extended); break;
+                case "PDF": xml.SetValue(section, entry, FormatType.Pdf); break;
+                case "PNG": xml.SetValue(section, entry, FormatType.Png); break;
+                case "TIFF": xml.SetValue(section, entry, FormatType.Tiff); break;
                 default:
                     // Unknown formats fall back to TIFF after logging.
-                    Log(string.Format(IxnoRel.Settings.Properties.Resource.PresetUpdater_WrongFileFormat, value, FormatType.TIFF));
-                    xml.SetValue(section, entry, FormatType.TIFF);
+                    Log(string.Format(IxnoRel.Settings.Properties.Resource.PresetUpdater_WrongFileFormat, value, FormatType.Tiff));
+                    xml.SetValue(section, entry, FormatType.Tiff);
                     return;
             }
 

@@ -208,13 +208,13 @@ namespace IxnoRel.Settings.SizePolicy
 
             switch (sizeMethod)
             {
-                case SizeMethodType.Fixed:
-                case SizeMethodType.OnlyLength:
+                case SizeMethodType.FIXEDSIZE:
+                case SizeMethodType.AUTOLENGTH:
                     width = Setup.OriginalSettings.Width.Value;
                     offset = Setup.OriginalSettings.CalculateOffsetX();
                     break;
-                case SizeMethodType.OnlyWidth:
-                case SizeMethodType.Auto:
+                case SizeMethodType.AUTOWIDTH:
+                case SizeMethodType.AUTOSIZE:
                     width = Setup.DetectionResults.Size.Width;
                     offset = Setup.DetectionResults.Size.Left;
                     // The demo scanner has no detection, so the whole scan width from zero is
@@ -224,7 +224,7 @@ namespace IxnoRel.Settings.SizePolicy
                         offset = 0;
                         width = Setup.ScannerInterface.MaxWidth;
                     }
-                    else if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.Off)
+                    else if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.Software)
                     {
                         if (Setup.DetectionResults.SizeDetected)
                         {
@@ -247,7 +247,7 @@ namespace IxnoRel.Settings.SizePolicy
                         }
                     }
                     break;
-                case SizeMethodType.Custom:
+                case SizeMethodType.MANUAL:
                     width = Setup.OriginalSettings.Width.Value;
                     offset = Setup.OriginalSettings.XOffset.Value;
                     break;
@@ -256,7 +256,7 @@ namespace IxnoRel.Settings.SizePolicy
 
         public bool DetectedUniquePaperSize()
         {
-            if (Setup.OriginalSettings.AutoSizeMethod.Value == AutoSizeMethodType.Off)
+            if (Setup.OriginalSettings.AutoSizeMethod.Value == AutoSizeMethodType.Software)
             {
                 return false;
             }
@@ -305,14 +305,14 @@ namespace IxnoRel.Settings.SizePolicy
 
             switch (sizeMethod)
             {
-                case SizeMethodType.Fixed:
-                case SizeMethodType.OnlyWidth:
+                case SizeMethodType.FIXEDSIZE:
+                case SizeMethodType.AUTOWIDTH:
                     length = Setup.OriginalSettings.Length.Value;
                     // Length is fixed by the user here, so scanning always starts at the top edge.
                     offset = 0;
                     break;
-                case SizeMethodType.OnlyLength:
-                case SizeMethodType.Auto:
+                case SizeMethodType.AUTOLENGTH:
+                case SizeMethodType.AUTOSIZE:
                     if (Setup.ScannerInterface.IsDemoScanner)
                     {
                         offset = 0;
@@ -324,7 +324,7 @@ namespace IxnoRel.Settings.SizePolicy
                         offset = Setup.DetectionResults.Size.Top;
 
                         // first option available in the list will be chosen later anyway. That way we can choose the nearest size to the detected size
-                        if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.Off)
+                        if (Setup.OriginalSettings.AutoSizeMethod.Value != AutoSizeMethodType.Software)
                         {
                             List<double> options = Setup.PaperSeries.FindPossibleLengths(width, Setup.OriginalSettings.AutoSizeMethod.Value);
                             if (options.Count > 0)
@@ -343,7 +343,7 @@ namespace IxnoRel.Settings.SizePolicy
                         }
                     }
                     break;
-                case SizeMethodType.Custom:
+                case SizeMethodType.MANUAL:
                     length = Setup.OriginalSettings.Length.Value;
                     offset = Setup.OriginalSettings.YOffset.Value;
                     break;

@@ -21,25 +21,25 @@ namespace IxnoRel.Settings.SizePolicy
         {
             // The 0.5 mm threshold is converted to the current units, so the check holds whether
             // the user works in millimetres or inches.
-            return Math.Abs(orgValue - newValue) > this.Setup.Units.ConvertToCurrent(0.5, unitType.millimeter);
+            return Math.Abs(orgValue - newValue) > this.Setup.Units.ConvertToCurrent(0.5, unitType.mm);
         }
 
         protected override void RecalculateOutput()
         {
             switch (settings.outputSizemethod)
             {
-                case SizeMethodType.Auto:
+                case SizeMethodType.AUTOSIZE:
                     RecalculateOutputSize();
                     break;
 
-                case SizeMethodType.Fixed:
+                case SizeMethodType.FIXEDSIZE:
                     RecalculateOutputScale();
                     break;
 
                 // Output is only ever Auto (scale drives size) or Fixed (size drives scale); the
                 // mixed methods are not valid for output.
-                case SizeMethodType.OnlyWidth:
-                case SizeMethodType.OnlyLength:
+                case SizeMethodType.AUTOWIDTH:
+                case SizeMethodType.AUTOLENGTH:
                     Log.WriteLine(Log.Level.Error, string.Format(CultureInfo.InvariantCulture, "Invalid size method ({0})", settings.outputSizemethod));
                     break;
             }
@@ -47,15 +47,15 @@ namespace IxnoRel.Settings.SizePolicy
 
         protected override void RecalculateOutputScale()
         {
-            InputOutputFormatSize inputFormat = new InputOutputFormatSize("", PaperSeriesType.Custom, this.settings.inputSizemethod, this.settings.inputWidth, this.settings.inputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize inputFormat = new InputOutputFormatSize("", PaperSeriesType.CUSTOM, this.settings.inputSizemethod, this.settings.inputWidth, this.settings.inputLength, GalretiaUnits.CurrentUnits);
             InputOutputFormatScale outputScale = new InputOutputFormatScale("", settings.outputScale, false);
-            InputOutputFormatSize outputFormat = new InputOutputFormatSize("", PaperSeriesType.Custom, SizeMethodType.Fixed, this.settings.outputWidth, this.settings.outputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize outputFormat = new InputOutputFormatSize("", PaperSeriesType.CUSTOM, SizeMethodType.FIXEDSIZE, this.settings.outputWidth, this.settings.outputLength, GalretiaUnits.CurrentUnits);
 
             // recalc scale with individual parameters
             FeaturesPaperSeries.RecalculateOutputScale(inputFormat, outputFormat, outputScale);
 
             settings.outputScale = outputScale.Scale;
-            settings.outputSizemethod = SizeMethodType.Fixed;
+            settings.outputSizemethod = SizeMethodType.FIXEDSIZE;
             // An auto scale needs no range check.
             if (outputScale.AutoScale)
                 return;
@@ -66,9 +66,9 @@ namespace IxnoRel.Settings.SizePolicy
             // If the scale implied by the chosen output size is out of range, the scale is clamped
             // and the output size is recalculated from it, so size and scale stay consistent.
             settings.outputScale = Math.Min(this.Setup.DestinationSettings.OutputScale.Max, Math.Max(this.Setup.DestinationSettings.OutputScale.Min, outputScale.Scale));
-            inputFormat = new InputOutputFormatSize("", PaperSeriesType.Custom, this.settings.inputSizemethod, this.settings.inputWidth, this.settings.inputLength, GalretiaUnits.CurrentUnits);
+            inputFormat = new InputOutputFormatSize("", PaperSeriesType.CUSTOM, this.settings.inputSizemethod, this.settings.inputWidth, this.settings.inputLength, GalretiaUnits.CurrentUnits);
             outputScale = new InputOutputFormatScale("", settings.outputScale, false);
-            outputFormat = new InputOutputFormatSize("", PaperSeriesType.Custom, SizeMethodType.Fixed, this.settings.outputWidth, this.settings.outputLength, GalretiaUnits.CurrentUnits);
+            outputFormat = new InputOutputFormatSize("", PaperSeriesType.CUSTOM, SizeMethodType.FIXEDSIZE, this.settings.outputWidth, this.settings.outputLength, GalretiaUnits.CurrentUnits);
             FeaturesPaperSeries.RecalculateOutputSize(inputFormat, outputScale, outputFormat);
             this.settings.outputWidth = outputFormat.Width;
             this.settings.outputLength = outputFormat.Length;
@@ -76,9 +76,9 @@ namespace IxnoRel.Settings.SizePolicy
 
         protected override void RecalculateOutputSize()
         {
-            InputOutputFormatSize inputFormat = new InputOutputFormatSize("", PaperSeriesType.Custom, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize inputFormat = new InputOutputFormatSize("", PaperSeriesType.CUSTOM, settings.inputSizemethod, settings.inputWidth, settings.inputLength, GalretiaUnits.CurrentUnits);
             InputOutputFormatScale outputScale = new InputOutputFormatScale("", settings.outputScale, false);
-            InputOutputFormatSize outputFormat = new InputOutputFormatSize("", PaperSeriesType.Custom, SizeMethodType.Fixed, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
+            InputOutputFormatSize outputFormat = new InputOutputFormatSize("", PaperSeriesType.CUSTOM, SizeMethodType.FIXEDSIZE, settings.outputWidth, settings.outputLength, GalretiaUnits.CurrentUnits);
 
             FeaturesPaperSeries.RecalculateOutputSize(inputFormat, outputScale, outputFormat);
 
@@ -86,7 +86,7 @@ namespace IxnoRel.Settings.SizePolicy
             settings.outputLength = outputFormat.Length;
             // The output size was derived from the scale, so the output follows the input
             // automatically.
-            settings.outputSizemethod = SizeMethodType.Auto;
+            settings.outputSizemethod = SizeMethodType.AUTOSIZE;
         }
 
         public override void ChangeInputWidthOnly(double width)
@@ -101,12 +101,12 @@ namespace IxnoRel.Settings.SizePolicy
             bool changed = IsChanged(Setup.OriginalSettings.Width.Value, width);
             switch (settings.inputSizemethod)
             {
-                case SizeMethodType.OnlyWidth:
-                    settings.inputSizemethod = SizeMethodType.Fixed;
+                case SizeMethodType.AUTOWIDTH:
+                    settings.inputSizemethod = SizeMethodType.FIXEDSIZE;
                     changed = true;
                     break;
-                case SizeMethodType.Auto:
-                    settings.inputSizemethod = SizeMethodType.OnlyLength;
+                case SizeMethodType.AUTOSIZE:
+                    settings.inputSizemethod = SizeMethodType.AUTOLENGTH;
                     changed = true;
                     break;
             }
@@ -134,11 +134,11 @@ namespace IxnoRel.Settings.SizePolicy
 
             switch (settings.inputSizemethod)
             {
-                case SizeMethodType.OnlyLength:
-                    settings.inputSizemethod = SizeMethodType.Fixed;
+                case SizeMethodType.AUTOLENGTH:
+                    settings.inputSizemethod = SizeMethodType.FIXEDSIZE;
                     break;
-                case SizeMethodType.Auto:
-                    settings.inputSizemethod = SizeMethodType.OnlyWidth;
+                case SizeMethodType.AUTOSIZE:
+                    settings.inputSizemethod = SizeMethodType.AUTOWIDTH;
                     break;
             }
 
@@ -164,35 +164,35 @@ namespace IxnoRel.Settings.SizePolicy
             SizeMethodType sizeMethod = this.settings.inputSizemethod;
             switch (sizeMethod)
             {
-                case SizeMethodType.OnlyLength:
+                case SizeMethodType.AUTOLENGTH:
                     if (changedYOffset || changedLength)
                     {
-                        sizeMethod = SizeMethodType.Fixed;
+                        sizeMethod = SizeMethodType.FIXEDSIZE;
                     }
                     break;
-                case SizeMethodType.OnlyWidth:
+                case SizeMethodType.AUTOWIDTH:
                     if (changedXOffset || changedWidth)
                     {
-                        sizeMethod = SizeMethodType.Fixed;
+                        sizeMethod = SizeMethodType.FIXEDSIZE;
                     }
                     break;
-                case SizeMethodType.Auto:
+                case SizeMethodType.AUTOSIZE:
                     // Editing only the horizontal values keeps automatic length; editing only the
                     // vertical ones keeps automatic width; editing both makes the size fixed.
                     if ((changedXOffset || changedWidth) && !(changedYOffset || changedLength))
                     {
-                        sizeMethod = SizeMethodType.OnlyLength;
+                        sizeMethod = SizeMethodType.AUTOLENGTH;
                     }
                     else if ((changedYOffset || changedLength) && !(changedXOffset || changedWidth))
                     {
-                        sizeMethod = SizeMethodType.OnlyWidth;
+                        sizeMethod = SizeMethodType.AUTOWIDTH;
                     }
                     else if (changedXOffset || changedWidth || changedYOffset || changedLength)
                     {
-                        sizeMethod = SizeMethodType.Fixed;
+                        sizeMethod = SizeMethodType.FIXEDSIZE;
                     }
                     break;
-                case SizeMethodType.Fixed:
+                case SizeMethodType.FIXEDSIZE:
                     // it retains the sizemethod
                     break;
             }
@@ -220,11 +220,11 @@ namespace IxnoRel.Settings.SizePolicy
             // current values are kept under the new method.
             if (Setup.DetectionResults.SizeDetected)
             {
-                if (sm == SizeMethodType.OnlyWidth || sm == SizeMethodType.Auto)
+                if (sm == SizeMethodType.AUTOWIDTH || sm == SizeMethodType.AUTOSIZE)
                 {
                     CalculateWidthAndXOffset(out settings.inputWidth, out settings.inputXoffset, this.settings.inputSizemethod);
                 }
-                if (sm == SizeMethodType.OnlyLength || sm == SizeMethodType.Auto)
+                if (sm == SizeMethodType.AUTOLENGTH || sm == SizeMethodType.AUTOSIZE)
                 {
                     // Uses the width just computed above, because the possible standard lengths
                     // depend on the width.
@@ -298,7 +298,7 @@ namespace IxnoRel.Settings.SizePolicy
 
             // An unchanged edit is skipped only when the output is already Fixed; otherwise the
             // same values are still submitted to switch it to Fixed.
-            if (!changedXOffset && !changedYOffset && !changedWidth && !changedLength && settings.outputSizemethod == SizeMethodType.Fixed)
+            if (!changedXOffset && !changedYOffset && !changedWidth && !changedLength && settings.outputSizemethod == SizeMethodType.FIXEDSIZE)
                 return;
 
             this.settings.outputWidth = width;
@@ -316,7 +316,7 @@ namespace IxnoRel.Settings.SizePolicy
             if (IsInCall)
                 return;
 
-            if (this.Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.Fixed)
+            if (this.Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.FIXEDSIZE)
             {
                 if (!IsChanged(this.Setup.DestinationSettings.OutputWidth.Value, width))
                     return;
@@ -335,7 +335,7 @@ namespace IxnoRel.Settings.SizePolicy
             if (IsInCall)
                 return;
 
-            if (this.Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.Fixed)
+            if (this.Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.FIXEDSIZE)
             {
                 if (!IsChanged(this.Setup.DestinationSettings.OutputLength.Value, length))
                     return;
@@ -370,7 +370,7 @@ namespace IxnoRel.Settings.SizePolicy
             if (IsInCall)
                 return;
 
-            if (this.Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.Auto)
+            if (this.Setup.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.AUTOSIZE)
             {
                 // In Auto mode, scale edits smaller than 0.01 are ignored as noise.
                 if (Math.Abs(scale - this.Setup.DestinationSettings.OutputScale.Value) < 0.01)

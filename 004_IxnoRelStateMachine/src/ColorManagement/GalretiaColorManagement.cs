@@ -146,17 +146,17 @@ namespace IxnoRel.StateMachine.ColorManagement
             // missing profile is logged.
             switch (paramsDestination.PrintColorManagementMode.Value)
             {
-                case ColorManagementType.Clc:
+                case ColorManagementType.CLC:
                     profileColorManagement = this.Clc.LoadProfile(paramsDestination.PrintCLCProfile.Value);
                     Log.WriteLineIf(profileColorManagement == null, Log.Level.ERROR,
                         string.Format(CultureInfo.InvariantCulture, "Invalid clc profile ({0}).", paramsDestination.PrintCLCProfile.Value));
                     return profileColorManagement != null;
-                case ColorManagementType.Icc:
+                case ColorManagementType.ICC:
                     profileColorManagement = this.IccOutput.LoadProfile(paramsDestination.PrintICCProfileDestination.Value);
                     Log.WriteLineIf(profileColorManagement == null, Log.Level.ERROR,
                         string.Format(CultureInfo.InvariantCulture, "Invalid icc profile ({0}).", paramsDestination.PrintICCProfileDestination.Value));
                     return profileColorManagement != null;
-                case ColorManagementType.None:
+                case ColorManagementType.OFF:
                 default:
                     return false;
             }
@@ -199,7 +199,7 @@ namespace IxnoRel.StateMachine.ColorManagement
 
                 options.filterOptions.iccOptions.targetPath = IxnoRel.Features.ColorManagement.GalretiaColorManagementInputIcc.IccSRGB;
 
-                options.filterOptions.iccOptions.intent = TELSALIA.Logic.TaskWrapper.Filter.IccRenderingIntentType.Relative;
+                options.filterOptions.iccOptions.intent = TELSALIA.Logic.TaskWrapper.Filter.IccRenderingIntentType.RELATIVE_COLORIMETRIC;
                 return;
             }
             else
@@ -222,7 +222,7 @@ namespace IxnoRel.StateMachine.ColorManagement
                     default:
                         switch (paramsDestination.PrintColorManagementMode.Value)
                         {
-                            case ColorManagementType.Icc:
+                            case ColorManagementType.ICC:
                                 {
                                     options.filterOptions.iccOptions.sourcePath = paramsDestination.PrintIccFileSource.Value;
                                     options.filterOptions.iccOptions.targetPath = profileColorManagement.FilePath;
@@ -230,7 +230,7 @@ namespace IxnoRel.StateMachine.ColorManagement
                                     break;
                                 }
 
-                            case ColorManagementType.Clc:
+                            case ColorManagementType.CLC:
                                 options.filterOptions.clcOptions.path = profileColorManagement.FilePath;
                                 break;
                             default:

@@ -71,8 +71,9 @@ namespace IxnoRel.StateMachine.ColorManagement
                 uint iBufferSize = 1024;
                 StringBuilder sb = new StringBuilder((int)iBufferSize); // Initialize the string builder.
                 // The return value is not checked. If the call fails, sb stays empty and the bare
-                // file name is used as is.
-                GetColorDirectory(IntPtr.Zero, sb, ref iBufferSize);
+                // file name is used as is; where Mscms.dll is absent the call fails the same way.
+                try { GetColorDirectory(IntPtr.Zero, sb, ref iBufferSize); }
+                catch (DllNotFoundException) { }
                 oldProfileFileName = Path.Combine(sb.ToString(), oldProfileFileName);
             }
 

@@ -244,7 +244,7 @@ namespace IxnoRel.StateMachine.ColorManagement
                 FileUtility.CreateFolder(colorManagementClc.PathClcFile, true);
 
                 // Target
-                options.targetOptions.target = TransferTargetType.File1;
+                options.targetOptions.target = TransferTargetType.File1File;
                 options.targetOptions.file1.fileFormat = FileFormatType.CLC_Layout;
                 options.targetOptions.file1.baseOptions.outputPath = TemporaryFileOutputClc;
                 options.targetOptions.file1.clcOptions.layoutFile = FileInputClcLayout;
@@ -366,7 +366,7 @@ namespace IxnoRel.StateMachine.ColorManagement
             options.sourceOptions.source = TransferSourceType.Scanner;
             options.sourceOptions.scannerOptions.ApplyGeneralScanSettings(scanOperations.ScannerSettings, scanOperations.ScannerPropertyInterface);
 
-            options.sourceOptions.scannerOptions.colorDepth = ColorDepthType.TwentyFour;
+            options.sourceOptions.scannerOptions.colorDepth = ColorDepthType.COLORDEPTH_COLOR24;
             // Capped at 600 dpi; a scanner with a lower physical resolution uses its own.
             options.sourceOptions.scannerOptions.Dpi = Math.Min(600, scanOperations.ScannerPropertyInterface.PhysicalRes);
 
@@ -408,11 +408,11 @@ namespace IxnoRel.StateMachine.ColorManagement
 
             switch (scanOperations.ScannerSettings.EjectMethod.Value)
             {
-                case EjectMethodType.Front:
+                case EjectMethodType.EJECTFRONT:
                     options.sourceOptions.scannerOptions.originalPosition = OriginalPositionType.Front;
                     break;
 
-                case EjectMethodType.Back:
+                case EjectMethodType.EJECTBACK:
                     options.sourceOptions.scannerOptions.originalPosition = OriginalPositionType.Back;
                     break;
 

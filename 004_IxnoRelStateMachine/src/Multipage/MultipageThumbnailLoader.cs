@@ -182,12 +182,12 @@ namespace IxnoRel.StateMachine.Multipage
                 BusinessEngine.Instance.FileOperations.UpdateFileEditSettings(ref options);
             }
 
-            options.targetOptions.target = TransferTargetType.FILE;
+            options.targetOptions.target = TransferTargetType.File1File;
             options.targetOptions.file1.baseOptions.outputPath = outputFile;
-            options.targetOptions.file1.fileFormat = FileFormatType.TIFF;
-            options.targetOptions.file1.tifOptions.compression = TiffCompressionType.NONE;
+            options.targetOptions.file1.fileFormat = FileFormatType.FILETYPE_TIFF;
+            options.targetOptions.file1.tifOptions.compression = TiffCompressionType.Uncompressed;
 
-            options.sourceOptions.source = TransferSourceType.FILE;
+            options.sourceOptions.source = TransferSourceType.File;
             options.sourceOptions.fileOptions.pathOptions.inputPath = readerInterface.CurrentFile;
             options.sourceOptions.page = page;
 
@@ -195,7 +195,7 @@ namespace IxnoRel.StateMachine.Multipage
             options.filterOptions.scaleToSizeOptions.MaxSize = thumbnailSize;
             options.filterOptions.scaleToSizeOptions.sampling = ScaleSamplingType.NORMAL;
 
-            options.transferType = TransferType.TRANSFER;
+            options.transferType = TransferType.Copy;
 
             return BusinessEngine.Instance.TaskEngine.Transfer(options);
         }

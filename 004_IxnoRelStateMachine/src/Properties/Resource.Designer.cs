@@ -156,5 +156,23 @@ namespace IxnoRel.StateMachine.Properties {
                 return ResourceManager.GetString("unknownErrorMsg", resourceCulture);
             }
         }
+        
+        internal static string FinalScanning_SendEmailFailed_Caption {
+            get {
+                return ResourceManager.GetString("FinalScanning_SendEmailFailed_Caption", resourceCulture);
+            }
+        }
+        
+        internal static string FinalScanning_SendEmailFailed_Message {
+            get {
+                return ResourceManager.GetString("FinalScanning_SendEmailFailed_Message", resourceCulture);
+            }
+        }
+        
+        internal static string FinalScanning_TextInstallMAPIQuestion {
+            get {
+                return ResourceManager.GetString("FinalScanning_TextInstallMAPIQuestion", resourceCulture);
+            }
+        }
     }
 }

@@ -9,7 +9,6 @@ using IxnoRel.Primitives.History;
 using IxnoRel.Settings.Group;
 using IxnoRel.TaskEngine;
 using IxnoRel.TaskEngine.ExtensionMethods;
-using IxnoRel.TaskEngine.Filters;
 using GalretiaLog;
 using TELSALIA.Logic.IO.FileSystem;
 using IxnoRel.StateMachine.Properties;
@@ -127,7 +126,7 @@ namespace IxnoRel.StateMachine.State
 
             // ReadSetHandler output always goes to the temp folder and skips the existing-file
             // handling further down.
-            if (settings.Destination == DestinationType.ReadSetHandler)
+            if (settings.Destination == DestinationType.Memory)
             {
                 path = LogicPaths.Temp;
             }
@@ -149,7 +148,7 @@ namespace IxnoRel.StateMachine.State
 
             List<string> fileNames = ComposeFullFileNames(path, inputName, format, wantedFilenames);
 
-            if (settings.Destination == DestinationType.ReadSetHandler)
+            if (settings.Destination == DestinationType.Memory)
             {
                 return fileNames;
             }
@@ -184,11 +183,11 @@ namespace IxnoRel.StateMachine.State
         {
             switch (settings.IfFileExists.Value)
             {
-                case IfFileExistsType.AskUser:
+                case IfFileExistsType.ASK:
                     return AskUser(filename, settings, batch);
-                case IfFileExistsType.Overwrite:
+                case IfFileExistsType.OVERWRITE:
                     return filename;
-                case IfFileExistsType.AutoRename:
+                case IfFileExistsType.RENAME:
                     return AutoRename(filename, settings);
             }
 
@@ -222,7 +221,7 @@ namespace IxnoRel.StateMachine.State
 
             switch (settings.IfFileExists.Value)
             {
-                case IfFileExistsType.AskUser:
+                case IfFileExistsType.ASK:
 
                     filename = ComposeFullFileNames(settings.FilePath.Value, settings.FileNameWithoutExtension.Value, settings.FileFormat.Value, 1)?[0];
 
@@ -233,15 +232,15 @@ namespace IxnoRel.StateMachine.State
                         break;
                     }
 
-                    settings.IfFileExists.Value = IfFileExistsType.AskUser;
+                    settings.IfFileExists.Value = IfFileExistsType.ASK;
 
                     HistoryActionManager.Instance.HistoryEnabled = historyEnabled;
 
                     return null;
-                case IfFileExistsType.AutoRename:
+                case IfFileExistsType.RENAME:
                     filename = AutoRename(filename, settings);
                     break;
-                case IfFileExistsType.Overwrite:
+                case IfFileExistsType.OVERWRITE:
                     break;
                 default:
                     Log.WriteLine(Log.Level.Normal, string.Format(
@@ -252,7 +251,7 @@ namespace IxnoRel.StateMachine.State
                     break;
             }
 
-            settings.IfFileExists.Value = IfFileExistsType.AskUser;
+            settings.IfFileExists.Value = IfFileExistsType.ASK;
             HistoryActionManager.Instance.HistoryEnabled = historyEnabled;
             return filename;
         }

@@ -5,7 +5,6 @@ using Galretia.Errors;
 using IxnoRel.Features;
 using IxnoRel.Primitives;
 using IxnoRel.TaskEngine;
-using IxnoRel.TaskEngine.Filters;
 using GalretiaLog;
 using TELSALIA.Logic.TaskWrapper;
 using TELSALIA.Logic.TaskWrapper.ImageTransfer;

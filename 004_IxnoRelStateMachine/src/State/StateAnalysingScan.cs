@@ -43,7 +43,7 @@ namespace IxnoRel.StateMachine.State
             var result = scanOperations.UpdateScanSettings(GalretiaScanOperations.UpdateScanSettingsType.Analyze, ref options);
             // On failure the analysis never starts, so no task result will queue an event;
             // NotifyAndCancel queues Cancel itself to leave the state.
-            if (result != IxnoRelErrors.IxnoRelErrorValue.OK)
+            if (result != IxnoRelErrors.IxnoRelErrorValue.NoError)
             {
                 NotifyAndCancel(result);
                 return;

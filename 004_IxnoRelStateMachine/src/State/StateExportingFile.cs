@@ -1,4 +1,3 @@
-using IxnoRel.Interfaces;
 using IxnoRel.Settings.Group;
 using TELSALIA.Logic.IO.FileSystem;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
@@ -50,7 +49,7 @@ namespace IxnoRel.StateMachine.State
             fo.Exporting = true;
 
             var error = fo.UpdateFileEditSettings(ref options);
-            if (error != Galretia.Errors.IxnoRelErrors.IxnoRelErrorValue.OK)
+            if (error != Galretia.Errors.IxnoRelErrors.IxnoRelErrorValue.NoError)
             {
                 NotifyAndCancel(error);
                 fo.Exporting = false;
@@ -95,11 +94,11 @@ namespace IxnoRel.StateMachine.State
             // current page of the current file is read from disk.
             if (fo.HaveLoadedFile && !fo.UseFileOnDisk)
             {
-                options.sourceOptions.source = TransferSourceType.SourceMemory;
+                options.sourceOptions.source = TransferSourceType.Memory;
             }
             else
             {
-                options.sourceOptions.source = TransferSourceType.SourceFile;
+                options.sourceOptions.source = TransferSourceType.File;
                 options.sourceOptions.fileOptions.pathOptions.inputPath = fo.FileReaderInterface.CurrentFile;
                 options.sourceOptions.page = fo.FileReaderInterface.PageCurrent;
             }
@@ -130,7 +129,7 @@ namespace IxnoRel.StateMachine.State
                 return true;
             }
 
-            options.targetOptions.target = TransferTargetType.TargetFile;
+            options.targetOptions.target = TransferTargetType.File1File;
 
             // An empty or missing name means the user cancelled naming; the flag lets callers tell
             // that apart from an error.
@@ -167,7 +166,7 @@ namespace IxnoRel.StateMachine.State
                 return true;
             }
 
-            options.targetOptions.target = TransferTargetType.TargetPrinter;
+            options.targetOptions.target = TransferTargetType.Printer;
 
             var printer = go.PrinterSettings.Printer.Value;
             if (printer == null || printer.Length < 1)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using GalretiaLog;
 using TELSALIA.Logic.IO.FileSystem;
-using TELSALIA.Logic.StateMachineNamespace;
 using TELSALIA.Logic.TaskWrapper.File;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using Galretia.Errors;
@@ -92,7 +91,7 @@ namespace IxnoRel.StateMachine.State
 				return;
 			}
 
-			TaskEngine.TransferOptions options = TaskEngine.TransferOptions.Default;
+			TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions.Default;
 
 			// This method also initializes the scan
 			if (!Setup(ref options))
@@ -166,7 +165,7 @@ namespace IxnoRel.StateMachine.State
 						so.CheckThatScannedFileExists();
 						break;
 
-					case DestinationType.EMail:
+					case DestinationType.Email:
 						so.SendEmail();
 						break;
 
@@ -251,11 +250,11 @@ namespace IxnoRel.StateMachine.State
 		/// </summary>
 		/// <param name="options">The options.</param>
 		/// <returns>Last operation succeeded?</returns>
-		private bool Setup(ref TaskEngine.TransferOptions options)
+		private bool Setup(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			// Update scan settings
 			IxnoRelErrors.IxnoRelErrorValue error = so.UpdateScanSettings(GalretiaScanOperations.UpdateScanSettingsType.Export, ref options);
-			if (error != IxnoRelErrors.IxnoRelErrorValue.Success)
+			if (error != IxnoRelErrors.IxnoRelErrorValue.NoError)
 			{
 				NotifyAndCancel(error);
 				return false;
@@ -277,7 +276,7 @@ namespace IxnoRel.StateMachine.State
 		/// </summary>
 		/// <param name="options">The options.</param>
 		/// <returns>Last operation succeeded?</returns>
-		private bool SetupTarget(ref TaskEngine.TransferOptions options)
+		private bool SetupTarget(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			// The spine radius is passed in pixels, and only for book output; 0 turns spine
 			// handling off.
@@ -288,7 +287,7 @@ namespace IxnoRel.StateMachine.State
 			switch (so.DestinationSettings.Destination)
 			{
 				case DestinationType.File:
-				case DestinationType.EMail:
+				case DestinationType.Email:
 					return SetupSave(ref options);
 
 				case DestinationType.Printer:
@@ -303,11 +302,11 @@ namespace IxnoRel.StateMachine.State
 					// Else just import to preview
 					return SetupPrint(ref options);
 
-				case DestinationType.Buffer:
+				case DestinationType.Twain:
 					options.targetOptions.target = TaskEngine.TransferTargetType.Buffer;
 					return true;
 
-				case DestinationType.PreviewHighRes:
+				case DestinationType.Memory:
 					options.targetOptions.target = TaskEngine.TransferTargetType.Preview;
 					return true;
 
@@ -324,7 +323,7 @@ namespace IxnoRel.StateMachine.State
 		/// </summary>
 		/// <param name="options">The options.</param>
 		/// <returns>Last operation succeeded?</returns>
-		private bool SetupSave(ref TaskEngine.TransferOptions options)
+		private bool SetupSave(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			options.targetOptions.target = so.ShouldOutputBook ? TaskEngine.TransferTargetType.File2Files : TaskEngine.TransferTargetType.File1File;
 
@@ -377,7 +376,7 @@ namespace IxnoRel.StateMachine.State
 		/// </summary>
 		/// <param name="options">The options.</param>
 		/// <returns>Last operation succeeded?</returns>
-		private bool SetupExportSet(ref TaskEngine.TransferOptions options)
+		private bool SetupExportSet(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			// Setup for printing
 			if (!SetupPrint(ref options))
@@ -420,7 +419,7 @@ namespace IxnoRel.StateMachine.State
 			options.sourceOptions.fileOptions.pathOptions.inputPath = BusinessEngine.Instance.SetHandler.GenerateFileList(go.PrinterSettings.ReverseOrder.Value);
 
 			// Restore margin options
-			TELSALIA.Logic.TaskWrapper.Filter.FilterCropOptions printerMarginOptions = options.filterOptions.printerMarginOptions;
+			TELSALIA.Logic.TaskWrapper.Filter.FilterPrinterMarginsOptions printerMarginOptions = options.filterOptions.printerMarginOptions;
 
 			// Reset filter options
 			options.filterOptions = TELSALIA.Logic.TaskWrapper.Filter.FilterCollectionOptions.Default;
@@ -440,7 +439,7 @@ namespace IxnoRel.StateMachine.State
 		/// </summary>
 		/// <param name="options">The options.</param>
 		/// <returns>Last operation succeeded?</returns>
-		private bool SetupUpdateSet(ref TaskEngine.TransferOptions options)
+		private bool SetupUpdateSet(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			//Print page
 			options.targetOptions.target = so.ShouldOutputBook ? TaskEngine.TransferTargetType.File2Files : TaskEngine.TransferTargetType.File1File;
@@ -492,7 +491,7 @@ namespace IxnoRel.StateMachine.State
 		/// </summary>
 		/// <param name="options">The options.</param>
 		/// <returns>Last operation succeeded?</returns>
-		private bool SetupPrint(ref TaskEngine.TransferOptions options)
+		private bool SetupPrint(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			//If should export set then print all pages
 			options.targetOptions.target = so.ShouldOutputBook && !ShouldExportSet ? TransferTargetType.WorkingCopyAndPreview : TaskEngine.TransferTargetType.Printer;

@@ -1,10 +1,8 @@
 using System;
 using GalretiaLog;
 using TELSALIA.Logic.IO.FileSystem;
-using TELSALIA.Logic.StateMachineNamespace;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using IxnoRel.Features.ColorManagement;
-using IxnoRel.Features.MachineEfficiency;
 using IxnoRel.Primitives;
 using IxnoRel.Primitives.History;
 using IxnoRel.Settings.Group;
@@ -93,7 +91,7 @@ namespace IxnoRel.StateMachine.State
 			GalretiaUnits.File.CurrentDpi = fo.FileReaderInterface.Resolution;
 
 			// Init a transfer
-			TaskEngine.TransferOptions options = TaskEngine.TransferOptions.Default;
+			TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions.Default;
 
 			//Fill open galretia memory settings options
 			FillMemoryOptions(ref options);
@@ -157,7 +155,7 @@ namespace IxnoRel.StateMachine.State
 			int numberOfFileOperations = 1;
 
 			// Reset the file presets to programm (needed to able to change width and height once importing files)
-			BusinessEngine.Instance.GeneralOperations.PreferenceSettings.FilePreset.Set(null, ParameterNotifyType.Block);
+			BusinessEngine.Instance.GeneralOperations.PreferenceSettings.FilePreset.Set(null, ParameterNotifyType.Never);
 
 			fo.SizePolicy.ChangeOutputSizeMethod(SizeMethodType.ShowAll);
 			fo.SizePolicy.ChangeOutputScaleOnly(100);

@@ -138,7 +138,7 @@ namespace IxnoRel.StateMachine.State
             var updateErr = so.UpdateScanSettings(
                 GalretiaScanOperations.UpdateScanSettingsType.Import, ref options);
 
-            if (updateErr != IxnoRelErrors.IxnoRelErrorValue.OK)
+            if (updateErr != IxnoRelErrors.IxnoRelErrorValue.NoError)
             {
                 NotifyAndCancel(updateErr);
                 return;
@@ -601,7 +601,7 @@ namespace IxnoRel.StateMachine.State
 
             switch (so.DestinationSettings.Destination)
             {
-                case DestinationType.ImageViewer:
+                case DestinationType.Memory:
                     options.targetOptions.target = TransferTargetType.Memory;
                     return true;
                 case DestinationType.File:
@@ -623,7 +623,7 @@ namespace IxnoRel.StateMachine.State
 
         private bool SetupFileOutput(ref TransferOptions options)
         {
-            options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.File;
+            options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.File1File;
 
             // Book pages are written as two files unless multipage or set output gathers them.
             var batchCount = (so.ShouldOutputBook && !so.ShouldOutputMultipageOrSet ? 2 : 1);
@@ -669,7 +669,7 @@ namespace IxnoRel.StateMachine.State
 
         private bool SetupSetOutput(ref TransferOptions options)
         {
-            options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.File;
+            options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.File1File;
             var setHandler = BusinessEngine.Instance.SetHandler;
             if (!setHandler.IsOpen)
                 setHandler.Open();
@@ -686,7 +686,7 @@ namespace IxnoRel.StateMachine.State
                 so.DestinationSettings.SaveFileNames = setHandler.CurrentFilenames;
             }
 
-            options.targetOptions.file1.fileFormat = FileFormatType.Tiff;
+            options.targetOptions.file1.fileFormat = FileFormatType.FILETYPE_TIFF;
             options.targetOptions.file1.baseOptions.outputPath = so.DestinationSettings.SaveFileNames[0];
             options.targetOptions.file1.tifOptions.compression = TiffCompressionType.LZW;
 
@@ -698,7 +698,7 @@ namespace IxnoRel.StateMachine.State
 
         private bool SetupPrintOutput(ref TransferOptions options)
         {
-            options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.Print;
+            options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.Printer;
 
             var name = go.PrinterSettings.Printer.Value;
             // An empty or null printer name asks the user to pick one; declining cancels the scan.

@@ -61,7 +61,7 @@ namespace IxnoRel.StateMachine.State
             BusinessEngine.Instance.GeneralOperations.Analysis.DetectionResults.ClearAll();
 
             scanOperations.SetAccountingScanRecord(ScanType.Prescan, TaskEngine.PropertyInterface, false, false);
-            BusinessEngine.Instance.ScanOperations.UpdateLastFileOptions(ScanBitModeType.Default, PreviewDpi);
+            BusinessEngine.Instance.ScanOperations.UpdateLastFileOptions(ScanBitModeType.SCANMODE_24BIT, PreviewDpi);
             options.transferType = TransferType.Default;
 
             // The transfer runs asynchronously; Enter returns at once and TaskFinished handles the
@@ -202,7 +202,7 @@ namespace IxnoRel.StateMachine.State
             options.sourceOptions.scannerOptions.ApplyGeneralScanSettings(scanOperations.ScannerSettings, scanOperations.ScannerPropertyInterface);
 
             options.sourceOptions.source = TransferSourceType.Default;
-            options.sourceOptions.scannerOptions.resolutionMethod = ResolutionMethodType.Default;
+            options.sourceOptions.scannerOptions.resolutionMethod = TELSALIA.Logic.TaskWrapper.Scanner.ResolutionMethodType.Default;
             options.sourceOptions.scannerOptions.Dpi = PreviewDpi;
             options.sourceOptions.scannerOptions.colorDepth = ColorDepthType.Default;
             options.sourceOptions.scannerOptions.xOffset = xOffset;

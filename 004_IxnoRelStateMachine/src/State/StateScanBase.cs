@@ -34,13 +34,13 @@ namespace IxnoRel.StateMachine.State
             {
                 switch (scanOperations.ScannerSettings.EjectMethod.Value)
                 {
-                    case EjectMethodType.Compact:
+                    case EjectMethodType.EJECTBACK:
                         if (!ShouldEjectPaper)
                             return OriginalPositionType.BatchInput;
                         else
                             return OriginalPositionType.BatchOutput;
 
-                    case EjectMethodType.KeepOrignalsOnTop:
+                    case EjectMethodType.EJECTFRONT:
                         if (!ShouldEjectPaper)
                             return OriginalPositionType.Tray3;
                         else

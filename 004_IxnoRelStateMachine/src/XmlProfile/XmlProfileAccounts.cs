@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AMS.Profile;
-using TELSALIA.Logic.IO.XML;
+using IxnoRel.Primitives;
 
 namespace IxnoRel.StateMachine.XmlProfile
 {

@@ -6,7 +6,7 @@ using IxnoRel.StateMachine.Properties;
 using IxnoRel.StateMachine.Settings;
 using IxnoRel.TaskEngine;
 using IxnoRel.TaskEngine.ExtensionMethods;
-using TELSALIA.Logic.IO.XML;
+using IxnoRel.Primitives;
 using TELSALIA.Logic.OS;
 
 using LogLevel = GalretiaLog.Log.Level;

@@ -38,6 +38,7 @@ namespace IxnoRel.TaskEngine.Interfaces {
 		bool IsALESupported { get; }
 		bool IsCustomStitchingSupported { get; }
 		bool IsDemoScanner { get; }
+		bool IsSoftwareScanner { get; }
 		bool IsEHASupported { get; }
 		bool IsHighQualitySupported { get; }
 		bool IsManualLoadSupported { get; }

@@ -113,9 +113,9 @@ namespace IxnoRel.TaskEngine.Property
         public string MultipageOriginalFile { get; set; }
         public int PageCount => documentInfo.pageCount;
         public int WidthInPixels => CurrentPageInfo.width;
-        public double Width => GalretiaUnits.File.ConvertToCurrent(WidthInPixels, unitType.ResolutionDPI);
+        public double Width => GalretiaUnits.File.ConvertToCurrent(WidthInPixels, unitType.pixels);
         public int LengthInPixels => CurrentPageInfo.length;
-        public double Length => GalretiaUnits.File.ConvertToCurrent(LengthInPixels, unitType.ResolutionDPI);
+        public double Length => GalretiaUnits.File.ConvertToCurrent(LengthInPixels, unitType.pixels);
         /// <summary>
         /// The product is widened to long and checked, so 50000 by 50000 gives 2500000000 instead
         /// of wrapping.
@@ -126,6 +126,6 @@ namespace IxnoRel.TaskEngine.Property
         /// </summary>
         public ScanModeType NativeScanMode => (CurrentPageInfo.colorDepth == ColorDepthType.Default) ? ScanModeType.COLOR24BIT : CurrentPageInfo.colorDepth.ToLogicType();
         public ColorDepthType ColorDepth => CurrentPageInfo.colorDepth;
-        public bool Is16Bit => CurrentPageInfo.colorDepth == ColorDepthType.GrayScale16Bit || CurrentPageInfo.colorDepth == ColorDepthType.RGB48Bit;
+        public bool Is16Bit => CurrentPageInfo.colorDepth == ColorDepthType.COLORDEPTH_GRAY16 || CurrentPageInfo.colorDepth == ColorDepthType.COLORDEPTH_COLOR48;
     }
 }

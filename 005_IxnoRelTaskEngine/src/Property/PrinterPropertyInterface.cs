@@ -5,7 +5,6 @@ using IxnoRel.TaskEngine.ExtensionMethods;
 using TELSALIA.Logic.TaskWrapper.Printer;
 using TELSALIA.Logic.OS;
 using TELSALIA.Logic.TaskWrapper.Property;
-using TELSALIA.Logic.IO.XML;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -162,6 +162,8 @@ namespace IxnoRel.TaskEngine.Property
 
 		public bool IsDemoScanner { get; private set; }
 
+		public bool IsSoftwareScanner { get; private set; }
+
 		public ScannerFamily Family { get; private set; }
 
 		public bool SupportsLightSource { get; private set; }
@@ -238,13 +240,13 @@ namespace IxnoRel.TaskEngine.Property
 		/// </summary>
 		public int MaxExposuresPerLine { get; private set; }
 
-		public double MaxWidth => Scan.ConvertToCurrent(maxWidth, unitType.Inch);
+		public double MaxWidth => Scan.ConvertToCurrent(maxWidth, unitType.inch);
 
-		public double MaxOversizeWidth => Scan.ConvertToCurrent(Family.MaxOversizeWidth, unitType.Inch);
+		public double MaxOversizeWidth => Scan.ConvertToCurrent(Family.MaxOversizeWidth, unitType.inch);
 
-		public double PhysicalWidth => Scan.ConvertToCurrent(physicalWidth, unitType.Inch);
+		public double PhysicalWidth => Scan.ConvertToCurrent(physicalWidth, unitType.inch);
 
-		public double MaxLength => Scan.ConvertToCurrent(maxLength, unitType.Inch);
+		public double MaxLength => Scan.ConvertToCurrent(maxLength, unitType.inch);
 
 		public int PhysicalRes { get; private set; }
 
@@ -269,7 +271,7 @@ namespace IxnoRel.TaskEngine.Property
 				// The sensor array holds minimum left, maximum left, minimum right and maximum
 				// right in that order, and needs at least four entries.
 				int[] values = sensor.Cast<int>().ToArray();
-				return new PaperSensorData { MinimumLeft = Scan.ConvertToCurrent(values[0], unitType.Inch), MaximumLeft = Scan.ConvertToCurrent(values[1], unitType.Inch), MinimumRight = Scan.ConvertToCurrent(values[2], unitType.Inch), MaximumRight = Scan.ConvertToCurrent(values[3], unitType.Inch) };
+				return new PaperSensorData { MinimumLeft = Scan.ConvertToCurrent(values[0], unitType.inch), MaximumLeft = Scan.ConvertToCurrent(values[1], unitType.inch), MinimumRight = Scan.ConvertToCurrent(values[2], unitType.inch), MaximumRight = Scan.ConvertToCurrent(values[3], unitType.inch) };
 			}
 		}
 
@@ -500,6 +502,21 @@ namespace IxnoRel.TaskEngine.Property
 			}
 
 			return true;
+		}
+
+		/// <summary>
+		/// The engine's full name of a scanner property: the prefix and the member the lambda
+		/// reads, e.g. PropertyName(x => x.propDPI) gives "galretiaScannerProp_propDPI".
+		/// </summary>
+		private static string PropertyName(Func<dynamic, object> member) => "galretiaScannerProp_" + member(new PropertyNameReader());
+
+		private sealed class PropertyNameReader : System.Dynamic.DynamicObject
+		{
+			public override bool TryGetMember(System.Dynamic.GetMemberBinder binder, out object result)
+			{
+				result = binder.Name;
+				return true;
+			}
 		}
 
 		/// <summary>
@@ -780,6 +797,7 @@ namespace IxnoRel.TaskEngine.Property
 			IsDemoScanner = !(1 == GetValue<int>(PropertyName(x => x.naIsRealScanner)));
 			if (IsDemoScanner)
 			{
+				IsSoftwareScanner = false;
 				Family = ScannerFamily.CreateDemoScanner();
 				Supports16BitOutput = false;
 				HasAutoSizeSensors = false;
@@ -790,6 +808,7 @@ namespace IxnoRel.TaskEngine.Property
 			}
 			else
 			{
+				IsSoftwareScanner = GetValue<int>(PropertyName(x => x.naIsSoftwareScanner)) != 0;
 				int scannerFamily = GetValue<int>(PropertyName(x => x.naScannerFamily));
 				Family = ScannerFamily.CreateBelmetorScanner(scannerFamily);
 

@@ -4,7 +4,6 @@ namespace IxroRo.FileBrowser
     using System.IO;
     using System.Windows.Forms;
     using System.Collections.Generic;
-    using Galretia.Utility;
     using Shell32;
 
     /// <summary>

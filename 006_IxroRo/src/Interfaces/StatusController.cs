@@ -50,7 +50,7 @@ namespace IxroRo.Interfaces
                 HasMessage = true,
                 Title = Title,
                 TextSections = new List<string> { Description },
-                Buttons = INextimage.Status.MessageStatus.ButtonsType.Nobuttons,
+                Buttons = INextimage.Status.MessageStatus.ButtonsType.None,
                 Icon = Helpers.StatusTypeConverter.AsMessageStatusType(Status)
             };
         }

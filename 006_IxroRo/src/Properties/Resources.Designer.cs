@@ -980,5 +980,59 @@ namespace IxroRo.Properties {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete the thumbnail.
+        /// </summary>
+        public static string DeleteTheThumbnail {
+            get {
+                return ResourceManager.GetString("DeleteTheThumbnail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        public static string DeleteThumbnail {
+            get {
+                return ResourceManager.GetString("DeleteThumbnail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remove.
+        /// </summary>
+        public static string ImagePanelItem_Remove {
+            get {
+                return ResourceManager.GetString("ImagePanelItem_Remove", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View file.
+        /// </summary>
+        public static string ImagePanelItem_ViewFile {
+            get {
+                return ResourceManager.GetString("ImagePanelItem_ViewFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the thumbnail.
+        /// </summary>
+        public static string SelectTheThumbnail {
+            get {
+                return ResourceManager.GetString("SelectTheThumbnail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select.
+        /// </summary>
+        public static string SelectThumbnail {
+            get {
+                return ResourceManager.GetString("SelectThumbnail", resourceCulture);
+            }
+        }
     }
 }

@@ -147,7 +147,7 @@ namespace Galretia.SetupPanel.Accounting
             this.tableLayoutPanelSimple = new IxroRo.TableLayoutPanelSimple();
             this.accountingControl = new Galretia.SetupPanel.Accounting.AccountingControl();
             this.statisticsButton = new IxroRo.ButtonSimple();
-            this.flowPanel = new IxroRo.FlowPanel();
+            this.flowPanel = new IxroRo.WrapPanel();
             ((System.ComponentModel.ISupportInitialize)(this.flowPanelHeaderAccount)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.flowPanelHeaderAccount.PanelHeader)).BeginInit();
             this.flowPanelHeaderAccount.PanelHeader.SuspendLayout();
@@ -175,7 +175,7 @@ namespace Galretia.SetupPanel.Accounting
             this.flowPanelHeaderAccount.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
             this.flowPanelHeaderAccount.PanelHeader.BorderThickness = 0;
             this.flowPanelHeaderAccount.PanelHeader.Controls.Add(this.accountDropDownMenu);
-            this.flowPanelHeaderAccount.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Auto;
+            this.flowPanelHeaderAccount.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Auto;
             this.flowPanelHeaderAccount.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
             this.flowPanelHeaderAccount.PanelHeader.ManualLayout = false;
             this.flowPanelHeaderAccount.PanelHeader.Name = "HeaderPanel";
@@ -188,7 +188,7 @@ namespace Galretia.SetupPanel.Accounting
             this.flowPanelHeaderAccount.PanelMain.BorderColor = System.Drawing.Color.Transparent;
             this.flowPanelHeaderAccount.PanelMain.BorderThickness = 0;
             this.flowPanelHeaderAccount.PanelMain.Controls.Add(this.tableLayoutPanelSimple);
-            this.flowPanelHeaderAccount.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Auto;
+            this.flowPanelHeaderAccount.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Auto;
             resources.ApplyResources(this.flowPanelHeaderAccount.PanelMain, "flowPanelHeaderAccount.MainPanel");
             this.flowPanelHeaderAccount.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.flowPanelHeaderAccount.PanelMain.ManualLayout = false;
@@ -266,7 +266,7 @@ namespace Galretia.SetupPanel.Accounting
             this.flowPanel.BorderColor = System.Drawing.Color.Black;
             this.flowPanel.BorderThickness = 0;
             this.flowPanel.Controls.Add(this.flowPanelHeaderAccount);
-            this.flowPanel.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.Auto;
+            this.flowPanel.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.Auto;
             this.flowPanel.Flow = System.Windows.Forms.FlowDirection.TopDown;
             this.flowPanel.ForeColor = System.Drawing.Color.White;
             this.flowPanel.ManualLayout = false;
@@ -300,7 +300,7 @@ namespace Galretia.SetupPanel.Accounting
         }
 
         private IxroRo.FlowPanelAppearance flowPanelAppearance;
-        private IxroRo.FlowPanel flowPanel;
+        private IxroRo.WrapPanel flowPanel;
         private IxroRo.FlowHeaderPanel flowPanelHeaderAccount;
         private IxroRo.ButtonSimple statisticsButton;
         private IxroRo.ComboBox accountDropDownMenu;

@@ -6,7 +6,7 @@ namespace Galretia.SetupPanel.Dialogs
         private System.Windows.Forms.Button buttonCancel;
         private System.Windows.Forms.Button button1;
         private System.Windows.Forms.Label labelErrorMessage;
-        private IxroRo.FlowScrollPanel flowScrollPanel1;
+        private IxroRo.WrapScrollPanel flowScrollPanel1;
 
         protected override void Dispose(bool disposing)
         {
@@ -20,7 +20,7 @@ namespace Galretia.SetupPanel.Dialogs
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DeleteAccountsDialog));
-            this.flowScrollPanel1 = new IxroRo.FlowScrollPanel();
+            this.flowScrollPanel1 = new IxroRo.WrapScrollPanel();
             this.buttonCancel = new System.Windows.Forms.Button();
             this.button1 = new System.Windows.Forms.Button();
             this.labelErrorMessage = new System.Windows.Forms.Label();
@@ -38,7 +38,7 @@ namespace Galretia.SetupPanel.Dialogs
             // 
             this.flowScrollPanel1.PanelMain.BorderColor = System.Drawing.Color.Black;
             this.flowScrollPanel1.PanelMain.BorderThickness = 0;
-            this.flowScrollPanel1.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.None;
+            this.flowScrollPanel1.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.None;
             this.flowScrollPanel1.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
             resources.ApplyResources(this.flowScrollPanel1.PanelMain, "flowScrollPanel1.MainPanel");
             this.flowScrollPanel1.PanelMain.ManualLayout = false;

@@ -262,9 +262,9 @@ namespace Galretia.SetupPanel.Dialogs
 			{
 				// always refresh barcode width and number of scans parameter
 				ScanParameterChanged(null, new EventArgsSetting(
-						PARAMETER_ID.SCANNER_BARCODE_STRIP_WIDTH, true));
+						PARAMETER_ID.SCAN_SCANNER, true));
 				ScanParameterChanged(null, new EventArgsSetting(
-					PARAMETER_ID.SCANNER_NUMBER_OF_SCANS, true));
+					PARAMETER_ID.SCAN_EXPOSURES_PER_LINE, true));
 			}
 		}
 

@@ -131,13 +131,13 @@ namespace Galretia.SetupPanel.Dialogs
             x.RunSynchronously();
             switch (x.Result.ErrorCode)
             {
-                case FileSystemErrorType.OperationOK:
+                case FileSystemErrorType.OK:
                     return DialogResult.OK;
 
                 // Only these two errors are taken to mean credentials are needed; any other
                 // failure is reported and gives Abort without asking.
-                case FileSystemErrorType.AccessToPathDenied:
-                case FileSystemErrorType.InvalidFileSystemPath:
+                case FileSystemErrorType.AccessDenied:
+                case FileSystemErrorType.DirectoryNotFound:
                     UseridPasswordDialog dlg = new UseridPasswordDialog(path, DialogType.TemporaryLogin);
                     dlg.ScaleFont();
                     return dlg.ShowDialog(owner);
@@ -266,14 +266,14 @@ namespace Galretia.SetupPanel.Dialogs
             this.Busy = false;
             switch (result.ErrorCode)
             {
-                case FileSystemErrorType.OperationOK:
+                case FileSystemErrorType.OK:
                     this.Close(DialogResult.OK);
                     break;
 
                 // The dialog stays open with Busy cleared so the user can correct the entry and
                 // press OK again.
-                case FileSystemErrorType.AccessToPathDenied:
-                case FileSystemErrorType.InvalidFileSystemPath:
+                case FileSystemErrorType.AccessDenied:
+                case FileSystemErrorType.DirectoryNotFound:
                     // Wrong user or password.
                     break;
 

@@ -84,7 +84,7 @@ namespace Galretia.SetupPanel.SubPanels
 			this.flowPanelHistogram.PanelHeader.BackColor = System.Drawing.Color.Transparent;
 			this.flowPanelHistogram.PanelHeader.BorderColor = System.Drawing.Color.Transparent;
 			this.flowPanelHistogram.PanelHeader.BorderThickness = 1;
-			this.flowPanelHistogram.PanelHeader.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DontSort;
+			this.flowPanelHistogram.PanelHeader.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DontSort;
 			this.flowPanelHistogram.PanelHeader.Flow = System.Windows.Forms.FlowDirection.LeftToRight;
 			this.flowPanelHistogram.PanelHeader.ForeColor = System.Drawing.Color.White;
 			this.flowPanelHistogram.PanelHeader.ManualLayout = false;
@@ -98,7 +98,7 @@ namespace Galretia.SetupPanel.SubPanels
 			this.flowPanelHistogram.PanelMain.BorderColor = System.Drawing.Color.Transparent;
 			this.flowPanelHistogram.PanelMain.BorderThickness = 1;
 			this.flowPanelHistogram.PanelMain.Controls.Add(this.graphHistogram);
-			this.flowPanelHistogram.PanelMain.ControlSortingMethod = IxroRo.FlowPanel.ControlSortingMethodEnum.DontSort;
+			this.flowPanelHistogram.PanelMain.ControlSortingMethod = IxroRo.WrapPanel.ControlSortingMethodEnum.DontSort;
 			resources.ApplyResources(this.flowPanelHistogram.PanelMain, "flowPanelHistogram.MainPanel");
 			this.flowPanelHistogram.PanelMain.Flow = System.Windows.Forms.FlowDirection.TopDown;
 			this.flowPanelHistogram.PanelMain.ManualLayout = false;

@@ -68,10 +68,10 @@ namespace Galretia.SetupPanel.SubPanels
 			sliderBrightness.ValueChanged += OnSliderValueChanged;
 			// Only one brightness slider is visible at a time, chosen by the method type; the
 			// grayscale box switches between them.
-			sliderBrightness.Visible = ViewModel.BWAMethod.Value == BwaMethodType.Bwa2014;
+			sliderBrightness.Visible = ViewModel.BWAMethod.Value == BwaMethodType.BWAGrayscale;
 
 			sliderBrightness2012.ValueChanged += OnSliderValueChanged;
-			sliderBrightness2012.Visible = ViewModel.BWAMethod.Value == BwaMethodType.Bwa2012;
+			sliderBrightness2012.Visible = ViewModel.BWAMethod.Value == BwaMethodType.BWANormal;
 
 			sliderHolefill.ValueChanged += OnSliderValueChanged;
 			sliderDespeckle.ValueChanged += OnSliderValueChanged;
@@ -98,7 +98,7 @@ namespace Galretia.SetupPanel.SubPanels
 		{
 			switch( e.PropertyName ) {
 				case nameof( ViewModel.BWAMethod ): {
-					bool bwa2012 = ViewModel.BWAMethod.Value == BwaMethodType.Bwa2012;
+					bool bwa2012 = ViewModel.BWAMethod.Value == BwaMethodType.BWANormal;
 					// Setting the grayscale box raises OnCheckBoxCheckedChanged, which writes
 					// BWAMethod back; the value written matches the current one, so it only
 					// echoes.
@@ -151,7 +151,7 @@ namespace Galretia.SetupPanel.SubPanels
 		private void OnCheckBoxCheckedChanged( object sender, EventArgs eventArgs )
 		{
 			if( sender == checkBoxGrayscale ) {
-				ViewModel.BWAMethod.Value = checkBoxGrayscale.Checked ? BwaMethodType.Bwa2014 : BwaMethodType.Bwa2012;
+				ViewModel.BWAMethod.Value = checkBoxGrayscale.Checked ? BwaMethodType.BWAGrayscale : BwaMethodType.BWANormal;
 			}
 
 			if( sender == checkBoxAutoWhitePoint ) {

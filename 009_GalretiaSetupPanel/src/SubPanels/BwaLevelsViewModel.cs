@@ -63,8 +63,8 @@ namespace Galretia.SetupPanel.SubPanels
             {
                 // A method change can alter the valid range of every level, so all ranges and
                 // flags are refreshed here, not just the method.
-                case PARAMETER_ID.BWAMETHOD:
-                case PARAMETER_ID.BWAMETHOD_GUI:
+                case PARAMETER_ID.SCAN_BWAMETHOD:
+                case PARAMETER_ID.FILE_BWAMETHOD:
                     BWAMethod.Value = AdjustParams.BWAMethod.Value;
                     BWAdaptiveLevel.SetRange(AdjustParams.BwAdaptiveLevel);
                     BWAdaptiveLevel2012.SetRange(AdjustParams.BwAdaptiveLevel2012);
@@ -80,57 +80,57 @@ namespace Galretia.SetupPanel.SubPanels
 
                 // An invert of the paper can change the chosen method, so only the method is
                 // refreshed for this ID.
-                case PARAMETER_ID.PAPER_INVERT:
-                case PARAMETER_ID.PAPER_INVERT_GUI:
+                case PARAMETER_ID.SCAN_MODE:
+                case PARAMETER_ID.FILE_MODE:
                     BWAMethod.Value = AdjustParams.BWAMethod.Value;
                     break;
 
-                case PARAMETER_ID.BW_ADAPTIVE_LEVELS_RANGE:
-                case PARAMETER_ID.BW_ADAPTIVE_LEVELS_RANGE_GUI:
+                case PARAMETER_ID.SCAN_LEVEL:
+                case PARAMETER_ID.FILE_LEVEL:
                     BWAdaptiveLevel.SetRange(AdjustParams.BwAdaptiveLevel);
                     break;
 
-                case PARAMETER_ID.BW_ADAPTIVE_LEVELS_RANGE_2012:
-                case PARAMETER_ID.BW_ADAPTIVE_LEVELS_RANGE_2012_GUI:
+                case PARAMETER_ID.SCAN_LEVEL2012:
+                case PARAMETER_ID.FILE_LEVEL2012:
                     BWAdaptiveLevel2012.SetRange(AdjustParams.BwAdaptiveLevel2012);
                     break;
 
-                case PARAMETER_ID.DESPECKLE_FILTER_RANGE:
-                case PARAMETER_ID.DESPECKLE_FILTER_RANGE_GUI:
+                case PARAMETER_ID.SCAN_DESPECLE:
+                case PARAMETER_ID.FILE_DESPECLE:
                     BWDespeckle.SetRange(AdjustParams.Despeckle);
                     break;
 
-                case PARAMETER_ID.HOLEFILLING_FILTER_RANGE:
-                case PARAMETER_ID.HOLEFILLING_FILTER_RANGE_GUI:
+                case PARAMETER_ID.SCAN_HOLEFILLING:
+                case PARAMETER_ID.FILE_HOLEFILLING:
                     BWHolefilling.SetRange(AdjustParams.Holefilling);
                     break;
 
-                case PARAMETER_ID.GAMMA_RANGE:
-                case PARAMETER_ID.GAMMA_RANGE_GUI:
+                case PARAMETER_ID.SCAN_GAMMA:
+                case PARAMETER_ID.FILE_GAMMA:
                     Gamma.SetRange(AdjustParams.Gamma);
                     break;
 
-                case PARAMETER_ID.AUTO_WHITE_POINT_RANGE:
-                case PARAMETER_ID.AUTO_WHITE_POINT_RANGE_GUI:
+                case PARAMETER_ID.SCAN_WHITEPOINT:
+                case PARAMETER_ID.FILE_WHITEPOINT:
                     BwaWhitePoint.SetRange(AdjustParams.WhitePoint);
                     break;
 
-                case PARAMETER_ID.AUTO_WHITE_POINT:
-                case PARAMETER_ID.AUTO_WHITE_POINT_GUI:
+                case PARAMETER_ID.SCAN_AUTO_WHITEPOINT:
+                case PARAMETER_ID.FILE_AUTO_WHITEPOINT:
                     BwaWhitePointAuto.Value = AdjustParams.AutoWhitePoint.Value;
                     break;
 
-                case PARAMETER_ID.AUTO_BLACK_POINT_RANGE:
-                case PARAMETER_ID.AUTO_BLACK_POINT_RANGE_GUI:
+                case PARAMETER_ID.SCAN_BLACKPOINT:
+                case PARAMETER_ID.FILE_BLACKPOINT:
                     BwaBlackPoint.SetRange(AdjustParams.BlackPoint);
                     break;
 
-                case PARAMETER_ID.AUTO_BLACK_POINT:
-                case PARAMETER_ID.AUTO_BLACK_POINT_GUI:
+                case PARAMETER_ID.SCAN_AUTO_BLACKPOINT:
+                case PARAMETER_ID.FILE_AUTO_BLACKPOINT:
                     BwaBlackPointAuto.Value = AdjustParams.AutoBlackPoint.Value;
                     break;
-                case PARAMETER_ID.INVERT:
-                case PARAMETER_ID.INVERT_GUI:
+                case PARAMETER_ID.SCAN_INVERT:
+                case PARAMETER_ID.FILE_INVERT:
                     BWInvert.Value = AdjustParams.Invert.Value;
                     break;
             }

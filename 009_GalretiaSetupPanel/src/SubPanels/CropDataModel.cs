@@ -179,10 +179,10 @@ namespace Galretia.SetupPanel.SubPanels
         {
             switch (e.ID)
             {
-                case IxnoRel.Settings.Item.PARAMETER_ID.WIDTH:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_WIDTH:
                     Width = fileOperations.OriginalSettings.Width.Value;
                     break;
-                case IxnoRel.Settings.Item.PARAMETER_ID.HEIGHT:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_LENGHT:
                     Length = fileOperations.OriginalSettings.Length.Value;
                     break;
             }
@@ -201,10 +201,10 @@ namespace Galretia.SetupPanel.SubPanels
         {
             switch (e.ID)
             {
-                case IxnoRel.Settings.Item.PARAMETER_ID.LENGTH_UNIT:
+                case IxnoRel.Settings.Item.PARAMETER_ID.PREF_UNITS:
                     Unit = generalOperations.PreferenceSettings.Units.Value;
                     break;
-                case IxnoRel.Settings.Item.PARAMETER_ID.PERSISTENCE_BOOK_MODE:
+                case IxnoRel.Settings.Item.PARAMETER_ID.PREF_BOOK_ACTION_MODE:
                     BookMode = generalOperations.PreferenceSettings.BookMode.Value;
                     break;
             }
@@ -214,7 +214,7 @@ namespace Galretia.SetupPanel.SubPanels
         {
             switch (e.ID)
             {
-                case IxnoRel.Settings.Item.PARAMETER_ID.WIDTH:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_WIDTH:
                     // Once a scan has been imported, live scan widths and lengths are ignored so
                     // they do not overwrite the size taken from the imported scan; the spine
                     // radius below is still taken.
@@ -223,14 +223,14 @@ namespace Galretia.SetupPanel.SubPanels
                         Width = scanOperations.OriginalSettingsScan.Width.Value;
                     }
                     break;
-                case IxnoRel.Settings.Item.PARAMETER_ID.HEIGHT:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_LENGHT:
                     if (scanOperations.HaveImportedScan == false)
                     {
                         Length = scanOperations.OriginalSettingsScan.Length.Value;
                     }
                     break;
 
-                case IxnoRel.Settings.Item.PARAMETER_ID.SPINE_RADIUS:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_SPINECROPRADIUS:
                     BookSpineRadius = scanOperations.OriginalSettingsScan.SpineCropRadius.Value;
                     break;
             }
@@ -240,13 +240,13 @@ namespace Galretia.SetupPanel.SubPanels
         {
             switch (e.ID)
             {
-                case IxnoRel.Settings.Item.PARAMETER_ID.WIDTH:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_WIDTH:
                     Width = scanOperations.OriginalSettingsEdit.Width.Value;
                     break;
-                case IxnoRel.Settings.Item.PARAMETER_ID.HEIGHT:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_LENGHT:
                     Length = scanOperations.OriginalSettingsEdit.Length.Value;
                     break;
-                case IxnoRel.Settings.Item.PARAMETER_ID.SPINE_RADIUS:
+                case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_SPINECROPRADIUS:
                     BookSpineRadius = scanOperations.OriginalSettingsEdit.SpineCropRadius.Value;
                     break;
             }

@@ -1,6 +1,6 @@
-namespace Galretia.FileSystem.Browse {
+namespace TELSALIA.Logic.IO.FileSystem.Browse {
 
-    using Galretia.FileSystem.PInvoke;
+    using TELSALIA.Logic.IO.FileSystem.PInvoke;
 
     /// <summary>
     /// Configures how file system will work

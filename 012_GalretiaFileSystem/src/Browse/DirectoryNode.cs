@@ -1,4 +1,4 @@
-namespace Galretia.FileSystem.Browse {
+namespace TELSALIA.Logic.IO.FileSystem.Browse {
     using System;
     using System.IO;
     using System.Linq;

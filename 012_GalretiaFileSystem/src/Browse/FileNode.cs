@@ -1,4 +1,4 @@
-namespace Galretia.FileSystem.Browse {
+namespace TELSALIA.Logic.IO.FileSystem.Browse {
     using System.IO;
 
     /// <summary>

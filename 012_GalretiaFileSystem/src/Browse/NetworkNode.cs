@@ -1,8 +1,8 @@
-namespace Galretia.FileSystem.Browse {
+namespace TELSALIA.Logic.IO.FileSystem.Browse {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Galretia.FileSystem.PInvoke;
+    using TELSALIA.Logic.IO.FileSystem.PInvoke;
     using System.Threading;
 
     public class NetworkNode : BrowseNode {

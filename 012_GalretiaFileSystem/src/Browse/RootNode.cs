@@ -1,4 +1,4 @@
-namespace Galretia.FileSystem.Browse {
+namespace TELSALIA.Logic.IO.FileSystem.Browse {
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -111,7 +111,7 @@ namespace Galretia.FileSystem.Browse {
             }
 
             // Connecting with the credentials comes before checking that the share exists.
-            Task<FileSystemResult> connect = Connections.StoredConnections.Instance.Add(directory, user, password, timeout, false);
+            Task<FileSystemResult> connect = StoredConnections.Instance.Add(directory, user, password, timeout, false);
             connect.RunSynchronously();
             if (connect.Result != FileSystemResult.OK) {
                 return connect.Result;

@@ -1,8 +1,8 @@
-namespace Galretia.FileSystem.Browse {
+namespace TELSALIA.Logic.IO.FileSystem.Browse {
     using System.IO;
     using System.Linq;
-    using Galretia.FileSystem.PInvoke;
-    using Galretia.FileSystem.Connections;
+    using TELSALIA.Logic.IO.FileSystem.PInvoke;
+    using TELSALIA.Logic.IO.FileSystem;
     using System.Threading.Tasks;
 
     /// <summary>

@@ -1,10 +1,10 @@
-using Galretia.FileSystem.PInvoke;
-using Galretia.FileSystem.Connections;
+using TELSALIA.Logic.IO.FileSystem.PInvoke;
+using TELSALIA.Logic.IO.FileSystem;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
 
-namespace Galretia.FileSystem.Browse
+namespace TELSALIA.Logic.IO.FileSystem.Browse
 {
     public class WorkstationNode : BrowseNode
     {

@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
 
-namespace Galretia.FileSystem.Connections
+namespace TELSALIA.Logic.IO.FileSystem
 {
     public class ConnectionInfo
     {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace Galretia.FileSystem.Connections
+namespace TELSALIA.Logic.IO.FileSystem
 {
     public class StoredConnectionInfo
     {

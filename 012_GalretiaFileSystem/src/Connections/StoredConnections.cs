@@ -1,12 +1,12 @@
 using GalretiaLog;
-using Galretia.FileSystem.PInvoke;
+using TELSALIA.Logic.IO.FileSystem.PInvoke;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.IO;
 
-namespace Galretia.FileSystem.Connections
+namespace TELSALIA.Logic.IO.FileSystem
 {
     /// <summary>
     /// Handles storing network connections

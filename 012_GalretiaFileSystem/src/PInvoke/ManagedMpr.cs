@@ -4,9 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
 using GalretiaLog;
-using Galretia.FileSystem.PInvoke;
+using TELSALIA.Logic.IO.FileSystem.PInvoke;
 
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     internal static class ManagedMpr
     {
@@ -51,9 +51,9 @@ namespace Galretia.FileSystem.PInvoke
             IntPtr ptrNetResource = IntPtr.Zero;
             // Enumerates the children of the server named by remoteName.
             result = Mpr.WNetOpenEnum(Mpr.Scope.GlobalNet, Mpr.Type.Any, Mpr.Usage.Zero, containerResource, out enumHandle);
-            if (result != ManagedRemotely.NO_ERROR)
+            if (result != Win32Errors.NO_ERROR)
             {
-                return new FileSystemResult(result, ManagedRemotely.NO_ERROR);
+                return new FileSystemResult(result, Win32Errors.NO_ERROR);
             }
 
             try
@@ -70,7 +70,7 @@ namespace Galretia.FileSystem.PInvoke
                     result = Mpr.WNetEnumResource(enumHandle, ref count, ptrNetResource, ref bufferSize);
                     switch (result)
                     {
-                    case ManagedRemotely.NO_ERROR:
+                    case Win32Errors.NO_ERROR:
                         // Cast the base pointer to a NETRESOURCE struct
                         Mpr.NetResource resource = new Mpr.NetResource();
                         // Copies into the existing class instance; the buffer holds the fixed part
@@ -78,11 +78,11 @@ namespace Galretia.FileSystem.PInvoke
                         Marshal.PtrToStructure(ptrNetResource, resource);
                         list.Add(resource);
                         break;
-                    case ManagedRemotely.ERROR_NO_MORE_ITEMS:
+                    case Win32Errors.ERROR_NO_MORE_ITEMS:
                         // The normal end of the enumeration.
                         return FileSystemResult.OK;
                     default:
-                        return new FileSystemResult(result, ManagedRemotely.NO_ERROR);
+                        return new FileSystemResult(result, Win32Errors.NO_ERROR);
                     }
                 }
             }
@@ -133,10 +133,10 @@ namespace Galretia.FileSystem.PInvoke
             int status = Mpr.WNetAddConnection2(resource, password, user, flags);
             switch (status)
             {
-            case ManagedRemotely.NO_ERROR:
+            case Win32Errors.NO_ERROR:
                 return FileSystemResult.OK;
             default:
-                return new FileSystemResult(status, ManagedRemotely.NO_ERROR);
+                return new FileSystemResult(status, Win32Errors.NO_ERROR);
             }
         }
 
@@ -148,13 +148,13 @@ namespace Galretia.FileSystem.PInvoke
             int status = Mpr.WNetCancelConnection2(UNC, flags, true);
             switch (status)
             {
-            case ManagedRemotely.NO_ERROR:
+            case Win32Errors.NO_ERROR:
             // A path that is already disconnected counts as success, so disconnecting twice is
             // harmless.
-            case ManagedRemotely.ERROR_NOT_CONNECTED:
+            case Win32Errors.ERROR_NOT_CONNECTED:
                 return FileSystemResult.OK;
             default:
-                return new FileSystemResult(status, ManagedRemotely.NO_ERROR);
+                return new FileSystemResult(status, Win32Errors.NO_ERROR);
             }
         }
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
 
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     internal static class ManagedNetapi32
     {
@@ -49,9 +49,9 @@ namespace Galretia.FileSystem.PInvoke
                     (UInt32)serverType,
                     domainName,
                     IntPtr.Zero);
-                if (status != ManagedRemotely.NO_ERROR)
+                if (status != Win32Errors.NO_ERROR)
                 {
-                    return new FileSystemResult(status, ManagedRemotely.NO_ERROR);
+                    return new FileSystemResult(status, Win32Errors.NO_ERROR);
                 }
                 // The list is cleared only on success, so on failure it keeps its old content.
                 list.Clear();

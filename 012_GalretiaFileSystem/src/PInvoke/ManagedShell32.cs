@@ -1,4 +1,4 @@
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     internal static class ManagedShell32
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     /// <summary>
     /// Declarations for the mpr.dll calls. NetResource is a class so that it marshals by reference

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     /// <summary>
     /// Declarations for the Netapi32 calls. The buffer returned by NetServerEnum must be released

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     /// <summary>
     /// Declarations for the shell32 calls. The SSF_ constants are mask bits for SHGetSettings,

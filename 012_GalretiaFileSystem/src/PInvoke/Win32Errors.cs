@@ -1,4 +1,4 @@
-namespace Galretia.FileSystem.PInvoke
+namespace TELSALIA.Logic.IO.FileSystem.PInvoke
 {
     /// <summary>
     /// Win32 Error Codes: http://msdn.microsoft.com/en-us/library/ms681381%28VS.85%29.aspx
@@ -9,6 +9,7 @@ namespace Galretia.FileSystem.PInvoke
         /// Each value must equal the number Windows reports, as read through
         /// Marshal.GetLastWin32Error or returned by WNet calls, so never renumber them.
         /// </summary>
+        internal const int NO_ERROR = 0;
         internal const int ERROR_ACCESS_DENIED = 5;
         internal const int ERROR_INVALID_HANDLE = 6;
 

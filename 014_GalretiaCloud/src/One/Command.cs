@@ -1,4 +1,4 @@
-namespace Galretia.Cloud.One
+namespace TELSALIA.Logic.IO.Cloud.BelmetorCloud
 {
 	using System;
 	using System.Collections.Generic;
@@ -81,7 +81,7 @@ namespace Galretia.Cloud.One
 		/// </param>
 		/// 
 		/// <returns>
-		/// Returns OneResultType.Success when successful. A negative value when the
+		/// Returns ResultType.Success when successful. A negative value when the
 		/// process could not be run, other values when an error has occurred.
 		/// </returns>
 		/// 
@@ -90,7 +90,7 @@ namespace Galretia.Cloud.One
 		/// connection has to be established first. This is done using the
 		/// Login(IntPtr handle, OneDestinationType destination, string tenant) function.
 		/// </remarks>
-		public static OneResultType Upload(OneDestinationType destination,
+		public static ResultType Upload(OneDestinationType destination,
 						    string filename,
 						    string tenant,
 						    int    workspace,
@@ -125,10 +125,10 @@ namespace Galretia.Cloud.One
 		/// </param>
 		/// 
 		/// <returns>
-		/// Returns OneResultType.Success when login is successful. For other return values, see the defined
+		/// Returns ResultType.Success when login is successful. For other return values, see the defined
 		/// constants. You might have to perform a login in those cases.
 		/// </returns>
-		public static OneResultType CheckLogin(OneDestinationType destination,
+		public static ResultType CheckLogin(OneDestinationType destination,
 						    string tenant)
 		{
 			var options = new OneOptions {
@@ -158,7 +158,7 @@ namespace Galretia.Cloud.One
 		/// <param name="tenant">
 		/// Tenant in an Autodesk PLM 360 environment.
 		/// </param>
-		public static OneResultType Login(IntPtr handle,
+		public static ResultType Login(IntPtr handle,
 						  OneDestinationType destination,
 						  string tenant)
 		{
@@ -191,11 +191,11 @@ namespace Galretia.Cloud.One
 		/// <param name="tenant">
 		/// Tenant in an Autodesk PLM 360 environment.
 		/// </param>
-		public static OneResultType LoginIfNecessary(IntPtr handle, OneDestinationType destination, string tenant)
+		public static ResultType LoginIfNecessary(IntPtr handle, OneDestinationType destination, string tenant)
 		{
 			// We may already be logged in
-			if (CheckLogin(destination, tenant) == OneResultType.Success)
-				return OneResultType.Success;
+			if (CheckLogin(destination, tenant) == ResultType.Success)
+				return ResultType.Success;
 
 			// Login
 			return Login(handle, destination, tenant);
@@ -213,7 +213,7 @@ namespace Galretia.Cloud.One
 		/// <param name="tenant">
 		/// Tenant in an Autodesk PLM 360 environment.
 		/// </param>
-		public static OneResultType Logout(OneDestinationType destination,
+		public static ResultType Logout(OneDestinationType destination,
 						   string tenant)
 		{
 			var options = new OneOptions {
@@ -229,7 +229,7 @@ namespace Galretia.Cloud.One
 		/// Returns the result code and, on success, the workspace list. The list is null when the
 		/// tool fails or the result file cannot be parsed.
 		/// </summary>
-		public static Tuple<OneResultType, List<OneOutputEntry>> GetWorkspaces(OneDestinationType destination, string tenant)
+		public static Tuple<ResultType, List<OneOutputEntry>> GetWorkspaces(OneDestinationType destination, string tenant)
 		{
 			// GetTempFileName creates an empty file. The tool writes its "name=id" lines into it,
 			// and the file is deleted afterwards whether or not the call succeeded.
@@ -250,7 +250,7 @@ namespace Galretia.Cloud.One
 
 			List<OneOutputEntry> items = null;
 
-			if (result == OneResultType.Success)
+			if (result == ResultType.Success)
 			{
 				items = ParseOutputFile(tempFile);
 			}
@@ -261,14 +261,14 @@ namespace Galretia.Cloud.One
 
 			// The caller has to check Item1 before using Item2, because Item2 is null on any
 			// failure.
-			return new Tuple<OneResultType, List<OneOutputEntry>>(result, items);
+			return new Tuple<ResultType, List<OneOutputEntry>>(result, items);
 		}
 
 		/// <summary>
 		/// Lists the items of one workspace. It follows the same temp-file, parse and delete steps
 		/// as GetWorkspaces.
 		/// </summary>
-		public static Tuple<OneResultType, List<OneOutputEntry>> GetItems(OneDestinationType destination, string tenant, int workspace)
+		public static Tuple<ResultType, List<OneOutputEntry>> GetItems(OneDestinationType destination, string tenant, int workspace)
 		{
 			var tempFile = Path.GetTempFileName();
 
@@ -286,7 +286,7 @@ namespace Galretia.Cloud.One
 
 			List<OneOutputEntry> items = null;
 
-			if (result == OneResultType.Success)
+			if (result == ResultType.Success)
 			{
 				items = ParseOutputFile(tempFile);
 			}
@@ -295,7 +295,7 @@ namespace Galretia.Cloud.One
 			if (File.Exists(tempFile))
 				File.Delete(tempFile);
 
-			return new Tuple<OneResultType, List<OneOutputEntry>>(result, items);
+			return new Tuple<ResultType, List<OneOutputEntry>>(result, items);
 		}
 
 		/// <summary>
@@ -318,7 +318,7 @@ namespace Galretia.Cloud.One
 		/// Builds a space-separated "key=value" command line. Only the file paths are quoted, so
 		/// tenant values that contain spaces would be split.
 		/// </summary>
-		private static OneResultType RunProcessAndWait(IntPtr handle, OneOptions options, int timeout)
+		private static ResultType RunProcessAndWait(IntPtr handle, OneOptions options, int timeout)
 		{
 			var arguments = new System.Text.StringBuilder();
 
@@ -356,7 +356,7 @@ namespace Galretia.Cloud.One
 		/// <summary>
 		/// Runs the command line exe and waits for a result.
 		/// </summary>
-		private static OneResultType RunGuiProcessAndWait(IntPtr handle, string arguments)
+		private static ResultType RunGuiProcessAndWait(IntPtr handle, string arguments)
 		{
 			Log.WriteLine(Log.Level.Debug, string.Format("FileName='{0}', Arguments='{1}'", OneExe, arguments));
 			
@@ -383,25 +383,25 @@ namespace Galretia.Cloud.One
 						PInvoke.User32.SetForegroundWindow(process.MainWindowHandle);
 				}
 
-				if (process.ExitCode != (int) OneResultType.Success)
+				if (process.ExitCode != (int) ResultType.Success)
 					Log.WriteLine(Log.Level.Warning, string.Format("FileName='{0}', Arguments='{1}', ExitCode={2}", OneExe, arguments, process.ExitCode));
 
-				// The exit code is cast straight to OneResultType. Codes that are not defined in
+				// The exit code is cast straight to ResultType. Codes that are not defined in
 				// the enum still come through as raw numbers.
-				return (OneResultType)process.ExitCode;
+				return (ResultType)process.ExitCode;
 			}
 			catch (Exception ex)
 			{
 				Log.LogException(ex);
 				Log.WriteLine(Log.Level.Error, string.Format("Exception caught: FileName='{0}', Arguments='{1}'", OneExe, arguments));
-				return OneResultType.ExceptionWhileRunningProcess;
+				return ResultType.ExceptionWhileRunningProcess;
 			}
 		}
 
 		/// <summary>
 		/// Runs the command line exe and waits for a result.
 		/// </summary>
-		private static OneResultType RunProcessAndWait(string arguments, int timeout)
+		private static ResultType RunProcessAndWait(string arguments, int timeout)
 		{
 			Log.WriteLine(Log.Level.Debug, string.Format("FileName='{0}', Arguments='{1}'", OneExe, arguments));
 
@@ -418,18 +418,18 @@ namespace Galretia.Cloud.One
 				{
 					Log.WriteLine(Log.Level.Error, string.Format("Timeout waiting for process: FileName='{0}', Arguments='{1}', Timeout={2}", OneExe, arguments, timeout));
 					process.Kill();
-					return OneResultType.TimeoutWhileRunningProcess;
+					return ResultType.TimeoutWhileRunningProcess;
 				}
 
 				Log.WriteLine(Log.Level.Debug, string.Format("FileName='{0}', Arguments='{1}', ExitCode={2}", OneExe, arguments, process.ExitCode));
 
-				return (OneResultType) process.ExitCode;
+				return (ResultType) process.ExitCode;
 			}
 			catch (Exception ex)
 			{
 				Log.LogException(ex);
 				Log.WriteLine(Log.Level.Error, string.Format("Exception caught: FileName='{0}', Arguments='{1}'", OneExe, arguments));
-				return OneResultType.ExceptionWhileRunningProcess;
+				return ResultType.ExceptionWhileRunningProcess;
 			}
 		}
 

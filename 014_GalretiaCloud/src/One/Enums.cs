@@ -1,6 +1,6 @@
 using GalretiaLog;
 
-namespace Galretia.Cloud.One
+namespace TELSALIA.Logic.IO.Cloud.BelmetorCloud
 {
 	/// <summary>
 	/// Destinations for the functions in the One-LINK for Desktops application.

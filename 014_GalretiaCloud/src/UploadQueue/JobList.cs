@@ -1,11 +1,11 @@
-namespace Galretia.Cloud.UploadQueue
+namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 {
 	using System;
 	using System.Collections.Generic;
 	using System.Xml;
 	using System.Xml.Serialization;
 
-	using One;
+	using BelmetorCloud;
 
 	public class JobList
 	{

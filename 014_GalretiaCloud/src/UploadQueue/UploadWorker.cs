@@ -1,11 +1,11 @@
-namespace Galretia.Cloud.UploadQueue
+namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 {
 	using System;
 	using System.ComponentModel;
 	using System.IO;
 	using System.Threading;
 
-	using One;
+	using BelmetorCloud;
 	using GalretiaLog;
 
 	public class UploadWorker : IDisposable
@@ -361,7 +361,7 @@ namespace Galretia.Cloud.UploadQueue
 		{
 			var result = Command.Upload(CurrentJob.Destination, CurrentJob.LocalPath, CurrentJob.Tenant, CurrentJob.Workspace, CurrentJob.Item);
 
-			return (result == OneResultType.Success);
+			return (result == ResultType.Success);
 		}
 
 		private void RemoveJob()

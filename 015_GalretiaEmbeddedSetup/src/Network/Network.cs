@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.Text;
 using GalretiaLog;
 
-namespace Galretia.EmbeddedSetup.Network
+namespace TELSALIA.Logic.OS.Setup.Network
 {
     struct NetworkAdapterConfiguration
     {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Management;
 using System.Text;
 
-namespace Galretia.EmbeddedSetup.Network
+namespace TELSALIA.Logic.OS.Setup.Network
 {
     /// <summary>
     /// Snapshot of one Win32_NetworkAdapter instance. Every property can be null, because WMI

@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace Galretia.EmbeddedSetup.PInvoke
+namespace TELSALIA.Logic.OS.Setup.PInvoke
 {
     static class Kernel32
     {

@@ -7,5 +7,6 @@ namespace LanneVan
     {
         EJECTFRONT = 0,
         EJECTBACK = 1,
+        STRAIGHT = 2,
     }
 }

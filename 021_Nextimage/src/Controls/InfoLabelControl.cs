@@ -47,7 +47,7 @@ namespace Nextimage.Controls
         {
             this.SuspendLayout();
             Visible = !string.IsNullOrEmpty(text);
-            label.Visible = buttonExpand.ButtonSimple == ExpandButtonSimple.Simple;
+            label.Visible = buttonExpand.ButtonSimple == ExpandButtonState.Simple;
             if (Visible)
             {
                 if (label.Visible)
@@ -97,14 +97,14 @@ namespace Nextimage.Controls
         {
             switch (buttonExpand.ButtonSimple)
             {
-                case ExpandButtonSimple.Extended:
-                    buttonExpand.ButtonSimple = ExpandButtonSimple.Simple;
+                case ExpandButtonState.Extended:
+                    buttonExpand.ButtonSimple = ExpandButtonState.Simple;
                     break;
 
                 // Any value other than Extended is treated as Simple and switches to Extended.
-                case ExpandButtonSimple.Simple:
+                case ExpandButtonState.Simple:
                 default:
-                    buttonExpand.ButtonSimple = ExpandButtonSimple.Extended;
+                    buttonExpand.ButtonSimple = ExpandButtonState.Extended;
                     break;
             }
         }   // end of method //private void ToggleExpandButton()

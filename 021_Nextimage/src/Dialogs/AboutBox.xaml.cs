@@ -117,7 +117,7 @@ namespace Nextimage.Dialogs
         /// Must be set before the window loads on embedded systems, because InitializeEmbeddedTexts
         /// reads the scanner name, firmware and option from it.
         /// </summary>
-        public CtxScanOperations ScanOperations { internal get; set; }
+        public GalretiaScanOperations ScanOperations { internal get; set; }
 
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using TELSALIA.Logic.IO.Cloud;
+using BelmetorCloud = TELSALIA.Logic.IO.Cloud.BelmetorCloud;
 
 
 namespace Nextimage.Dialogs
@@ -14,7 +14,7 @@ namespace Nextimage.Dialogs
 			DeleteJob,
 		}
 
-		public FixUploadIssueDialog(BelmetorCloud.DestinationType destination)
+		public FixUploadIssueDialog(BelmetorCloud.OneDestinationType destination)
 		{
 			InitializeComponent();
 			this.textBoxDescription.Text = string.Format(global::Nextimage.Properties.Resources.FixUploadIssueDialog_Description, GetDestinationText(destination));
@@ -54,19 +54,19 @@ namespace Nextimage.Dialogs
 		/// <summary>
 		/// Any destination not listed here is shown as "???".
 		/// </summary>
-		private string GetDestinationText(BelmetorCloud.DestinationType destination)
+		private string GetDestinationText(BelmetorCloud.OneDestinationType destination)
 		{
 			switch (destination)
 			{
-				case BelmetorCloud.DestinationType.Plm360:
+				case BelmetorCloud.OneDestinationType.AutodeskPlm360:
 					return "Autodesk PLM 360";
-				case BelmetorCloud.DestinationType.Box:
+				case BelmetorCloud.OneDestinationType.Box:
 					return "Box";
-				case BelmetorCloud.DestinationType.Dropbox:
+				case BelmetorCloud.OneDestinationType.Dropbox:
 					return "Dropbox";
-				case BelmetorCloud.DestinationType.GoogleDrive:
+				case BelmetorCloud.OneDestinationType.GoogleDrive:
 					return "Google Drive";
-				case BelmetorCloud.DestinationType.OneDrive:
+				case BelmetorCloud.OneDestinationType.MicrosoftOneDrive:
 					return "Microsoft OneDrive";
 				default:
 					return "???";

@@ -9,7 +9,7 @@ namespace Nextimage.Dialogs
 {
   public partial class MediaInsertDialog : Form
   {
-    private CtxScanOperations So { get; set; } = BusinessEngine.Instance.ScanOperations;
+    private GalretiaScanOperations So { get; set; } = BusinessEngine.Instance.ScanOperations;
     private readonly StatusMessage statusMessage;
     private readonly IStatusController statusController;
 

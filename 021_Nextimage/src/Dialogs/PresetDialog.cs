@@ -64,7 +64,7 @@ namespace Nextimage.Dialogs
         /// <summary>
         /// Returns the correct PresetHandler.
         /// </summary>
-        private CtxPresets Presets
+        private GalretiaPresets Presets
         {
             get
             {

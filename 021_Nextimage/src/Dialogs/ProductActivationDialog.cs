@@ -100,24 +100,24 @@ namespace Nextimage.Dialogs
       // ones leave the label unchanged.
       switch (ProductInformation.Edition)
       {
-        case ProductInformation.EditionEnum.NotRegistered:
-        case ProductInformation.EditionEnum.TrialVersionNotRegistered:
+        case ProductInformation.EditionEnum.None:
+        case ProductInformation.EditionEnum.Free:
           this.labelExplainingText.Text = Resources.ProductActivationDialogTextNotRegistred;
           this.PostponeOkButton.Text = Resources.ProductActivationDialogOk;
           break;
 
-        case ProductInformation.EditionEnum.TrialVersion:
+        case ProductInformation.EditionEnum.Trial:
           this.labelExplainingText.Text = string.Format(Resources.ProductActivationDialogTextTrialHours, ProductInformation.TrialHoursLeft);
           this.PostponeOkButton.Text = Resources.ProductActivationDialogPostpone;
           break;
 
-        case ProductInformation.EditionEnum.Hobby:
+        case ProductInformation.EditionEnum.ScanArchive:
           this.labelExplainingText.Text = Resources.ProductActivationDialogTextUpgradePossible;
           this.PostponeOkButton.Text = Resources.ProductActivationDialogOk;
           break;
 
-        case ProductInformation.EditionEnum.FullVersion:
-        case ProductInformation.EditionEnum.Lite:
+        case ProductInformation.EditionEnum.Repro:
+        case ProductInformation.EditionEnum.ScanArchive2ReproUpgrade:
           this.labelExplainingText.Text = Resources.ProductActivationDialogTextFullVersion;
           this.PostponeOkButton.Text = Resources.ProductActivationDialogOk;
           break;
@@ -131,18 +131,18 @@ namespace Nextimage.Dialogs
       // replacing a title set before the edition changed.
       switch (ProductInformation.Edition)
       {
-        case ProductInformation.EditionEnum.Hobby:
+        case ProductInformation.EditionEnum.ScanArchive:
           this.Text = Resources.ProductActivationDialogTitleUpgrade;
           break;
 
-        case ProductInformation.EditionEnum.FullVersion:
-        case ProductInformation.EditionEnum.Lite:
+        case ProductInformation.EditionEnum.Repro:
+        case ProductInformation.EditionEnum.ScanArchive2ReproUpgrade:
           this.Text = Resources.ProductActivationDialogTitleUpgrade;
           break;
 
-        case ProductInformation.EditionEnum.NotRegistered:
-        case ProductInformation.EditionEnum.TrialVersion:
-        case ProductInformation.EditionEnum.TrialVersionNotRegistered:
+        case ProductInformation.EditionEnum.None:
+        case ProductInformation.EditionEnum.Trial:
+        case ProductInformation.EditionEnum.Free:
         default:
           this.Text = this.originalText;
           break;
@@ -176,15 +176,15 @@ namespace Nextimage.Dialogs
       // included, runs the upgrade path.
       switch (ProductInformation.Edition)
       {
-        case ProductInformation.EditionEnum.NotRegistered:
-        case ProductInformation.EditionEnum.TrialVersion:
-        case ProductInformation.EditionEnum.TrialVersionNotRegistered:
+        case ProductInformation.EditionEnum.None:
+        case ProductInformation.EditionEnum.Trial:
+        case ProductInformation.EditionEnum.Free:
           await this.RunActivationWizard(false);
           break;
 
-        case ProductInformation.EditionEnum.Hobby:
-        case ProductInformation.EditionEnum.Lite:
-        case ProductInformation.EditionEnum.FullVersion:
+        case ProductInformation.EditionEnum.ScanArchive:
+        case ProductInformation.EditionEnum.ScanArchive2ReproUpgrade:
+        case ProductInformation.EditionEnum.Repro:
         default:
           await this.RunActivationWizard(true);
           break;

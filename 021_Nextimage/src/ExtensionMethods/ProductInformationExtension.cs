@@ -19,7 +19,7 @@ namespace Nextimage.ExtensionMethods
             case ProductInformation.EditionEnum.None:        return Properties.Resources.EditionNone;
             case ProductInformation.EditionEnum.ScanArchive: return Properties.Resources.EditionScanArchive;
             case ProductInformation.EditionEnum.Repro:       return Properties.Resources.EditionRepro;
-            case ProductInformation.EditionEnum.ReproUpg:    return Properties.Resources.EditionRepro_Upg;
+            case ProductInformation.EditionEnum.ScanArchive2ReproUpgrade: return Properties.Resources.EditionRepro_Upg;
             case ProductInformation.EditionEnum.Free:        return Properties.Resources.EditionFree;
             case ProductInformation.EditionEnum.Trial:       return Properties.Resources.EditionTrial;
             default:                                         return Properties.Resources.EditionUnknown;

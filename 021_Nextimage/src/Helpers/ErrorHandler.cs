@@ -1,13 +1,13 @@
 using IxroRo.Helpers;
 using IxroRo.Interfaces;
 using IxroRo.MessageBox;
-using Ctx.Errors;
+using Galretia.Errors;
 using IxnoRel.Features;
 using IxnoRel.StateMachine.ErrorHandling;
 using IxnoRel.TaskEngine;
 using CtxLog;
 using VelnoTia;
-using CtxWinErrorsWrapper;
+using Galretia.WinErrorsWrapper;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -27,9 +27,9 @@ namespace Nextimage.Helpers
         /// </summary>
         internal static bool ExitApplication { get; set; } = false;
 
-        public static void Handle(CtxErrorException exception)
+        public static void Handle(GalretiaErrorException exception)
         {
-            Handle(exception.CtxResult, exception.Message);
+            Handle(exception.GalretiaResult, exception.Message);
         }
 
         public static void Handle(TaskError error)
@@ -37,7 +37,7 @@ namespace Nextimage.Helpers
             Handle(error.Result, error.Message);
         }
 
-        public static void Handle(CtxResult result, string message)
+        public static void Handle(GalretiaResult result, string message)
         {
             if (VelnoTiaModule.Nextimage.ProductExists)
             {
@@ -45,7 +45,7 @@ namespace Nextimage.Helpers
                 commonAppData = Path.Combine(commonAppData, VelnoTiaModule.Nextimage.Brand);
                 commonAppData = Path.Combine(commonAppData, "ErrorLog.txt");
 
-                CCtxWinErrorsWrapper.LogErrorRecord((int)result.Code,
+                CGalretiaWinErrorsWrapper.LogErrorRecord((int)result.Code,
                     VelnoTiaModule.Nextimage.Product,
                     VelnoTiaModule.Nextimage.Version,
                     "Build " + VelnoTiaModule.Nextimage.InstallBuild,
@@ -60,7 +60,7 @@ namespace Nextimage.Helpers
             MessageBoxIcon icon;
             // Always-category results count as warnings with an exclamation icon; every other
             // category is an error with a hand icon.
-            if (result.Category == CtxErrorCategory.Always)
+            if (result.Category == GalretiaErrorCategory.Logic)
             {
                 level = Log.Level.Warning;
                 icon = MessageBoxIcon.Exclamation;

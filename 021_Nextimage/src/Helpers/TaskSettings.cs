@@ -26,7 +26,7 @@ namespace Nextimage.Helpers
             Paths = new Dictionary<TaskTab.Function, PathGroup>();
 
             // None maps to null; every public method returns before indexing with None.
-            Paths[TaskTab.Function.None] = null;
+            Paths[TaskTab.Function.Undefined] = null;
             Paths[TaskTab.Function.Scan] = CreatePathGroup(user, predefined, "Scan");
             Paths[TaskTab.Function.ScanFree] = CreatePathGroup(user, predefined, "ScanFree");
             Paths[TaskTab.Function.File] = CreatePathGroup(user, predefined, "File");
@@ -48,7 +48,7 @@ namespace Nextimage.Helpers
             // flag false.
             var taskTab = TaskTab.GetTabFunction(mode, !twain);
 
-            if (taskTab == TaskTab.Function.None) // Current mode not supported
+            if (taskTab == TaskTab.Function.Undefined) // Current mode not supported
             {
                 return;
             }
@@ -70,7 +70,7 @@ namespace Nextimage.Helpers
         {
             var taskTab = TaskTab.GetTabFunction(mode, !twain);
 
-            if (taskTab == TaskTab.Function.None) // Current mode not supported
+            if (taskTab == TaskTab.Function.Undefined) // Current mode not supported
             {
                 return;
             }
@@ -100,7 +100,7 @@ namespace Nextimage.Helpers
         {
             var taskTab = TaskTab.GetTabFunction(mode, !twain);
 
-            if (taskTab == TaskTab.Function.None) // Current mode not supported
+            if (taskTab == TaskTab.Function.Undefined) // Current mode not supported
             {
                 return;
             }
@@ -135,7 +135,7 @@ namespace Nextimage.Helpers
         {
             var taskTab = TaskTab.GetTabFunction(mode, !twain);
 
-            if (taskTab == TaskTab.Function.None) // Current mode not supported
+            if (taskTab == TaskTab.Function.Undefined) // Current mode not supported
             {
                 return null;
             }

@@ -14,8 +14,8 @@ namespace Nextimage.Remote
 	public static class CommandFactory
 	{
 		public static SetHandler SetHandler { get; set; }
-		public static CtxScanOperations ScanOperations { get; set; }
-		public static CtxGeneralOperations GeneralOperations { get; set; }
+		public static GalretiaScanOperations ScanOperations { get; set; }
+		public static GalretiaGeneralOperations GeneralOperations { get; set; }
 		public static StateMachine StateMachine { get; set; }
 		public static NextimageForm MainForm { get; set; }
 
@@ -37,33 +37,33 @@ namespace Nextimage.Remote
 		{
 			switch (type)
 			{
-				case CommandType.GetInfo:
+				case CommandType.RemoteGetInfo:
 					return CreateRemoteGetInfoCommand(type);
 				
-				case CommandType.SetBatchMode:
+				case CommandType.RemoteSetBatchMode:
 					return CreateRemoteSetBatchModeCommand(type);
 				
-				case CommandType.Cancel:
+				case CommandType.RemoteCancel:
 					return CreateRemoteCancelCommand(type);
-				case CommandType.Delete:
+				case CommandType.RemoteDelete:
 					return CreateRemoteDeleteCommand(type);
-				case CommandType.DeleteSet:
+				case CommandType.RemoteDeleteSet:
 					return CreateRemoteDeleteSetCommand(type);
-				case CommandType.Rescan:
+				case CommandType.RemoteRescan:
 					return CreateRemoteRescanCommand(type);
-				case CommandType.SetPreset:
+				case CommandType.RemoteSetPreset:
 					return CreateRemoteSetPresetCommand(type);
-				case CommandType.SetFavoritePresets:
+				case CommandType.RemoteSetFavoritePreset:
 					return CreateRemoteSetFavoritePresetCommand(type);
-				case CommandType.SetPreviewMode:
+				case CommandType.RemoteSetPreviewMode:
 					return CreateRemoteSetPreviewModeCommand(type);
-				case CommandType.SetSetMode:
+				case CommandType.RemoteSetSetMode:
 					return CreateRemoteSetSetModeCommand(type);
-				case CommandType.Print:
+				case CommandType.RemotePrint:
 					return CreateRemotePrintCommand(type);
-				case CommandType.Scan:
+				case CommandType.RemoteScan:
 					return CreateRemoteScanCommand(type);
-				case CommandType.SetTask:
+				case CommandType.RemoteSetTask:
 					return CreateRemoteSetTaskCommand(type);
 				case CommandType.RemoteMessageClicked:
 					return CreateRemoteMessageClickedCommand(type);

@@ -21,8 +21,8 @@ namespace Nextimage.Remote
 		public struct Options
 		{
 			public BusinessEngine BusinessEngine { get; set; }
-			public CtxGeneralOperations GeneralOperations { get; set; }
-			public CtxScanOperations ScanOperations { get; set; }
+			public GalretiaGeneralOperations GeneralOperations { get; set; }
+			public GalretiaScanOperations ScanOperations { get; set; }
 			public SetHandler SetHandler { get; set; }
 			public ActionPanelViewModel ActionPanelViewModel { get; set; }
 			public NextimageForm Owner { get; set; }

@@ -16,9 +16,9 @@ namespace Nextimage.Remote
 	{
 		internal IStatusController StatusController { get; }
 
-		internal CtxScanOperations ScanOperations { get; set; } = BusinessEngine.Instance.ScanOperations;
+		internal GalretiaScanOperations ScanOperations { get; set; } = BusinessEngine.Instance.ScanOperations;
 
-		internal CtxGeneralOperations GeneralOperations { get; set; } = BusinessEngine.Instance.GeneralOperations;
+		internal GalretiaGeneralOperations GeneralOperations { get; set; } = BusinessEngine.Instance.GeneralOperations;
 
 		public RemoteHandler.StateType CurrentState
 		{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
-using INextimage;
+using LanneVan;
 using ScannerWebRemoteControl.ExtensionMethods;
 
 namespace ScannerWebRemoteControl.Database
@@ -27,7 +27,7 @@ namespace ScannerWebRemoteControl.Database
 
         public bool SoftHandling { get; set; } = false;
 
-        public OriginalMoveType PositionAfterScan { get; set; } = OriginalMoveType.Straight;
+        public OriginalMoveType PositionAfterScan { get; set; } = OriginalMoveType.STRAIGHT;
 
         public string Printer { get; set; } = string.Empty;
 

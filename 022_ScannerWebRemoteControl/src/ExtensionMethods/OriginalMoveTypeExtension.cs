@@ -8,11 +8,11 @@ namespace ScannerWebRemoteControl.ExtensionMethods
         /// Every value other than Front, including values added to the enum later, is shown as the
         /// eject-back text.
         /// </summary>
-        public static string AsText(this INextimage.OriginalMoveType type)
+        public static string AsText(this LanneVan.OriginalMoveType type)
         {
             string text = Resource.PositionAfterScanEjectBack;
 
-            if (type == INextimage.OriginalMoveType.Front)
+            if (type == LanneVan.OriginalMoveType.EJECTFRONT)
             {
                 text = Resource.PositionAfterScanEjectFront;
             }

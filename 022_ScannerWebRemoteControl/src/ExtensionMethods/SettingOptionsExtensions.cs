@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using INextimage;
+using LanneVan;
 using ScannerWebRemoteControl.Database;
 using ScannerWebRemoteControl.Utilities;
-using static INextimage.StringMapperUtility;
+using ScannerWebRemoteControl.Middleware;
+using static LanneVan.StringMapperUtility;
 using Resource = ScannerWebRemoteControl.Properties.Resource;
 
 namespace ScannerWebRemoteControl.ExtensionMethods
@@ -277,8 +278,8 @@ namespace ScannerWebRemoteControl.ExtensionMethods
         {
             List<Tuple<string, string>> tuples = new List<Tuple<string, string>>
             {
-                new Tuple<string, string>(OriginalMoveType.Back.ToString(), Resource.PositionAfterScanEjectBack),
-                new Tuple<string, string>(OriginalMoveType.Front.ToString(), Resource.PositionAfterScanEjectFront)
+                new Tuple<string, string>(OriginalMoveType.EJECTBACK.ToString(), Resource.PositionAfterScanEjectBack),
+                new Tuple<string, string>(OriginalMoveType.EJECTFRONT.ToString(), Resource.PositionAfterScanEjectFront)
             };
 
             StringMapperUtility stringMapper = new StringMapperUtility(tuples);

@@ -134,7 +134,7 @@ namespace ScannerWebRemoteControl.Pages
 
 		internal IActionResult StopCLC( )
 		{
-			PipeCommand command = factory.CreateCommand( CommandType.Stop );
+			PipeCommand command = factory.CreateCommand( CommandType.RemoteCancel );
 			command.DoExecute( );
 
 			if ( command.IsOk )

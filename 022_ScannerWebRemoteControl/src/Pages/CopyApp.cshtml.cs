@@ -310,13 +310,13 @@ namespace ScannerWebRemoteControl.Pages
 				}
 			}
 
-			var command = factory.CreateAndExecuteCommand( CommandType.Scan, "", Db.CurrentSettings( ) );
+			var command = factory.CreateAndExecuteCommand( CommandType.RemoteScan, "", Db.CurrentSettings( ) );
 			return RedirectToPage( command.IsOk ? PageNames.Scanning : PageNames.CopyApp );
 		}
 
 		public IActionResult OnStopClicked( )
 		{
-			var command = factory.CreateAndExecuteCommand( CommandType.Stop );
+			var command = factory.CreateAndExecuteCommand( CommandType.RemoteCancel );
 			return RedirectToPage( PageNames.CopyApp );
 		}
 

@@ -74,7 +74,7 @@ namespace ScannerWebRemoteControl.Pages
                     Title = Resource.Remote_UnsupportedMultipageTitle,
                     TextSections = new List<string> { Resource.Remote_UnsupportedMultipageText },
                     Icon = MessageStatus.IconType.Warning,
-                    Buttons = MessageStatus.ButtonsType.Yes | MessageStatus.ButtonsType.No | MessageStatus.ButtonsType.Cancel,
+                    Buttons = MessageStatus.ButtonsType.YesNoCancel,
                     CustomButtons = new List<string> { Resource.Remote_UnsupportedMultipageButtonText }
                 };
                 // Update the session data.
@@ -147,7 +147,7 @@ namespace ScannerWebRemoteControl.Pages
                 // Any other message type is an external alert, and the custom button index is
                 // passed on to the station unchanged.
                 default:
-                    Factory.CreateAndExecuteRemoteCommand(CommandType.CustomAlertMessageAnswer, index);
+                    Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteMessageClicked, index);
                     break;
             }
             // Reload the page.
@@ -176,10 +176,10 @@ namespace ScannerWebRemoteControl.Pages
             switch (index)
             {
                 case 0:
-                    Factory.CreateAndExecuteRemoteCommand(CommandType.DeleteFile, filename);
+                    Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteDelete, filename);
                     break;
                 case 1:
-                    Factory.CreateAndExecuteRemoteCommand(CommandType.ReScanFile, filename);
+                    Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteRescan, filename);
                     break;
             }
         }
@@ -189,13 +189,13 @@ namespace ScannerWebRemoteControl.Pages
             // nothing.
             if (index == 0)
             {
-                Factory.CreateAndExecuteRemoteCommand(CommandType.DeleteSession, "");
+                Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteDeleteSet, "");
             }
         }
         private void HandleUnsupportedMultipageButtonClicked()
         {
             // The answer to the unsupported multipage warning is always to turn set mode off.
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Join, false);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetSetMode, false);
         }
 
         public static string SettingPresetClickedRoute
@@ -238,7 +238,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Update the preset settings.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.LoadPreset, preset);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetPreset, preset);
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -249,12 +249,12 @@ namespace ScannerWebRemoteControl.Pages
                 return "SettingFavoritePreset";
             }
         }
-        public IActionResult OnGetSettingFavoritePreset(string preset = "", FavoritePresetOptions.OperationType operation = FavoritePresetOptions.OperationType.Set)
+        public IActionResult OnGetSettingFavoritePreset(string preset = "", FavoritePresetOptions.OperationType operation = FavoritePresetOptions.OperationType.Add)
         {
             //
             // Add, set or delete a favorite preset.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.FavoritePreset, new FavoritePresetOptions { Operation = operation, Preset = preset });
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetFavoritePreset, new FavoritePresetOptions { Operation = operation, Preset = preset });
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -271,7 +271,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Change the task to scan.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Task, ControlStatus.TaskType.Scan);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetTask, ControlStatus.TaskType.Scan);
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -287,7 +287,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Change the task to copy.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Task, ControlStatus.TaskType.Copy);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetTask, ControlStatus.TaskType.Copy);
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -304,7 +304,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Start the scan or copy task.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Start, "");
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteScan, "");
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -320,7 +320,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Stop the scan or copy task.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Stop, "");
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteCancel, "");
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -336,7 +336,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Trigger the print / end finishing button.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Print, "");
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemotePrint, "");
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -370,7 +370,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Change the mode to or from batch.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Batch, enable);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetBatchMode, enable);
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -386,7 +386,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Change the mode to or from preview.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Preview, enable);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetPreviewMode, enable);
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -402,7 +402,7 @@ namespace ScannerWebRemoteControl.Pages
             //
             // Change the mode to or from set / multipage.
             //
-            Factory.CreateAndExecuteRemoteCommand(CommandType.Join, enable);
+            Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteSetSetMode, enable);
             // Reload the page.
             return RedirectToPage("/" + Controller);
         }
@@ -436,7 +436,7 @@ namespace ScannerWebRemoteControl.Pages
                 Title = Resource.Remote_DeleteSetMessageTitle,
                 TextSections = new List<string> { Resource.Remote_DeleteSetMessageText },
                 Icon = MessageStatus.IconType.Information,
-                Buttons = MessageStatus.ButtonsType.Yes | MessageStatus.ButtonsType.No | MessageStatus.ButtonsType.Cancel,
+                Buttons = MessageStatus.ButtonsType.YesNoCancel,
                 CustomButtons = new List<string> { Resource.Remote_DeleteSetButtonDelete, Resource.Remote_DeleteSetButtonKeep },
                 CustomButtonDefaults = new List<bool> { true, false }
             };
@@ -463,7 +463,7 @@ namespace ScannerWebRemoteControl.Pages
             Status = RemoteStatusHelper.Receive(Factory);
             Session = SessionData.Load(HttpContext.Session);
             bool addDeleteButton = true;
-            MessageStatus message = new MessageStatus { HasMessage = true, Icon = MessageStatus.IconType.Information, Buttons = MessageStatus.ButtonsType.Yes | MessageStatus.ButtonsType.No | MessageStatus.ButtonsType.Cancel };
+            MessageStatus message = new MessageStatus { HasMessage = true, Icon = MessageStatus.IconType.Information, Buttons = MessageStatus.ButtonsType.YesNoCancel };
             // Session.GetIndex maps the stored selection onto the current thumbnail count, and
             // that index is used directly on the list.
             int selectedImageIndex = Session.GetIndex(Status.Thumbnails.Items.Count);

@@ -55,7 +55,7 @@ namespace ScannerWebRemoteControl.Pages
             Db.SaveChanges();
             // On failure the page reloads itself so the operator stays on the choice; on success
             // it acts as if Back was pressed.
-            if(command.CommandStatus != PipeCommandStatusType.OK)
+            if(command.CommandStatus != PipeCommandStatusType.Ok)
             {
                 IActionResult newPage = RedirectToPage(PageNames.SoftHandling);
                      return newPage;

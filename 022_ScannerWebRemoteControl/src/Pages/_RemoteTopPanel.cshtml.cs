@@ -25,7 +25,7 @@ namespace ScannerWebRemoteControl.Pages
                     // In scan mode any state other than Idle can be cancelled as a scan.
                     switch (Status.Control.State)
                     {
-                        case ControlStatus.StateType.Idle:
+                        case ControlStatus.StateType.Passive:
                             return CancelStateType.Off;
                         default:
                             return CancelStateType.Scan;
@@ -33,9 +33,9 @@ namespace ScannerWebRemoteControl.Pages
                 case ControlStatus.TaskType.Copy:
                     switch (Status.Control.State)
                     {
-                        case ControlStatus.StateType.BusyCopying:
+                        case ControlStatus.StateType.Importing:
                             return CancelStateType.Scan;
-                        case ControlStatus.StateType.BusyFinishing:
+                        case ControlStatus.StateType.Exporting:
                             // Finishing is cancelled as a print in preview mode, or in set mode
                             // when no thumbnail session name exists yet.
                             if (Status.Control.PreviewMode || (Status.Control.SetMode && string.IsNullOrEmpty(Status.Thumbnails.Session)))

@@ -615,5 +615,347 @@ namespace ScannerWebRemoteControl.Properties {
                 return ResourceManager.GetString("Remote_YesButtonText", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Accept values.
+        /// </summary>
+        public static string CLCAcceptTitle {
+            get {
+                return ResourceManager.GetString("CLCAcceptTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Print color sheet.
+        /// </summary>
+        public static string CLCPrintTitle {
+            get {
+                return ResourceManager.GetString("CLCPrintTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scan color sheet.
+        /// </summary>
+        public static string CLCScanTitle {
+            get {
+                return ResourceManager.GetString("CLCScanTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to None.
+        /// </summary>
+        public static string ClcNone {
+            get {
+                return ResourceManager.GetString("ClcNone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Use CLC.
+        /// </summary>
+        public static string ClcUse {
+            get {
+                return ResourceManager.GetString("ClcUse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Color management.
+        /// </summary>
+        public static string ClcUseTitle {
+            get {
+                return ResourceManager.GetString("ClcUseTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Color management: {0}.
+        /// </summary>
+        public static string ColorManagementLabel {
+            get {
+                return ResourceManager.GetString("ColorManagementLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Copies: {0}.
+        /// </summary>
+        public static string CopiesLabel {
+            get {
+                return ResourceManager.GetString("CopiesLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select number of copies.
+        /// </summary>
+        public static string CopiesSelectTitle {
+            get {
+                return ResourceManager.GetString("CopiesSelectTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Copies.
+        /// </summary>
+        public static string CopiesTitle {
+            get {
+                return ResourceManager.GetString("CopiesTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Destination.
+        /// </summary>
+        public static string DestinationTitle {
+            get {
+                return ResourceManager.GetString("DestinationTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Input size.
+        /// </summary>
+        public static string InputSizeTitle {
+            get {
+                return ResourceManager.GetString("InputSizeTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Default media.
+        /// </summary>
+        public static string MediaDefault {
+            get {
+                return ResourceManager.GetString("MediaDefault", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Media: {0}.
+        /// </summary>
+        public static string MediaLabel {
+            get {
+                return ResourceManager.GetString("MediaLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Default media source.
+        /// </summary>
+        public static string MediaSourceDefault {
+            get {
+                return ResourceManager.GetString("MediaSourceDefault", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Media source: {0}.
+        /// </summary>
+        public static string MediaSourceLabel {
+            get {
+                return ResourceManager.GetString("MediaSourceLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Media source.
+        /// </summary>
+        public static string MediaSourceTitle {
+            get {
+                return ResourceManager.GetString("MediaSourceTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Media.
+        /// </summary>
+        public static string MediaTitle {
+            get {
+                return ResourceManager.GetString("MediaTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Original.
+        /// </summary>
+        public static string OriginalTitle {
+            get {
+                return ResourceManager.GetString("OriginalTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Eject back.
+        /// </summary>
+        public static string PositionAfterScanEjectBack {
+            get {
+                return ResourceManager.GetString("PositionAfterScanEjectBack", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Eject front.
+        /// </summary>
+        public static string PositionAfterScanEjectFront {
+            get {
+                return ResourceManager.GetString("PositionAfterScanEjectFront", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Position after scan: {0}.
+        /// </summary>
+        public static string PositionAfterScanLabel {
+            get {
+                return ResourceManager.GetString("PositionAfterScanLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Position after scan.
+        /// </summary>
+        public static string PositionAfterScanTitle {
+            get {
+                return ResourceManager.GetString("PositionAfterScanTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Preset.
+        /// </summary>
+        public static string PresetTitle {
+            get {
+                return ResourceManager.GetString("PresetTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to A preview file is read-only and was not deleted..
+        /// </summary>
+        public static string PreviewFileReadOnly {
+            get {
+                return ResourceManager.GetString("PreviewFileReadOnly", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Print preview.
+        /// </summary>
+        public static string PrintPreviewTitle {
+            get {
+                return ResourceManager.GetString("PrintPreviewTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Printer.
+        /// </summary>
+        public static string PrinterTitle {
+            get {
+                return ResourceManager.GetString("PrinterTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quality: {0}.
+        /// </summary>
+        public static string QualityLabel {
+            get {
+                return ResourceManager.GetString("QualityLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quality.
+        /// </summary>
+        public static string QualityTitle {
+            get {
+                return ResourceManager.GetString("QualityTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Resolution: {0}.
+        /// </summary>
+        public static string ResolutionLabel {
+            get {
+                return ResourceManager.GetString("ResolutionLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Resolution.
+        /// </summary>
+        public static string ResolutionTitle {
+            get {
+                return ResourceManager.GetString("ResolutionTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Size: {0}.
+        /// </summary>
+        public static string SizeLabel {
+            get {
+                return ResourceManager.GetString("SizeLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Soft handling: {0}.
+        /// </summary>
+        public static string SoftHandlingLabel {
+            get {
+                return ResourceManager.GetString("SoftHandlingLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Off.
+        /// </summary>
+        public static string SoftHandlingOffText {
+            get {
+                return ResourceManager.GetString("SoftHandlingOffText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to On.
+        /// </summary>
+        public static string SoftHandlingOnText {
+            get {
+                return ResourceManager.GetString("SoftHandlingOnText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Soft handling.
+        /// </summary>
+        public static string SoftHandlingTitle {
+            get {
+                return ResourceManager.GetString("SoftHandlingTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Width: {0}.
+        /// </summary>
+        public static string WidthLabel {
+            get {
+                return ResourceManager.GetString("WidthLabel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to dpi.
+        /// </summary>
+        public static string dpi {
+            get {
+                return ResourceManager.GetString("dpi", resourceCulture);
+            }
+        }
     }
 }

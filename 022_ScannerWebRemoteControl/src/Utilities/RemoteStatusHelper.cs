@@ -16,7 +16,7 @@ namespace ScannerWebRemoteControl.Utilities {
         }
 
         static RemoteStatus GetStatus(PipeCommandFactory Factory) {
-            PipeCommand cmd = Factory.CreateAndExecuteRemoteCommand(CommandType.Status);
+            PipeCommand cmd = Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteGetInfo);
             if (cmd.IsOk) {
                 return SerializeHelper.Deserialize<RemoteStatus>(cmd.Result);
             }

@@ -17,7 +17,38 @@ namespace INextimage.Pipes {
         RemoteDelete,
         RemoteDeleteSet,
         RemoteRescan,
-        RemoteMessageClicked
+        RemoteMessageClicked,
+        // Copy-app commands sent by the web remote (022).
+        GetButtonList,
+        ClickButton,
+        GetMenuStatus,
+        CancelMenu,
+        Event,
+        GetScanValueByMenuId,
+        GetStatusMessage,
+        SetInputOutputCLCMode,
+        SetInputRoll,
+        GetInputAutoMedia,
+        SetInputMedia,
+        PrintCLCPage,
+        ScanCLCPage,
+        CancelCLC,
+        ApplyCLC,
+        SetSoftHandling,
+        GetDefaultPrinter,
+        IsDefaultPrinterColorful,
+        RefreshApplication,
+        ShowPreview,
+        QueryMaximumCopies,
+        SetCopies,
+        PrintPreviewCopies,
+        LogWarning,
+        // Commands the desktop program (021) uses within itself.
+        LaunchNextimage,
+        PrinterSelect,
+        MediaSize,
+        PrintedMediaWidth,
+        BidirMediaSourceAutoCalculated
     }
 
     /// <summary>

@@ -8,6 +8,15 @@ namespace INextimage.Pipes
         Ok,
         Info,
         Warning,
-        Error
+        Error,
+        Failure,
+        WrongState,
+        ActionFailed,
+        ProductionMode,
+        InternalStatusError,
+        NotSet,
+        ConnectionLost,
+        ScanningStarted,
+        ScanningFinished
     }
 }

@@ -75,8 +75,8 @@ namespace Nextimage.Dialogs.StitchingWizard
             BusinessEngine.Instance.TaskEngine.ErrorOccurredRedirect -= TaskEngine_OnErrorOccured;
         }
 
-        private CtxScanOperations so => BusinessEngine.Instance.ScanOperations;
-        private CtxGeneralOperations go => BusinessEngine.Instance.GeneralOperations;
+        private GalretiaScanOperations so => BusinessEngine.Instance.ScanOperations;
+        private GalretiaGeneralOperations go => BusinessEngine.Instance.GeneralOperations;
 
         private ImageStitchingType stitchingType => so.ScannerPropertyInterface.Family.ImageStitchingSupport;
         private double maxWidth => so.ScannerPropertyInterface.MaxWidth;
@@ -109,9 +109,9 @@ namespace Nextimage.Dialogs.StitchingWizard
         {
             switch (stitchingType)
             {
-                case ImageStitchingType.IFLEX:
+                case ImageStitchingType.v1_eFLEX:
                     return GetIFlexText();
-                case ImageStitchingType.FlatWing:
+                case ImageStitchingType.v2_Flatwing:
                     return GetFlatWingText();
             }
             return string.Empty;
@@ -164,9 +164,9 @@ namespace Nextimage.Dialogs.StitchingWizard
         {
             switch (stitchingType)
             {
-                case ImageStitchingType.IFLEX:
+                case ImageStitchingType.v1_eFLEX:
                     return GetIFlexImage();
-                case ImageStitchingType.FlatWing:
+                case ImageStitchingType.v2_Flatwing:
                     return GetFlatWingImage();
             }
             // Unlike GetIllustrationText, an unsupported stitching type throws here instead of
@@ -286,7 +286,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             options.sourceOptions.scannerOptions.width = checked((int)CtxUnits.Scan.ConvertFromCurrent(offset.Item2, unitType.Mil));
             options.sourceOptions.scannerOptions.yOffset = 0;
             options.sourceOptions.scannerOptions.length = checked((int)CtxUnits.Scan.ConvertFromCurrent(length, unitType.Mil));
-            options.sourceOptions.scannerOptions.colorSpace = ((WithModeBaseSettings)so.ScannerSettings).ScanBitMode == ScanBitModeType.Bitonal
+            options.sourceOptions.scannerOptions.colorSpace = ((WithModeBaseSettings)so.ScannerSettings).ScanBitMode == ScanBitModeType.SCANMODE_8BIT
                 ? 0
                 : 255;
 
@@ -306,11 +306,11 @@ namespace Nextimage.Dialogs.StitchingWizard
             // the Processing state of the scan being started.
             var isLastScan = State == StitchingStateEnum.ProcessingSecondScan && onlyTwoPatchedRequired ||
                              State == StitchingStateEnum.ProcessingThirdScan;
-            options.targetOptions.target = TransferTargetType.File;
+            options.targetOptions.target = TransferTargetType.File1File;
             options.targetOptions.file1.baseOptions.outputPath = workPath;
-            options.targetOptions.file1.fileFormat = TELSALIA.Logic.TaskWrapper.File.FileFormatType.TIFF;
+            options.targetOptions.file1.fileFormat = TELSALIA.Logic.TaskWrapper.File.FileFormatType.FILETYPE_TIFF;
             options.targetOptions.file1.StitchOptions.rotateWhenStitching = so.ScannerPropertyInterface.Family.ImageStitchingSupport ==
-                                                                            ImageStitchingType.IFLEX;
+                                                                            ImageStitchingType.v1_eFLEX;
 
             // memory writer
             string dataManagerCacheLocation = go.PreferenceSettings.DataManagerCacheLocation.Value;
@@ -318,7 +318,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             options.memoryWriterOptions.memoryLimitPercent = (float)go.PreferenceSettings.DataManagerMemoryLimitPercent.Value;
             options.transferType = TransferType.Once;
 
-            so.DestinationSettings.Destination = DestinationType.Softcopy; 
+            so.DestinationSettings.Destination = DestinationType.Memory; 
             so.SetAccountingScanRecord(scanType, taskEngine.PropertyInterface, true, isLastScan);
             // final destination is a file
             taskEngine.StitchWizardTransfer(options)
@@ -329,9 +329,9 @@ namespace Nextimage.Dialogs.StitchingWizard
         {
             switch (stitchingType)
             {
-                case ImageStitchingType.IFLEX:
+                case ImageStitchingType.v1_eFLEX:
                     return GetOffsetAndWidth_eFlex();
-                case ImageStitchingType.FlatWing:
+                case ImageStitchingType.v2_Flatwing:
                 default:
                     return GetOffsetAndWidth_Flatwing();
             }

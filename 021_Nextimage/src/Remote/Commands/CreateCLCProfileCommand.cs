@@ -28,7 +28,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets a reference to the CLC Wizard.
         /// </summary>
-        public CtxWizardCLC CLCWizard { get; set; }
+        public GalretiaWizardCLC CLCWizard { get; set; }
 
         /// <summary>
         /// Gets or sets the main form.

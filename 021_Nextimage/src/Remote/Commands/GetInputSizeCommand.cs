@@ -18,7 +18,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets the scan operations.
         /// </summary>
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         /// <summary>
         /// Gets or sets the paper series.

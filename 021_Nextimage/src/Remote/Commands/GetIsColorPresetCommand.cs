@@ -9,7 +9,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         #endregion Public Properties
 

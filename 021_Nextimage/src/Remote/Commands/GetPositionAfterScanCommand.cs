@@ -9,7 +9,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         #endregion Public Properties
 
@@ -39,7 +39,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         public NextimageForm MainForm { get; set; }
 
@@ -58,7 +58,7 @@ namespace Nextimage.Remote.Commands
 
         public override void Execute()
         {
-            // Replies with the enum name of the current eject method, not the Top or Bottom names
+            // Replies with the enum name of the current eject method, not the EJECTFRONT or EJECTBACK names
             // the set command takes.
             Result = ScanOperations.ScannerSettings.EjectMethod.Value.ToString();
             CommandStatus = PipeCommandStatusType.Ok;

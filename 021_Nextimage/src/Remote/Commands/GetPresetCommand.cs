@@ -8,7 +8,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxPresets Presets { get; set; }
+        public GalretiaPresets Presets { get; set; }
 
         #endregion Public Properties
 
@@ -38,7 +38,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxPresets Presets { get; set; }
+        public GalretiaPresets Presets { get; set; }
 
         #endregion Public Properties
 

@@ -65,21 +65,21 @@ namespace Nextimage.Remote.Commands
         {
             switch (StateMachine.CurrentState)
             {
-                case StateMachine.StateType.Empty:
+                case StateMachine.StateType.EmptyScan:
                     Result = "ScanEmpty";
                     CommandStatus = PipeCommandStatusType.Ok;
                     break;
-                case StateMachine.StateType.Device:
-                case StateMachine.StateType.Scan:
-                case StateMachine.StateType.Output:
+                case StateMachine.StateType.ImportingScan:
+                case StateMachine.StateType.AnalysingScan:
+                case StateMachine.StateType.ExportingScan:
                     Result = "Scanning";
                     CommandStatus = PipeCommandStatusType.Ok;
                     break;
-                case StateMachine.StateType.Finished:
+                case StateMachine.StateType.EditScan:
                     Result = "ScanDone";
                     CommandStatus = PipeCommandStatusType.Ok;
                     break;
-                case StateMachine.StateType.Preview:
+                case StateMachine.StateType.PreviewingScan:
                     Result = "ScanPreview";
                     CommandStatus = PipeCommandStatusType.Ok;
                     break;

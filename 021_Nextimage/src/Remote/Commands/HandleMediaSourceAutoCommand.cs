@@ -98,7 +98,7 @@ namespace Nextimage.Remote.Commands
             {
                 // A media unknown to the printer cannot have a colour profile, so native colour
                 // mode is forced.
-                DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.Native;
+                DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.OFF;
                 PrinterSettings.MediaName.ValueLocalized = media;
                 CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
                 Result = bool.TrueString;
@@ -126,7 +126,7 @@ namespace Nextimage.Remote.Commands
             }
             else
             {
-                DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.Native;
+                DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.OFF;
             }
 
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;

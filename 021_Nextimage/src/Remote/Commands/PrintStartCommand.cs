@@ -36,7 +36,7 @@ namespace Nextimage.Remote.Commands
                 PreferencesSettings.PreviewMode.Value = true;
                 // "CLColor" runs the calibration wizard as a modal print task; any other data
                 // prints from the main form.
-                CtxWizardCLC clc = new CtxWizardCLC(false);
+                GalretiaWizardCLC clc = new GalretiaWizardCLC(false);
                 clc.Landscape = true;
                 using (FormWizardProcessing form = new FormWizardProcessing(clc,
                                                                             FormWizardProcessing.TaskType.Print)

@@ -59,7 +59,7 @@ namespace Nextimage.Remote.Commands
 
         public PreferencesSettings Preference { get; set; }
 
-        public CtxPresets Presets { get; set; }
+        public GalretiaPresets Presets { get; set; }
 
         public PrinterSettings Printer { get; set; }
 
@@ -81,7 +81,7 @@ namespace Nextimage.Remote.Commands
             remoteStatus.Control = GetControlStatus();
             // Settings are read only when idle; until the first Ready poll LastSettingsStatus is
             // null and the reply carries no settings.
-            if (remoteStatus.Control.State == ControlStatus.StateType.Ready)
+            if (remoteStatus.Control.State == ControlStatus.StateType.Passive)
             {
                 LastSettingsStatus = GetSettingsStatus();
             }
@@ -105,9 +105,9 @@ namespace Nextimage.Remote.Commands
             controlStatus.DeleteSetMode = SetHandler.IsOpen;
             // The Scan and Cancel buttons are reported enabled only when a task is selected, and
             // Print only in the Print task, whatever the view model says.
-            controlStatus.ScanButtonEnabled = ActionModel.StartMode.IsEnabled && controlStatus.Task != ControlStatus.TaskType.None;
-            controlStatus.PrintButtonEnabled = ActionModel.FinishMode.IsEnabled && controlStatus.Task == ControlStatus.TaskType.Print;
-            controlStatus.CancelButtonEnabled = ActionModel.CancelMode.IsEnabled && controlStatus.Task != ControlStatus.TaskType.None;
+            controlStatus.ScanButtonEnabled = ActionModel.StartMode.IsEnabled && controlStatus.Task != ControlStatus.TaskType.Other;
+            controlStatus.PrintButtonEnabled = ActionModel.FinishMode.IsEnabled && controlStatus.Task == ControlStatus.TaskType.Copy;
+            controlStatus.CancelButtonEnabled = ActionModel.CancelMode.IsEnabled && controlStatus.Task != ControlStatus.TaskType.Other;
             return controlStatus;
         }
 
@@ -117,10 +117,10 @@ namespace Nextimage.Remote.Commands
         /// </summary>
         private ControlStatus.ButtonModeType GetButtonMode(NotifyingProperty<bool> mode)
         {
-            ControlStatus.ButtonModeType buttonModeType = ControlStatus.ButtonModeType.Off;
+            ControlStatus.ButtonModeType buttonModeType = ControlStatus.ButtonModeType.Default;
             if (mode.Value)
             {
-                buttonModeType |= ControlStatus.ButtonModeType.On;
+                buttonModeType |= ControlStatus.ButtonModeType.Selected;
             }
             if (mode.IsEnabled)
             {
@@ -374,8 +374,8 @@ namespace Nextimage.Remote.Commands
             return StateMachine.Mode switch
             {
                 Visible.Scan => ControlStatus.TaskType.Scan,
-                Visible.Print => ControlStatus.TaskType.Print,
-                _ => ControlStatus.TaskType.None,
+                Visible.Copy => ControlStatus.TaskType.Copy,
+                _ => ControlStatus.TaskType.Other,
             };
         }
 
@@ -384,13 +384,13 @@ namespace Nextimage.Remote.Commands
             // Importing or analyzing counts as Scanning and takes precedence over Exporting.
             if (((System.Enum)StateMachine.State).HasFlag(GuiStateType.ActionImporting) || ((System.Enum)StateMachine.State).HasFlag(GuiStateType.ActionAnalyzing))
             {
-                return ControlStatus.StateType.Scanning;
+                return ControlStatus.StateType.Importing;
             }
             if (((System.Enum)StateMachine.State).HasFlag(GuiStateType.ActionExporting))
             {
-                return ControlStatus.StateType.Printing;
+                return ControlStatus.StateType.Exporting;
             }
-            return ControlStatus.StateType.Ready;
+            return ControlStatus.StateType.Passive;
         }
 
         private string GetMedia()

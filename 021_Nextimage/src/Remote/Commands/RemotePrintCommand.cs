@@ -32,7 +32,7 @@ namespace Nextimage.Remote.Commands
         private void ExecuteInGuiThread()
         {
             // Ignored unless the command was built while in Print mode, yet the reply is still Ok.
-            if (Mode != Visible.Print)
+            if (Mode != Visible.Copy)
             {
                 return;
             }

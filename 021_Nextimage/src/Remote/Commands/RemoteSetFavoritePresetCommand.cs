@@ -9,19 +9,19 @@ namespace Nextimage.Remote.Commands
         {
         }
 
-        public CtxPresets Presets { get; set; }
+        public GalretiaPresets Presets { get; set; }
 
         public override void Execute()
         {
             var options = SerializeHelper.Deserialize<FavoritePresetOptions>(Data);
-            // Any operation other than Delete is treated as Save.
+            // Any operation other than Remove is treated as Add.
             switch (options.Operation)
             {
-                case FavoritePresetOptions.OperationType.Delete:
+                case FavoritePresetOptions.OperationType.Remove:
                     Helpers.FavoritePresetStorage.Remove(options.Preset);
                     break;
 
-                case FavoritePresetOptions.OperationType.Save:
+                case FavoritePresetOptions.OperationType.Add:
                 default:
                     Helpers.FavoritePresetStorage.Add(options.Preset);
                     break;

@@ -9,7 +9,7 @@ namespace Nextimage.Remote.Commands
         {
         }
 
-        public CtxPresets Presets { get; set; }
+        public GalretiaPresets Presets { get; set; }
 
         public override void Execute()
         {

@@ -17,7 +17,7 @@ namespace Nextimage.Remote.Commands
 
         public override void Execute()
         {
-            // TaskType.None or an unknown value changes nothing but still returns Ok.
+            // TaskType.Other or an unknown value changes nothing but still returns Ok.
             switch (SerializeHelper.Deserialize<ControlStatus.TaskType>(Data))
             {
                 case ControlStatus.TaskType.Scan:
@@ -29,8 +29,8 @@ namespace Nextimage.Remote.Commands
                     }
                     MainForm.SetMode(Visible.Scan);
                     break;
-                case ControlStatus.TaskType.Print:
-                    MainForm.SetMode(Visible.Print);
+                case ControlStatus.TaskType.Copy:
+                    MainForm.SetMode(Visible.Copy);
                     break;
             }
 

@@ -38,7 +38,7 @@ namespace Nextimage.Remote.Commands
         public override void Execute()
         {
             // Data must be "True" or "False", in any case. Anything else makes bool.Parse throw.
-            DestinationSettings.PrintColorManagementMode.Value = bool.Parse(Data) ? ColorManagementType.CLC : ColorManagementType.Native;
+            DestinationSettings.PrintColorManagementMode.Value = bool.Parse(Data) ? ColorManagementType.CLC : ColorManagementType.OFF;
             if (DestinationSettings.PrintColorManagementMode.Value == ColorManagementType.CLC)
             {
                 // The profile is looked up by the localized media name. Profiles are named after

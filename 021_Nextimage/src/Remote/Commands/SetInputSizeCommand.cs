@@ -17,7 +17,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets the scan operations.
         /// </summary>
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SetInputSizeCommand"/> class.

@@ -115,7 +115,7 @@ namespace Nextimage.Remote.Commands
             }
 
             // In native colour management no profile is used, so none is needed.
-            if (DestinationSettings.PrintColorManagementMode.Value == ColorManagementType.Native)
+            if (DestinationSettings.PrintColorManagementMode.Value == ColorManagementType.OFF)
             {
                 return false;
             }

@@ -3,7 +3,7 @@ using IxnoRel.Settings.Group;
 using IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.Settings.Item;
-using INextimage;
+using LanneVan;
 using INextimage.Pipes;
 
 namespace Nextimage.Remote.Commands
@@ -12,7 +12,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         public NextimageForm MainForm { get; set; }
 
@@ -38,15 +38,15 @@ namespace Nextimage.Remote.Commands
             if (orignalMoveType != null && orignalMoveType is OriginalMoveType)
             {
                 OriginalMoveType moveType = (OriginalMoveType) orignalMoveType;
-                // Top maps to the book-scan or duplex eject and Bottom to the first-side or
+                // EJECTFRONT maps to the book-scan or duplex eject and EJECTBACK to the first-side or
                 // standard simplex eject.
                 switch (moveType)
                 {
-                    case OriginalMoveType.Top:
-                        ScanOperations.ScannerSettings.EjectMethod.Value = EjectMethodType.BookScanOrDuplex;
+                    case OriginalMoveType.EJECTFRONT:
+                        ScanOperations.ScannerSettings.EjectMethod.Value = EjectMethodType.EJECTFRONT;
                         break;
-                    case OriginalMoveType.Bottom:
-                        ScanOperations.ScannerSettings.EjectMethod.Value = EjectMethodType.FirstSideOrStandardSimplex;
+                    case OriginalMoveType.EJECTBACK:
+                        ScanOperations.ScannerSettings.EjectMethod.Value = EjectMethodType.EJECTBACK;
                         break;
                     default:
                         // Any other member is answered with Warning and the eject method is left

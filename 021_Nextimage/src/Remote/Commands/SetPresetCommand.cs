@@ -10,7 +10,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxPresets Presets { get; set; }
+        public GalretiaPresets Presets { get; set; }
 
         public NextimageForm MainForm { get; set; }
 

@@ -13,7 +13,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         public PreferencesSettings PreferencesSettings { get; set; }
 
@@ -48,7 +48,7 @@ namespace Nextimage.Remote.Commands
                     //handle color management for CopyStart
                     if (!featureBidirCom || !isBiDirCommionActive || !featureBidirMediaSource)
                     {
-                        ScanOperations.DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.Clc;
+                        ScanOperations.DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.CLC;
                     }
                     MainForm.ActionPanelHandler.ActionPanelViewModel.Start();
                 })));

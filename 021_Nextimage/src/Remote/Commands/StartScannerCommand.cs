@@ -13,7 +13,7 @@ namespace Nextimage.Remote.Commands
     {
         #region Public Properties
 
-        public CtxScanOperations ScanOperations { get; set; }
+        public GalretiaScanOperations ScanOperations { get; set; }
 
         public PreferencesSettings PreferencesSettings { get; set; }
 

@@ -1,0 +1,38 @@
+#!/usr/bin/env bash
+# Builds everything and runs every test; ends with one line "N passed, N failed".
+set -u
+cd "$(dirname "$0")"
+if ! command -v mono >/dev/null 2>&1; then
+  apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth libgdiplus
+fi
+set -e
+dotnet build Nextimage.sln -nologo -v:q
+# Native stand-ins (Mono finds name.dll as libname.so beside the exe).
+for dir in 021_Nextimage/bin/Debug tests/Nextimage.Tests/bin/Debug 020_InstallNet/bin/Debug; do
+  mkdir -p "$dir"
+  for c in stubs/*.c; do
+    [ -e "$c" ] && gcc -shared -fPIC -O2 -o "$dir/lib$(basename "${c%.c}").so" "$c"
+  done
+done
+set +e
+mkdir -p out
+export MONO_IOMAP=all
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -xml out/net48.xml
+dotnet test tests/ScannerWebRemoteControl.Tests -nologo --logger "trx;LogFileName=$PWD/out/web.trx"
+python3 - <<'PY'
+import os, re, sys, xml.etree.ElementTree as ET
+p = f = 0
+if os.path.exists("out/net48.xml"):
+    for a in ET.parse("out/net48.xml").getroot().iter("assembly"):
+        p += int(a.get("passed", 0)); f += int(a.get("failed", 0)) + int(a.get("errors", 0))
+else:
+    f += 1
+if os.path.exists("out/web.trx"):
+    c = ET.parse("out/web.trx").getroot().find(".//{*}Counters")
+    p += int(c.get("passed", 0)); f += int(c.get("failed", 0)) + int(c.get("error", 0))
+else:
+    f += 1
+print(f"{p} passed, {f} failed")
+sys.exit(1 if f or not p else 0)
+PY
