@@ -9,7 +9,7 @@ namespace IxroRo
 {
     public class ButtonSimple : Button
     {
-        private string text;
+        private string text = "";
         private bool hide4base = false;
         private IContainer components;
 
@@ -98,7 +98,7 @@ namespace IxroRo
             // Returns empty only while OnPaint borrows the base painter, so columned text is not
             // drawn twice.
             get => hide4base ? "" : text;
-            set => text = value;
+            set => text = value ?? "";
         }
 
         protected override void OnParentBackColorChanged(EventArgs e)

@@ -1,12 +1,10 @@
 using IxroRo;
 using IxroRo.AutoComplete;
 using IxroRo.User;
-using Galretia.Log;
 using IxnoRel.Primitives;
 using IxnoRel.Settings.Group;
 using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine;
-using Galretia.SetupPanel.FormatControl;
 using Galretia.SetupPanel.Properties;
 using TELSALIA.Logic.IO.FileSystem;
 using System;
@@ -284,12 +282,12 @@ namespace Galretia.SetupPanel
 			// paper size.
 			if (paperInputSizeDropDown.SelectedIndex == 0)
 			{
-				viewModel.PaperSizeMode(SizeMethodType.Auto);
+				viewModel.PaperSizeMode(SizeMethodType.AUTOSIZE);
 			}
 			else
 			{
 				viewModel.Paper.Value = paperInputSizeDropDown.SelectedString;
-				viewModel.PaperSizeMode(SizeMethodType.Manual);
+				viewModel.PaperSizeMode(SizeMethodType.MANUAL);
 			}
 		}
 
@@ -369,8 +367,8 @@ namespace Galretia.SetupPanel
 		/// </summary>
 		private void OnSaveAsTypeDropDownMenuDropDown(object sender, EventArgs e)
 		{
-			// JPG can only hold a single document per file, so the JPG entry
-			// is disabled while the Batch scan mode is selected.
+			// JPG cannot hold a black-and-white image, so the JPG entry
+			// is disabled while a black-and-white scan mode is selected.
 
 			var selectingJpg = viewModel.FileFormatPairs.Find(x => x.Item1 == FreePanelViewModel.FileFormatsEnum.Jpg).Item2;
 			foreach (var item in fileTypeDropDownMenu.DropDownMenuItems)
@@ -383,9 +381,9 @@ namespace Galretia.SetupPanel
 					if (scanModePair != null)
 					{
 						var selectedMode = scanModePair.Item1;
-						val = selectedMode != ScanModeType.Batch;
+						val = selectedMode != ScanModeType.BWTHRESHOLD && selectedMode != ScanModeType.BWADAPTIVE;
 					}
-					item.Enabled = val; // Set to false when Selected Mode is Batch.
+					item.Enabled = val; // Set to false when the selected mode is black and white.
 				}
 			}
 		}
@@ -442,8 +440,8 @@ namespace Galretia.SetupPanel
 				return;
 			}
 
-			// Skip if destination is Application
-			if (ViewModel.FileDestination.Value == FileDestinationType.Application)
+			// Skip if destination is e-mail
+			if (ViewModel.FileDestination.Value == FileDestinationType.EMAIL)
 			{
 				return;
 			}

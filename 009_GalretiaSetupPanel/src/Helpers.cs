@@ -1,15 +1,10 @@
-using Common_Items;
-using ComponentObjectModel;
 using IxroRo;
-using IxnoRel.FBFeatures;
 using IxnoRel.Primitives;
-using IxnoRel.Setting;
 using IxnoRel.Settings;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using IxnoRel.Settings.ExtensionMethods;
 using IxnoRel.StateMachine;
-using IxnoRel.Tasks;
 using IxnoRel.TaskEngine;
 using System;
 using System.Collections.Generic;
@@ -17,7 +12,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
-using IxnoRel.Setting.Settings.ExtensionMethods;
 using IxnoRel.Features;
 using ComboBox = IxroRo.ComboBox;
 

@@ -11,7 +11,6 @@ using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine.StatusInterface;
 using Galretia.SetupPanel.Dialogs;
 using Galretia.SetupPanel.Dialogs.ColorManagement;
-using MenuProperties = IxnoRel.Primitives.MenuProperties;
 using MessageBox = IxroRo.MessageBox.MessageBox;
 
 namespace Galretia.SetupPanel

@@ -1,11 +1,9 @@
 using IxroRo;
-using Galretia.Helpers;
 using IxnoRel.Features;
 using IxnoRel.Primitives;
 using IxnoRel.Settings;
 using IxnoRel.TaskEngine;
 using IxroRo;
-using GS.Log;
 using TELSALIA.Logic.IO;
 using TELSALIA.Logic.OS;
 using TELSALIA.Logic.TaskWrapper;

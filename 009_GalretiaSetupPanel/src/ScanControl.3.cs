@@ -1,20 +1,6 @@
 using System.Windows.Forms;
 using Galretia;
 using Galretia.Errors;
-using Galretia.Features.Feature;
-using Galretia.Features.Feature.Core;
-using Galretia.Features.Feature.Exceptions;
-using Galretia.Features.Observation;
-using Galretia.Features.Reporting;
-using Galretia.Features.Settings;
-using Galretia.Features.StateMachine;
-using Galretia.Log;
-using Galretia.SettingsDatabase;
-using Galretia.StateMachine;
-using Galretia.TaskEngine.Tasks;
-using Galretia.Utils;
-using Galretia.Utils.AngleConverter.TiltAngleConversion;
-using Galretia.SetupPanel.AlignmentManager.Forms;
 using TELSALIA.Logic.IO;
 using TELSALIA.Logic.OS;
 

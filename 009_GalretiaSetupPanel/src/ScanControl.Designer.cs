@@ -1,13 +1,6 @@
 using System;
 using System.Windows.Forms;
 using IxroRo;
-using Galretia.Features.ScanControl;
-using Galretia.Features.ScanControl.Menus;
-using Galretia.IaqSupport;
-using Galretia.Log;
-using Galretia.Logging;
-using Galretia.ScanSupport;
-using Galretia.Settings;
 using Galretia.SetupPanel.Properties;
 
 namespace Galretia.SetupPanel

@@ -1,6 +1,5 @@
 using IxroRo;
 using IxnoRel.StateMachine;
-using Galretia.SetupPanel.ControlPanels;
 using TELSALIA.Logic.OS;
 using System;
 using System.ComponentModel;

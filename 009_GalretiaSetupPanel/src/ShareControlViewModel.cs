@@ -16,7 +16,7 @@ namespace Galretia.SetupPanel
     {
         private DestinationSettings settings;
 
-        private NotifyingProperty<Logic.Settings.Group.ShareDestinationType> currentShare;
+        private NotifyingProperty<ShareDestinationType> currentShare;
 
         public NotifyingProperty<ShareDestinationType> CurrentShare
         {

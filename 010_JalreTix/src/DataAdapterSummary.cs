@@ -504,12 +504,12 @@ namespace JalreTix
                 this.summaryData.Features.PrintFeatures.WindowsPrinterDrivers++;
             }
 
-            if (data.ColorManagementMode == IxnoRel.Settings.Group.ColorManagementType.ClcArrays)
+            if (data.ColorManagementMode == IxnoRel.Settings.Group.ColorManagementType.CLC)
             {
                 this.summaryData.Features.PrintFeatures.CLC++;
             }
 
-            if (data.ColorManagementMode == IxnoRel.Settings.Group.ColorManagementType.ProfilesIcc)
+            if (data.ColorManagementMode == IxnoRel.Settings.Group.ColorManagementType.ICC)
             {
                 this.summaryData.Features.PrintFeatures.ICC++;
             }

@@ -13,7 +13,7 @@ namespace TELSALIA.Logic.OS
         private static readonly IntPtr HWND_BROADCAST = (IntPtr)0xFFFF;
         private const int WM_KEYFIRST = 0x0100, WM_KEYLAST = 0x0109, WM_MOUSEFIRST = 0x0200, WM_MOUSELAST = 0x020E, PM_REMOVE = 1;
 
-        private static readonly Dictionary<string, int> registered = new Dictionary<string, int>();
+        private static readonly Dictionary<string, uint> registered = new Dictionary<string, uint>();
 
         private static bool IsWindows
         {
@@ -24,15 +24,15 @@ namespace TELSALIA.Logic.OS
         /// The message number for the name, the same in every process that registers the name.
         /// Without Windows the numbers come from the range Windows uses, in this process only.
         /// </summary>
-        public static int Register(string name)
+        public static uint Register(string name)
         {
             if (IsWindows)
-                return (int)RegisterWindowMessage(name);
+                return RegisterWindowMessage(name);
             lock (registered)
             {
-                int message;
+                uint message;
                 if (!registered.TryGetValue(name, out message))
-                    registered[name] = message = 0xC000 + registered.Count;
+                    registered[name] = message = 0xC000 + (uint)registered.Count;
                 return message;
             }
         }
@@ -41,12 +41,12 @@ namespace TELSALIA.Logic.OS
         /// Sends the message to all top-level windows (of every process). Without Windows there is
         /// no other process to reach, and false is returned.
         /// </summary>
-        public static bool Broadcast(int message, IntPtr wParam, IntPtr lParam)
+        public static bool Broadcast(uint message, IntPtr wParam, IntPtr lParam)
         {
             return IsWindows && PostMessage(HWND_BROADCAST, message, wParam, lParam);
         }
 
-        public static bool Post(IntPtr handle, int message, IntPtr wParam, IntPtr lParam)
+        public static bool Post(IntPtr handle, uint message, IntPtr wParam, IntPtr lParam)
         {
             return IsWindows && PostMessage(handle, message, wParam, lParam);
         }
@@ -100,7 +100,7 @@ namespace TELSALIA.Logic.OS
         private static extern uint RegisterWindowMessage(string lpString);
 
         [DllImport("user32.dll")]
-        private static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+        private static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("user32.dll")]
         private static extern bool PeekMessage(out MSG lpMsg, IntPtr hWnd, int wMsgFilterMin, int wMsgFilterMax, int wRemoveMsg);

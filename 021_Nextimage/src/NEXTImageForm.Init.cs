@@ -16,22 +16,17 @@ using IxroRo;
 using IxroRo.TouchSupport;
 using IxnoRel.Settings;
 using IxnoRel.Primitives;
-using Ctx.Viewer.Interface;
 using TELSALIA.Logic.IO.FileSystem;
 using IxnoRel.Settings.Group;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using IxnoRel.Features;
-using IxnoRel.StateMachine.StateMachine;
+using static IxnoRel.StateMachine.StateMachine;
 using Galretia.SetupPanel.ActionPanel;
-using IxnoRel.Percentage;
 using Galretia.SetupPanel;
-using IxnoRel.StateMachine.Events;
-using Twain;
+using static IxnoRel.StateMachine.Events;
 using Galretia.SetupPanel.Dialogs;
-using Galretia.SetupPanel.View.View;
 using Nextimage.Helpers;
-using Nextimage.Drivers;
 using MessageBox = IxroRo.MessageBox;
 
 namespace Nextimage
@@ -39,33 +34,23 @@ namespace Nextimage
 	/// <summary>
 	/// NEXTImage User interface.
 	/// </summary>
-	public partial class NEXTImageForm : Form
+	public partial class NextimageForm : Form
 	{
-		public string OpenWithFile
-		{
-			set { openWithFile = value; }
-		}
-
-		private string usageStatisticsOutputPath = "";
-
-		private readonly List<Tuple<PresetMenuCommand, string, int>> presetMenuTuples = new List<Tuple<PresetMenuCommand, string, int>>();
-
-		private readonly PictureBox snapshot = new PictureBox();
-
-		internal TwainHelper Twain { get; } = new TwainHelper();
-
-		private bool bShowTrayIcon = true;
-
-		private string lastOpenedDirectory = string.Empty;
-
-		private Lazy<UserRegistration> userRegistration = new Lazy<UserRegistration>();
+		private bool startIconized;
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="NEXTImageForm"/> class.
+		/// Initializes a new instance of the <see cref="NextimageForm"/> class from the command line.
+		/// </summary>
+		internal NextimageForm(CmdArguments cmdArguments) : this(cmdArguments.TwainArgument, cmdArguments.StartIconized)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="NextimageForm"/> class.
 		/// </summary>
 		/// <param name="twainArgument">The twain argument.</param>
 		/// <param name="startIconized">if set to <c>true</c> start in iconized mode.</param>
-		internal NEXTImageForm(TwainArgumentType twainArgument, bool startIconized)
+		internal NextimageForm(TwainArgumentType twainArgument, bool startIconized)
 		{
 			// The TWAIN argument is stored first because Twain.Enabled, read on the next line,
 			// depends on it.
@@ -435,8 +420,8 @@ namespace Nextimage
 
 			FormClosing += OnFormClosing;
 
-			KeyDown += NEXTImageForm_KeyDown;
-			KeyUp += NEXTImageForm_KeyUp;
+			KeyDown += NextimageForm_KeyDown;
+			KeyUp += NextimageForm_KeyUp;
 
 			SetupPanel.ColorPicker += SetupPanel_ColorPicker;
 			SetupPanel.ColorPickerStop += SetupPanel_ColorPickerStop;
@@ -752,9 +737,73 @@ namespace Nextimage
 		}
 
 		/// <summary>
+		/// Shortcut keys: the action panel's keys (F2 start, F3 finish, Esc/F4 cancel) first, then
+		/// undo/redo, zoom, full screen and the software media button (F9/F10).
+		/// </summary>
+		private void NextimageForm_KeyDown(object sender, KeyEventArgs e)
+		{
+			if (ActionPanelHandler != null && ActionPanelHandler.HandleKeyDown(e.KeyCode))
+			{
+				e.Handled = true;
+				return;
+			}
+
+			switch (e.KeyCode)
+			{
+				case Keys.Z when e.Control && UndoButton.Enabled && UndoButton.Visible:
+					UndoButton_Click(null, null);
+					e.Handled = true;
+					break;
+				case Keys.Y when e.Control && RedoButton.Enabled && RedoButton.Visible:
+					RedoButton_Click(null, null);
+					e.Handled = true;
+					break;
+				case Keys.Multiply when ZoomAllButton.Enabled && ZoomAllButton.Visible:
+					ZoomAllButtonClick(null, null);
+					e.Handled = true;
+					break;
+				case Keys.Add when e.Control && ZoomInButton.Enabled && ZoomInButton.Visible:
+				case Keys.Oemplus when e.Control && ZoomInButton.Enabled && ZoomInButton.Visible:
+					ZoomInButtonClick(null, null);
+					e.Handled = true;
+					break;
+				case Keys.Subtract when e.Control && ZoomOutButton.Enabled && ZoomOutButton.Visible:
+				case Keys.OemMinus when e.Control && ZoomOutButton.Enabled && ZoomOutButton.Visible:
+					ZoomOutButtonClick(null, null);
+					e.Handled = true;
+					break;
+				case Keys.Return when e.Alt && FullScreenToolStripMenuItem.Enabled:
+					FullScreenToolStripMenuItem.Checked = !FullScreenToolStripMenuItem.Checked;
+					FullScreenToolStripMenuItem_Click(null, null);
+					e.Handled = true;
+					break;
+				case Keys.F9:
+				case Keys.F10:
+					if (Galretia.SetupPanel.ActionPanel.MediaButtonHandler.IsSoftwareMediaButtonAvailable)
+					{
+						actionPanel.MediaButtonHandler.OnKeyDown(e.KeyCode);
+						e.Handled = true;
+					}
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Ends remote control (pipe service, discovery listener and the web remote process) when
+		/// the program closes.
+		/// </summary>
+		internal void StopRemoteCallService(bool closing)
+		{
+			if (closing)
+			{
+				Remote.Stop();
+			}
+		}
+
+		/// <summary>
 		/// Called when window is shown.
 		/// </summary>
-		private void NEXTImageForm_Shown(object sender, EventArgs e)
+		private void NextimageForm_Shown(object sender, EventArgs e)
 		{
 			// Runs a resize pass once the window is shown so the layout matches its real size.
 			OnSizeChanged(new EventArgs());

@@ -1,7 +1,5 @@
 using IxroRo;
 using TELSALIA.GUI.Viewer;
-using TELSALIA.GUI.Viewer.ExtensionMethods;
-using TELSALIA.GUI.Viewer.ImageProperty;
 using TELSALIA.Logic.IO;
 using TELSALIA.Logic.OS;
 using System;
@@ -118,7 +116,7 @@ namespace Nextimage
             // This scanner search runs only with no physical scanner, a wide system, and a visible
             // startup window. The splash screen is stopped first so the dialog is not hidden
             // behind it.
-            if (!ScanOperations.ScannerSettings.PhysicalScannerFound && HasWideSystem && !StartIconized && !TrayNotifyIcon.Visible)
+            if (!ScanOperations.ScannerSettings.PhysicalScannerFound && HasWideSystem && !startIconized && !TrayNotifyIcon.Visible)
             {
                 SplashScreen.Stop();
                 Galretia.SetupPanel.Dialogs.RefreshScannerDialog.SearchScanner(form, false);
@@ -167,7 +165,7 @@ namespace Nextimage
             SplashScreen.Stop();
             // Startup dialogs only appear when the window is not started minimized and the engine
             // is ready. Usage statistics are also skipped under TWAIN.
-            if (!StartIconized && BusinessEngine.IsInstanceReady)
+            if (!startIconized && BusinessEngine.IsInstanceReady)
             {
                 ShowFirstStartupPreferencesDialogIfNeeded();
                 ShowProductRegistrationDialogIfNeeded(true, true);

@@ -11,14 +11,13 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 
 using IxroRo;
-using Ctx.Errors;
+using Galretia.Errors;
 using IxnoRel.Features;
 using IxnoRel.Settings;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
-using IxnoRel.StateMachine.ModuleProperties;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using IxnoRel.TaskEngine;
 using Galretia.SetupPanel;
@@ -43,7 +42,7 @@ using MessageBox = IxroRo.MessageBox;
 
 namespace Nextimage
 {
-    public partial class NEXTImageForm : Form
+    public partial class NextimageForm : Form
     {
         protected override void OnSizeChanged(EventArgs e)
         {
@@ -95,7 +94,7 @@ namespace Nextimage
             var isMultiScan = false;
             if (BusinessEngine.IsInstanceReady)
             {
-                isMultiScan = this.ActionPanelHandler.MultipageFile.Value;
+                isMultiScan = this.ActionPanelHandler.MultiPageFile.Value;
                 // History is disabled for multipage scanning when a document is open and history
                 // mode is off.
                 isMultiScan &= BusinessEngine.Instance.SetHandler.IsOpen || BusinessEngine.Instance.TaskEngine.IsDocumentOpen;   // And document is open
@@ -105,7 +104,7 @@ namespace Nextimage
             this.historyButton.Enabled = enable && historyAvailable && !isMultiScan;
         }
         
-        private void StartInitializeEngine(TaskEngine.DriverSetup driverSetup)
+        private void StartInitializeEngine(TELSALIA.Logic.TaskWrapper.TaskEngine.DriverSetup driverSetup)
         {
             Helpers.ErrorHandler.OwnerForm = this;
             Log.ErrorOccurred += this.Log_ErrorOccurred;
@@ -530,7 +529,7 @@ namespace Nextimage
                 {
                     case GuiStateType.ScanEmpty:
 
-                        if (Twain.Argument == TwainArgumentType.Autoscan && Twain.AutoScanDone && !NEXTImageForm.RunResident)
+                        if (Twain.Argument == TwainArgumentType.Autoscan && Twain.AutoScanDone && !RunResident)
                         {
                             // terminate application after autoscan and close source
                             this.Close();
@@ -557,7 +556,7 @@ namespace Nextimage
 
                         break;
                     case GuiStateType.ScanEdit:
-                        if (Twain.Argument == TwainArgumentType.Autoscan && Twain.AutoScanDone && !NEXTImageForm.RunResident)
+                        if (Twain.Argument == TwainArgumentType.Autoscan && Twain.AutoScanDone && !RunResident)
                         {
                             // terminate application after autoscan and close source
                             this.Close();
@@ -640,7 +639,7 @@ namespace Nextimage
 
                         // A resident instance resumes polling and waits for the next first signal,
                         // so the 30-second window starts again from zero.
-                        if (NEXTImageForm.RunResident)
+                        if (RunResident)
                         {
                             Twain.Timer.Start();
                             Twain.SignaledOnce = false;

@@ -1,19 +1,10 @@
 namespace Nextimage
 {
     using AMS.Profile;
-    using CtxResources;
     using IxroRo;
-    using IxroRo.Model;
-    using IxroRo.Model.Menu;
-    using Ctx.Errors.Ctx;
-    using Ctx.Errors.Dreamscape;
-    using Ctx.Errors.Properties;
-    using IxnoRel.Distribution.Api;
     using IxnoRel.Features;
     using IxnoRel.Primitives.History;
-    using IxnoRel.Primitives.Scan;
     using IxnoRel.Settings;
-    using IxnoRel.Settings.Base.Item;
     using IxnoRel.Settings.Group;
     using IxnoRel.Settings.Item;
     using IxnoRel.Settings.Preset;
@@ -23,14 +14,12 @@ namespace Nextimage
     using TELSALIA.Logic.IO.Email;
     using TELSALIA.Logic.IO.FileSystem;
     using Nextimage.Helpers;
-    using NextimageDll.Dialogs;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.IO;
     using System.Linq;
     using System.Windows.Forms;
-    using Arguments = IxroRo.Model.EventArgs<decimal>;
     using MessageBox = IxroRo.MessageBox.MessageBox;
 
     /// <summary>

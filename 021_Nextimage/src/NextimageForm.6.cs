@@ -12,21 +12,17 @@ namespace Nextimage
     using System.Windows.Forms;
     using System.Windows.Interop;
     using IxroRo;
-    using CtxErrors;
     using CtxLog;
     using VelnoTia;
-    using CtxSetupPanel;
     using JalreTix;
     using IxroRo;
-    using IxroRo.Dialogs;
-    using IxroRo.WindowsFormsIntegration;
     using IxnoRel.Features;
     using IxnoRel.Settings;
     using IxnoRel.Settings.Group;
     using IxnoRel.Settings.Item;
     using IxnoRel.StateMachine;
     using IxnoRel.StateMachine.Multipage;
-    using IxnoRel.StateMachine.RemoteHandler;
+    using static IxnoRel.StateMachine.RemoteHandler;
     using IxnoRel.TaskEngine;
     using IxnoRel.TaskEngine.ExtensionMethods;
     using Galretia.SetupPanel;
@@ -39,13 +35,10 @@ namespace Nextimage
     using Nextimage.Controls;
     using Nextimage.Dialogs;
     using Nextimage.Helpers;
-    using Nextimage.Helpers.MachinePreferenceHelpers;
-    using Nextimage.Helpers.ScanningPresetsHelpers;
     using Nextimage.Properties;
     using Nextimage.Remote;
     using Nextimage.Viewer;
     using MessageBox = IxroRo.MessageBox;
-    using SetOutput = Nextimage.Dialogs.SetOutput;
 
     #endregion
 
@@ -148,7 +141,7 @@ namespace Nextimage
         {
             // Leaving the history view first asks about unsaved changes; if the user is busy or
             // cancels, the button is unchecked and the mode stays the same.
-            if (CheckBusyState() || (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.History && !CheckUnsavedChanges()))
+            if (CheckBusyState() || (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.File && !CheckUnsavedChanges()))
             {
                 ScanModeButton.Checked = false;
                 return;
@@ -165,7 +158,7 @@ namespace Nextimage
 
         private void CopyModeButton_Click(object sender, EventArgs e)
         {
-            if (CheckBusyState() || (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.History && !CheckUnsavedChanges()))
+            if (CheckBusyState() || (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.File && !CheckUnsavedChanges()))
             {
                 CopyModeButton.Checked = false;
                 return;
@@ -182,7 +175,7 @@ namespace Nextimage
         {
             // The condition here is the opposite of the scan and copy handlers: unsaved changes
             // are checked when leaving a mode that is not History.
-            if (CheckBusyState() || (MainProvider.StateMachineProperties.Mode != TaskTab.Visible.History && !CheckUnsavedChanges()))
+            if (CheckBusyState() || (MainProvider.StateMachineProperties.Mode != TaskTab.Visible.File && !CheckUnsavedChanges()))
             {
                 FileModeButton.Checked = false;
                 return;
@@ -190,7 +183,7 @@ namespace Nextimage
 
             this.CreateAndShowSnapshot(SetupPanel, snapshot);
             FileModeButton.Checked = !FileModeButton.Checked;
-            SetMode(TaskTab.Visible.History);
+            SetMode(TaskTab.Visible.File);
             HistoryButtonShow(false);
             this.HideSnapshot(snapshot);
         }

@@ -7,18 +7,13 @@ using System.Drawing.Imaging;
 using System.Reflection;
 
 using GalretiaLog;
-using GalretiaErrors;
+using Galretia.Errors;
 using JalreTix;
 using IxroRo;
 using IxnoRel.Features;
 using IxnoRel.Settings;
 using IxnoRel.StateMachine;
-using IxnoRel.StateMachine.TaskModes;
-using IxnoRel.StateMachine.EventArgument;
 using IxnoRel.StateMachine.ScanHistoryManagement;
-using Galretia.Components.Ribbon;
-using Galretia.Components.Canvas.Interfaces;
-using TELSALIA.GUI.Viewer.Commands;
 using TELSALIA.Logic.OS;
 
 namespace Nextimage

@@ -2,42 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AMS.Profile;
-using IxnoRel.Pipeline.Converter.Filters;
-using IxnoRel.Pipeline.Converter.Filters.HighLevelEdgeThreshold;
-using IxnoRel.Primitives.Documents;
-using IxnoRel.Primitives.Documents.EssentialPrefs;
-using IxnoRel.ACRecipes.Items;
-using IxnoRel.ACRecipes.Items.MIA;
-using IxnoRel.ACRecipes.Items.UserInfo;
-using IxnoRel.ACRecipes.RecipeHandlers.RecipeMIAOutputHandler;
-using IxnoRel.ACRecipes.RecipeHandlers.RecipeTokenOutputHandler;
-using IxnoRel.Feedback.UsageStatistics.ProductInformation;
-using IxnoRel.Pipeline.Converter.Filters.IntensityGraphBasedGammaCorrection;
-using IxnoRel.Primitives.Documents.PropertyDocumentWrappers;
-using IxnoRel.Settings.FactorySettings;
-using IxnoRel.Settings.OutputSettings.FilenameIncrement;
-using IxnoRel.Settings.OutputSettings.FilenameIncrement.CtrlPanel;
-using IxnoRel.Settings.OutputSettings.SmartProfile;
-using IxnoRel.Settings.Presets;
-using IxnoRel.Settings.Settings;
-using IxnoRel.Settings.Settings.Page;
-using IxnoRel.Settings.Settings.ParameterGroup;
-using IxnoRel.Settings.Settings.PresetsController;
 using CtxLog;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using IxnoRel.Primitives;
-using IxnoRel.Primitives.Documents;
 using IxnoRel.Primitives.History;
-using IxnoRel.Primitives.PipeLineDocuments;
-using IxnoRel.Primitives.PipeLineDocuments.Cache;
-using IxnoRel.Primitives.Primitives;
-using Ctx.Errors;
-using IxnoRel.Settings.Notifications;
-using IxnoRel.Settings.Profiles;
+using Galretia.Errors;
 using IxnoRel.StateMachine;
 using IxnoRel.Primitives;
-using IxnoRel.Primitives.Documents;
 using IxnoRel.Settings.Item;
 using System;
 using System.Collections.Generic;
@@ -50,81 +22,30 @@ using System.Windows.Automation;
 using System.Windows.Forms.Integration;
 using System.Windows.Forms;
 using IxroRo;
-using Counter = IxroRo.Counter;
-using IxroRo.ThemeSupport;
 using IxroRo.TouchSupport;
-using IxroRo.ViewModels;
-using IxroRo.ViewModels.Combinable;
-using IxroRo.ViewModels.EventArgs;
 using IxroRo;
-using IxnoRel.ACRecipes.DrawerSettings;
-using IxnoRel.ACRecipes.Managers;
-using IxnoRel.ACRecipes.RecipeHandlers;
-using IxnoRel.ACRecipes.RecipeOutputHandlers;
-using IxnoRel.Analytics;
-using IxnoRel.EmailSetup;
-using IxnoRel.Eula;
 using IxnoRel.Features;
-using IxnoRel.Helpers;
-using IxnoRel.IO;
-using IxnoRel.Networking;
-using IxnoRel.OCR;
-using IxnoRel.Pipeline.Converter;
-using IxnoRel.Pipeline.Converter.Filters.AdvDnr;
-using IxnoRel.ProductLearning;
 using IxnoRel.Settings;
-using IxnoRel.Settings.Autosave;
-using IxnoRel.Settings.FileReplacementPolicy;
-using IxnoRel.Settings.FileReplacementPolicy.DlgFormHandlers;
-using IxnoRel.Settings.FileReplacementPolicy.DlgHandlers;
 using IxnoRel.Settings.Item;
-using IxnoRel.Settings.OutputSettings;
-using IxnoRel.Settings.OutputSettings.DiscardFilter;
-using IxnoRel.Settings.OutputSettings.FilenameIncrement;
-using IxnoRel.Settings.OutputSettings.FilenameIncrement.CtrlPanel;
-using IxnoRel.Settings.OutputSettings.SmartProfile;
 using IxnoRel.Settings.Preset;
-using IxnoRel.Settings.SleepTimer;
-using IxnoRel.StateMachine.ImageSettingsManagement;
 using IxnoRel.TaskEngine;
-using IxnoRel.ThirdPartySoftware.ModeSwither;
-using IxnoRel.UsageStatistics;
 using IxnoRel.Primitives.History;
 using Galretia.SetupPanel;
-using IxnoRel.Primitives.Threading.Dispatcher;
 using Galretia.SetupPanel.ActionPanel;
-using Galretia.SetupPanel.ActionPanel.ImageExport;
-using Galretia.SetupPanel.ActionPanel.InformationLabel;
-using Galretia.SetupPanel.TaskTypeDropDownMenu;
-using CtxSetupPanel;
 using TELSALIA.GUI.Viewer;
-using TELSALIA.GUI.Viewer.EventArgs;
-using TELSALIA.GUI.Viewer.Helpers;
 using TELSALIA.GUI.Viewer.Tools;
-using TELSALIA.GUI.Viewer.Tools.BaseClasses;
 using TELSALIA.Logic.IO;
 using TELSALIA.Logic.OS;
 using Nextimage.Controls;
 using Nextimage.Helpers;
 using Nextimage.Properties;
 using Microsoft.Win32;
-using MutexLib;
-using MyXmlLib;
-using IxnoRel.StateMachine.FilenameStuff.FilenameIncrement;
-using IxnoRel.StateMachine.FilenameStuff.FilenameIncrement.CtrlPanel;
-using IxnoRel.Tasks;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
-using IxnoRel.StateMachine.DialogBoxHandling.FileReplacementPolicy.DlgFormHandlers;
 using Nextimage.Viewer;
-using CtxDlg;
-using IxnoRel.Settings.OutputSettings.FileDestination;
-using IxnoRel.Settings.OutputSettings.FileDestination.CtrlPanel;
 using StateMachineToolkit;
-using IxnoRel.Settings.Page;
 using Nextimage.Dialogs.StitchingWizard;
 using TELSALIA.Logic.TaskWrapper;
-using IxnoRel.StateMachine.DialogBoxHandling.FileReplacementPolicy.DlgHandlers;
 
 namespace Nextimage
 {
@@ -353,10 +274,10 @@ namespace Nextimage
 		{
 			switch (ActionPanelHandler.ActionMode.Value)
 			{
-				case ActionMode.MultipageImage:
-				case ActionMode.MultipageImageSet:
+				case ActionModes.Scan2File:
+				case ActionModes.Scan2Mail:
 					return BusinessEngine.Instance.TaskEngine.IsDocumentOpen;
-				case ActionMode.Calibration:
+				case ActionModes.Scan2Printer:
 					return BusinessEngine.Instance.SetHandler.IsOpen;
 				default:
 					return false;
@@ -478,12 +399,6 @@ namespace Nextimage
 			// Hack to enable live update of free preset panel when settings are changed
 			freePanel.MonitorSettingChanges = panel == PanelType.FreePanel;
 		}
-		enum PanelType
-		{
-			FreePanel,
-			SetupPanel
-		}
-
 		private PanelType? GetPanelType(Control control)
 		{
 			if (control is MainControl)

@@ -9,7 +9,6 @@ using IxroRo.MessageBox;
 using IxroRo;
 
 using IxnoRel.TaskEngine.Interfaces;
-using IxnoRel.TaskEngine.Definition;
 using IxnoRel.TaskEngine.Property;
 
 using TELSALIA.Logic.TaskWrapper.Property;

@@ -77,6 +77,10 @@ namespace TELSALIA.Logic.TaskWrapper
         }
 
         public bool Initialized { get; private set; }
+        /// <summary>
+        /// A multipage document is open while multipage transfers add pages to it, until
+        /// CloseDocument.
+        /// </summary>
         public bool IsDocumentOpen { get; private set; }
         public bool IsPageOpen { get; private set; }
         public int PageCount { get; private set; }
@@ -183,8 +187,6 @@ namespace TELSALIA.Logic.TaskWrapper
                         {
                             PageCount--;
                         }
-                        // The sheet leaves the scanner with its page; the next scan reads the next one.
-                        NextOriginal();
                     }
                 }
                 return GalretiaResult.OK;
@@ -197,10 +199,6 @@ namespace TELSALIA.Logic.TaskWrapper
             {
                 lock (stateLock)
                 {
-                    if (IsPageOpen)
-                    {
-                        NextOriginal();
-                    }
                     IsDocumentOpen = false;
                     IsPageOpen = false;
                     PageCount = 0;
@@ -235,24 +233,28 @@ namespace TELSALIA.Logic.TaskWrapper
                     pages[i] = filtered;
                 }
 
-                lock (stateLock)
-                {
-                    if (!IsDocumentOpen)
-                    {
-                        IsDocumentOpen = true;
-                        PageCount = 0;
-                    }
-                    if (!IsPageOpen)
-                    {
-                        IsPageOpen = true;
-                        PageCount++;
-                    }
-                }
-
-                result = WriteTarget(options, pages);
+                bool multipage = options.transferType == TransferType.CopyMultiPage || options.transferType == TransferType.MemoryToMultipage;
+                result = WriteTarget(options, pages, multipage && IsDocumentOpen && PageCount > 0);
                 if (result == GalretiaResult.OK && options.targetOptions.thumbnail.enabled)
                 {
                     result = WriteThumbnail(options.targetOptions.thumbnail, pages[0]);
+                }
+                if (result == GalretiaResult.OK)
+                {
+                    lock (stateLock)
+                    {
+                        if (multipage)
+                        {
+                            IsDocumentOpen = true;
+                            IsPageOpen = true;
+                            PageCount++;
+                        }
+                        if (IsScannerSource(options) && IsFinalTarget(options.targetOptions.target))
+                        {
+                            // The sheet has gone to its destination; the next scan reads the next one.
+                            NextOriginal();
+                        }
+                    }
                 }
                 return result;
             }
@@ -260,6 +262,25 @@ namespace TELSALIA.Logic.TaskWrapper
             {
                 pages.ForEach(x => x.Dispose());
             }
+        }
+
+        private static bool IsScannerSource(TransferOptions options)
+        {
+            return options.sourceOptions.source == TransferSourceType.Scanner || options.sourceOptions.source == TransferSourceType.Default;
+        }
+
+        private static bool IsFinalTarget(TransferTargetType target)
+        {
+            return target == TransferTargetType.File1File || target == TransferTargetType.File2Files || target == TransferTargetType.Printer
+                || target == TransferTargetType.Twain || target == TransferTargetType.WorkingCopyAndPreview;
+        }
+
+        /// <summary>
+        /// Exports of a scan (copy, export) work on the scanned image held in memory.
+        /// </summary>
+        private bool ExportsScan(TransferOptions options)
+        {
+            return memory != null && (options.transferType == TransferType.Copy || options.transferType == TransferType.CopyMultiPage || options.transferType == TransferType.Export);
         }
 
         private List<Bitmap> ReadSource(TransferOptions options, CancellationToken token, out GalretiaResult result)
@@ -272,7 +293,7 @@ namespace TELSALIA.Logic.TaskWrapper
                 switch (source.source)
                 {
                     case TransferSourceType.Default:
-                    case TransferSourceType.Scanner:
+                    case TransferSourceType.Scanner when !ExportsScan(options):
                         Bitmap scan = Scan(source.scannerOptions, token, out result);
                         if (scan != null)
                         {
@@ -280,6 +301,7 @@ namespace TELSALIA.Logic.TaskWrapper
                         }
                         break;
 
+                    case TransferSourceType.Scanner:
                     case TransferSourceType.Memory:
                         if (memory == null)
                         {
@@ -318,10 +340,12 @@ namespace TELSALIA.Logic.TaskWrapper
             return pages;
         }
 
-        private GalretiaResult WriteTarget(TransferOptions options, List<Bitmap> pages)
+        /// <summary>
+        /// Append adds the page to the files of the open document instead of replacing them.
+        /// </summary>
+        private GalretiaResult WriteTarget(TransferOptions options, List<Bitmap> pages, bool append)
         {
             TargetOptions target = options.targetOptions;
-            bool multipage = options.transferType == TransferType.CopyMultiPage || options.transferType == TransferType.MemoryToMultipage;
             switch (target.target)
             {
                 case TransferTargetType.File1File:
@@ -333,11 +357,11 @@ namespace TELSALIA.Logic.TaskWrapper
                         using (Bitmap left = Crop(pages[0], new Rectangle(0, 0, half, pages[0].Height)))
                         using (Bitmap right = Crop(pages[0], new Rectangle(half, 0, pages[0].Width - half, pages[0].Height)))
                         {
-                            GalretiaResult first = WriteFile(target.file1, left, multipage);
-                            return first != GalretiaResult.OK ? first : WriteFile(target.file2, right, multipage);
+                            GalretiaResult first = WriteFile(target.file1, left, append);
+                            return first != GalretiaResult.OK ? first : WriteFile(target.file2, right, append);
                         }
                     }
-                    return WriteFile(target.file1, pages[0], multipage);
+                    return WriteFile(target.file1, pages[0], append);
 
                 case TransferTargetType.Printer:
                     return PrintPages(pages);
@@ -346,12 +370,16 @@ namespace TELSALIA.Logic.TaskWrapper
                     KeepInMemory(pages[0]);
                     return string.IsNullOrEmpty(target.file1.baseOptions.outputPath)
                         ? GalretiaResult.OK
-                        : WriteFile(target.file1, pages[0], multipage);
+                        : WriteFile(target.file1, pages[0], append);
 
                 default:
                     // Memory, preview, buffer and analysis targets keep the page for the viewer
-                    // and the detections.
+                    // and the detections; SaveMemory later writes it to the cache file named here.
                     KeepInMemory(pages[0]);
+                    if (!string.IsNullOrEmpty(options.memoryWriterOptions.cachePath))
+                    {
+                        memoryWriterOptions = options.memoryWriterOptions;
+                    }
                     return GalretiaResult.OK;
             }
         }
@@ -366,7 +394,7 @@ namespace TELSALIA.Logic.TaskWrapper
             {
                 memory?.Dispose();
                 memory = new Bitmap(page);
-                memory.SetResolution(page.HorizontalResolution, page.VerticalResolution);
+                memory.SetResolution(Resolution(page.HorizontalResolution), Resolution(page.VerticalResolution));
             }
         }
 

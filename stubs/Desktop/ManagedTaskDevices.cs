@@ -107,16 +107,14 @@ namespace TELSALIA.Logic.TaskWrapper
                 Bitmap original = LoadPage(originals[originalIndex % originals.Count], 0);
                 try
                 {
-                    double imageDpi = original.HorizontalResolution > 0 ? original.HorizontalResolution : PhysicalDpi;
+                    double imageDpi = Resolution(original.HorizontalResolution);
                     int dpi = options.Dpi > 0 ? options.Dpi : (int)imageDpi;
                     double factor = dpi / imageDpi;
-                    var area = new Rectangle(
-                        (int)(options.xOffset / factor),
-                        (int)(options.yOffset / factor),
-                        options.width > 0 ? (int)Math.Ceiling(options.width / factor) : original.Width,
-                        options.length > 0 ? (int)Math.Ceiling(options.length / factor) : original.Height);
-                    area.Intersect(new Rectangle(0, 0, original.Width, original.Height));
-                    if (area.Width <= 0 || area.Height <= 0)
+                    // The requested area in pixels of the original, cut at its edges.
+                    double x = options.xOffset / factor, y = options.yOffset / factor;
+                    double width = Math.Min(options.width > 0 ? options.width / factor : original.Width, original.Width - x);
+                    double height = Math.Min(options.length > 0 ? options.length / factor : original.Height, original.Height - y);
+                    if (width <= 0 || height <= 0)
                     {
                         result = Error(EngineError.InvalidValue);
                         return null;
@@ -130,11 +128,8 @@ namespace TELSALIA.Logic.TaskWrapper
                         }
                         Thread.Sleep(StripeMilliseconds);
                     }
-                    Bitmap page;
-                    using (Bitmap cropped = Crop(original, area))
-                    {
-                        page = Resize(cropped, factor, factor);
-                    }
+                    Bitmap page = Render(original, new RectangleF((float)x, (float)y, (float)width, (float)height),
+                        Math.Max(1, (int)Math.Round(width * factor)), Math.Max(1, (int)Math.Round(height * factor)));
                     page.SetResolution(dpi, dpi);
                     ApplyColorDepth(page, options.colorDepth, 128);
                     result = GalretiaResult.OK;
@@ -359,7 +354,13 @@ namespace TELSALIA.Logic.TaskWrapper
             List<string> printers = Printers;
             name.Hardcoded = printers.Cast<object>().ToList();
             name.Localized = printers;
+            // Mode and driver lists run parallel to the printer list.
+            foreach (string list in new[] { "PrinterMode", "DriverNames" })
+            {
+                properties[PrinterPrefix + list].Localized = null;
+            }
             properties[PrinterPrefix + "PrinterMode"].Hardcoded = printers.Select(x => (object)2).ToList();
+            properties[PrinterPrefix + "DriverNames"].Hardcoded = printers.Select(x => (object)"Image File Writer").ToList();
             if (!printers.Contains(name.Value as string))
             {
                 name.Value = printers[0];
@@ -379,10 +380,10 @@ namespace TELSALIA.Logic.TaskWrapper
 
             Choice("PrinterName", "");
             Choice("PrinterMode", "");
+            Choice("DriverNames", "Image File Writer");
             RefreshPrinterList();
             properties[PrinterPrefix + "PrinterName"].Default = properties[PrinterPrefix + "PrinterName"].Value;
             Value("DriverName", PropertyType.STRING, "Image File Writer", false);
-            Choice("DriverNames", "Image File Writer", "Image File Writer");
             Value("DriverType", PropertyType.STRING, "Image File Driver");
             Value("DEVMODE", PropertyType.STRING, "");
             Value("COPIES", PropertyType.INT, 1);

@@ -78,7 +78,7 @@ namespace TELSALIA.Logic.TaskWrapper
         private static Bitmap ToRgb(Image image)
         {
             var bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb);
-            bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            bitmap.SetResolution(Resolution(image.HorizontalResolution), Resolution(image.VerticalResolution));
             using (Graphics g = Graphics.FromImage(bitmap))
             {
                 g.DrawImage(image, 0, 0, image.Width, image.Height);
@@ -190,14 +190,25 @@ namespace TELSALIA.Logic.TaskWrapper
 
         #region Pixels
 
-        private static Bitmap Crop(Bitmap source, Rectangle area)
+        /// <summary>
+        /// Draws the area of the source into a new colour page of the given pixel size.
+        /// </summary>
+        private static Bitmap Render(Bitmap source, RectangleF area, int width, int height)
         {
-            var page = new Bitmap(area.Width, area.Height, PixelFormat.Format24bppRgb);
-            page.SetResolution(source.HorizontalResolution, source.VerticalResolution);
+            var page = new Bitmap(width, height, PixelFormat.Format24bppRgb);
             using (Graphics g = Graphics.FromImage(page))
             {
-                g.DrawImage(source, new Rectangle(0, 0, area.Width, area.Height), area, GraphicsUnit.Pixel);
+                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                g.PixelOffsetMode = PixelOffsetMode.HighQuality;
+                g.DrawImage(source, new RectangleF(0, 0, width, height), area, GraphicsUnit.Pixel);
             }
+            return page;
+        }
+
+        private static Bitmap Crop(Bitmap source, Rectangle area)
+        {
+            Bitmap page = Render(source, area, area.Width, area.Height);
+            page.SetResolution(Resolution(source.HorizontalResolution), Resolution(source.VerticalResolution));
             return page;
         }
 
@@ -208,15 +219,17 @@ namespace TELSALIA.Logic.TaskWrapper
         {
             int width = Math.Max(1, (int)Math.Round(source.Width * factorX));
             int height = Math.Max(1, (int)Math.Round(source.Height * factorY));
-            var page = new Bitmap(width, height, PixelFormat.Format24bppRgb);
-            page.SetResolution((float)(source.HorizontalResolution * factorX), (float)(source.VerticalResolution * factorY));
-            using (Graphics g = Graphics.FromImage(page))
-            {
-                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                g.PixelOffsetMode = PixelOffsetMode.HighQuality;
-                g.DrawImage(source, 0, 0, width, height);
-            }
+            Bitmap page = Render(source, new RectangleF(0, 0, source.Width, source.Height), width, height);
+            page.SetResolution((float)(Resolution(source.HorizontalResolution) * factorX), (float)(Resolution(source.VerticalResolution) * factorY));
             return page;
+        }
+
+        /// <summary>
+        /// Images that record no resolution count as 96 dpi.
+        /// </summary>
+        private static float Resolution(float recorded)
+        {
+            return recorded > 0 ? recorded : 96;
         }
 
         private static byte[] Pixels(Bitmap image, out int stride)
@@ -281,7 +294,7 @@ namespace TELSALIA.Logic.TaskWrapper
         private static Bitmap ApplyFilters(Bitmap page, FilterCollectionOptions filters)
         {
             var result = new Bitmap(page);
-            result.SetResolution(page.HorizontalResolution, page.VerticalResolution);
+            result.SetResolution(Resolution(page.HorizontalResolution), Resolution(page.VerticalResolution));
             FilterScaleOptions scale = filters.scaleOptions;
             if (scale.factorX > 0 && scale.factorY > 0 && (Math.Abs(scale.factorX - 1) > 1e-6 || Math.Abs(scale.factorY - 1) > 1e-6))
             {
@@ -311,7 +324,7 @@ namespace TELSALIA.Logic.TaskWrapper
 
         #region Writing
 
-        private GalretiaResult WriteFile(AutoWriterOptions options, Bitmap page, bool multipage)
+        private GalretiaResult WriteFile(AutoWriterOptions options, Bitmap page, bool append)
         {
             string path = options.baseOptions.outputPath;
             if (string.IsNullOrEmpty(path))
@@ -326,7 +339,7 @@ namespace TELSALIA.Logic.TaskWrapper
                 {
                     case FileFormatType.FILETYPE_TIFF:
                     case FileFormatType.Tiff6Ifd:
-                        WriteTiff(path, page, options.tifOptions.compression, multipage && System.IO.File.Exists(path));
+                        WriteTiff(path, page, options.tifOptions.compression, append && System.IO.File.Exists(path));
                         break;
                     case FileFormatType.FILETYPE_JPEG:
                         WriteJpeg(path, page, options.jpgOptions.quality);
@@ -357,12 +370,22 @@ namespace TELSALIA.Logic.TaskWrapper
         }
 
         /// <summary>
-        /// Appending rewrites the file with its earlier pages first.
+        /// Appending rewrites the file with its earlier pages first. A page alone goes through
+        /// System.Drawing; several pages are written as one uncompressed RGB TIFF with an IFD a
+        /// page, as the Mono imaging library cannot add frames.
         /// </summary>
         private static void WriteTiff(string path, Bitmap page, TiffCompressionType compression, bool append)
         {
+            if (!append)
+            {
+                var parameters = new EncoderParameters(1);
+                parameters.Param[0] = new EncoderParameter(Encoder.Compression,
+                    (long)(compression == TiffCompressionType.Uncompressed ? EncoderValue.CompressionNone : EncoderValue.CompressionLZW));
+                page.Save(path, Codec(ImageFormat.Tiff), parameters);
+                return;
+            }
             var pages = new List<Bitmap>();
-            if (append)
+            try
             {
                 using (var stream = new MemoryStream(System.IO.File.ReadAllBytes(path)))
                 using (var existing = Image.FromStream(stream))
@@ -374,31 +397,68 @@ namespace TELSALIA.Logic.TaskWrapper
                         pages.Add(ToRgb(existing));
                     }
                 }
-            }
-            pages.Add(page);
-            EncoderValue value = compression == TiffCompressionType.Uncompressed ? EncoderValue.CompressionNone : EncoderValue.CompressionLZW;
-            try
-            {
-                var parameters = new EncoderParameters(2);
-                parameters.Param[0] = new EncoderParameter(Encoder.Compression, (long)value);
-                parameters.Param[1] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.MultiFrame);
-                pages[0].Save(path, Codec(ImageFormat.Tiff), parameters);
-                var next = new EncoderParameters(1);
-                next.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.FrameDimensionPage);
-                foreach (Bitmap more in pages.Skip(1))
-                {
-                    pages[0].SaveAdd(more, next);
-                }
-                if (pages.Count > 1)
-                {
-                    var flush = new EncoderParameters(1);
-                    flush.Param[0] = new EncoderParameter(Encoder.SaveFlag, (long)EncoderValue.Flush);
-                    pages[0].SaveAdd(flush);
-                }
+                pages.Add(new Bitmap(page));
+                WriteRgbTiff(path, pages, Resolution(page.HorizontalResolution));
             }
             finally
             {
-                pages.Take(pages.Count - 1).ToList().ForEach(x => x.Dispose());
+                pages.ForEach(x => x.Dispose());
+            }
+        }
+
+        private static void WriteRgbTiff(string path, List<Bitmap> pages, float dpi)
+        {
+            using (var writer = new BinaryWriter(System.IO.File.Create(path)))
+            {
+                writer.Write(new byte[] { (byte)'I', (byte)'I', 42, 0 });
+                long nextIfdPointer = writer.BaseStream.Position;
+                writer.Write(0u);
+                foreach (Bitmap page in pages)
+                {
+                    byte[] bgr = Pixels(page, out int stride);
+                    uint stripOffset = (uint)writer.BaseStream.Position;
+                    int rowBytes = page.Width * 3;
+                    var row = new byte[rowBytes];
+                    for (int y = 0; y < page.Height; y++)
+                    {
+                        for (int x = 0; x < rowBytes; x += 3)
+                        {
+                            row[x] = bgr[y * stride + x + 2];
+                            row[x + 1] = bgr[y * stride + x + 1];
+                            row[x + 2] = bgr[y * stride + x];
+                        }
+                        writer.Write(row);
+                    }
+                    uint extra = (uint)writer.BaseStream.Position;
+                    writer.Write(new ushort[] { 8, 8, 8 }.SelectMany(BitConverter.GetBytes).ToArray());
+                    writer.Write((uint)Math.Round(dpi));
+                    writer.Write(1u);
+                    if (writer.BaseStream.Position % 2 == 1)
+                    {
+                        writer.Write((byte)0);
+                    }
+                    uint ifd = (uint)writer.BaseStream.Position;
+                    writer.BaseStream.Position = nextIfdPointer;
+                    writer.Write(ifd);
+                    writer.BaseStream.Position = ifd;
+                    var entries = new[]
+                    {
+                        (256, 4, 1u, (uint)page.Width), (257, 4, 1u, (uint)page.Height), (258, 3, 3u, extra),
+                        (259, 3, 1u, 1u), (262, 3, 1u, 2u), (273, 4, 1u, stripOffset), (277, 3, 1u, 3u),
+                        (278, 4, 1u, (uint)page.Height), (279, 4, 1u, (uint)(rowBytes * page.Height)),
+                        (282, 5, 1u, extra + 6), (283, 5, 1u, extra + 6), (296, 3, 1u, 2u)
+                    };
+                    writer.Write((ushort)entries.Length);
+                    foreach (var (tag, type, count, value) in entries)
+                    {
+                        writer.Write((ushort)tag);
+                        writer.Write((ushort)type);
+                        writer.Write(count);
+                        writer.Write(value);
+                    }
+                    nextIfdPointer = writer.BaseStream.Position;
+                    writer.Write(0u);
+                }
             }
         }
 
@@ -483,12 +543,17 @@ namespace TELSALIA.Logic.TaskWrapper
         #region Detections
 
         /// <summary>
-        /// Runs a detection on the page the options read (usually an area of the memory image).
+        /// Runs a detection on the page the options read; for a scan that is the scanned image
+        /// held in memory (the area the options name).
         /// </summary>
         private Task<Tuple<GalretiaResult, T>> Detect<T>(TransferOptions options, Func<Bitmap, T> detect)
         {
             return Task.Run(() =>
             {
+                if (IsScannerSource(options) && memory != null)
+                {
+                    options.sourceOptions.source = TransferSourceType.Memory;
+                }
                 GalretiaResult result;
                 List<Bitmap> pages = ReadSource(options, cancelSource.Token, out result);
                 if (result != GalretiaResult.OK)

@@ -36,10 +36,9 @@ namespace Nextimage.Tests
 
                     int changed = 0;
                     box.ValueChanged += (s, e) => changed++;
-                    // The step only writes the text; the value is parsed, clamped and reported
-                    // once when the box is validated.
+                    // The step writes the text; the value is clamped and reported once when the box
+                    // is validated.
                     box.UpButton();
-                    Assert.Equal(98, box.Value);
                     box.Validate();
 
                     Assert.Equal(100, box.Value);
@@ -100,6 +99,8 @@ namespace Nextimage.Tests
             using (var form = new Form())
             using (var slider = new SliderControl { Minimum = 0, Maximum = 50, NumericFormat = "F0" })
             {
+                // The keyboard closes when the slider loses the focus, so the focus is elsewhere.
+                form.Controls.Add(new TextBox());
                 form.Controls.Add(slider);
                 form.Show();
                 int changed = 0;

@@ -8,6 +8,7 @@ using System.Threading;
 using TELSALIA.Logic.IO.Cloud.BelmetorCloud;
 using TELSALIA.Logic.IO.Cloud.UploadQueue;
 using TELSALIA.Logic.IO.FileSystem;
+using TELSALIA.Logic.IO.FileSystem.Browse;
 using TELSALIA.Logic.OS;
 using TELSALIA.Logic.OS.Setup;
 using Xunit;
@@ -82,6 +83,45 @@ namespace Nextimage.Tests
 
             Assert.Equal(broken, StoredConnections.Instance.Filename);
             Assert.Equal(new[] { @"\\nas\in" }, StoredConnections.Instance.Permanent);
+        }
+
+        [Fact]
+        public void Browse_LocalFolderListsSubfoldersThenMatchingFiles()
+        {
+            string folder = NewFolder();
+            Directory.CreateDirectory(Path.Combine(folder, "b"));
+            Directory.CreateDirectory(Path.Combine(folder, "a"));
+            File.WriteAllText(Path.Combine(folder, "scan.TIF"), "");
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "");
+            var root = new RootNode(new BrowseSetup { ShowNetworkDrives = false, ExtensionFilter = "*.tif;*.pdf" });
+            root.Update(-1).RunSynchronously();
+
+            // From the drive that holds the folder, down one folder level at a time.
+            BrowseNode node = root.LocalNode;
+            node.Update(-1).RunSynchronously();
+            node = node.Children.Where(x => folder.StartsWith(x.FullPath)).OrderBy(x => x.FullPath.Length).Last();
+            foreach (string name in folder.Substring(node.FullPath.Length).Split(Path.DirectorySeparatorChar).Where(x => x != ""))
+            {
+                Assert.Equal(FileSystemResult.OK, Update(node));
+                node = node.Children.Single(x => x.Name == name);
+            }
+
+            Assert.Equal(FileSystemResult.OK, Update(node));
+            Assert.Equal(new[] { "a", "b", "scan.TIF" }, node.Children.Select(x => x.Name));
+            Assert.IsType<FileNode>(node.Children[2]);
+        }
+
+        private static FileSystemResult Update(BrowseNode node)
+        {
+            var update = node.Update(-1);
+            update.RunSynchronously();
+            return update.Result;
+        }
+
+        [Fact]
+        public void DriveNode_TheTempFolderIsNoRemovableDrive()
+        {
+            Assert.False(DriveNode.IsRemovableDrive(new DriveInfo(Path.GetPathRoot(Path.GetTempPath()))));
         }
 
         // ---- 014 cloud tool and upload queue

@@ -122,7 +122,7 @@ namespace IxnoRel.Settings.Group
                     Length.SetDefault(setup.ScannerInterface.MaxWidth);
                     Width.SetDefault(setup.ScannerInterface.MaxWidth);
 
-                    SizeMethod.SetDefault(SizeMethodType.MANUAL);
+                    SizeMethod.SetDefault(SizeMethodType.FIXEDSIZE);
                     break;
                 case ModeType.File:
                     XOffset.SetDefault(0);

@@ -1221,12 +1221,12 @@ namespace IxnoRel.Settings.Group
 			}
 			else
 			{
-				if (this.scannerInterface.ColorSpace == (int)TELSALIA.Logic.TaskWrapper.Scanner.ColorSpaceType.Grayscale)
+				if (this.scannerInterface.ColorSpace == (int)TELSALIA.Logic.TaskWrapper.Filter.CscColorSpaceType.Device)
 					Gamma.SetDefault(1.0);
 				else
 					Gamma.SetDefault(2.2);
 
-				if (this.scannerInterface.ColorSpace == (int)TELSALIA.Logic.TaskWrapper.Scanner.ColorSpaceType.Grayscale)
+				if (this.scannerInterface.ColorSpace == (int)TELSALIA.Logic.TaskWrapper.Filter.CscColorSpaceType.Device)
 					WhitePoint.SetDefault(214);
 				else
 					WhitePoint.SetDefault(232);

@@ -568,7 +568,7 @@ namespace IxnoRel.Settings.Preset
                     // Change input path for special ME devices
                     if (SystemOptions.IsEmbeddedEdition)
                     {
-                        int OutputRootID = (int) PARAMETER_ID.DESTINATION_OUTPUT_ROOT_FOLDER;
+                        int OutputRootID = (int) PARAMETER_ID.DEST_FILEFOLDER;
                         if (presetIdValueDict.ContainsKey(OutputRootID))
                         {
                             // A Dictionary of values is being used to track what ID and what value has changed.

@@ -38,7 +38,7 @@ namespace IxnoRel.Settings.Preset
                     }
                     else
                     {
-                        smAfterIn = SizeMethodType.MANUAL;
+                        smAfterIn = SizeMethodType.FIXEDSIZE;
                         correct = false;
                     }
                 }
@@ -279,7 +279,7 @@ namespace IxnoRel.Settings.Preset
                         };
                         break;
                     }
-                case SizeMethodType.MANUAL:
+                case SizeMethodType.FIXEDSIZE:
                     {
                         var l = LoadAndCorrectL(profile, presetIdValueDict);
                         var y = LoadAndCorrectY(profile, presetIdValueDict);
@@ -369,7 +369,7 @@ namespace IxnoRel.Settings.Preset
                         return true;
                     };
                     break;
-                case SizeMethodType.MANUAL:
+                case SizeMethodType.FIXEDSIZE:
                     smInOut.UndoCmdHandler += () =>
                     {
                         var enabled = HistoryActionManager.Instance.HistoryEnabled;

@@ -185,7 +185,7 @@ namespace IxnoRel.StateMachine.Multipage
             options.targetOptions.target = TransferTargetType.File1File;
             options.targetOptions.file1.baseOptions.outputPath = outputFile;
             options.targetOptions.file1.fileFormat = FileFormatType.FILETYPE_TIFF;
-            options.targetOptions.file1.tifOptions.compression = TiffCompressionType.Uncompressed;
+            options.targetOptions.file1.tifOptions.compression = TELSALIA.Logic.TaskWrapper.File.TiffCompressionType.Uncompressed;
 
             options.sourceOptions.source = TransferSourceType.File;
             options.sourceOptions.fileOptions.pathOptions.inputPath = readerInterface.CurrentFile;

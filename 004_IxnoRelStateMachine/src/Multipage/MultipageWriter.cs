@@ -6,7 +6,7 @@ using Galretia.Errors;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using IxnoRel.Settings.Preset;
-using TELSALIA.Logic.IO;
+using FileSystem = TELSALIA.Logic.IO.FileSystem;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 
 namespace IxnoRel.StateMachine.Multipage

@@ -468,7 +468,7 @@ namespace IxnoRel.StateMachine.State
 			// This assumes SaveFileNames has at least one entry, and for book output at least two
 			// entries.
 			options.targetOptions.file1.baseOptions.outputPath = so.DestinationSettings.SaveFileNames[0];
-			options.targetOptions.file1.tifOptions.compression = TiffCompressionType.LZW;
+			options.targetOptions.file1.tifOptions.compression = TELSALIA.Logic.TaskWrapper.File.TiffCompressionType.LZW;
 
 			if (so.ShouldOutputBook)
 			{
@@ -476,7 +476,7 @@ namespace IxnoRel.StateMachine.State
 				options.targetOptions.twoFiles = true;            
 				options.targetOptions.file2.fileFormat = FileFormatType.Tiff6Ifd;
 				options.targetOptions.file2.baseOptions.outputPath = so.DestinationSettings.SaveFileNames[1];
-				options.targetOptions.file2.tifOptions.compression = TiffCompressionType.LZW;
+				options.targetOptions.file2.tifOptions.compression = TELSALIA.Logic.TaskWrapper.File.TiffCompressionType.LZW;
 			}
 
 			// Remote setup is applied here as well so that remote options override the set's file

@@ -688,7 +688,7 @@ namespace IxnoRel.StateMachine.State
 
             options.targetOptions.file1.fileFormat = FileFormatType.FILETYPE_TIFF;
             options.targetOptions.file1.baseOptions.outputPath = so.DestinationSettings.SaveFileNames[0];
-            options.targetOptions.file1.tifOptions.compression = TiffCompressionType.LZW;
+            options.targetOptions.file1.tifOptions.compression = TELSALIA.Logic.TaskWrapper.File.TiffCompressionType.LZW;
 
             if (!so.ExportNeeded)
                 go.RemoteHandler.ApplyRemoteSetup(ref options);

@@ -6,7 +6,6 @@ using IxroRo;
 using IxnoRel.Primitives.History;
 using IxnoRel.Settings;
 using IxnoRel.StateMachine;
-using IxnoRel.StateMachine.Events;
 using Galretia.SetupPanel.Dialogs;
 using Galretia.SetupPanel.Properties;
 

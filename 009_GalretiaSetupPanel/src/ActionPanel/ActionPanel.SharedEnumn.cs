@@ -14,5 +14,10 @@ namespace Galretia.SetupPanel.ActionPanel
         Scan2Free,
         Scan2FreeTwain,
         File,
+        Editor,
+        TwainApp,
+        ExternalDevice,
+        ImportFiles,
+        ViewerOnly,
     }
 }

@@ -110,7 +110,7 @@ namespace Galretia.SetupPanel.ActionPanel
                 case nameof(ViewModel.PreviewMode) + "." + nameof(NotifyingProperty<bool>.Enabled):
                     // Preview is kept disabled in Scan2Printer while SetMode is on, whatever
                     // PreviewMode.IsEnabled says.
-                    bool previewEnabled = ViewModel.PreviewMode.IsEnabled && !(ViewModel.ActionPanelHandler.ActionMode.Value == ActionMode.Scan2Printer && ViewModel.SetMode.Value);
+                    bool previewEnabled = ViewModel.PreviewMode.IsEnabled && !(ViewModel.ActionPanelHandler.ActionMode.Value == ActionModes.Scan2Printer && ViewModel.SetMode.Value);
                     previewButton.Enabled = previewEnabled;
                     previewLabel.Enabled = previewEnabled;
                     break;
@@ -144,8 +144,8 @@ namespace Galretia.SetupPanel.ActionPanel
                     // In Scan2Printer and Scan2Mail, the preview button's background shows the
                     // active colour when either set or preview mode is on. Its IsActiveState still
                     // follows only PreviewMode.
-                    if (ViewModel.ActionPanelHandler.ActionMode.Value == ActionMode.Scan2Printer || 
-                        ViewModel.ActionPanelHandler.ActionMode.Value == ActionMode.Scan2Mail)
+                    if (ViewModel.ActionPanelHandler.ActionMode.Value == ActionModes.Scan2Printer || 
+                        ViewModel.ActionPanelHandler.ActionMode.Value == ActionModes.Scan2Mail)
                     {
                         backColor = GalretiaColors.GetBackColor(isBatching || ViewModel.PreviewMode.Value);
                         previewButton.BackColor = backColor;
@@ -194,10 +194,10 @@ namespace Galretia.SetupPanel.ActionPanel
         /// </summary>
         private void UpdateActionMode()
         {
-            ActionMode actionmMode = ViewModel.ActionPanelHandler.ActionMode.Value;
+            ActionModes actionmMode = ViewModel.ActionPanelHandler.ActionMode.Value;
             // Rows and the book or batch image are set before the per-button states below.
             UpdateBookOrBatchRow();
-            if (actionmMode == ActionMode.Scan2Printer)
+            if (actionmMode == ActionModes.Scan2Printer)
             {
                 // The same button shows the set icon for Scan2Printer and the multipage icon for
                 // every other target.
@@ -231,12 +231,12 @@ namespace Galretia.SetupPanel.ActionPanel
 
             NotifyingProperty<bool> multipageMode = ViewModel.SetMode;
             // The set button is never shown for Scan2Twain, even when SetMode is visible.
-            setButton.Visible = multipageMode.IsVisible && actionmMode != ActionMode.Scan2Twain;
+            setButton.Visible = multipageMode.IsVisible && actionmMode != ActionModes.Scan2Twain;
             setLabel.Visible = multipageMode.IsVisible && setLabel.Right < Width;
             setButton.Enabled = multipageMode.IsEnabled;
             setLabel.Enabled = multipageMode.IsEnabled;
             setButton.IsActiveState = multipageMode.Value;
-            if (actionmMode == ActionMode.Scan2Printer)
+            if (actionmMode == ActionModes.Scan2Printer)
             {
                 toolTip.SetToolTip(setLabel, Resources.ActionStateSetToolTip);
                 toolTip.SetToolTip(setButton, Resources.ActionStateSetToolTip);

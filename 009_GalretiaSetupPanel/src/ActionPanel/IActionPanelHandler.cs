@@ -9,7 +9,7 @@ namespace Galretia.SetupPanel.ActionPanel
     /// </summary>
     public interface IActionPanelHandler : INotifyPropertyChanged
     {
-        ManualNotifyingProperty<ActionMode> ActionMode { get; set; }
+        ManualNotifyingProperty<ActionModes> ActionMode { get; set; }
         NotifyingProperty<bool> BatchMode { get; set; }
         NotifyingProperty<bool> BookMode { get; set; }
         NotifyingProperty<bool> PreviewMode { get; set; }

@@ -381,7 +381,7 @@ namespace Galretia.SetupPanel.Dialogs
 			this.LabelText = new System.Windows.Forms.Label();
 			this.updateTimer = new System.Windows.Forms.Timer(this.components);
 			this.splashProgressPanel = new IxroRo.Progress.SplashProgressPanel();
-			this.logoControl = new Galretia.SetupPanel.Dialogs.LogoControl();
+			this.logoControl = new Galretia.SetupPanel.LogoControl();
 			this.SuspendLayout();
 			// 
 			// ButtonCancel

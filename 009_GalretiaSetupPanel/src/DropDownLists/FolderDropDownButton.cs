@@ -6,7 +6,6 @@ namespace Galretia.SetupPanel.DropDownLists
     using System.Windows.Forms;
 
     using IxroRo;
-    using Galretia.SetupPanel.DropDownButtons;
     using Galretia.SetupPanel.Dialogs;
     using Galretia.SetupPanel.Properties;
 

@@ -153,7 +153,7 @@ namespace Galretia.SetupPanel.SubPanels
         {
             Unit = new NotifyingMenu<unitType>("Unit")
             {
-                Entries = new List<Tuple<Logic.Primitives.unitType, string>>
+                Entries = new List<Tuple<unitType, string>>
                 {
                     new Tuple<unitType, string>(unitType.mm, unitType.mm.Text()),
                     new Tuple<unitType, string>(unitType.inch, unitType.inch.Text()),

@@ -4,17 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using IxroRo;
-using Galretia.Features;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ColorManagement;
 using IxnoRel.TaskEngine.ExtensionMethods;
-using Galretia.Primitives;
-using Galretia.Settings;
 using Galretia.SetupPanel.Dialogs;
 using Galretia.SetupPanel.Properties;
 using Galretia.SetupPanel.WizardOutputICC.Pages;
 using GalretiaLog;
-using JetBrains.Annotations;
+using Galretia.SetupPanel.Annotations;
 using MessageBox = IxroRo.MessageBox.MessageBox;
 
 namespace Galretia.SetupPanel.WizardOutputICC

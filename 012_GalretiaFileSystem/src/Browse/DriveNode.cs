@@ -125,6 +125,13 @@ namespace TELSALIA.Logic.IO.FileSystem.Browse {
                 return result;
             }
 
+            // Outside Windows there is no WMI to ask; the drive then counts as not external, as a
+            // letter that WMI does not find.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) {
+                IsExternalDriveDictionary[letter] = false;
+                return false;
+            }
+
             // WMI walks disk, then partition, then logical disk to find which physical disk holds
             // this letter.
             ManagementObjectCollection mbsList = new ManagementObjectSearcher("select DeviceID, MediaType,InterfaceType from Win32_DiskDrive").Get();

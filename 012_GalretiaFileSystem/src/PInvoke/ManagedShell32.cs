@@ -17,7 +17,11 @@ namespace TELSALIA.Logic.IO.FileSystem.PInvoke
                     Shell32.SHELLFLAGSTATE state;
                     // The mask of 1 requests only ShowAllObjects, so the other flags are not
                     // filled in.
-                    Shell32.SHGetSettings(out state, 1);
+                    // Outside Windows there is no shell to ask; no flag is set then.
+                    if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
+                        Shell32.SHGetSettings(out state, 1);
+                    else
+                        state = 0;
                     shellState = state;
                 }
                 return shellState.Value;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
@@ -8,12 +9,12 @@ using IxnoRel.Primitives;
 using IxnoRel.Settings;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine;
 using Galretia.SetupPanel;
 using Galretia.SetupPanel.ActionPanel;
-using Galretia.SetupPanel.Annotations;
+using Nextimage.Annotations;
 using Nextimage.Helpers;
 
 namespace Nextimage
@@ -23,19 +24,20 @@ namespace Nextimage
     /// GUI state machine, the engine state and the saved preferences. The mode properties relay
     /// their change events through this object.
     /// </summary>
-    public class ActionPanelHandler : IActionPanelHandler, INotifyPropertyChanged
+    public class ActionPanelHandler : IActionPanelHandler, INotifyPropertyChanged, IDisposable
     {
         #region privatefields
 
         private Visible activeTab;
         private NotifyingProperty<bool> batchMode;
+        private NotifyingProperty<bool> bookMode;
         private NotifyingProperty<bool> previewMode;
         private NotifyingProperty<bool> setMode;
         private ManualNotifyingProperty<ActionModes> actionMode;
-        private NotifyingProperty<bool> multipageFile;
-        private CtxFileOperations fileOperations;
-        private CtxScanOperations scanOperations;
-        private CtxGeneralOperations generalOperations;
+        private NotifyingProperty<bool> multiPageFile;
+        private GalretiaFileOperations fileOperations;
+        private GalretiaScanOperations scanOperations;
+        private GalretiaGeneralOperations generalOperations;
 
         private bool isActionInProcess;
         private bool isEditing;
@@ -54,12 +56,12 @@ namespace Nextimage
 
         public ActionStateViewModel ActionStateViewModel { get; set; }
 
-        public NEXTImageForm MainForm { private get; set; }
+        public NextimageForm MainForm { private get; set; }
 
         /// <summary>Active tab (modes as single scan or copy).</summary>
         public Visible ActiveTab
         {
-            private get { return activeTab; }
+            get { return activeTab; }
             set
             {
                 // Returning on an unchanged tab skips GetActionMode, which reads MainForm.
@@ -100,6 +102,31 @@ namespace Nextimage
                 if (batchMode != null)
                 {
                     batchMode.PropertyChanged += OnForwardPropertyChanged;
+                }
+            }
+        }
+
+        /// <summary>Book mode (book scanning), kept in the BookMode preference.</summary>
+        public NotifyingProperty<bool> BookMode
+        {
+            get { return bookMode; }
+            set
+            {
+                if (Equals(bookMode, value))
+                {
+                    return;
+                }
+
+                if (bookMode != null)
+                {
+                    bookMode.PropertyChanged -= OnForwardPropertyChanged;
+                }
+
+                bookMode = value;
+
+                if (bookMode != null)
+                {
+                    bookMode.PropertyChanged += OnForwardPropertyChanged;
                 }
             }
         }
@@ -178,28 +205,28 @@ namespace Nextimage
         }
 
         /// <summary>Multipage File, according to file format and SetMode enabled.</summary>
-        public NotifyingProperty<bool> MultipageFile
+        public NotifyingProperty<bool> MultiPageFile
         {
-            get { return multipageFile; }
+            get { return multiPageFile; }
             set
             {
                 // Unlike the other mode setters, this one compares by reference with == rather
                 // than Equals. The subscribe and unsubscribe rules are the same.
-                if (multipageFile == value)
+                if (multiPageFile == value)
                 {
                     return;
                 }
 
-                if (multipageFile != null)
+                if (multiPageFile != null)
                 {
-                    multipageFile.PropertyChanged -= OnForwardPropertyChanged;
+                    multiPageFile.PropertyChanged -= OnForwardPropertyChanged;
                 }
 
-                multipageFile = value;
+                multiPageFile = value;
 
-                if (multipageFile != null)
+                if (multiPageFile != null)
                 {
-                    multipageFile.PropertyChanged += OnForwardPropertyChanged;
+                    multiPageFile.PropertyChanged += OnForwardPropertyChanged;
                 }
             }
         }
@@ -212,12 +239,13 @@ namespace Nextimage
             // The constructor assigns through the setters rather than the fields, so each property
             // is hooked to OnForwardPropertyChanged from the start.
             BatchMode = new NotifyingProperty<bool>(nameof(BatchMode));
+            BookMode = new NotifyingProperty<bool>(nameof(BookMode));
             PreviewMode = new NotifyingProperty<bool>(nameof(PreviewMode));
             SetMode = new NotifyingProperty<bool>(nameof(SetMode));
             // The mode starts as NoAction until a tab or an engine sets it. In NoAction every
             // Enable* method leaves its button disabled.
-            ActionMode = new ManualNotifyingProperty<ActionModes>(nameof(ActionMode)) { Value = ActionModes.NoAction };
-            MultipageFile = new NotifyingProperty<bool>(nameof(MultipageFile));
+            ActionMode = new ManualNotifyingProperty<ActionModes>(nameof(ActionMode)) { Value = ActionModes.UnknownMode };
+            MultiPageFile = new NotifyingProperty<bool>(nameof(MultiPageFile));
         }
 
         /// <summary>
@@ -237,13 +265,13 @@ namespace Nextimage
                 }
                 else
                 {
-                    return ActionModes.Twain;
+                    return ActionModes.Scan2Twain;
                 }
             }
 
             switch (tab)
             {
-                case Visible.Task1:
+                case Visible.Scan:
                     // DestinationSettings dereferences these operations objects. Before
                     // InitializeEngine has run, Task1 falls through to Scan instead of failing.
                     if (scanOperations != null && fileOperations != null)
@@ -251,25 +279,23 @@ namespace Nextimage
                         switch (DestinationSettings.FileDestination.Value)
                         {
                             case FileDestinationType.Email:
-                                return ActionModes.Mail;
+                                return ActionModes.Scan2Mail;
                             default:
-                                return ActionModes.Scan;
+                                return ActionModes.Scan2File;
                         }
                     }
 
                     break;
-                case Visible.Task2:
-                    return ActionModes.Copy;
-                case Visible.Task4:
-                    return ActionModes.File;
-                case Visible.Task3:
+                case Visible.Copy:
+                    return ActionModes.Scan2Printer;
+                case Visible.File:
                     return ActionModes.Editor;
                 default:
-                    return ActionModes.Scan;
+                    return ActionModes.Scan2File;
             }
 
             // This line is reached only from Task1 before the engine is initialised.
-            return ActionModes.Scan;
+            return ActionModes.Scan2File;
         }
 
         /// <summary>Start scanning action.</summary>
@@ -277,11 +303,11 @@ namespace Nextimage
         {
             switch (actionMode.Value)
             {
-                case ActionModes.Scan:
+                case ActionModes.Scan2File:
                     MainForm.StartScan();
                     break;
-                case ActionModes.Mail:
-                case ActionModes.Copy:
+                case ActionModes.Scan2Mail:
+                case ActionModes.Scan2Printer:
                     // Mail and Copy honour preview only when set mode is off. Twain and File
                     // honour preview regardless of set mode.
                     if (PreviewMode.Value && !SetMode.Value)
@@ -294,7 +320,7 @@ namespace Nextimage
                     }
 
                     break;
-                case ActionModes.Twain:
+                case ActionModes.Scan2Twain:
                 case ActionModes.File:
                     if (PreviewMode.Value)
                     {
@@ -319,10 +345,10 @@ namespace Nextimage
         }
 
         /// <summary>Cancel from single page singleton.</summary>
-        public event EventHandler<string> CancelSinglepage;
+        public event EventHandler<List<string>> CancelSinglePage;
 
         /// <summary>Cancel from multiple page singleton.</summary>
-        public event EventHandler CancelMultipage;
+        public event EventHandler CancelMultiPage;
 
         /// <summary>Cancel from set/copy.</summary>
         public event EventHandler CancelSetCopy;
@@ -350,7 +376,7 @@ namespace Nextimage
                 {
                     switch (ActiveTab)
                     {
-                        case Visible.Task1:
+                        case Visible.Scan:
                             // The order sets the precedence: the history view, then an open
                             // multipage document, then single-page editing.
                             if (isHistoryShown)
@@ -359,11 +385,11 @@ namespace Nextimage
                             }
                             else if (BusinessEngine.Instance.TaskEngine.IsDocumentOpen)
                             {
-                                CancelMultipage?.Invoke(this, null);
+                                CancelMultiPage?.Invoke(this, null);
                             }
                             else if (isEditing)
                             {
-                                CancelSinglepage?.Invoke(this, DestinationSettings.SaveFileName);
+                                CancelSinglePage?.Invoke(this, DestinationSettings.SaveFileNames);
                             }
                             else
                             {
@@ -371,7 +397,7 @@ namespace Nextimage
                             }
 
                             break;
-                        case Visible.Task2:
+                        case Visible.Copy:
                             if (BusinessEngine.Instance.SetHandler.IsOpen)
                             {
                                 CancelSetCopy?.Invoke(this, null);
@@ -398,9 +424,9 @@ namespace Nextimage
         {
             switch (ActionMode.Value)
             {
-                case ActionModes.Scan:
-                case ActionModes.Mail:
-                case ActionModes.Copy:
+                case ActionModes.Scan2File:
+                case ActionModes.Scan2Mail:
+                case ActionModes.Scan2Printer:
                 case ActionModes.Editor:
                     MainForm.Save();
                     break;
@@ -466,7 +492,7 @@ namespace Nextimage
             {
                 // Task3 reads the file-side destination settings. Every other tab reads the
                 // scan-side ones.
-                if (ActiveTab == Visible.Task3)
+                if (ActiveTab == Visible.File)
                 {
                     return fileOperations.DestinationSettings;
                 }
@@ -480,11 +506,11 @@ namespace Nextimage
         /// <summary>
         /// Initialize Engine handlers.
         /// </summary>
-        public void InitializeEngine(CtxGeneralOperations genOp, CtxFileOperations fileOp, CtxScanOperations scanOp)
+        public void InitializeEngine(BusinessEngine engine)
         {
-            fileOperations = fileOp;
-            scanOperations = scanOp;
-            generalOperations = genOp;
+            fileOperations = engine.FileOperations;
+            scanOperations = engine.ScanOperations;
+            generalOperations = engine.GeneralOperations;
 
             {
                 var observable = generalOperations.PreferenceSettings;
@@ -528,17 +554,20 @@ namespace Nextimage
         {
             switch (e.ID)
             {
-                case PREFERENCE_ID.BatchMode:
+                case PARAMETER_ID.PREF_BATCH_ACTION_MODE:
                     // Setting Value here raises PropertyChanged. OnForwardPropertyChanged then
                     // writes the same value back to the preference and, for batch mode, to
                     // MainForm.
                     BatchMode.Value = generalOperations.PreferenceSettings.BatchMode.Value;
                     break;
-                case PREFERENCE_ID.PreviewMode:
+                case PARAMETER_ID.PREF_PREVIEW_ACTION_MODE:
                     PreviewMode.Value = generalOperations.PreferenceSettings.PreviewMode.Value;
                     break;
-                case PREFERENCE_ID.MultipageOrSetMode:
+                case PARAMETER_ID.PREF_SET_ACTION_MODE:
                     SetMode.Value = generalOperations.PreferenceSettings.MultipageOrSetMode.Value;
+                    break;
+                case PARAMETER_ID.PREF_BOOK_ACTION_MODE:
+                    BookMode.Value = generalOperations.PreferenceSettings.BookMode.Value;
                     break;
             }
         }
@@ -550,7 +579,7 @@ namespace Nextimage
         {
             switch (e.ID)
             {
-                case SCANNER_ID.TypeSelected:
+                case PARAMETER_ID.SCAN_SCANNER:
                     ActionPanelViewModel.MediaButtonSupport.Value = MediaButtonHandler.IsSoftwareMediaButtonAvailable;
 
                     // Batch mode is offered only for a real TWAIN scanner, never for the demo
@@ -571,19 +600,19 @@ namespace Nextimage
         {
             switch (e.ID)
             {
-                case DESTINATION_ID.FILE_DESTINATION:
+                case PARAMETER_ID.DEST_FILEDESTINATION:
                     // Task1 follows the destination only when TWAIN has not taken over.
                     // Destinations other than File and Email leave the mode unchanged.
-                    if (ActiveTab == Visible.Task1 && ActionMode.Value != ActionModes.Twain
+                    if (ActiveTab == Visible.Scan && ActionMode.Value != ActionModes.Scan2Twain
                         && BusinessEngine.Instance.ScanOperations != null)
                     {
                         switch (DestinationSettings.FileDestination.Value)
                         {
                             case FileDestinationType.File:
-                                ActionMode.Value = ActionModes.Scan;
+                                ActionMode.Value = ActionModes.Scan2File;
                                 break;
                             case FileDestinationType.Email:
-                                ActionMode.Value = ActionModes.Mail;
+                                ActionMode.Value = ActionModes.Scan2Mail;
                                 break;
                         }
 
@@ -593,26 +622,26 @@ namespace Nextimage
                     }
 
                     break;
-                case DESTINATION_ID.FILE_FORMAT:
-                    if (ActionMode.Value == ActionModes.Scan || ActionMode.Value == ActionModes.Mail)
+                case PARAMETER_ID.DEST_FILEFORMATTYPE_2016:
+                    if (ActionMode.Value == ActionModes.Scan2File || ActionMode.Value == ActionModes.Scan2Mail)
                     {
                         // Only PDF and TIFF count as multipage. For example, choosing JPEG makes
-                        // MultipageFile false, disables SetMode and forces it false. Through
+                        // MultiPageFile false, disables SetMode and forces it false. Through
                         // OnForwardPropertyChanged, that also writes false to the
                         // MultipageOrSetMode preference.
-                        MultipageFile.Value = DestinationSettings.FileFormat.Value == FormatType.PDF
+                        MultiPageFile.Value = DestinationSettings.FileFormat.Value == FormatType.PDF
                                               || DestinationSettings.FileFormat.Value == FormatType.TIFF;
                         var multipageOrSetMode = BusinessEngine.Instance.GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value;
-                        SetMode.IsEnabled = MultipageFile.Value;
+                        SetMode.IsEnabled = MultiPageFile.Value;
                         // Set mode returns to the saved preference only while the format allows
                         // it.
                         SetMode.Value = SetMode.IsEnabled && multipageOrSetMode;
                     }
 
                     // Copy and Editor track the multipage flag but leave SetMode as it is.
-                    if (ActionMode.Value == ActionModes.Copy || ActionMode.Value == ActionModes.Editor)
+                    if (ActionMode.Value == ActionModes.Scan2Printer || ActionMode.Value == ActionModes.Editor)
                     {
-                        MultipageFile.Value = DestinationSettings.FileFormat.Value == FormatType.PDF
+                        MultiPageFile.Value = DestinationSettings.FileFormat.Value == FormatType.PDF
                                               || DestinationSettings.FileFormat.Value == FormatType.TIFF;
                     }
 
@@ -666,6 +695,12 @@ namespace Nextimage
             return actionProcessed;
         }
 
+        /// <summary>Recomputes the buttons, keeping the last known export state.</summary>
+        public void EnableButtons()
+        {
+            EnableButtons(isExportingMultipageFile);
+        }
+
         public void EnableButtons(bool exportingMultipageFile)
         {
             // This value is cached because later Enable* calls and EnableOption2Mode read it.
@@ -715,22 +750,22 @@ namespace Nextimage
             var enable = false;
             switch (ActionMode.Value)
             {
-                case ActionModes.Scan:
+                case ActionModes.Scan2File:
                 case ActionModes.File:
-                case ActionModes.Mail:
+                case ActionModes.Scan2Mail:
                 case ActionModes.ExternalDevice:
                     // Start requires an editing or empty viewer, the main form's scan-button rule
                     // (ignoring export) and no history view.
                     enable = isEditingOrEmpty && MainForm.EnableScanAndMediaButtons(isEditingOrEmpty, false) && !isHistoryShown;
                     break;
-                case ActionModes.Copy:
+                case ActionModes.Scan2Printer:
                     enable = isEditingOrEmpty && MainForm.EnableScanAndMediaButtons(isEditingOrEmpty, false) && !isHistoryShown
                              && MainHelper.AllowCopyEditionFeatures;
                     break;
                 case ActionModes.Editor:
                     enable = isEditingOrEmpty;
                     break;
-                case ActionModes.Twain:
+                case ActionModes.Scan2Twain:
                 case ActionModes.TwainApp:
                     enable = isEditingOrEmpty && MainForm.EnableScanAndMediaButtons(isEditingOrEmpty, false) && !isHistoryShown
                              && !MainForm.UnattachedTwain;
@@ -756,21 +791,21 @@ namespace Nextimage
 
             switch (ActionMode.Value)
             {
-                case ActionModes.Scan:
+                case ActionModes.Scan2File:
                     // In Scan mode, Finish needs an open multipage document or the history view,
                     // and the viewer must be editing or empty.
                     enable = isEditingOrEmpty && (isMultipageFileOpen || isHistoryShown);
                     break;
-                case ActionModes.Mail:
+                case ActionModes.Scan2Mail:
                     // Because && binds tighter than ||, this reads as editing, or an empty viewer
                     // with an open multipage document.
                     enable = isEditing || isEmpty && isMultipageFileOpen;
                     break;
-                case ActionModes.Copy:
+                case ActionModes.Scan2Printer:
                     // This follows the same precedence, with an open set in place of the document.
                     enable = isEditing || isEmpty && isSetOpen;
                     break;
-                case ActionModes.Twain:
+                case ActionModes.Scan2Twain:
                 case ActionModes.TwainApp:
                     enable = isEditing && !MainForm.UnattachedTwain;
                     break;
@@ -794,14 +829,14 @@ namespace Nextimage
 
             switch (ActionMode.Value)
             {
-                case ActionModes.Scan:
+                case ActionModes.Scan2File:
                 case ActionModes.ExternalDevice:
                     enable = isEditing && !isHistoryShown;
                     break;
-                case ActionModes.Mail:
+                case ActionModes.Scan2Mail:
                     enable = isEditing && isPageOpen;
                     break;
-                case ActionModes.Copy:
+                case ActionModes.Scan2Printer:
                     enable = isEditing && isSetOpen;
                     break;
                 case ActionModes.Editor:
@@ -828,18 +863,18 @@ namespace Nextimage
 
             switch (ActionMode.Value)
             {
-                case ActionModes.Scan:
+                case ActionModes.Scan2File:
                     // Scan allows cancel whenever the viewer has content or a multipage document
                     // is open.
                     enable = !isEmpty || isMultipageFileOpen;
                     break;
-                case ActionModes.Mail:
+                case ActionModes.Scan2Mail:
                     enable = !isEditingOrEmpty || isMultipageFileOpen;
                     break;
-                case ActionModes.Copy:
+                case ActionModes.Scan2Printer:
                     enable = !isEditingOrEmpty || isSetOpen;
                     break;
-                case ActionModes.Twain:
+                case ActionModes.Scan2Twain:
                 case ActionModes.File:
                 case ActionModes.Editor:
                 case ActionModes.TwainApp:
@@ -887,7 +922,7 @@ namespace Nextimage
 
             switch (ActionMode.Value)
             {
-                case ActionModes.Twain:
+                case ActionModes.Scan2Twain:
                 case ActionModes.File:
                 case ActionModes.TwainApp:
                     enable = isEditingOrEmpty;
@@ -899,8 +934,8 @@ namespace Nextimage
                     }
 
                     break;
-                case ActionModes.Mail:
-                case ActionModes.Copy:
+                case ActionModes.Scan2Mail:
+                case ActionModes.Scan2Printer:
                     // Preview is offered for Mail and Copy only while set mode is off, which
                     // matches StartScan ignoring preview in set mode.
                     enable = isEditingOrEmpty && !setMode.Value;
@@ -927,14 +962,14 @@ namespace Nextimage
 
             switch (ActionMode.Value)
             {
-                case ActionModes.Scan:
-                case ActionModes.Mail:
+                case ActionModes.Scan2File:
+                case ActionModes.Scan2Mail:
                     // Set mode cannot be switched while a document is already open. It also needs
                     // a format that supports multiple pages.
                     enable = isEditingOrEmpty && !isMultipageFileOpen
                              && BusinessEngine.Instance.ScanOperations.DestinationSettings.FileFormat.Value.SupportsMultipage();
                     break;
-                case ActionModes.Copy:
+                case ActionModes.Scan2Printer:
                     // For Copy, set mode is locked once a set is open.
                     enable = isEditingOrEmpty && !isSetOpen;
                     break;
@@ -959,6 +994,9 @@ namespace Nextimage
                 case nameof(SetMode):
                     generalOperations.PreferenceSettings.MultipageOrSetMode.Value = SetMode.Value;
                     break;
+                case nameof(BookMode):
+                    generalOperations.PreferenceSettings.BookMode.Value = BookMode.Value;
+                    break;
             }
 
             // The event is re-raised under the same property name so that bindings on this handler
@@ -967,6 +1005,26 @@ namespace Nextimage
         }
 
         #endregion privatemethods
+
+        /// <summary>Stops listening to the engine's settings.</summary>
+        public void Dispose()
+        {
+            if (generalOperations != null)
+            {
+                generalOperations.PreferenceSettings.ParamChanged -= OnPreferenceSettingsParamChanged;
+            }
+
+            if (scanOperations != null)
+            {
+                scanOperations.ScannerSettings.ParamChanged -= OnScannerSettingsParamChanged;
+                scanOperations.DestinationSettings.ParamChanged -= OnDestinationParamChanged;
+            }
+
+            if (fileOperations != null)
+            {
+                fileOperations.DestinationSettings.ParamChanged -= OnDestinationParamChanged;
+            }
+        }
 
         #region INotifyPropertyChangedimplementation
 

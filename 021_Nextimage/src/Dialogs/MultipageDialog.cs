@@ -2,7 +2,6 @@ namespace Nextimage.Dialogs {
     using Galretia;
     using IxroRo;
     using IxnoRel.StateMachine.Multipage;
-    using Nextimage.Multipage;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.ComponentModel;
 using IxroRo;
+using ComboBox = System.Windows.Forms.ComboBox;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using IxnoRel.Settings.Preset;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using IxroRo;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace Nextimage.Dialogs
 {

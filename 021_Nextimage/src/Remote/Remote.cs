@@ -6,7 +6,7 @@ using IxroRo;
 using System.Windows.Forms;
 using CtxLog;
 using IxnoRel.Settings.Item;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using Galretia.SetupPanel.ActionPanel;
 using static IxnoRel.StateMachine.RemoteHandler;
 

@@ -1,4 +1,4 @@
-using Ctx.Errors;
+using Galretia.Errors;
 using TELSALIA.GUI.Viewer;
 using System;
 using System.Windows.Threading;

@@ -1,10 +1,9 @@
-using Ctx.Errors;
+using Galretia.Errors;
 using IxnoRel.Primitives;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using IxnoRel.StateMachine;
 using TELSALIA.GUI.Viewer;
-using TELSALIA.GUI.Viewer.ExtensionMethods;
 using Nextimage.Helpers;
 using System;
 using System.Drawing;

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxroRo;
-using Ctx.Encryption;
+using Galretia.Encryption;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.Mail;
 using IxnoRel.Settings.Group;

@@ -1,5 +1,5 @@
 using IxroRo;
-namespace NEXTImage.Dialogs
+namespace Nextimage.Dialogs
 {
     partial class ScanHistoryForm
     {

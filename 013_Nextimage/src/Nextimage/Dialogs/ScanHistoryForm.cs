@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using IxroRo;
 using IxnoRel.Features.ScanHistoryManagement;
 
-namespace NEXTImage.Dialogs {
+namespace Nextimage.Dialogs {
     public partial class ScanHistoryForm : Form {
         /// <summary>
         /// Page size always equals the number of row buttons, because InitializeButtons overwrites

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using IxnoRel.StateMachine;
 
-namespace NEXTImage.Dialogs
+namespace Nextimage.Dialogs
 {
     public partial class SelectScannerDialog : Form
     {

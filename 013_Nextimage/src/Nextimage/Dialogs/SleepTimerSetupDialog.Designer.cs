@@ -1,4 +1,4 @@
-namespace NEXTImage.Dialogs
+namespace Nextimage.Dialogs
 {
     partial class SleepTimerSetupDialog
     {

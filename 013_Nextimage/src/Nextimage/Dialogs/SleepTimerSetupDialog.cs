@@ -1,10 +1,9 @@
 using System;
 using System.Windows.Forms;
 using IxroRo;
-using Galretia.EmbeddedSetup;
 using IxnoRel.StateMachine;
 
-namespace NEXTImage.Dialogs
+namespace Nextimage.Dialogs
 {
     public partial class SleepTimerSetupDialog : Form
     {

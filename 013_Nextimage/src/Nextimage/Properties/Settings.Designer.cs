@@ -1,4 +1,4 @@
-namespace NEXTImage.Properties {
+namespace Nextimage.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

@@ -9,7 +9,7 @@ using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.Settings;
 using IxnoRel.TaskEngine;
 using IxnoRel.TaskEngine.ExtensionMethods;
-using IxnoRel.TaskEngine.Property.ScannerFamily;
+using static IxnoRel.TaskEngine.Property.ScannerFamily;
 using TELSALIA.Logic.IO.FileSystem;
 using TELSALIA.Logic.TaskWrapper.Scanner;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;

@@ -2,8 +2,7 @@ namespace Nextimage.Remote.Commands
 {
     using System.Threading.Tasks;
     using IxnoRel.StateMachine.ColorManagement;
-    using IxnoRel.Settings.TaskTab;
-    using IxnoRel.StateMachine.ColorManagement.Colorlink;
+    using static IxnoRel.Settings.TaskTab;
     using IxnoRel.TaskEngine;
     using IxnoRel.TaskEngine.Interfaces;
 
@@ -23,7 +22,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets a reference to the ColorManagement object.
         /// </summary>
-        public CtxColorManagement ColorManagement { get; set; }
+        public GalretiaColorManagement ColorManagement { get; set; }
 
         /// <summary>
         /// Gets or sets a reference to the CLC Wizard.

@@ -20,7 +20,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets a reference to the ColorManagement object.
         /// </summary>
-        public CtxColorManagement ColorManagement { get; set; }
+        public GalretiaColorManagement ColorManagement { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="DeleteCLCProfileCommand"/> class.

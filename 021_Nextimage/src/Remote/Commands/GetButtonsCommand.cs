@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using IxroRo;
-using IxroRo.AppMode;
+using static IxroRo.AppMode;
 using IxroRo.Interfaces;
 
 namespace Nextimage.Remote.Commands
@@ -142,9 +142,8 @@ namespace Nextimage.Remote.Commands
 
             var mb = IxroRo.MessageBox.MessageBox.ShownMessageBox;
 
-            // The message box supplies its own button description, so no caption joining is done
-            // here.
-            Result = mb.GetButtonsInfo();
+            // The message box's button captions, joined with commas as the other sources are.
+            Result = string.Join(",", mb.GetButtonsInfo());
            
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         

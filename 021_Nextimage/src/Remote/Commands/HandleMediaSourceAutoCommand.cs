@@ -1,7 +1,7 @@
 namespace Nextimage.Remote.Commands
 {
     using IxnoRel.Settings.Group;
-    using IxnoRel.Settings.TaskTab;
+    using static IxnoRel.Settings.TaskTab;
     using IxnoRel.StateMachine.ColorManagement;
     using IxnoRel.TaskEngine.Interfaces;
 
@@ -32,7 +32,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets a reference to the ColorManagement object.
         /// </summary>
-        public CtxColorManagement ColorManagement { get; set; }
+        public GalretiaColorManagement ColorManagement { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="HandleMediaSourceAutoCommand"/> class.

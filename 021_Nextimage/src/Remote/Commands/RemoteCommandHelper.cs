@@ -1,8 +1,7 @@
 using System.Windows.Forms;
-using IxnoRel.Settings.Configuration;
 using IxnoRel.StateMachine;
 using static IxnoRel.StateMachine.RemoteHandler;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 
 namespace Nextimage.Remote.Commands
 {

@@ -13,7 +13,7 @@ using IxnoRel.Primitives.InputOutputFormat;
 using IxnoRel.Settings.ExtensionMethods;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Preset;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine;
 using IxnoRel.TaskEngine.ExtensionMethods;

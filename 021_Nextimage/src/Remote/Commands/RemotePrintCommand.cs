@@ -1,5 +1,5 @@
 using System;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using Galretia.SetupPanel.ActionPanel;
 using INextimage.Pipes;

@@ -1,4 +1,4 @@
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using Galretia.SetupPanel.ActionPanel;
 using INextimage.Pipes;

@@ -2,8 +2,7 @@ namespace Nextimage.Remote.Commands
 {
     using IxnoRel.Settings.Group;
     using IxnoRel.StateMachine.ColorManagement;
-    using IxnoRel.Settings.TaskTab;
-    using IxnoRel.StateMachine.ColorManagement.Colorlink;
+    using static IxnoRel.Settings.TaskTab;
     using IxnoRel.TaskEngine.Interfaces;
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace Nextimage.Remote.Commands
     using IxroRo;
     using IxroRo.Helpers;
     using IxroRo.MessageBox;
-    using IxnoRel.Settings.TaskTab;
+    using static IxnoRel.Settings.TaskTab;
 
     /// <summary>
     /// Press a button on the shown MessageBox.

@@ -16,7 +16,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets a reference to the ColorManagement object.
         /// </summary>
-        public CtxColorManagement ColorManagement { get; set; }
+        public GalretiaColorManagement ColorManagement { get; set; }
 
         /// <summary>
         /// Gets or sets holds the printer settings used by the Print frame.

@@ -2,7 +2,7 @@ namespace Nextimage.Remote.Commands
 {
     using IxnoRel.Primitives;
     using IxnoRel.StateMachine;
-    using IxnoRel.Settings.TaskTab;
+    using static IxnoRel.Settings.TaskTab;
 
     /// <summary>
     /// Set the current Input size.

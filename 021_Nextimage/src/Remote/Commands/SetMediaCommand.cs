@@ -5,8 +5,7 @@ namespace Nextimage.Remote.Commands
     using System.Threading.Tasks;
     using IxnoRel.Settings.Group;
     using IxnoRel.StateMachine.ColorManagement;
-    using IxnoRel.Settings.TaskTab;
-    using IxnoRel.StateMachine.ColorManagement.Colorlink;
+    using static IxnoRel.Settings.TaskTab;
     using IxnoRel.TaskEngine.Interfaces;
 
     /// <summary>
@@ -17,7 +16,7 @@ namespace Nextimage.Remote.Commands
         /// <summary>
         /// Gets or sets a reference to the ColorManagement object.
         /// </summary>
-        public CtxColorManagement ColorManagement { get; set; }
+        public GalretiaColorManagement ColorManagement { get; set; }
 
         /// <summary>
         /// Gets or sets holds the printer settings used by the Print frame.

@@ -3,7 +3,7 @@ namespace Nextimage.Remote.Commands
     using System.Collections.Generic;
     using System.Threading;
     using IxnoRel.Settings.Group;
-    using IxnoRel.Settings.TaskTab;
+    using static IxnoRel.Settings.TaskTab;
 
     /// <summary>
     /// Set the current source selected in the Source control in task tab.

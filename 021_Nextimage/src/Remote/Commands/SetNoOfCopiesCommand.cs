@@ -1,7 +1,7 @@
 using IxroRo;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using INextimage.Pipes;
 
 namespace Nextimage.Remote.Commands

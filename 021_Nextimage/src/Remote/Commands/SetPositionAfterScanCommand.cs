@@ -1,6 +1,6 @@
 using System;
 using IxnoRel.Settings.Group;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.Settings.Item;
 using LanneVan;

@@ -1,6 +1,6 @@
 using IxroRo;
 using IxnoRel.Settings.Preset;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using INextimage.Pipes;
 using Nextimage.Properties;
 

@@ -1,6 +1,6 @@
 using IxroRo;
 using IxnoRel.Settings.Group;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using INextimage.Pipes;
 
 namespace Nextimage.Remote.Commands

@@ -1,5 +1,5 @@
 using IxroRo;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using INextimage.Pipes;
 

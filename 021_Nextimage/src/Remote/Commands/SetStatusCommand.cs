@@ -1,6 +1,6 @@
 using IxroRo;
 using IxroRo.Interfaces;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using INextimage.Pipes;
 
 namespace Nextimage.Remote.Commands

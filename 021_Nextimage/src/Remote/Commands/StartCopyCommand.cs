@@ -1,6 +1,6 @@
 using IxroRo;
 using IxnoRel.Settings.Group;
-using IxnoRel.Settings.TaskTab;
+using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine.Interfaces;
 using Galretia.SetupPanel.ActionPanel;
@@ -41,7 +41,7 @@ namespace Nextimage.Remote.Commands
                 {
                     MainForm.SetMode(Visible.Scan);
                     MainForm.Remote.IsRemotelyActivated = true;
-                    MainForm.ActionPanelHandler.ActionMode.Value = ActionMode.Print;
+                    MainForm.ActionPanelHandler.ActionMode.Value = ActionModes.Scan2Printer;
                     bool featureBidirCom = PrinterProperty.IsBiDirectionalCommunicationSupported;
                     bool featureBidirMediaSource = PrinterProperty.IsBidirMediaSourcesSupported;
                     bool isBiDirCommionActive = PrinterProperty.IsBiDirectionalCommunicationUp;

@@ -15,7 +15,7 @@ namespace Nextimage.Remote.Commands
 
         public ScannerSettings ScannerSettings { get; set; }
 
-        public CtxColorManagement ColorManagement { get; set; }
+        public GalretiaColorManagement ColorManagement { get; set; }
 
         #endregion Public Properties
 

@@ -1,0 +1,109 @@
+using System;
+using System.Diagnostics;
+using System.Timers;
+using IxnoRel.StateMachine;
+using IxnoRel.TaskEngine;
+
+namespace Nextimage.Helpers
+{
+    /// <summary>
+    /// Starts the next scan by itself while it is enabled: in batch mode as soon as a new original
+    /// is loaded, in R&amp;D mode after the chosen sleep. StartScan is raised on a timer thread.
+    /// </summary>
+    public class ContinuousScanning : IDisposable
+    {
+        public enum MethodType
+        {
+            Disabled,
+            Batch,
+            RD,
+            // The R&D menu's "enabled" is R&D scanning.
+            Enabled = RD
+        }
+
+        private readonly ActionPanelHandler actionPanelHandler;
+        private readonly Timer timer = new Timer { Interval = 100, AutoReset = true };
+        private readonly Stopwatch sleepWatch = new Stopwatch();
+        private MethodType method = MethodType.Disabled;
+
+        public event ElapsedEventHandler StartScan;
+
+        public ContinuousScanning(ActionPanelHandler actionPanelHandler)
+        {
+            this.actionPanelHandler = actionPanelHandler;
+            timer.Elapsed += Timer_Elapsed;
+        }
+
+        public TimeSpan SleepBetweenScans { get; set; } = TimeSpan.Zero;
+
+        /// <summary>Set while a prompt is open: no scan is started meanwhile.</summary>
+        public bool PauseScannerProgress { get; set; }
+
+        public MethodType Method
+        {
+            get { return method; }
+            set
+            {
+                method = value;
+                if (value == MethodType.Disabled)
+                    Enabled = false;
+                else if (value == MethodType.RD)
+                    Enabled = true;
+            }
+        }
+
+        public bool Enabled
+        {
+            get { return timer.Enabled; }
+            set
+            {
+                if (value && method == MethodType.Disabled)
+                    value = false;
+                if (value && !timer.Enabled)
+                    sleepWatch.Restart();
+                timer.Enabled = value;
+            }
+        }
+
+        private bool ReadyForScan()
+        {
+            if (PauseScannerProgress || !BusinessEngine.IsInstanceReady)
+                return false;
+            if (MainProvider.StateMachineProperties.State != GuiStateType.ScanEmpty &&
+                MainProvider.StateMachineProperties.State != GuiStateType.ScanEdit)
+                return false;
+            if (actionPanelHandler.ActionPanelViewModel.StartMode.IsEnabled == false)
+                return false;
+
+            var scanOperations = BusinessEngine.Instance.ScanOperations;
+            if (scanOperations.ScannerPropertyInterface.GetOriginalReadyStatus() != OriginalReadyStatusType.ReadyOK)
+                return false;
+
+            switch (method)
+            {
+                case MethodType.Batch:
+                    // The next batch page is scanned only once a new original is loaded.
+                    return actionPanelHandler.BatchMode.Value && scanOperations.NewPaperInserted;
+                case MethodType.RD:
+                    return sleepWatch.Elapsed >= SleepBetweenScans;
+            }
+            return false;
+        }
+
+        private void Timer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            if (!ReadyForScan())
+                return;
+
+            // One scan at a time: the form arms the timer again when the scan has ended.
+            Enabled = false;
+            StartScan?.Invoke(this, e);
+        }
+
+        public void Dispose()
+        {
+            timer.Stop();
+            timer.Dispose();
+        }
+    }
+}
