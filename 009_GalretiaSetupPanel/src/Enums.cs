@@ -19,6 +19,7 @@ namespace Galretia.SetupPanel
         Scan,
         Print,
         OpenFile,
-        SaveFile
+        SaveFile,
+        Share
     }
 }

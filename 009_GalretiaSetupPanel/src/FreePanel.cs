@@ -1,6 +1,4 @@
 using IxroRo;
-using IxroRo.AutoComplete;
-using IxroRo.User;
 using IxnoRel.Primitives;
 using IxnoRel.Settings.Group;
 using IxnoRel.StateMachine;

@@ -31,11 +31,11 @@ namespace Galretia.SetupPanel
             { 
                 // Pixel values use the default two decimals, millimetres use one, and inches are
                 // rounded to a whole number.
-                case unitType.unit_2_Pixel:
+                case unitType.pixels:
                     return string.Format("{0:F} {1}", size, unit.Text());
-                case unitType.unit_1_mm:
+                case unitType.mm:
                     return string.Format("{0:F1} {1}", size, unit.Text());
-                case unitType.unit_0_in:
+                case unitType.inch:
                     // Convert.ToInt32 rounds halves to even, so 2.5 gives "2" and 3.5 gives "4".
                     return string.Format("{0} {1}", Convert.ToInt32(size), unit.Text());
             }
@@ -54,11 +54,11 @@ namespace Galretia.SetupPanel
         {
             switch (unit)
             {
-                case unitType.unit_2_Pixel:
+                case unitType.pixels:
                     return string.Format("{0:F} x {1:F} {2}", width, height, unit.Text());
-                case unitType.unit_1_mm:
+                case unitType.mm:
                     return string.Format("{0:F1} x {1:F1} {2}", width, height, unit.Text());
-                case unitType.unit_0_in:
+                case unitType.inch:
                     // Width and height are rounded separately in the same way as the single value.
                     return string.Format("{0} x {1} {2}", Convert.ToInt32(width), Convert.ToInt32(height), unit.Text());
             }
@@ -324,41 +324,27 @@ namespace Galretia.SetupPanel
 
             switch (aSize)
             {
-                //Tabloid - 279 x 432
-                case PaperSizesEnums.PaperSizeTabloidPortrait:
-                    a4Sz = new Size(1189, 841);
-                    break;
-                case PaperSizesEnums.PaperSizeTabloidLandscape:
-                    a4Sz = new Size(1189, 841);
-                    break;
-                //ANSI B - 336 x 432, 
-                case PaperSizesEnums.PaperSizeANSIBPortrait:
-                    a4Sz = new Size(1189, 841);
-                    break;
-                case PaperSizesEnums.PaperSizeANSIBLandscape:
-                    a4Sz = new Size(1189, 841);
-                    break;
                 //ISO-A3 
-                case PaperSizesEnums.PaperSizeA3Portrait:
+                case PaperSizesEnums.A3:
                     a4Sz = new Size(1189, 841);
                     break;
-                case PaperSizesEnums.PaperSizeA3Landscape:
+                case PaperSizesEnums.A3L:
                     a4Sz = new Size(1189, 841);
                     break;
                 //ISO-A0
-                case PaperSizesEnums.PaperSizeA0Landscape:
+                case PaperSizesEnums.A0L:
                     a4Sz = new Size(1189, 841);
                     break;
                 //ISO-A4 
-                case PaperSizesEnums.PaperSizeA4Portrait:
+                case PaperSizesEnums.A4:
                     // A4 is the only size here with its own dimensions. Landscape swaps width and
                     // height.
                     a4Sz = new Size(210, 297);
                     break;
-                case PaperSizesEnums.PaperSizeA4Landscape:
+                case PaperSizesEnums.A4L:
                     a4Sz = new Size(297, 210);
                     break;
-                case PaperSizesEnums.PaperSizeA0Portrait:
+                case PaperSizesEnums.A0:
                     break;
             }
             return a4Sz;

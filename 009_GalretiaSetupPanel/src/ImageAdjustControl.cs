@@ -567,7 +567,7 @@ namespace Galretia.SetupPanel
             }
             if (sender == this.CropDropDownMenu)
             {
-                Helpers.FillMenuEntries<InputOutputFormat.InputOutputFormatSize>(this.CropDropDownMenu, this.ViewModel.CropDropDownList);
+                Helpers.FillMenuEntries<IxnoRel.Primitives.InputOutputFormat.InputOutputFormatSize>(this.CropDropDownMenu, this.ViewModel.CropDropDownList);
             }
         }
 

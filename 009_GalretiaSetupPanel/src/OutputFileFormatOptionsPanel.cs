@@ -240,7 +240,7 @@ namespace Galretia.SetupPanel
             sliderControlJpegQuality.Visible = isVisible;
 
             // JPEG 2000 and JPEG 2000 COD
-            isVisible = fileFormat == FormatType.Jpeg2000 || fileFormat == FormatType.Jpeg2000Cod;
+            isVisible = fileFormat == FormatType.Jpeg2000 || fileFormat == FormatType.Jpeg2000Extended;
             sliderControlJpeg2000ProgressiveScanLayers.Visible = isVisible;
             labelJpeg2000CompressionMode.Visible = isVisible;
             jpeg2000CompressionModeMenu.Visible = isVisible;

@@ -2,6 +2,7 @@ namespace Galretia.SetupPanel
 {
   using System;
   using System.ComponentModel;
+  using System.Linq;
   using System.Runtime.CompilerServices;
   using IxnoRel.Settings.Group;
   using IxnoRel.Settings.Item;
@@ -25,7 +26,7 @@ namespace Galretia.SetupPanel
       BmpDirection = Notify(new NotifyingStringMenu("BmpDirection"));
       CalsOrientation = Notify(new NotifyingStringMenu("CalsOrientation"));
       CalsSubType = Notify(new NotifyingStringMenu("CalsSubType"));
-      Jpeg2000CompressionMode = Notify(new NotifyingStringMenu("Jpeg2000CompressionMode"));
+      Jpeg2000CompressionMode = Notify(new NotifyingMenu<Jpeg2000CompressionModeType>("Jpeg2000CompressionMode"));
       TiffByteOrder = Notify(new NotifyingStringMenu("TiffByteOrder"));
       TiffCompression = Notify(new NotifyingStringMenu("TiffCompression"));
       TiffBwCompression = Notify(new NotifyingStringMenu("TiffBwCompression"));
@@ -43,8 +44,9 @@ namespace Galretia.SetupPanel
       TiffUseBigTiff = Notify(new NotifyingProperty<bool>("TiffUseBigTiff"));
       TiffSaveAs16Bit = Notify(new NotifyingProperty<bool>("TiffSaveAs16Bit"));
       PngSaveAs16Bit = Notify(new NotifyingProperty<bool>("PngSaveAs16Bit"));
-      Jpeg2000CompressionMode.Entries = new System.Collections.Generic.List<string>(Enum.GetNames(typeof(Jpeg2000CompressionModeType)));
-      Jpeg2000CompressionMode.Selected = Jpeg2000CompressionMode.Entries[0];
+      Jpeg2000CompressionMode.Entries = Enum.GetValues(typeof(Jpeg2000CompressionModeType)).Cast<Jpeg2000CompressionModeType>()
+        .Select(m => Tuple.Create(m, m.ToString())).ToList();
+      Jpeg2000CompressionMode.Value = Jpeg2000CompressionModeType.FixedRatio;
     }
 
     T Notify<T>(T value) where T : NotifyingObject
@@ -58,7 +60,7 @@ namespace Galretia.SetupPanel
     public NotifyingStringMenu BmpDirection { get; }
     public NotifyingStringMenu CalsOrientation { get; }
     public NotifyingStringMenu CalsSubType { get; }
-    public NotifyingStringMenu Jpeg2000CompressionMode { get; }
+    public NotifyingMenu<Jpeg2000CompressionModeType> Jpeg2000CompressionMode { get; }
     public NotifyingStringMenu TiffByteOrder { get; }
     public NotifyingStringMenu TiffCompression { get; }
     public NotifyingStringMenu TiffBwCompression { get; }

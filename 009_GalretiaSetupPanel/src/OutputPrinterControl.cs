@@ -601,7 +601,7 @@ namespace Galretia.SetupPanel
         {
             // The dialog mode follows FileMode, so printing to a file and printing to a physical
             // printer list their profiles separately.
-            using (var colorDlg = new ColorManagementDialogOutputIcc(ViewModel.FileMode ? Mode.FILE : Mode.PHYSICAL_PRINTER))
+            using (var colorDlg = new ColorManagementDialogOutputIcc(ViewModel.FileMode ? ColorManagementDialog.Mode.FILE : ColorManagementDialog.Mode.PHYSICAL_PRINTER))
             {
                 colorDlg.Owner = ParentForm;
                 colorDlg.StartPosition = FormStartPosition.CenterParent;
@@ -618,7 +618,7 @@ namespace Galretia.SetupPanel
 
         private void ShowCLCProfileDialog()
         {
-            using (var colorDlg = new ColorManagementDialogCLC(ViewModel.FileMode ? Mode.FILE : Mode.PHYSICAL_PRINTER))
+            using (var colorDlg = new ColorManagementDialogCLC(ViewModel.FileMode ? ColorManagementDialog.Mode.FILE : ColorManagementDialog.Mode.PHYSICAL_PRINTER))
             {
                 colorDlg.Owner = ParentForm;
                 colorDlg.StartPosition = FormStartPosition.CenterParent;
@@ -878,8 +878,8 @@ namespace Galretia.SetupPanel
                 // timer tick still blocks printing.
                 ViewModel.StatusInterface.Update();
                 var severity = ViewModel.StatusInterface.MostSeverePrinterStatus.SeverityLevel;
-                if (severity == StatusBase.Severity.HIGH ||
-                    severity == StatusBase.Severity.VERY_HIGH)
+                if (severity == StatusBase.Severity.Error ||
+                    severity == StatusBase.Severity.FatalError)
                 {
                     MessageBox.ShowDialog(mainForm, ViewModel.StatusInterface.MostSeverePrinterStatus.Description,
                         Properties.Resources.OutputPrinterControl_PrinterStatus, MessageBoxButtons.OK,
@@ -930,7 +930,7 @@ namespace Galretia.SetupPanel
 
                     // Reaching this point means the CLC checks passed; this call hands a warning
                     // status to StatusController.LeaveStatus.
-                    var warning = new Controls.Interfaces.StatusMessage(IxroRo.Interfaces.StatusType.Warning, Properties.Resources.OutputPrinterControlMsgMissingCLCProfileText,
+                    var warning = new IxroRo.Interfaces.StatusMessage(IxroRo.Interfaces.StatusType.Warning, Properties.Resources.OutputPrinterControlMsgMissingCLCProfileText,
                         Properties.Resources.OutputPrinterControlMsgMissingCLCProfileTitle, false);
                     IxroRo.AppMode.StatusController.LeaveStatus(warning);
                 }

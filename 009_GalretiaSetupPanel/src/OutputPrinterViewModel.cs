@@ -295,7 +295,7 @@ namespace Galretia.SetupPanel
       InfoStatus.Value = status.MostSeverePrinterStatus.Description;
       // At warning severity or above, all media names are listed, each followed by "|". For
       // example, "A" and "B" give "A|B|", and no names give "".
-      InfoMedia.Value = status.MostSevereMediaStatus.SeverityLevel >= StatusSeverityLevel.Warning
+      InfoMedia.Value = status.MostSevereMediaStatus.SeverityLevel <= StatusBase.Severity.Warning
         ? status.MediaNames.Aggregate(string.Empty, (current, name) => current + name + "|")
         : status.MostSevereMediaStatus.Description;
       InfoInkLevel.Value = status.MostSevereTonerStatus.Description;
@@ -867,7 +867,7 @@ namespace Galretia.SetupPanel
 
     internal string MakeBiDirMediaSourceName(string source, string media, double width)
     {
-      var converted = UnderlyingUnits.ConvertToCurrent(width, unitType.File);
+      var converted = UnderlyingUnits.ConvertToCurrent(width, unitType.mm);
       var number = converted.ToString("F" + UnitDefines.DecimalPlaces(generalOperations.PreferenceSettings.Units.Value));
       var wid = number + " " + generalOperations.PreferenceSettings.Units.ValueLocalized;
       // The bare source name is used when media is null or empty, or when width is not above 1.

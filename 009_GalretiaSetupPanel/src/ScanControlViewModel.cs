@@ -14,6 +14,7 @@ namespace Galretia.SetupPanel
   using IxnoRel.StateMachine;
   using IxnoRel.TaskEngine;
   using IxnoRel.TaskEngine.Interfaces;
+  using Galretia.SetupPanel.ActionPanel;
   using Galretia.SetupPanel.Annotations;
   using Galretia.SetupPanel.Properties;
 
@@ -32,7 +33,8 @@ namespace Galretia.SetupPanel
       AutoLength,
       PaperSize,
       Separator,
-      Custom
+      Save,
+      Delete
     }
 
     public const string ScanSpeedLimitUnit = "mm/s";
@@ -257,17 +259,17 @@ namespace Galretia.SetupPanel
       });
       refreshers.Add(() => Menu(LightSourceMenu, Scanner.LightSource, Enum.GetValues(typeof(LightSourceType)).Cast<LightSourceType>()));
       refreshers.Add(() => Menu(AlignmentMethodMenu, Scanner.AlignmentMethod, Enum.GetValues(typeof(AlignmentMethodType)).Cast<AlignmentMethodType>()));
-      refreshers.Add(() => Flag(SoftLoad, Scanner.SoftLoad));
-      refreshers.Add(() => Flag(FastLoadPaper, Scanner.FastLoad));
-      refreshers.Add(() => Flag(ALECorrection, Scanner.ALE));
-      refreshers.Add(() => Flag(EHACorrection, Scanner.EHA));
-      refreshers.Add(() => Flag(HighQuality, Scanner.HighQuality));
-      refreshers.Add(() => Flag(AutoLoadPaper, Scanner.AutoPaperLoad));
-      refreshers.Add(() => Flag(ManualLoad, Scanner.ManualLoad));
-      refreshers.Add(() => Flag(DetectCenter, Scanner.OffsetLoad));
-      refreshers.Add(() => Flag(FullLengthAutoSize, Scanner.FullLengthAutoSize));
-      refreshers.Add(() => Flag(OffsetForThinOriginal, Scanner.StitchThin));
-      refreshers.Add(() => Flag(OffsetForThickOriginal, Scanner.StitchThick));
+      refreshers.Add(() => Flag(SoftLoad, Scanner.SoftLoad, ScannerProperty.SoftLoad.Supported));
+      refreshers.Add(() => Flag(FastLoadPaper, Scanner.FastLoad, ScannerProperty.FastLoad.Supported));
+      refreshers.Add(() => Flag(ALECorrection, Scanner.ALE, ScannerProperty.IsALESupported));
+      refreshers.Add(() => Flag(EHACorrection, Scanner.EHA, ScannerProperty.IsEHASupported));
+      refreshers.Add(() => Flag(HighQuality, Scanner.HighQuality, ScannerProperty.IsHighQualitySupported));
+      refreshers.Add(() => Flag(AutoLoadPaper, Scanner.AutoPaperLoad, ScannerProperty.AutoPaperLoad.Supported));
+      refreshers.Add(() => Flag(ManualLoad, Scanner.ManualLoad, ScannerProperty.IsManualLoadSupported));
+      refreshers.Add(() => Flag(DetectCenter, Scanner.OffsetLoad, ScannerProperty.SupportsOffsetLoad));
+      refreshers.Add(() => Flag(FullLengthAutoSize, Scanner.FullLengthAutoSize, ScannerProperty.SupportsFullLengthAutoSize));
+      refreshers.Add(() => Flag(OffsetForThinOriginal, Scanner.StitchThin, ScannerProperty.IsCustomStitchingSupported));
+      refreshers.Add(() => Flag(OffsetForThickOriginal, Scanner.StitchThick, ScannerProperty.IsCustomStitchingSupported));
       refreshers.Add(() =>
       {
         AutoLoadDelay.SetRange(Scanner.AutoPaperLoadDelay);
@@ -281,13 +283,33 @@ namespace Galretia.SetupPanel
       refreshers.Add(() => Range(MediaTopOffset, Scanner.TopOffset));
       refreshers.Add(() => Range(MediaBottomOffset, Scanner.BottomOffset));
       refreshers.Add(() => Range(MediaSideOffset, Scanner.LeftOffset));
+      refreshers.Add(() =>
+      {
+        LightSourceMenu.IsVisible = LightSourceMenu.IsVisible && ScannerProperty.SupportsLightSource;
+        AlignmentMethodMenu.IsVisible = AlignmentMethodMenu.IsVisible && ScannerProperty.SupportsAlignmentMethod;
+        var offsets = ScannerProperty.SupportedPaperOffsets;
+        MediaTopOffset.IsVisible = offsets.HasFlag(PaperOffsetType.Top);
+        MediaBottomOffset.IsVisible = offsets.HasFlag(PaperOffsetType.Bottom);
+        MediaSideOffset.IsVisible = offsets.HasFlag(PaperOffsetType.Left);
+        var speed = ScannerProperty.ScanSpeedLimitAbs;
+        ScanSpeedLimit.IsEnabled = ScannerProperty.IsSpeedControlSupported && speed.Supported;
+        ScanSpeedLimit.SetRange(speed.Range.Min, speed.Range.Max, speed.Range.Inc, speed.Default, speed.Value);
+        var stitch = ScannerProperty.StitchCorrections;
+        for (var i = 0; i < StitchAreas; i++)
+        {
+          var area = stitch != null && i < stitch.Count ? stitch[i] : null;
+          StitchCorrections[i].IsVisible = area != null && area.Supported;
+          if (area != null)
+            StitchCorrections[i].SetRange(area.Range.Min, area.Range.Max, area.Range.Inc, area.Default, area.Value);
+        }
+      });
       refreshers.Add(UpdateInputPanel);
     }
 
-    static void Flag(NotifyingProperty<bool> flag, SimpleSetting<bool> setting)
+    static void Flag(NotifyingProperty<bool> flag, SimpleSetting<bool> setting, bool supported)
     {
-      flag.IsVisible = setting.IsValid;
-      flag.IsEnabled = setting.IsValid;
+      flag.IsVisible = supported;
+      flag.IsEnabled = supported;
       flag.Value = setting.Value;
     }
 
@@ -315,9 +337,11 @@ namespace Galretia.SetupPanel
       LengthIsAuto.Value = method == SizeMethodType.AUTOSIZE || method == SizeMethodType.AUTOLENGTH;
       Width.IsEnabled = !WidthIsAuto.Value;
       Length.IsEnabled = !LengthIsAuto.Value;
-      Range(Width, 0, Original.Width.Max, Original.Width.Value);
-      Range(Length, 0, Original.Length.Max, Original.Length.Value);
-      Range(BookSpineRadius, Original.SpineCropRadius.Min, Original.SpineCropRadius.Max, Original.SpineCropRadius.Value);
+      // The size policy keeps the sizes inside what the scanner takes; the editors only refuse
+      // negative sizes.
+      Range(Width, 0, MaxEditorSize, Original.Width.Value);
+      Range(Length, 0, MaxEditorSize, Original.Length.Value);
+      Range(BookSpineRadius, 0, MaxEditorSize, Original.SpineCropRadius.Value);
       OverSizeProcent.SetRange((decimal)Original.OverSize.Min, (decimal)Original.OverSize.Max, 1, (decimal)Original.OverSize.Default, (decimal)Original.OverSize.Value);
       AutoSizeMenu.IsVisible = WidthIsAuto.Value && AutoSizeMenu.Entries.Count > 0;
 
@@ -332,6 +356,10 @@ namespace Galretia.SetupPanel
       {
         methods.AddRange(PaperSeries.ValidSizeFormats.Select(f => Tuple.Create(EInputSizeChoices.PaperSize, f.Name)));
       }
+      // The last two entries save the current size as a paper size and delete a saved one.
+      methods.Add(Tuple.Create(EInputSizeChoices.Separator, "---"));
+      methods.Add(Tuple.Create(EInputSizeChoices.Save, Resources.FolderDropDownButton_Save));
+      methods.Add(Tuple.Create(EInputSizeChoices.Delete, Resources.FolderDropDownButton_Delete));
       InputSizeMethods = methods;
       InputSizeText.Value = InputSizeName(method);
     }
@@ -357,8 +385,9 @@ namespace Galretia.SetupPanel
     /// <summary>A paper size is offered only when it fits the scanner's width.</summary>
     public bool DisablePaperSizeSupport(string name)
     {
-      var format = PaperSeries?.FindFormat(name) as IxnoRel.Features.PaperSeries.InputOutputFormatSize;
-      return format == null || format.Width <= Original.Width.Max;
+      var format = PaperSeries?.FindFormat(name) as IxnoRel.Primitives.InputOutputFormat.InputOutputFormatSize;
+      return format == null || ScannerProperty == null || ScannerProperty.MaxWidth <= 0 ||
+             format.Width <= GalretiaUnits.Scan.ConvertToCurrent(ScannerProperty.MaxWidth, unitType.mm);
     }
 
     public Tuple<EInputSizeChoices, string> InputSizeMethodSelected
@@ -381,6 +410,15 @@ namespace Galretia.SetupPanel
             break;
           case EInputSizeChoices.PaperSize:
             policy.ChangeInputPaperFormat(value.Item2);
+            break;
+          case EInputSizeChoices.Save:
+            var name = InputSizeText.Value;
+            PaperSeries?.SaveProfile(new IxnoRel.Features.PaperSeries.XmlProfilePaperSeries(
+              new IxnoRel.Primitives.InputOutputFormat.InputOutputFormatSize(name, PaperSeriesType.CUSTOM, SizeMethodType.FIXEDSIZE,
+                Original.Width.Value, Original.Length.Value, GeneralOperations.PreferenceSettings.Units.Value)));
+            break;
+          case EInputSizeChoices.Delete:
+            PaperSeries?.DeleteProfile(InputSizeText.Value);
             break;
         }
         UpdateInputPanel();
@@ -418,12 +456,22 @@ namespace Galretia.SetupPanel
     public void SetStitchCorrection(int area, int value)
     {
       StitchCorrections[area].Value = value;
+      var stitch = ScannerProperty?.StitchCorrections;
+      if (stitch != null && area < stitch.Count)
+        stitch[area].Value = StitchCorrections[area].Value;
     }
 
     public void ScanSpeedLimitChange(double value)
     {
       ScanSpeedLimit.Value = value;
+      if (ScannerProperty != null && ScanSpeedLimit.IsEnabled)
+        ScannerProperty.ScanSpeedLimitAbs.Value = ScanSpeedLimit.Value;
     }
+
+    const double MaxEditorSize = 100000;
+
+    /// <summary>The action panel's handler; the scan section reads the batch and book modes from it.</summary>
+    public IActionPanelHandler ActionPanelHandler { get; set; }
 
     /// <summary>Searches the scanners again; the section is enabled once the list is back.</summary>
     public async void ScannerRefresh(bool rescan)

@@ -13,7 +13,7 @@ using Galretia.SetupPanel.Dialogs;
 using TELSALIA.Logic.IO.Cloud.BelmetorCloud;
 using TELSALIA.Logic.IO.Cloud;
 using GalretiaLog;
-using MessageBox = IxroRo.MessageBox;
+using MessageBox = IxroRo.MessageBox.MessageBox;
 
 namespace Galretia.SetupPanel
 {

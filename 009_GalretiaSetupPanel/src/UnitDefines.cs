@@ -2,7 +2,7 @@ using IxnoRel.Primitives;
 
 namespace Galretia.SetupPanel
 {
-    internal static class UnitDefines
+    public static class UnitDefines
     {
         /// <summary>
         /// Units not listed fall back to one decimal place, the same as millimetres.
@@ -21,7 +21,7 @@ namespace Galretia.SetupPanel
                     value = 2;
                     break;
 
-                case unitType.au:
+                case unitType.pixels:
                     value = 0;
                     break;
             }
@@ -30,7 +30,7 @@ namespace Galretia.SetupPanel
         }
 
         /// <summary>
-        /// Steps match the decimal places: 0.1 mm, 0.05 inch and whole steps for au; unlisted units
+        /// Steps match the decimal places: 0.1 mm, 0.05 inch and whole steps for pixels; unlisted units
         /// use 0.1.
         /// </summary>
         public static decimal Increment(unitType unit)
@@ -47,7 +47,7 @@ namespace Galretia.SetupPanel
                     value = 0.05m;
                     break;
 
-                case unitType.au:
+                case unitType.pixels:
                     value = 1;
                     break;
             }

@@ -1,14 +1,14 @@
 namespace JalreTix
 {
     /// <summary>
-    /// Consent levels for statistics: NotSet until the user chooses, then logging with submission,
-    /// logging only, or nothing.
+    /// Consent levels for statistics: Undecided until the user chooses, then logging with submission
+    /// (Enabled), logging only, or nothing (Disabled).
     /// </summary>
     public enum CusParticipation
     {
-        NotSet,
-        LogAndSubmit,
+        Undecided,
+        Enabled,
         LogOnly,
-        NoLogging
+        Disabled
     }
 }

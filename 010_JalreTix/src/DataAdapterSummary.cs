@@ -129,17 +129,26 @@ namespace JalreTix
                 // read.
                 if (string.IsNullOrEmpty(osName))
                 {
-                    // First throws if the query returns no instance, and Cast throws if Caption is
-                    // not a string; neither case is caught here.
-                    osName = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem")
-                        .Get()
-                        .OfType<ManagementObject>()
-                        .Select(x => x.GetPropertyValue("Caption"))
-                        .Cast<string>()
-                        .First();
+                    // WMI is missing on some platforms (Mono throws NotImplementedException), First
+                    // throws if the query returns no instance, and Cast throws if Caption is not a
+                    // string; each failure is logged and leaves the name unknown.
+                    try
+                    {
+                        osName = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem")
+                            .Get()
+                            .OfType<ManagementObject>()
+                            .Select(x => x.GetPropertyValue("Caption"))
+                            .Cast<string>()
+                            .First();
+                    }
+                    catch (Exception exception)
+                    {
+                        Helpers.LogError(exception);
+                        osName = null;
+                    }
                 }
 
-                // The fallback applies only when the cached value is null.
+                // The fallback applies when the lookup failed.
                 return osName ?? "Unknown";
             }
         }
@@ -296,19 +305,19 @@ namespace JalreTix
         {
             switch (data.ImageType)
             {
-                case IxnoRel.TaskEngine.ScanModeType.Adaptive:
+                case IxnoRel.TaskEngine.ScanModeType.BWADAPTIVE:
                     this.summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.Adaptive++;
                     break;
-                case IxnoRel.TaskEngine.ScanModeType.Threshold:
+                case IxnoRel.TaskEngine.ScanModeType.BWTHRESHOLD:
                     this.summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.Threshold++;
                     break;
-                case IxnoRel.TaskEngine.ScanModeType.Color:
+                case IxnoRel.TaskEngine.ScanModeType.COLOR24BIT:
                     this.summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.Color++;
                     break;
-                case IxnoRel.TaskEngine.ScanModeType.IndexedColor:
+                case IxnoRel.TaskEngine.ScanModeType.COLORINDEXED:
                     this.summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.IndexedColor++;
                     break;
-                case IxnoRel.TaskEngine.ScanModeType.Gray:
+                case IxnoRel.TaskEngine.ScanModeType.GRAYTONE:
                     this.summaryData.PrimaryProperties.TotalCountScansAndCopies.ImageType.GrayScale++;
                     break;
             }
@@ -361,8 +370,8 @@ namespace JalreTix
                 this.summaryData.PrimaryProperties.TotalCountScansAndCopies.Resolution.Above600Dpi++;
             }
 
-            // Any size method other than a programmable constant is counted as auto size.
-            if (data.SizeMethod != IxnoRel.Primitives.SizeMethodType.ProgrammableConstant)
+            // Any size method other than a fixed size is counted as auto size.
+            if (data.SizeMethod != IxnoRel.Primitives.SizeMethodType.FIXEDSIZE)
             {
                 this.summaryData.Features.ScanFeatures.AutoFeatures.AutoSize++;
             }
@@ -456,9 +465,9 @@ namespace JalreTix
                 this.summaryData.Features.ScanFeatures.MultipleExposuresPerLine++;
             }
 
-            // A null light source falls back to Both, which matches no case, so only bottom-only
+            // A null light source falls back to Dual, which matches no case, so only bottom-only
             // or top-only use is counted.
-            switch (data?.LightSource ?? IxnoRel.TaskEngine.LightSourceType.Both)
+            switch (data?.LightSource ?? IxnoRel.TaskEngine.LightSourceType.Dual)
             {
                 case IxnoRel.TaskEngine.LightSourceType.Bottom:
                     this.summaryData.Features.ScanFeatures.LightSourceBottomOnly++;

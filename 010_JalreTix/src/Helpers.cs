@@ -90,15 +90,15 @@ namespace JalreTix
 		{
 			switch (scanMode)
 			{
-				case ScanModeType.Threshold:
-				case ScanModeType.Dynamic:
+				case ScanModeType.BWTHRESHOLD:
+				case ScanModeType.BWADAPTIVE:
 					return 1;
 
-				case ScanModeType.GrayScale:
-				case ScanModeType.IndexedColor:
+				case ScanModeType.GRAYTONE:
+				case ScanModeType.COLORINDEXED:
 					return 8;
 
-				case ScanModeType.Color:
+				case ScanModeType.COLOR24BIT:
 					return 24;
 			}
 

@@ -1,4 +1,3 @@
-using IxnoRel.Registry;
 using TELSALIA.Logic.OS;
 
 namespace JalreTix

@@ -1,5 +1,4 @@
 using IxnoRel.TaskEngine;
-using IxnoRel.Registry;
 
 namespace JalreTix
 {

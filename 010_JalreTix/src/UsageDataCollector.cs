@@ -35,7 +35,7 @@ namespace JalreTix
 		public double OverSize = 0.0;
 		public double Rotation = 0.0;
 		public double Scale = 0.0;
-		public ScanModeType ImageType = ScanModeType.Color;
+		public ScanModeType ImageType = ScanModeType.COLOR24BIT;
 		public double ScanSizeWidthInches = 0.0;
 		public double ScanSizeHeightInches = 0.0;
 		public SizeMethodType SizeMethod;

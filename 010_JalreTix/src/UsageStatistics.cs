@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using IxnoRel.TaskEngine;
 using IxnoRel.Primitives;
-using IxnoRel.Registry;
 using IxnoRel.StateMachine;
 using IxnoRel.Settings.Group;
 
@@ -294,24 +293,24 @@ namespace JalreTix
                     break;
             }
 
-            // Any remote handler state other than idle counts as remote controlled.
-            actionData.RemoteControlled = generalOperations.RemoteHandler.CurrentState != RemoteStatus.RZips.idle;
+            // Any remote handler state other than None counts as remote controlled.
+            actionData.RemoteControlled = generalOperations.RemoteHandler.CurrentState != RemoteHandler.StateType.None;
 
             if (e.FileMode)
             {
                 actionData.AutoAlign = fileOperations.AdjustmentSettings.AutoAlign.Value;
 
-                // Auto enhance values are only recorded for modes other than colorA and bwA, so in
-                // those modes the fields keep their defaults.
-                if (fileOperations.AdjustmentSettings.ScanMode.Value != ScanModeType.colorA &&
-                    fileOperations.AdjustmentSettings.ScanMode.Value != ScanModeType.bwA)
+                // Auto enhance values are only recorded for modes other than COLOR24BIT and
+                // BWTHRESHOLD, so in those modes the fields keep their defaults.
+                if (fileOperations.AdjustmentSettings.ScanMode.Value != ScanModeType.COLOR24BIT &&
+                    fileOperations.AdjustmentSettings.ScanMode.Value != ScanModeType.BWTHRESHOLD)
                 {
                     actionData.AutoEnhanceBlack = fileOperations.AdjustmentSettings.AutoEnhanceBlack.Value;
                     actionData.AutoEnhanceWhite = fileOperations.AdjustmentSettings.AutoEnhanceWhite.Value;
                 }
 
-                // The auto palette value only applies to the ixA mode.
-                if (fileOperations.AdjustmentSettings.ScanMode.Value == ScanModeType.ixA)
+                // The auto palette value only applies to the COLORINDEXED mode.
+                if (fileOperations.AdjustmentSettings.ScanMode.Value == ScanModeType.COLORINDEXED)
                 {
                     actionData.AutoPalette = fileOperations.AdjustmentSettings.AutoIndexedColor.Value;
                 }
@@ -351,13 +350,13 @@ namespace JalreTix
             else
             {
                 actionData.AutoAlign = scanOperations.ScannerSettings.AutoAlign.Value;
-                if (scanOperations.ScannerSettings.ScanMode.Value != ScanModeType.colorA &&
-                    scanOperations.ScannerSettings.ScanMode.Value != ScanModeType.bwA)
+                if (scanOperations.ScannerSettings.ScanMode.Value != ScanModeType.COLOR24BIT &&
+                    scanOperations.ScannerSettings.ScanMode.Value != ScanModeType.BWTHRESHOLD)
                 {
                     actionData.AutoEnhanceBlack = scanOperations.ScannerSettings.AutoEnhanceBlack.Value;
                     actionData.AutoEnhanceWhite = scanOperations.ScannerSettings.AutoEnhanceWhite.Value;
                 }
-                if (scanOperations.ScannerSettings.ScanMode.Value == ScanModeType.ixA)
+                if (scanOperations.ScannerSettings.ScanMode.Value == ScanModeType.COLORINDEXED)
                 {
                     actionData.AutoPalette = scanOperations.ScannerSettings.AutoIndexedColor.Value;
                 }
@@ -541,7 +540,7 @@ namespace JalreTix
         }
 
         /// <summary>
-        /// Aborted and Cancelled both count as not performed; every other task result counts as
+        /// Error and Cancel both count as not performed; every other task result counts as
         /// performed.
         /// </summary>
         private bool ActionAborted
@@ -550,8 +549,8 @@ namespace JalreTix
             {
                 var result = Engine.GeneralOperations.LastTaskResult;
 
-                if (result == TaskResultType.Aborted ||
-                    result == TaskResultType.Cancelled)
+                if (result == TaskResultType.Error ||
+                    result == TaskResultType.Cancel)
                 {
                     return true;
                 }

@@ -47,15 +47,15 @@ namespace Nextimage
                 {
                     default:
                         return TimeSpan.MaxValue;
-                    case ImageClearTimeOuts.T_10sec:
+                    case ImageClearTimeOuts.Sec10:
                         return TimeSpan.FromSeconds(10);
-                    case ImageClearTimeOuts.T_30sec:
+                    case ImageClearTimeOuts.Sec30:
                         return TimeSpan.FromSeconds(30);
-                    case ImageClearTimeOuts.T_1min:
+                    case ImageClearTimeOuts.Min1:
                         return TimeSpan.FromMinutes(1);
-                    case ImageClearTimeOuts.T_5min:
+                    case ImageClearTimeOuts.Min5:
                         return TimeSpan.FromMinutes(5);
-                    case ImageClearTimeOuts.T_10min:
+                    case ImageClearTimeOuts.Min10:
                         return TimeSpan.FromMinutes(10);
                 }
             }

@@ -185,14 +185,14 @@ namespace Nextimage
                             return false;
                         }
 
-				        if (!this.SetupPanel.Validate(ValidateOperation.ImportCopy))
+				        if (!this.SetupPanel.Validate(ValidateOperation.Print))
 				        {
 				            return false;
 				        }
 				    }
 				    else
 				    {
-                        if (!this.SetupPanel.Validate(ValidateOperation.ImportScan))
+                        if (!this.SetupPanel.Validate(ValidateOperation.Scan))
                         {
                             return false;
                         }
@@ -221,7 +221,7 @@ namespace Nextimage
 				}
 			    case TaskTab.Function.Share:
 			    {
-			        if (this.sharePanel.Validate(ValidateOperation.ImportEmail))
+			        if (this.sharePanel.Validate(ValidateOperation.Share))
 			        {
 			            return true;
 			        }
@@ -254,7 +254,7 @@ namespace Nextimage
 
 		private bool HandlePreviewButtonClick()
 		{
-			if (!this.SetupPanel.Validate(ValidateOperation.BackgroundScan))
+			if (!this.SetupPanel.Validate(ValidateOperation.Preview))
 			{
 				return false;
 			}
@@ -645,7 +645,7 @@ namespace Nextimage
 				        return false;
 				    }
                     
-                    if (this.SetupPanel.Validate(ValidateOperation.ImportCopy) == false)
+                    if (this.SetupPanel.Validate(ValidateOperation.Print) == false)
                     {
                         return false;
                     }
@@ -655,7 +655,7 @@ namespace Nextimage
 
                 case TaskTab.Visible.File:
                 {
-                    if (this.SetupPanel.Validate(ValidateOperation.ExportFile) == false)
+                    if (this.SetupPanel.Validate(ValidateOperation.SaveFile) == false)
                     {
                         return false;
                     }
@@ -688,8 +688,8 @@ namespace Nextimage
 
                     // Save validates as a copy when printing and as a file export otherwise.
                     if (this.SetupPanel.Validate(print
-                        ? ValidateOperation.ImportCopy
-                        : ValidateOperation.ExportFile) == false)
+                        ? ValidateOperation.Print
+                        : ValidateOperation.SaveFile) == false)
                     {
                         return false;
                     }

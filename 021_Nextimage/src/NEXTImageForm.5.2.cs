@@ -33,7 +33,6 @@ using IxnoRel.StateMachine.Multipage;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using Galretia.SetupPanel;
 using Galretia.SetupPanel.ActionPanel;
-using Galretia.SetupPanel.Annotations;
 using Nextimage.Dialogs.ActivationWizard;
 using Event = IxnoRel.StateMachine.StateMachine.EventIdType;
 using Timer = System.Threading.Timer;
@@ -261,10 +260,10 @@ namespace Nextimage
 
                 // Any participation value other than Off shows as taking part. Saving writes back
                 // only On or Off.
-                dlg.ParticipateInProgram = UsageStatisticsConfiguration.Participation != CusParticipation.Off;
+                dlg.ParticipateInProgram = UsageStatisticsConfiguration.Participation != CusParticipation.Disabled;
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    UsageStatisticsConfiguration.Participation = dlg.ParticipateInProgram ? CusParticipation.On : CusParticipation.Off;
+                    UsageStatisticsConfiguration.Participation = dlg.ParticipateInProgram ? CusParticipation.Enabled : CusParticipation.Disabled;
                     UsageStatisticsConfiguration.WriteData();
                 }
             }

@@ -96,7 +96,7 @@ namespace Nextimage
 			SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			SetStyle(ControlStyles.UserPaint, true);
 
-			if (twainArgument != TwainArgumentType.None)
+			if (twainArgument != TwainArgumentType.Off)
 			{
 				// The tray text shows that this instance was started through TWAIN.
 				TrayNotifyIcon.Text = "Nextimage TWAIN";
@@ -107,7 +107,7 @@ namespace Nextimage
 			}
 
 			// A missing or unreadable setting falls back to touch mode off.
-			try { AppMode.TouchMode = Properties.Settings.Default.TouchMode && MainHelper.AllowTouchEditionFeatures; }
+			try { AppMode.TouchMode = Properties.Settings.Default.TouchMode && ProductInformation.AllowTouch(); }
 			catch { AppMode.TouchMode = false; }
 
 
@@ -191,7 +191,7 @@ namespace Nextimage
 			catch (System.Configuration.ConfigurationErrorsException ex)
 			{
 				SplashScreen.Stop();
-				MessageBox.Show(null, Properties.Resources.CorruptUserSettings, Properties.Resources.CorruptUserSettingsTitle, MessageBoxButtons.OK, MessageBoxIcon.None);
+				MessageBox.MessageBox.Show(null, Properties.Resources.CorruptUserSettings, Properties.Resources.CorruptUserSettingsTitle, MessageBoxButtons.OK, MessageBoxIcon.None);
 				// Deletes the corrupt file named by the inner exception, then restarts so settings
 				// start again from defaults. Kill makes sure this process stops right away.
 				File.Delete(((System.Configuration.ConfigurationErrorsException)ex.InnerException).Filename);
@@ -365,21 +365,18 @@ namespace Nextimage
 			}
 
 			// A mode whose features this edition does not allow falls back to Scan.
-			if (startingMode == TaskTab.Visible.Copy && !MainHelper.AllowCopyEditionFeatures)
+			if (startingMode == TaskTab.Visible.Copy && !ProductInformation.AllowCopyTask())
 				startingMode = TaskTab.Visible.Scan;
-			if (startingMode == TaskTab.Visible.File && !MainHelper.AllowScanEditionFeatures)
-				startingMode = TaskTab.Visible.Scan;
-			if (startingMode == TaskTab.Visible.Cloud && !ProductInformation.AllowCloudFeatures)
+			if (startingMode == TaskTab.Visible.File && !ProductInformation.AllowFileTask())
 				startingMode = TaskTab.Visible.Scan;
 
-			SetModeNoHistory(startingMode);
+			SetModeNoHistory(startingMode, false);
 
 			switch (startingMode)
 			{
-				// Copy and Cloud share the Scan GUI state; only File uses its own.
+				// Copy shares the Scan GUI state; only File uses its own.
 				case TaskTab.Visible.Scan:
 				case TaskTab.Visible.Copy:
-				case TaskTab.Visible.Cloud:
 					MainProvider.StateMachineProperties.State = GuiStateType.Scan;
 					break;
 				case TaskTab.Visible.File:
@@ -827,7 +824,7 @@ namespace Nextimage
 
 			if (!Directory.Exists(cacheLocation))
 			{
-				MessageBox.Show(this,
+				MessageBox.MessageBox.Show(this,
 								Properties.Resources.NEXTImageForm_DataManageCacheDoesNotExist_Message,
 								Properties.Resources.NEXTImageForm_DataManageCacheDoesNotExist_Caption,
 								MessageBoxButtons.OK,
@@ -869,7 +866,7 @@ namespace Nextimage
 
 		private void InitializeImageCleanHandling()
 		{
-			imageClearHandler.IsImageClearEnabled = BusinessEngine.Instance.GeneralOperations.PreferenceSettings.ImageClearTimeOptions.Value != ImageClearTimeOuts.Off;
+			imageClearHandler.Enabled = BusinessEngine.Instance.GeneralOperations.PreferenceSettings.ImageClearTimeOptions.Value != ImageClearTimeOuts.Never;
 		}
 	}
 }

@@ -20,8 +20,6 @@ namespace Nextimage
     using IxnoRel.StateMachine.FileManagement;
     using Ctx.Restrictions.MiddleLayer;
     using Ctx.Restrictions;
-    using Galretia.SetupPanel.DropDownButtons;
-    using Galretia.SetupPanel.Printing;
     using Galretia.SetupPanel;
     using Ctx.Win32;
     using Ctx.Win7;

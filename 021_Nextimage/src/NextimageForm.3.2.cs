@@ -195,7 +195,7 @@ namespace Nextimage
             // neither is running are unsaved changes and the touch-mode confirmation checked.
             if (MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionImporting) || MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionExporting))
             {
-                if (MessageBox.Show(this, Resources.CancelOperationDialogText, Resources.CancelOperationDialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+                if (MessageBox.MessageBox.Show(this, Resources.CancelOperationDialogText, Resources.CancelOperationDialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
                 {
                     return false;
                 }
@@ -211,7 +211,7 @@ namespace Nextimage
                 
                 if (AppMode.TouchMode)
                 {
-                    if (MessageBox.Show(this, Resources.WantToClose, Resources.CloseApplicationTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                    if (MessageBox.MessageBox.Show(this, Resources.WantToClose, Resources.CloseApplicationTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                     {
                         return false;
                     }
@@ -323,7 +323,7 @@ namespace Nextimage
                 {
                     GainFocus();
 
-                    if (MessageBox.Show(this, msg, caption, msgBox, icon) == DialogResult.No)
+                    if (MessageBox.MessageBox.Show(this, msg, caption, msgBox, icon) == DialogResult.No)
                     {
                         this.dontShowAgain = true;
                     }
@@ -495,7 +495,7 @@ namespace Nextimage
                             break;
                         }
 
-                        MessageBox.Show(this, Resources.AuthenticationFailedText, Resources.AuthenticationFailedTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.MessageBox.Show(this, Resources.AuthenticationFailedText, Resources.AuthenticationFailedTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         break;
                     case FixUploadIssueDialog.SolutionType.RetryJob:
                         UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Retry;
@@ -799,7 +799,7 @@ namespace Nextimage
                         }
 
                         Log.WriteLine(Log.Level.Error, Resources.TwainError + "\n" + processName);
-                        MessageBox.Show(this, Resources.TwainError + "\n" + processName, Text, MessageBoxButtons.OK, MessageBoxIcon.None);
+                        MessageBox.MessageBox.Show(this, Resources.TwainError + "\n" + processName, Text, MessageBoxButtons.OK, MessageBoxIcon.None);
                         break;
                     }
             }

@@ -236,12 +236,12 @@ namespace Nextimage {
       UsageStatisticsConfiguration.ReadData();
 
       // Ask? - Every week or longer
-      if (UsageStatisticsConfiguration.Participation != CusParticipation.UserDoesNotParticipate) {
+      if (UsageStatisticsConfiguration.Participation != CusParticipation.Disabled) {
         UsageStatistics.Start(usageStatisticsOutputPath);
 
         // Only users who have not chosen yet, and are monitored anonymously by default, are asked
         // again, once the collected data is at least 7 days old.
-        if (UsageStatisticsConfiguration.Participation == CusParticipation.UnknownDefaultMonitorAnonymously && 7 <= UsageStatistics.GetDataAge()) {
+        if (UsageStatisticsConfiguration.Participation == CusParticipation.Undecided && 7 <= UsageStatistics.GetDataAge()) {
           ProductImprovementProgramToolStripMenuItem_Click(null, null);
         }
       }

@@ -373,7 +373,7 @@ namespace Nextimage
             // back on on every return path below.
             SetAutoUpdateState(false);
 
-            if (SetupPanel.Validate(ValidateOperation.Load) == false)
+            if (SetupPanel.Validate(ValidateOperation.OpenFile) == false)
             {
                 SetAutoUpdateState(true);
                 return false;
@@ -492,7 +492,7 @@ namespace Nextimage
                 using (EmailSetupDialog emailSetupDialog = new EmailSetupDialog())
                 {
                     PreferencesSettings preferenceSettings = GeneralOperations.PreferenceSettings;
-                    emailSetupDialog.InitializeFields(preferenceSettings.FromAddress.Value, preferenceSettings.DisplayName.Value, preferenceSettings.SmtpServer.Value, preferenceSettings.Port.Value, preferenceSettings.UserName.Value, preferenceSettings.Password.Value, preferenceSettings.EnableSsl.Value, preferenceSettings.AttachmentSizeWarnLimit.Value.ToString());
+                    emailSetupDialog.InitalizeFields(preferenceSettings.FromAddress.Value, preferenceSettings.DisplayName.Value, preferenceSettings.SmtpServer.Value, preferenceSettings.Port.Value, preferenceSettings.UserName.Value, preferenceSettings.Password.Value, preferenceSettings.EnableSsl.Value, preferenceSettings.AttachmentSizeWarnLimit.Value.ToString());
 
                     // An incomplete setup offers to open the setup dialog; declining or cancelling
                     // it returns false, so scan-to-email does not start.

@@ -201,7 +201,7 @@ namespace Nextimage
 							);
 							return false;
 						}
-						if (!SetupPanel.Validate(ValidateOperation.Copy))
+						if (!SetupPanel.Validate(ValidateOperation.Print))
 						{
 							return false;
 						}
@@ -598,7 +598,7 @@ namespace Nextimage
                             );
                             return false;
                         }
-                        if (!SetupPanel.Validate(ValidateOperation.Copy))
+                        if (!SetupPanel.Validate(ValidateOperation.Print))
                         {
                             return false;
                         }
@@ -606,7 +606,7 @@ namespace Nextimage
                     }
                 case TaskTab.Visible.Scan:
                     {
-                        if (!SetupPanel.Validate(ValidateOperation.File))
+                        if (!SetupPanel.Validate(ValidateOperation.SaveFile))
                         {
                             return false;
                         }
@@ -635,7 +635,7 @@ namespace Nextimage
                         }
 
                         // In file operations, the print flag picks printer or file validation.
-                        if (!SetupPanel.Validate(print ? ValidateOperation.Copy : ValidateOperation.File))
+                        if (!SetupPanel.Validate(print ? ValidateOperation.Print : ValidateOperation.SaveFile))
                         {
                             return false;
                         }

@@ -317,7 +317,7 @@ namespace Nextimage
                         return;
 
                     // Check consent
-                    if (UsageStatisticsConfiguration.Participation != CusParticipation.IsGranted)
+                    if (UsageStatisticsConfiguration.Participation != CusParticipation.Enabled)
                         return;
 
                     // Move CUS file so it doesn't get overwritten by a possibly relaunch of NEXTImage

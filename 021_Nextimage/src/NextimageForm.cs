@@ -452,17 +452,17 @@ namespace Nextimage
 						SelectPanel(ProductInformation.UseFreeEditionUI() ? PanelType.FreePanel : PanelType.SetupPanel);
 						SetupPanel.EnableTwain = Twain.Enabled;
 						freePanel.SetTwain(Twain.Enabled);
-						SetupPanel.Mode = Mode.ScanTask;
+						SetupPanel.Mode = Mode.Scan;
 						break;
 					case TaskTab.Visible.Copy:
 						SelectPanel(PanelType.SetupPanel);
 						SetupPanel.EnableTwain = false;
-						SetupPanel.Mode = Mode.CopyTask;
+						SetupPanel.Mode = Mode.Copy;
 						break;
 					case TaskTab.Visible.File:
 						SelectPanel(PanelType.SetupPanel);
 						SetupPanel.EnableTwain = false;
-						SetupPanel.Mode = Mode.SetEditor;
+						SetupPanel.Mode = Mode.File;
 						break;
 				}
 

@@ -66,7 +66,7 @@ namespace Nextimage
 
         public bool SignaledOnce { get; set; } = false;
 
-        internal TwainArgumentType Argument { get; set; } = TwainArgumentType.None;
+        internal TwainArgumentType Argument { get; set; } = TwainArgumentType.Off;
 
         /// <summary>
         /// Does nothing unless Enabled. The resident event stays signaled only for Autoscan and is

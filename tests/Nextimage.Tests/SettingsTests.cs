@@ -236,7 +236,7 @@ namespace Nextimage.Tests
         }
 
         [Fact]
-        public void TaskTab_FunctionPerVisibleTab_FollowsEdition()
+        public void TaskTab_FunctionPerVisibleTab_AndFreeEditionPresetsKeptApart()
         {
             using (var scan = new ScanSettings(NewFolder()))
             {
@@ -250,12 +250,17 @@ namespace Nextimage.Tests
                 Assert.Equal(TaskTab.Function.File, TaskTab.GetTabFunction(TaskTab.Visible.File, true));
                 Assert.Equal(TaskTab.Function.Undefined, TaskTab.GetTabFunction((TaskTab.Visible)9, true));
 
-                // Each function keeps its presets in its own folder below the preset root.
-                scan.Presets.UpdatePresetPaths(TaskTab.GetTabFunction(TaskTab.Visible.Scan, true));
-                Assert.True(scan.Presets.CreatePreset("Tab preset", new PresetGroups { Resolution = true }));
-                scan.Presets.UpdatePresetPaths(TaskTab.Function.File);
-                scan.Presets.ResetPresets();
-                Assert.DoesNotContain("Tab preset", scan.Presets.PresetsAll);
+                // The free edition's scan tab has its own preset folder: a preset made there is not
+                // offered on the full scan tab, and is offered again back on the free one.
+                var presets = scan.Presets;
+                presets.UpdatePresetPaths(TaskTab.Function.ScanFree);
+                Assert.True(presets.CreatePreset("Free preset", new PresetGroups { Resolution = true }));
+                presets.UpdatePresetPaths(TaskTab.Function.Scan);
+                presets.ResetPresets();
+                Assert.DoesNotContain("Free preset", presets.PresetsAll);
+                presets.UpdatePresetPaths(TaskTab.Function.ScanFree);
+                presets.ResetPresets();
+                Assert.Contains("Free preset", presets.PresetsAll);
             }
         }
     }

@@ -387,15 +387,15 @@ namespace IxnoRel.Features.PaperSeries
     }
 
     /// <summary>
-    /// The output size is only written when AutoScale is set. Otherwise it is left as it is and the
-    /// method still returns true.
+    /// With AutoScale set, the output size is left as it is and the method still returns true.
+    /// Otherwise it is written from the input size and the scale.
     /// </summary>
     public static bool RecalculateOutputSize(InputOutputFormatSize inputSize, InputOutputFormatScale outputScale, InputOutputFormatSize outputSize)
     {
       if (!IsValid(inputSize) || !IsValid(outputScale))
         return false;
 
-      if (!outputScale.AutoScale)
+      if (outputScale.AutoScale)
         return true;
 
       // For example, a length of 297 at a scale of 50 gives 148.5. A zero or negative value gives

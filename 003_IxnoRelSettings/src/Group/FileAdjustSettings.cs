@@ -442,14 +442,14 @@ namespace IxnoRel.Settings.Group
 
 			ScanModeType modeFile = _inputFileSpecs.NativeScanMode;
 
-			// A preset that sets a mode must suit the file's native mode. Native BlackAndWhite,
-			// Color and ColorOptimized reject every preset mode. OptimizedGray accepts
-			// BlackAndWhite, OptimizedGray and Color. BlackAndWhiteOptimized accepts itself and
-			// ColorOptimized. Any other native mode accepts all.
+			// A preset that sets a mode must suit the file's native mode. Native BWTHRESHOLD,
+			// BWADAPTIVE and COLORINDEXED reject every preset mode. GRAYTONE accepts
+			// BWTHRESHOLD, GRAYTONE and BWADAPTIVE. COLOR24BIT accepts itself and
+			// COLORINDEXED. Any other native mode accepts all.
 			switch (modeFile)
 			{
 				case ScanModeType.BWTHRESHOLD:
-				case ScanModeType.COLOR24BIT:
+				case ScanModeType.BWADAPTIVE:
 				case ScanModeType.COLORINDEXED:
 					return false;
 				case ScanModeType.GRAYTONE:
@@ -457,15 +457,15 @@ namespace IxnoRel.Settings.Group
 					{
 						case ScanModeType.BWTHRESHOLD:
 						case ScanModeType.GRAYTONE:
-						case ScanModeType.COLOR24BIT:
+						case ScanModeType.BWADAPTIVE:
 							return true;
 						default:
 							return false;
 					}
-				case ScanModeType.BWADAPTIVE:
+				case ScanModeType.COLOR24BIT:
 					switch (mode)
 					{
-						case ScanModeType.BWADAPTIVE:
+						case ScanModeType.COLOR24BIT:
 						case ScanModeType.COLORINDEXED:
 							return true;
 						default:
@@ -525,24 +525,24 @@ namespace IxnoRel.Settings.Group
 			switch (_inputFileSpecs.NativeScanMode)
 			{
 				case ScanModeType.GRAYTONE:
-					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.COLOR24BIT);
 					possibleScanModesFile.Remove(ScanModeType.COLORINDEXED);
 					break;
 				case ScanModeType.COLORINDEXED:
-					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.COLOR24BIT);
 					possibleScanModesFile.Remove(ScanModeType.GRAYTONE);
 					break;
-				case ScanModeType.COLOR24BIT:
-					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+				case ScanModeType.BWADAPTIVE:
+					possibleScanModesFile.Remove(ScanModeType.COLOR24BIT);
 					possibleScanModesFile.Remove(ScanModeType.COLORINDEXED);
 					possibleScanModesFile.Remove(ScanModeType.GRAYTONE);
 					possibleScanModesFile.Remove(ScanModeType.BWTHRESHOLD);
 					break;
 				case ScanModeType.BWTHRESHOLD:
-					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
+					possibleScanModesFile.Remove(ScanModeType.COLOR24BIT);
 					possibleScanModesFile.Remove(ScanModeType.COLORINDEXED);
 					possibleScanModesFile.Remove(ScanModeType.GRAYTONE);
-					possibleScanModesFile.Remove(ScanModeType.COLOR24BIT);
+					possibleScanModesFile.Remove(ScanModeType.BWADAPTIVE);
 					break;
 			}
 			// The allowed modes are set before SetDefaults, so the native mode used as default is

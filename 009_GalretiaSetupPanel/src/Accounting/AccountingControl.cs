@@ -187,7 +187,7 @@ namespace Galretia.SetupPanel.Accounting
 
         private void CreateAccount()
         {
-            using (var dlg = new CreateAccountDialog())
+            using (var dlg = new CreateNewDialog { DialogTitle = create, DialogText = Resources.AccountingControl_NewAccountName, ExistingNames = ViewModel.AccountName.Entries.AsReadOnly() })
             {
                 dlg.ScaleFont();
                 if (dlg.ShowDialog() != DialogResult.OK)
@@ -197,7 +197,7 @@ namespace Galretia.SetupPanel.Accounting
                     accountNameComboBox.Text = viewModel.AccountName.Value;
                     return;
                 }
-                ViewModel.CreateAccount(dlg.NewAccountName);
+                ViewModel.CreateAccount(dlg.EnteredName);
             }
         }
 

@@ -312,16 +312,16 @@ namespace Galretia.SetupPanel.Accounting
                 const int dpi = 100;
                 // The area unit follows the current display units: square feet when feet are
                 // selected, square metres otherwise.
-                if (GalretiaUnits.CurrentUnits == unitType.FEET)
+                if (GalretiaUnits.CurrentUnits == unitType.inch)
                 {
-                    double widthFeet = GalretiaUnits.Convert(width, unitType.MILIMITRES, unitType.FEET, dpi) / 12;
-                    double lengthFeet = GalretiaUnits.Convert(length, unitType.MILIMITRES, unitType.FEET, dpi) / 12;
+                    double widthFeet = GalretiaUnits.Convert(width, unitType.mm, unitType.inch, dpi) / 12;
+                    double lengthFeet = GalretiaUnits.Convert(length, unitType.mm, unitType.inch, dpi) / 12;
                     retVal.Area = widthFeet * lengthFeet;
                 }
                 else
                 {
-                    double widthM = GalretiaUnits.Convert(width, unitType.MILIMITRES, unitType.METRES, dpi) / 100;
-                    double lengthM = GalretiaUnits.Convert(length, unitType.MILIMITRES, unitType.METRES, dpi) / 100;
+                    double widthM = GalretiaUnits.Convert(width, unitType.mm, unitType.cm, dpi) / 100;
+                    double lengthM = GalretiaUnits.Convert(length, unitType.mm, unitType.cm, dpi) / 100;
                     retVal.Area = widthM * lengthM;
                 }
             }

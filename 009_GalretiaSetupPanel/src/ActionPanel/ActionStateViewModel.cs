@@ -38,6 +38,8 @@ namespace Galretia.SetupPanel.ActionPanel
             }
         }
 
+        public ManualNotifyingProperty<ActionModes> ActionMode => ActionPanelHandler?.ActionMode;
+
         public NotifyingProperty<bool> BatchMode => ActionPanelHandler?.BatchMode;
 
         public NotifyingProperty<bool> BookMode => ActionPanelHandler?.BookMode;

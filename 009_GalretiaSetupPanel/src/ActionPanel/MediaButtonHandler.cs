@@ -117,17 +117,17 @@ namespace Galretia.SetupPanel.ActionPanel
     {
       // Each move blocks the UI thread until the scanner call completes, so the next input event
       // is handled only afterwards.
-      scannerProperty.MoveOriginal(Logic.TaskEngine.PaperMoveType.Back).Wait();
+      scannerProperty.MoveOriginal(IxnoRel.TaskEngine.PaperMoveType.Backward).Wait();
     }
 
     private void MoveMediaForward()
     {
-      scannerProperty.MoveOriginal(Logic.TaskEngine.PaperMoveType.Forward).Wait();
+      scannerProperty.MoveOriginal(IxnoRel.TaskEngine.PaperMoveType.Forward).Wait();
     }
 
     private void StopMediaMoving()
     {
-      scannerProperty.MoveOriginal(Logic.TaskEngine.PaperMoveType.Stop).Wait();
+      scannerProperty.MoveOriginal(IxnoRel.TaskEngine.PaperMoveType.Stop).Wait();
     }
 
     public static bool IsSoftwareMediaButtonAvailable

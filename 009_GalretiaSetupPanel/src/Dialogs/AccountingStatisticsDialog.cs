@@ -336,7 +336,7 @@ namespace Galretia.SetupPanel.Dialogs
         {
             // Areas are shown with at most one decimal place, for example 12.34 gives "12.3" and
             // 12.0 gives "12". The unit label follows the current unit setting.
-            return GalretiaUnits.CurrentUnits == unitType.Feet
+            return GalretiaUnits.CurrentUnits == unitType.inch
                            ? string.Format("{0:0.#} {1}", area, Properties.Resources.AccountingStatisticsDialog_Sqft)
                            : string.Format("{0:0.#} {1}", area, Properties.Resources.AccountingStatisticsDialog_m2);
         }

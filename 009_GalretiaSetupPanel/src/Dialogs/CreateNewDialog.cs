@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using IxroRo;
-using IxroRo.MessageBox;
+using MessageBox = IxroRo.MessageBox.MessageBox;
 using Galretia.SetupPanel.Properties;
 
 namespace Galretia.SetupPanel.Dialogs

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Galretia.SetupPanel.Properties;
+using TELSALIA.Logic.IO.FileSystem;
 
 namespace Galretia.SetupPanel.Dialogs
 {
@@ -56,6 +58,23 @@ namespace Galretia.SetupPanel.Dialogs
             Controls.Add(buttons);
             AcceptButton = okButton;
             CancelButton = cancelButton;
+        }
+
+        /// <summary>The text shown to the user for a failed file system access.</summary>
+        public static string GetErrorText(FileSystemResult result)
+        {
+            switch (result.ErrorCode)
+            {
+                case FileSystemErrorType.AccessDenied:
+                    return Resources.Browse_ErrorAccessDenied;
+                case FileSystemErrorType.DirectoryNotFound:
+                    return Resources.Browse_ErrorDirectoryNotFound;
+                case FileSystemErrorType.TimeoutSelected:
+                case FileSystemErrorType.TimeoutInfinite:
+                    return Resources.Browse_ErrorTimeout;
+                default:
+                    return result.ToString();
+            }
         }
 
         public SelectionModeType SelectionMode { get; set; } = SelectionModeType.FolderDialogOnly;

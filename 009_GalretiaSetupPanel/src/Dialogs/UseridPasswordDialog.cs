@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using IxroRo;
-using IxroRo.MessageBox;
+using MessageBox = IxroRo.MessageBox.MessageBox;
 using IxroRo.Progress;
 using Galretia.SetupPanel.Properties;
 using GalretiaLog;

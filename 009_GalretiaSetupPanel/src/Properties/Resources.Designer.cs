@@ -457,12 +457,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to Checked ico.
-        /// </summary>
-        internal static string Checked_ico {
+        internal static System.Drawing.Bitmap Checked_ico {
             get {
-                return ResourceManager.GetString("Checked_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("Checked_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -655,12 +653,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to File ico.
-        /// </summary>
-        internal static string File_ico {
+        internal static System.Drawing.Bitmap File_ico {
             get {
-                return ResourceManager.GetString("File_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("File_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -682,12 +678,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to Folder ico.
-        /// </summary>
-        internal static string Folder_ico {
+        internal static System.Drawing.Bitmap Folder_ico {
             get {
-                return ResourceManager.GetString("Folder_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("Folder_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -709,12 +703,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to HD ico.
-        /// </summary>
-        internal static string HD_ico {
+        internal static System.Drawing.Bitmap HD_ico {
             get {
-                return ResourceManager.GetString("HD_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("HD_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -841,12 +833,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to Network ico.
-        /// </summary>
-        internal static string Network_ico {
+        internal static System.Drawing.Bitmap Network_ico {
             get {
-                return ResourceManager.GetString("Network_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("Network_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1102,12 +1092,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to PC ico.
-        /// </summary>
-        internal static string PC_ico {
+        internal static System.Drawing.Bitmap PC_ico {
             get {
-                return ResourceManager.GetString("PC_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("PC_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1381,12 +1369,10 @@ namespace Galretia.SetupPanel.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized string similar to USB ico.
-        /// </summary>
-        internal static string USB_ico {
+        internal static System.Drawing.Bitmap USB_ico {
             get {
-                return ResourceManager.GetString("USB_ico", resourceCulture);
+                object obj = ResourceManager.GetObject("USB_ico", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1785,6 +1771,258 @@ namespace Galretia.SetupPanel.Properties {
         internal static string ActionPanelCancelToolTip {
             get {
                 return ResourceManager.GetString("ActionPanelCancelToolTip", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Access to the folder was denied..
+        /// </summary>
+        internal static string Browse_ErrorAccessDenied {
+            get {
+                return ResourceManager.GetString("Browse_ErrorAccessDenied", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to The folder was not found..
+        /// </summary>
+        internal static string Browse_ErrorDirectoryNotFound {
+            get {
+                return ResourceManager.GetString("Browse_ErrorDirectoryNotFound", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to The network location did not answer in time..
+        /// </summary>
+        internal static string Browse_ErrorTimeout {
+            get {
+                return ResourceManager.GetString("Browse_ErrorTimeout", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to The white point must be above the black point..
+        /// </summary>
+        internal static string ImageAdjust_WhiteBelowBlack {
+            get {
+                return ResourceManager.GetString("ImageAdjust_WhiteBelowBlack", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to A manual palette needs at least two colours..
+        /// </summary>
+        internal static string ImageAdjust_PaletteTooSmall {
+            get {
+                return ResourceManager.GetString("ImageAdjust_PaletteTooSmall", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to White point.
+        /// </summary>
+        internal static string ImageAdjust_WhitePoint {
+            get {
+                return ResourceManager.GetString("ImageAdjust_WhitePoint", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Black point.
+        /// </summary>
+        internal static string ImageAdjust_BlackPoint {
+            get {
+                return ResourceManager.GetString("ImageAdjust_BlackPoint", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to This wizard makes a CLC colour profile for the printer and media: it prints a colour sheet, scans it and calculates the profile..
+        /// </summary>
+        internal static string WizardClc_IntroText {
+            get {
+                return ResourceManager.GetString("WizardClc_IntroText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Insert the printed colour sheet face down in the centre of the scanner and press Next..
+        /// </summary>
+        internal static string WizardClc_ScanColorSheetCenter {
+            get {
+                return ResourceManager.GetString("WizardClc_ScanColorSheetCenter", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Insert the printed colour sheet face down against the side of the scanner and press Next..
+        /// </summary>
+        internal static string WizardClc_ScanColorSheetSide {
+            get {
+                return ResourceManager.GetString("WizardClc_ScanColorSheetSide", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to The profile {0} for {1} is ready..
+        /// </summary>
+        internal static string WizardClc_FinishText {
+            get {
+                return ResourceManager.GetString("WizardClc_FinishText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print ink level sheet.
+        /// </summary>
+        internal static string WizardClc_PrintInkLevelSheet {
+            get {
+                return ResourceManager.GetString("WizardClc_PrintInkLevelSheet", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print the ink level sheet and enter the best ink level..
+        /// </summary>
+        internal static string WizardClc_InkLevelText {
+            get {
+                return ResourceManager.GetString("WizardClc_InkLevelText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print gray balance sheet.
+        /// </summary>
+        internal static string WizardClc_PrintGrayBalanceSheet {
+            get {
+                return ResourceManager.GetString("WizardClc_PrintGrayBalanceSheet", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print the gray balance sheet and enter the red, green and blue corrections..
+        /// </summary>
+        internal static string WizardClc_GrayBalanceText {
+            get {
+                return ResourceManager.GetString("WizardClc_GrayBalanceText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Landscape.
+        /// </summary>
+        internal static string WizardClc_Landscape {
+            get {
+                return ResourceManager.GetString("WizardClc_Landscape", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print colour sheet.
+        /// </summary>
+        internal static string WizardClc_PrintColorSheet {
+            get {
+                return ResourceManager.GetString("WizardClc_PrintColorSheet", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print the colour sheet on the media the profile is for..
+        /// </summary>
+        internal static string WizardClc_PrintColorSheetText {
+            get {
+                return ResourceManager.GetString("WizardClc_PrintColorSheetText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Name of the new account:.
+        /// </summary>
+        internal static string AccountingControl_NewAccountName {
+            get {
+                return ResourceManager.GetString("AccountingControl_NewAccountName", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Accounting.
+        /// </summary>
+        internal static string AccountingPromptDialog_Title {
+            get {
+                return ResourceManager.GetString("AccountingPromptDialog_Title", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Tenant.
+        /// </summary>
+        internal static string EnterTenantDialog_Title {
+            get {
+                return ResourceManager.GetString("EnterTenantDialog_Title", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Enter the tenant name:.
+        /// </summary>
+        internal static string EnterTenantDialog_Text {
+            get {
+                return ResourceManager.GetString("EnterTenantDialog_Text", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Global address list.
+        /// </summary>
+        internal static string GlobalAddressListDialog_Title {
+            get {
+                return ResourceManager.GetString("GlobalAddressListDialog_Title", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Search.
+        /// </summary>
+        internal static string GlobalAddressListDialog_Search {
+            get {
+                return ResourceManager.GetString("GlobalAddressListDialog_Search", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to CLC profiles.
+        /// </summary>
+        internal static string ColorManagementDialog_ClcTitle {
+            get {
+                return ResourceManager.GetString("ColorManagementDialog_ClcTitle", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Output ICC profiles.
+        /// </summary>
+        internal static string ColorManagementDialog_IccTitle {
+            get {
+                return ResourceManager.GetString("ColorManagementDialog_IccTitle", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        internal static string Dialog_OK {
+            get {
+                return ResourceManager.GetString("Dialog_OK", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string Dialog_Cancel {
+            get {
+                return ResourceManager.GetString("Dialog_Cancel", resourceCulture);
             }
         }
     }

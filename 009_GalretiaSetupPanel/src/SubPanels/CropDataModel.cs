@@ -152,7 +152,7 @@ namespace Galretia.SetupPanel.SubPanels
             // The limit is derived from 10000 pixels in the current units, scaled by the largest
             // output scale as a percentage. For example, a maximum scale of 200 gives 20000 pixels
             // expressed in the current unit.
-            double maxPixel = UnderlyingUnits.ConvertToCurrent(1.0e4, unitType.Pixel);
+            double maxPixel = UnderlyingUnits.ConvertToCurrent(1.0e4, unitType.pixels);
             // Dividing by 100 treats OutputScale.Max as a percentage; if it is an integer type,
             // the division truncates before the multiply.
             double max = (scanOperations.DestinationSettings.OutputScale.Max / 100) * maxPixel;

@@ -157,7 +157,7 @@ namespace Galretia.SetupPanel.SubPanels
                 {
                     new Tuple<unitType, string>(unitType.mm, unitType.mm.Text()),
                     new Tuple<unitType, string>(unitType.inch, unitType.inch.Text()),
-                    new Tuple<unitType, string>(unitType.multiple_mm, unitType.multiple_mm.Text())
+                    new Tuple<unitType, string>(unitType.pixels, unitType.pixels.Text())
                 },
                 Selected = unitType.mm.Text()
             };

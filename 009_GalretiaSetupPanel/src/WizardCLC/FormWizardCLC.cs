@@ -723,7 +723,7 @@ namespace Galretia.SetupPanel.WizardCLC
             // normally. FormClosing reverses both; every construction must be matched by a close,
             // or the engine stays redirected to a disposed form.
             BusinessEngine.Instance.TaskEngine.ErrorOccurredRedirect += TaskEngine_OnErrorOccured;
-            BusinessEngine.Instance.TaskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.OverrideGiven;
+            BusinessEngine.Instance.TaskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.Redirect;
         }
 
         private void FormWizardProcessing_FormClosing(object sender, FormClosingEventArgs e)
@@ -784,7 +784,7 @@ namespace Galretia.SetupPanel.WizardCLC
             }
             else
             {
-                var text = IxnoRelErrorsHandling.Format(error.Result, error.Message, detailed:true);
+                var text = IxnoRelErrorsHandling.Format(error.Result, error.Message, displayErrorCode: true);
 
                 MessageBox.ShowDialog(this, text, @"Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             

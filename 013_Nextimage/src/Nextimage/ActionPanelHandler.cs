@@ -278,7 +278,7 @@ namespace Nextimage
                     {
                         switch (DestinationSettings.FileDestination.Value)
                         {
-                            case FileDestinationType.Email:
+                            case FileDestinationType.EMAIL:
                                 return ActionModes.Scan2Mail;
                             default:
                                 return ActionModes.Scan2File;
@@ -608,10 +608,10 @@ namespace Nextimage
                     {
                         switch (DestinationSettings.FileDestination.Value)
                         {
-                            case FileDestinationType.File:
+                            case FileDestinationType.FOLDER:
                                 ActionMode.Value = ActionModes.Scan2File;
                                 break;
-                            case FileDestinationType.Email:
+                            case FileDestinationType.EMAIL:
                                 ActionMode.Value = ActionModes.Scan2Mail;
                                 break;
                         }
@@ -629,8 +629,8 @@ namespace Nextimage
                         // MultiPageFile false, disables SetMode and forces it false. Through
                         // OnForwardPropertyChanged, that also writes false to the
                         // MultipageOrSetMode preference.
-                        MultiPageFile.Value = DestinationSettings.FileFormat.Value == FormatType.PDF
-                                              || DestinationSettings.FileFormat.Value == FormatType.TIFF;
+                        MultiPageFile.Value = DestinationSettings.FileFormat.Value == FormatType.Pdf
+                                              || DestinationSettings.FileFormat.Value == FormatType.Tiff;
                         var multipageOrSetMode = BusinessEngine.Instance.GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value;
                         SetMode.IsEnabled = MultiPageFile.Value;
                         // Set mode returns to the saved preference only while the format allows
@@ -641,8 +641,8 @@ namespace Nextimage
                     // Copy and Editor track the multipage flag but leave SetMode as it is.
                     if (ActionMode.Value == ActionModes.Scan2Printer || ActionMode.Value == ActionModes.Editor)
                     {
-                        MultiPageFile.Value = DestinationSettings.FileFormat.Value == FormatType.PDF
-                                              || DestinationSettings.FileFormat.Value == FormatType.TIFF;
+                        MultiPageFile.Value = DestinationSettings.FileFormat.Value == FormatType.Pdf
+                                              || DestinationSettings.FileFormat.Value == FormatType.Tiff;
                     }
 
                     break;
@@ -760,7 +760,7 @@ namespace Nextimage
                     break;
                 case ActionModes.Scan2Printer:
                     enable = isEditingOrEmpty && MainForm.EnableScanAndMediaButtons(isEditingOrEmpty, false) && !isHistoryShown
-                             && MainHelper.AllowCopyEditionFeatures;
+                             && ProductInformation.AllowCopyTask();
                     break;
                 case ActionModes.Editor:
                     enable = isEditingOrEmpty;

@@ -76,7 +76,7 @@ namespace Nextimage.Helpers
                 return false;
 
             var scanOperations = BusinessEngine.Instance.ScanOperations;
-            if (scanOperations.ScannerPropertyInterface.GetOriginalReadyStatus() != OriginalReadyStatusType.ReadyOK)
+            if (scanOperations.ScannerPropertyInterface.GetOriginalReadyStatus() != OriginalReadyStatusType.Ready)
                 return false;
 
             switch (method)

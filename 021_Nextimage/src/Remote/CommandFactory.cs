@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using IxnoRel.StateMachine;
+using IxnoRel.StateMachine.ColorManagement;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using System.Windows.Forms;
@@ -25,7 +27,7 @@ namespace Nextimage.Remote
 			// Unknown command types yield null and are returned as such to the caller.
 			if (command != null)
 			{
-				command.Data = args.Data;
+				command.Data = CommandData(args.Command, args.Data);
 				// Every created command starts in production mode; a command may change this when
 				// it executes.
 				command.CommandStatus = PipeCommandStatusType.ProductionMode;
@@ -67,9 +69,115 @@ namespace Nextimage.Remote
 					return CreateRemoteSetTaskCommand(type);
 				case CommandType.RemoteMessageClicked:
 					return CreateRemoteMessageClickedCommand(type);
+				// The copy-app commands of the web remote.
+				case CommandType.GetButtonList:
+					return new GetButtonsCommand(type);
+				case CommandType.ClickButton:
+					return new SetButtonPushedCommand(type) { MainForm = MainForm };
+				case CommandType.GetMenuStatus:
+				case CommandType.GetStatusMessage:
+				case CommandType.GetScanValueByMenuId:
+					return new GetStatusCommand(type) { MainForm = MainForm, StateMachine = StateMachine };
+				case CommandType.CancelMenu:
+					return new SetStatusCommand(type) { MainForm = MainForm };
+				case CommandType.Event:
+					return new IsScanningCommand(type) { StateMachine = StateMachine };
+				case CommandType.SetInputOutputCLCMode:
+				case CommandType.ApplyCLC:
+					return CreateSetClcProfileCommand(type);
+				case CommandType.SetInputRoll:
+					return new SetMediaSourceCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, MainForm = MainForm };
+				case CommandType.GetInputAutoMedia:
+					return new GetMediaCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				case CommandType.SetInputMedia:
+					return CreateSetMediaCommand(type);
+				case CommandType.PrintCLCPage:
+					return new PrintStartCommand(type) { MainForm = MainForm, PreferencesSettings = GeneralOperations.PreferenceSettings };
+				case CommandType.ScanCLCPage:
+					return CreateCreateCLCProfileCommand(type);
+				case CommandType.CancelCLC:
+					return new DeleteCLCProfileCommand(type) { PrinterProperties = GeneralOperations.PrinterPropertyInterface, ColorManagement = ScanOperations.ColorManagement };
+				case CommandType.SetSoftHandling:
+					return new SetSoftHandlingCommand(type) { ScanOperations = ScanOperations, MainForm = MainForm };
+				case CommandType.GetDefaultPrinter:
+					return new GetPrinterCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				case CommandType.IsDefaultPrinterColorful:
+					return new GetIsColorPrinterCommand(type) { Properties = GeneralOperations.PrinterPropertyInterface };
+				case CommandType.ShowPreview:
+					return new SetPrintPreviewCommand(type) { PreferenceSettings = GeneralOperations.PreferenceSettings, MainForm = MainForm };
+				case CommandType.QueryMaximumCopies:
+					return new GetMaxNoOfCopiesCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				// SetCopies carries no count: it answers the program's count, which the page then
+				// stores. The count chosen on the page is sent with PrintPreviewCopies.
+				case CommandType.SetCopies:
+					return new GetNoOfCopiesCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				case CommandType.PrintPreviewCopies:
+					return new SetNoOfCopiesCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, MainForm = MainForm };
+				// Commands the program sends to itself while it handles the ones above.
+				case CommandType.PrinterSelect:
+					return new SetPrinterCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, PrinterPropertyInterface = GeneralOperations.PrinterPropertyInterface, MainForm = MainForm };
+				case CommandType.BidirMediaSourceAutoCalculated:
+					return new GetMediaSourceMediasCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				case CommandType.PrintedMediaWidth:
+					return new GetMediaSourceWidthsCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, PreferencesSettings = GeneralOperations.PreferenceSettings };
+				case CommandType.MediaSize:
+					return new GetMediaListCommand(type) { PrinterProperties = GeneralOperations.PrinterPropertyInterface };
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>
+		/// The copy-app pages of the web remote send their stored settings (JSON) as the data of
+		/// these commands; each command takes the one setting it acts on.
+		/// </summary>
+		private static readonly Dictionary<CommandType, string> settingOfCommand = new Dictionary<CommandType, string>
+		{
+			{ CommandType.ApplyCLC, "CLC" },
+			{ CommandType.SetSoftHandling, "SoftHandling" },
+			{ CommandType.ShowPreview, "PrintPreview" },
+			{ CommandType.PrintPreviewCopies, "Copies" },
+		};
+
+		private static string CommandData(CommandType type, string data)
+		{
+			string setting;
+			if (data == null || !data.TrimStart().StartsWith("{") || !settingOfCommand.TryGetValue(type, out setting))
+				return data;
+			return Newtonsoft.Json.Linq.JObject.Parse(data)[setting]?.ToString();
+		}
+
+		private static RemoteCommand CreateSetClcProfileCommand(CommandType type)
+		{
+			return new SetClcProfileCommand(type)
+			{
+				DestinationSettings = ScanOperations.DestinationSettings,
+				ColorManagement = ScanOperations.ColorManagement,
+				PrinterSettings = GeneralOperations.PrinterSettings,
+			};
+		}
+
+		private static RemoteCommand CreateSetMediaCommand(CommandType type)
+		{
+			return new SetMediaCommand(type)
+			{
+				ColorManagement = ScanOperations.ColorManagement,
+				PrinterSettings = GeneralOperations.PrinterSettings,
+				PrinterProperties = GeneralOperations.PrinterPropertyInterface,
+				DestinationSettings = ScanOperations.DestinationSettings,
+				MainForm = MainForm,
+			};
+		}
+
+		private static RemoteCommand CreateCreateCLCProfileCommand(CommandType type)
+		{
+			return new CreateCLCProfileCommand(type)
+			{
+				PrinterProperties = GeneralOperations.PrinterPropertyInterface,
+				ColorManagement = ScanOperations.ColorManagement,
+				CLCWizard = new GalretiaWizardCLC(false),
+				MainForm = MainForm,
+			};
 		}
 
 		private static RemoteCommand CreateRemoteSetTaskCommand(CommandType type)

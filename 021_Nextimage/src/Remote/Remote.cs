@@ -31,6 +31,11 @@ namespace Nextimage.Remote
 		private Options options;
 
 		public RemoteWebService WebService { get; internal set; }
+
+		/// <summary>
+		/// Set while a remote command drives the program (a scan, copy or CLC wizard it started).
+		/// </summary>
+		public bool IsRemotelyActivated { get; set; }
 		private RemoteConfiguration configuration;
 
 		public IStatusController statusController;
@@ -172,6 +177,7 @@ namespace Nextimage.Remote
 			CommandFactory.GeneralOperations = this.options.GeneralOperations;
 			CommandFactory.ScanOperations = this.options.ScanOperations;
 			CommandFactory.StateMachine = this.options.BusinessEngine.StateMachine;
+			CommandFactory.MainForm = this.options.Owner;
 		}
 
 		private void StopWebservice()

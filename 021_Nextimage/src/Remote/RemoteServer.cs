@@ -33,6 +33,9 @@ namespace Nextimage.Remote
 			// Takes the first match anywhere under the RemoteServer folder; no match leaves file
 			// null and starting fails.
 			var file = Directory.EnumerateFiles(path, filename, SearchOption.AllDirectories).FirstOrDefault();
+			// Built for .NET on another system, the helper is an assembly that the dotnet host runs.
+			if (file == null)
+				file = Directory.EnumerateFiles(path, processName + ".dll", SearchOption.AllDirectories).FirstOrDefault();
 			StartProcess(file);
 			IsRunning = true;
 		}
@@ -41,17 +44,24 @@ namespace Nextimage.Remote
 		{
 			// Any running copy is killed first so only one helper holds the port.
 			Stop();
+			bool hosted = file.EndsWith(".dll", StringComparison.OrdinalIgnoreCase);
 			ProcessStartInfo p = new ProcessStartInfo()
 			{
-				FileName = file,
+				FileName = hosted ? "dotnet" : file,
+				Arguments = hosted ? "\"" + file + "\"" : "",
 				WorkingDirectory = Path.GetDirectoryName(file),
 				CreateNoWindow = true,
 				UseShellExecute = false,
 				RedirectStandardOutput = true,
 				RedirectStandardError = true
 			};
-			Process.Start(p);
+			helper = Process.Start(p);
 		}
+
+		/// <summary>
+		/// The helper this class started; under the dotnet host it has the host's process name.
+		/// </summary>
+		private static Process helper;
 
 		public static void Stop()
 		{
@@ -68,6 +78,16 @@ namespace Nextimage.Remote
 					Log.LogException(x);
 				}
 			}
+			try
+			{
+				if (helper != null && !helper.HasExited)
+					helper.Kill();
+			}
+			catch (Exception x)
+			{
+				Log.LogException(x);
+			}
+			helper = null;
 			IsRunning = false;
 		}
 

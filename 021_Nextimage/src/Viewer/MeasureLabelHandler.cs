@@ -106,7 +106,7 @@ namespace Nextimage.Viewer
         {
             // File mode and scan mode keep separate unit settings; the length is converted with
             // the one for the current state.
-            var currentUnit = MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.File) ? CtxUnits.File : CtxUnits.ScanEdit;
+            var currentUnit = MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.File) ? GalretiaUnits.File : GalretiaUnits.ScanEdit;
 
             var result = viewer.GetMeasurements();
             var (label, text) = GetTexts(new Size(result.Width, result.Height), currentUnit.ConvertToCurrent(result.Length, unitType.Pixel), result.AngleInDegrees, result.AngleChangeInDegrees);
@@ -138,7 +138,7 @@ namespace Nextimage.Viewer
             return Tuple.Create(label, text);
         }
 
-        private string GetSizeText(Size pixels, double lengthInCurrentUnit) => $"{GetLengthText(lengthInCurrentUnit)} {CtxUnits.CurrentUnits.Text()} ({pixels.Width} x {pixels.Height} {Resources.Pixels})";
+        private string GetSizeText(Size pixels, double lengthInCurrentUnit) => $"{GetLengthText(lengthInCurrentUnit)} {GalretiaUnits.CurrentUnits.Text()} ({pixels.Width} x {pixels.Height} {Resources.Pixels})";
 
         private string GetLengthText(double lengthInCurrentUnit)
         {
@@ -146,7 +146,7 @@ namespace Nextimage.Viewer
             // inches, plus 3 in precise mode. Example: inches with precise mode give F5, so 1.5
             // shows as "1.50000".
             var decimals = 0;
-            switch (CtxUnits.CurrentUnits)
+            switch (GalretiaUnits.CurrentUnits)
             {
                 case unitType.Centimeter:
                     decimals += 1;

@@ -4,6 +4,7 @@ using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
 using IxnoRel.StateMachine;
 using TELSALIA.GUI.Viewer;
+using TELSALIA.GUI.Viewer.ExtensionMethods;
 using Nextimage.Helpers;
 using System;
 using System.Drawing;
@@ -193,7 +194,7 @@ namespace Nextimage.Viewer
             if (BookMode)
             {
                 viewer.Tools.BookFrame.ImageCoordinates = rotated;
-                var unit = fileState ? CtxUnits.File : CtxUnits.ScanEdit;
+                var unit = fileState ? GalretiaUnits.File : GalretiaUnits.ScanEdit;
                 // The spine radius is stored in the current unit but drawn in pixels.
                 viewer.Tools.BookFrame.SpineRadius = (float)unit.ConvertFromCurrent(originalSettingsEdit.SpineCropRadius.Value, unitType.Pixel);
             }
@@ -298,7 +299,7 @@ namespace Nextimage.Viewer
             // A frame outside the image, or narrower or shorter than 1 mm at the current
             // resolution, is rejected and the stored frame is drawn again. At 300 dpi, 1 mm is
             // about 11.8 pixels.
-            if (!imageCoordinates.IntersectsWith(viewer.Tools.Image.FullCoordinates) || imageCoordinates.Width < CtxUnits.Convert(1, unitType.Millimeter, unitType.Pixel, resolution) || imageCoordinates.Height < CtxUnits.Convert(1, unitType.Millimeter, unitType.Pixel, resolution))
+            if (!imageCoordinates.IntersectsWith(viewer.Tools.Image.FullCoordinates) || imageCoordinates.Width < GalretiaUnits.Convert(1, unitType.Millimeter, unitType.Pixel, resolution) || imageCoordinates.Height < GalretiaUnits.Convert(1, unitType.Millimeter, unitType.Pixel, resolution))
             {
                 UpdateFrame();
                 return;
@@ -326,7 +327,7 @@ namespace Nextimage.Viewer
             }
         }
 
-        private double ConvertToCurrentUnit(double val, int resolution) => CtxUnits.Convert(val, unitType.Pixel, CtxUnits.CurrentUnits, resolution);
+        private double ConvertToCurrentUnit(double val, int resolution) => GalretiaUnits.Convert(val, unitType.Pixel, GalretiaUnits.CurrentUnits, resolution);
         private RectangleF ConvertToCurrentUnit(RectangleF rect, int resolution) => new RectangleF
         {
             X = (float)ConvertToCurrentUnit(rect.X, resolution),
@@ -358,7 +359,7 @@ namespace Nextimage.Viewer
         /// <returns>The selected coordinates of the original settings (coordinates are in pixels top-left of image)</returns>
         private RectangleF GetSelectedCoordinates()
         {
-            var unit = fileState ? CtxUnits.File : CtxUnits.ScanEdit;
+            var unit = fileState ? GalretiaUnits.File : GalretiaUnits.ScanEdit;
             return new RectangleF(
                             (float)unit.ConvertFromCurrent(originalSettingsEdit.XOffset.Value, unitType.Pixel),
                             (float)unit.ConvertFromCurrent(originalSettingsEdit.YOffset.Value, unitType.Pixel),

@@ -278,7 +278,7 @@ namespace Nextimage.Dialogs
 
         private void EmailSetupDialog_HelpButtonClicked(object sender, CancelEventArgs e)
         {
-            CtxHelpProvider.ShowHelp(this, "Email.htm", "");
+            GalretiaHelpProvider.ShowHelp(this, "Email.htm", "");
         }
 
         private void EmailSetupDialog_HelpRequested(object sender, HelpEventArgs hlpevent)
@@ -287,7 +287,7 @@ namespace Nextimage.Dialogs
             // handled.
             if (!hlpevent.Handled)
             {
-                CtxHelpProvider.ShowHelp(this, "Email.htm", "");
+                GalretiaHelpProvider.ShowHelp(this, "Email.htm", "");
                 hlpevent.Handled = true;
             }
         }

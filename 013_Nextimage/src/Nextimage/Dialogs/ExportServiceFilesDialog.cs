@@ -78,7 +78,7 @@ namespace Nextimage.Dialogs
 			try
 			{
 				// Start SCANdump only if this is a real scanner
-				CtxScanOperations scanner = BusinessEngine.Instance.ScanOperations;
+				GalretiaScanOperations scanner = BusinessEngine.Instance.ScanOperations;
 				// Skips the dump when the executable is absent, the scanner is a demo scanner, or
 				// it is not alive; any exception here is logged and swallowed.
 				if (File.Exists(ScanDumpExe) && !scanner.ScannerPropertyInterface.IsDemoScanner && scanner.ScannerPropertyInterface.IsScannerAlive)

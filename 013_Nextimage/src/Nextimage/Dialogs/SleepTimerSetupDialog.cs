@@ -11,7 +11,7 @@ namespace Nextimage.Dialogs
         {
             InitializeComponent();
 
-            CtxGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
+            GalretiaGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
             // A stored 0 means off, and the spinner cannot go below 1, so it shows 1 with the box
             // unchecked.
             this.numericUpDownSleepTimeout.Value = Math.Max(1, go.PreferenceSettings.SleepTimeout.Value);
@@ -48,7 +48,7 @@ namespace Nextimage.Dialogs
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            CtxGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
+            GalretiaGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
             // Unchecked stores 0 to mean off; checked stores the spinner's 1 to 60.
             go.PreferenceSettings.SleepTimeout.Value = this.checkBoxEnableSleepTimer.Checked ? (int)this.numericUpDownSleepTimeout.Value : 0;
 

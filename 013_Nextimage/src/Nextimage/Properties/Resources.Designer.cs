@@ -3541,5 +3541,617 @@ namespace Nextimage.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Book mode is on. Book scanning needs a scanner that supports it and a file name with a page number..
+        /// </summary>
+        internal static string BookModeWarningText {
+            get {
+                return ResourceManager.GetString("BookModeWarningText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Book mode.
+        /// </summary>
+        internal static string BookModeWarningTitle {
+            get {
+                return ResourceManager.GetString("BookModeWarningTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Book scanning.
+        /// </summary>
+        internal static string BookScanWarning {
+            get {
+                return ResourceManager.GetString("BookScanWarning", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Book scanning settings.
+        /// </summary>
+        internal static string BookScanWarningUserCorrect {
+            get {
+                return ResourceManager.GetString("BookScanWarningUserCorrect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to For book scanning the file name must contain a page number. Change the file name and try again..
+        /// </summary>
+        internal static string BookScanWarning_FileNameNeedsNumber {
+            get {
+                return ResourceManager.GetString("BookScanWarning_FileNameNeedsNumber", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The selected scanner does not support book scanning..
+        /// </summary>
+        internal static string BookScanWarning_notSupportedByScanner {
+            get {
+                return ResourceManager.GetString("BookScanWarning_notSupportedByScanner", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No CLC profile was found for the media {0}..
+        /// </summary>
+        internal static string CLCProfileMissingForMedia {
+            get {
+                return ResourceManager.GetString("CLCProfileMissingForMedia", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel book.
+        /// </summary>
+        internal static string CancelBookSession {
+            get {
+                return ResourceManager.GetString("CancelBookSession", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel page.
+        /// </summary>
+        internal static string CancelMultipageDialog_Cancel_Page {
+            get {
+                return ResourceManager.GetString("CancelMultipageDialog_Cancel_Page", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel pages.
+        /// </summary>
+        internal static string CancelMultipageDialog_Cancel_Pages {
+            get {
+                return ResourceManager.GetString("CancelMultipageDialog_Cancel_Pages", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Do you want to cancel the scanned pages?.
+        /// </summary>
+        internal static string CancelSinglepages_Text {
+            get {
+                return ResourceManager.GetString("CancelSinglepages_Text", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear warning.
+        /// </summary>
+        internal static string ClearWarningButtonText {
+            get {
+                return ResourceManager.GetString("ClearWarningButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The scanner firmware is too old for this version of the program. Update the scanner firmware and start the program again..
+        /// </summary>
+        internal static string DependencyChecks_RequiresNewFirmwareText {
+            get {
+                return ResourceManager.GetString("DependencyChecks_RequiresNewFirmwareText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware update required.
+        /// </summary>
+        internal static string DependencyChecks_RequiresNewFirmwareTitle {
+            get {
+                return ResourceManager.GetString("DependencyChecks_RequiresNewFirmwareTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WIDEsystem is not installed or is older than this program needs. Install the latest WIDEsystem..
+        /// </summary>
+        internal static string DependencyChecks_WIDEsystemMissingText {
+            get {
+                return ResourceManager.GetString("DependencyChecks_WIDEsystemMissingText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WIDEsystem missing.
+        /// </summary>
+        internal static string DependencyChecks_WIDEsystemMissingTitle {
+            get {
+                return ResourceManager.GetString("DependencyChecks_WIDEsystemMissingTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string DialogCancel {
+            get {
+                return ResourceManager.GetString("DialogCancel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        internal static string DialogOk {
+            get {
+                return ResourceManager.GetString("DialogOk", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remote access is not allowed..
+        /// </summary>
+        internal static string ErrorMessageRemoteAccessNotAllowed {
+            get {
+                return ResourceManager.GetString("ErrorMessageRemoteAccessNotAllowed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to write the file {0}..
+        /// </summary>
+        internal static string Helpers_UnableToWriteFileText {
+            get {
+                return ResourceManager.GetString("Helpers_UnableToWriteFileText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to write file.
+        /// </summary>
+        internal static string Helpers_UnableToWriteFileTitle {
+            get {
+                return ResourceManager.GetString("Helpers_UnableToWriteFileTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ignore.
+        /// </summary>
+        internal static string Ignore {
+            get {
+                return ResourceManager.GetString("Ignore", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No activity: the image is cleared in {0} seconds..
+        /// </summary>
+        internal static string ImageClearWarningText {
+            get {
+                return ResourceManager.GetString("ImageClearWarningText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear image.
+        /// </summary>
+        internal static string ImageClearWarningTitle {
+            get {
+                return ResourceManager.GetString("ImageClearWarningTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The image has unsaved changes. Ignore them and scan the next page?.
+        /// </summary>
+        internal static string ImageUnSavedChanges {
+            get {
+                return ResourceManager.GetString("ImageUnSavedChanges", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unsaved changes.
+        /// </summary>
+        internal static string ImageUnSavedChangesTitle {
+            get {
+                return ResourceManager.GetString("ImageUnSavedChangesTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Press {0} to update the pages..
+        /// </summary>
+        internal static string MultipageInfoLabel_Updates {
+            get {
+                return ResourceManager.GetString("MultipageInfoLabel_Updates", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cache folder missing.
+        /// </summary>
+        internal static string NextimageForm_DataManageCacheDoesNotExist_Caption {
+            get {
+                return ResourceManager.GetString("NextimageForm_DataManageCacheDoesNotExist_Caption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The cache folder does not exist and could not be created. Choose another cache folder in the options..
+        /// </summary>
+        internal static string NextimageForm_DataManageCacheDoesNotExist_Message {
+            get {
+                return ResourceManager.GetString("NextimageForm_DataManageCacheDoesNotExist_Message", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Saving page .
+        /// </summary>
+        internal static string NextimageForm_MultipageInfo_Saving {
+            get {
+                return ResourceManager.GetString("NextimageForm_MultipageInfo_Saving", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The trial has {0} hours left..
+        /// </summary>
+        internal static string OptInTrialActivate_HoursLeftText {
+            get {
+                return ResourceManager.GetString("OptInTrialActivate_HoursLeftText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Yes, I want to take part in the product improvement program..
+        /// </summary>
+        internal static string PIPDialogOptionYes {
+            get {
+                return ResourceManager.GetString("PIPDialogOptionYes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Help us improve the product by sending anonymous usage statistics..
+        /// </summary>
+        internal static string PIPDialogText {
+            get {
+                return ResourceManager.GetString("PIPDialogText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Product improvement program.
+        /// </summary>
+        internal static string PIPDialogTitle {
+            get {
+                return ResourceManager.GetString("PIPDialogTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The preset {0} could not be selected..
+        /// </summary>
+        internal static string PresetSetCommandError {
+            get {
+                return ResourceManager.GetString("PresetSetCommandError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This is a trial version. {0} hours of the trial are left..
+        /// </summary>
+        internal static string ProductActivationDialogTextTrialHours {
+            get {
+                return ResourceManager.GetString("ProductActivationDialogTextTrialHours", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remote control is not supported by the scanner {0}..
+        /// </summary>
+        internal static string RemoteCommandNotSupported {
+            get {
+                return ResourceManager.GetString("RemoteCommandNotSupported", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to IP address:.
+        /// </summary>
+        internal static string RemoteControlSetupAddress {
+            get {
+                return ResourceManager.GetString("RemoteControlSetupAddress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Allow remote control.
+        /// </summary>
+        internal static string RemoteControlSetupAllow {
+            get {
+                return ResourceManager.GetString("RemoteControlSetupAllow", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Port:.
+        /// </summary>
+        internal static string RemoteControlSetupPort {
+            get {
+                return ResourceManager.GetString("RemoteControlSetupPort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remote control.
+        /// </summary>
+        internal static string RemoteControlSetupTitle {
+            get {
+                return ResourceManager.GetString("RemoteControlSetupTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Install an e-mail program (MAPI) or set up SMTP e-mail..
+        /// </summary>
+        internal static string SendMailFailed_InstallMAPI {
+            get {
+                return ResourceManager.GetString("SendMailFailed_InstallMAPI", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Sending the e-mail failed..
+        /// </summary>
+        internal static string SendMailFailed_Text {
+            get {
+                return ResourceManager.GetString("SendMailFailed_Text", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to E-mail.
+        /// </summary>
+        internal static string SendMailFailed_Title {
+            get {
+                return ResourceManager.GetString("SendMailFailed_Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Auto.
+        /// </summary>
+        internal static string SizeMethod_Auto {
+            get {
+                return ResourceManager.GetString("SizeMethod_Auto", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Place the original on the left side and press Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_FlatWingIllustrationText1 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_FlatWingIllustrationText1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Place the original on the right side and press Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_FlatWingIllustrationText2 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_FlatWingIllustrationText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The original is scanned in {0} passes. Insert the first part and press Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_IFlexIllustrationText1 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_IFlexIllustrationText1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Turn the original, insert the second part and press Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_IFlexIllustrationText2 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_IFlexIllustrationText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Insert the third part and press Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_IFlexIllustrationText3 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_IFlexIllustrationText3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Place the original on the left side and tap Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_TouchFlatWingIllustrationText1 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_TouchFlatWingIllustrationText1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Place the original on the right side and tap Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_TouchFlatWingIllustrationText2 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_TouchFlatWingIllustrationText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The original is scanned in {0} passes. Insert the first part and tap Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_TouchIFlexIllustrationText1 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_TouchIFlexIllustrationText1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Turn the original, insert the second part and tap Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_TouchIFlexIllustrationText2 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_TouchIFlexIllustrationText2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Insert the third part and tap Scan..
+        /// </summary>
+        internal static string StitchingWizardStateManager_TouchIFlexIllustrationText3 {
+            get {
+                return ResourceManager.GetString("StitchingWizardStateManager_TouchIFlexIllustrationText3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scan.
+        /// </summary>
+        internal static string ThickOriginalWarningScanButton {
+            get {
+                return ResourceManager.GetString("ThickOriginalWarningScanButton", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Insert the thick original and press Scan, on the screen or on the scanner..
+        /// </summary>
+        internal static string ThickOriginalWarningText {
+            get {
+                return ResourceManager.GetString("ThickOriginalWarningText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Thick original.
+        /// </summary>
+        internal static string ThickOriginalWarningTitle {
+            get {
+                return ResourceManager.GetString("ThickOriginalWarningTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IQ_FLEX_Load1 {
+            get {
+                object obj = ResourceManager.GetObject("IQ_FLEX_Load1", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IQ_FLEX_Load2 {
+            get {
+                object obj = ResourceManager.GetObject("IQ_FLEX_Load2", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IQ_FLEX_Scan1 {
+            get {
+                object obj = ResourceManager.GetObject("IQ_FLEX_Scan1", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IQ_FLEX_Scan2 {
+            get {
+                object obj = ResourceManager.GetObject("IQ_FLEX_Scan2", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap cancel1 {
+            get {
+                object obj = ResourceManager.GetObject("cancel1", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap cancel_off {
+            get {
+                object obj = ResourceManager.GetObject("cancel_off", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap scanIFlex2Closed {
+            get {
+                object obj = ResourceManager.GetObject("scanIFlex2Closed", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap start {
+            get {
+                object obj = ResourceManager.GetObject("start", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap start_off {
+            get {
+                object obj = ResourceManager.GetObject("start_off", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

@@ -83,7 +83,7 @@ namespace Nextimage.Dialogs.StitchingWizard
         private double maxLength => so.ScannerPropertyInterface.MaxLength;
         private double wantedWidth => so.OriginalSettingsScan.Width.Value;
         private double wantedLength => so.OriginalSettingsScan.Length.Value;
-        private double oneInch => CtxUnits.Scan.ConvertToCurrent(1.0, unitType.Inch);
+        private double oneInch => GalretiaUnits.Scan.ConvertToCurrent(1.0, unitType.Inch);
 
         public event EventHandler<TaskError> TaskComplete;
         public event EventHandler<TaskError> ErrorOccurred;
@@ -282,10 +282,10 @@ namespace Nextimage.Dialogs.StitchingWizard
             var offset = GetOffsetAndWidth();
             // Values are converted to mil (1/1000 inch); checked makes an out-of-range value throw
             // OverflowException instead of wrapping.
-            options.sourceOptions.scannerOptions.xOffset = checked((int)CtxUnits.Scan.ConvertFromCurrent(offset.Item1, unitType.Mil));
-            options.sourceOptions.scannerOptions.width = checked((int)CtxUnits.Scan.ConvertFromCurrent(offset.Item2, unitType.Mil));
+            options.sourceOptions.scannerOptions.xOffset = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(offset.Item1, unitType.Mil));
+            options.sourceOptions.scannerOptions.width = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(offset.Item2, unitType.Mil));
             options.sourceOptions.scannerOptions.yOffset = 0;
-            options.sourceOptions.scannerOptions.length = checked((int)CtxUnits.Scan.ConvertFromCurrent(length, unitType.Mil));
+            options.sourceOptions.scannerOptions.length = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.Mil));
             options.sourceOptions.scannerOptions.colorSpace = ((WithModeBaseSettings)so.ScannerSettings).ScanBitMode == ScanBitModeType.SCANMODE_8BIT
                 ? 0
                 : 255;
@@ -361,7 +361,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             // The first pass starts at 0, and the second is right-aligned to the scanner's maximum
             // width. E.g. maxWidth 24 and wantedWidth 30 give offset 6 and width 21, so the second
             // pass starts at 3.
-            var offset = maxWidth - CtxUnits.Scan.ConvertToCurrent(18, unitType.Inch);
+            var offset = maxWidth - GalretiaUnits.Scan.ConvertToCurrent(18, unitType.Inch);
             var width =  wantedWidth/2 + offset;
             switch (State)
             {

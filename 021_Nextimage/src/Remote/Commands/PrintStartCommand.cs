@@ -39,7 +39,7 @@ namespace Nextimage.Remote.Commands
                 GalretiaWizardCLC clc = new GalretiaWizardCLC(false);
                 clc.Landscape = true;
                 using (FormWizardProcessing form = new FormWizardProcessing(clc,
-                                                                            FormWizardProcessing.TaskType.Print)
+                                                                            FormWizardProcessing.TaskType.PrintColorSheet)
                                                   )
                 {
                     ControlHelper.ScaleFont(form, null);

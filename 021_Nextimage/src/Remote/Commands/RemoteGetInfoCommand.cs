@@ -323,9 +323,9 @@ namespace Nextimage.Remote.Commands
                 case SizeMethodType.Width:
                     // Width mode shows the known length with the Auto text in the width slot, e.g.
                     // "Auto x 500 mm".
-                    return Nextimage.Properties.Resources.SizeMethod_Auto + " x " + Galretia.SetupPanel.Helpers.SizeString(Original.Length.Value, CtxUnits.CurrentUnits);
+                    return Nextimage.Properties.Resources.SizeMethod_Auto + " x " + Galretia.SetupPanel.Helpers.SizeString(Original.Length.Value, GalretiaUnits.CurrentUnits);
                 case SizeMethodType.Length:
-                    return Galretia.SetupPanel.Helpers.SizeString(Original.Width.Value, CtxUnits.CurrentUnits) + " x " + Nextimage.Properties.Resources.SizeMethod_Auto;
+                    return Galretia.SetupPanel.Helpers.SizeString(Original.Width.Value, GalretiaUnits.CurrentUnits) + " x " + Nextimage.Properties.Resources.SizeMethod_Auto;
                 default:
                     {
                         // A fixed size is shown by paper name when it matches a known format
@@ -335,7 +335,7 @@ namespace Nextimage.Remote.Commands
                         {
                             return inputOutputFormatSize.Name;
                         }
-                        return Galretia.SetupPanel.Helpers.SizeString(Original.Width.Value, Original.Length.Value, CtxUnits.CurrentUnits);
+                        return Galretia.SetupPanel.Helpers.SizeString(Original.Width.Value, Original.Length.Value, GalretiaUnits.CurrentUnits);
                     }
             }
         }

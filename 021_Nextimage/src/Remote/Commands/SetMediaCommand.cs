@@ -74,7 +74,7 @@ namespace Nextimage.Remote.Commands
             var state = ColorManagement.Clc.GetProfileState(Result);
             switch (state)
             {
-                case CtxColorManagementBase.ProfileStateType.NotExists:
+                case GalretiaColorManagementBase.ProfileStateType.NotExists:
                     {
                         // ",True" means a profile has to be created for this media, for example
                         // "Glossy,True".
@@ -82,9 +82,9 @@ namespace Nextimage.Remote.Commands
                     } break;
                 // A profile that exists in any form, even one that is old or invalid, reports
                 // ",False", meaning nothing needs to be created.
-                case CtxColorManagementBase.ProfileStateType.ExistsButIsInvalid:
-                case CtxColorManagementBase.ProfileStateType.ExistsButIsOld:
-                case CtxColorManagementBase.ProfileStateType.Exists:
+                case GalretiaColorManagementBase.ProfileStateType.ExistsButIsInvalid:
+                case GalretiaColorManagementBase.ProfileStateType.ExistsButIsOld:
+                case GalretiaColorManagementBase.ProfileStateType.Exists:
                     {
                         Result += "," + bool.FalseString;
                     } break;
