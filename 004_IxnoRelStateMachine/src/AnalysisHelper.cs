@@ -11,6 +11,7 @@ using IxnoRel.Settings.Group;
 using Item = IxnoRel.Settings.Item;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using IxnoRel.TaskEngine;
+using static IxnoRel.StateMachine.StateMachine;
 
 namespace IxnoRel.StateMachine
 {
@@ -44,21 +45,21 @@ namespace IxnoRel.StateMachine
             // The setup is stored before the flag is set, so the analysis that starts reads this
             // setup.
             DetectionSetupWhitePoint = setup;
-            queueAnalysis[DetectionType.AutoWhitePoint] = true;
+            queueAnalysis[DetectionType.PickWhitePoint] = true;
             StartQueuedAnalysis();
         }
 
         public void QueueAutoBlackPoint(DetectionSetup setup)
         {
             DetectionSetupBlackPoint = setup;
-            queueAnalysis[DetectionType.AutoBlackPoint] = true;
+            queueAnalysis[DetectionType.PickBlackPoint] = true;
             StartQueuedAnalysis();
         }
 
         public void QueueAutoGrayBalance(DetectionSetup setup)
         {
             DetectionSetupGrayBalance = setup;
-            queueAnalysis[DetectionType.AutoGrayBalance] = true;
+            queueAnalysis[DetectionType.PickGrayBalance] = true;
             StartQueuedAnalysis();
         }
 
@@ -71,7 +72,7 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal void QueueUpdatePaletteIfNeccessary(Item.PARAMETER_ID id)
         {
-            if (!IsAutoUpdateEnabled(DetectionType.UpdatePalette)) return;
+            if (!IsAutoUpdateEnabled(DetectionType.Palette)) return;
             if (go.CurrentStateGroup == StateGroup.Scan && !so.HaveImportedScan) return;
             if (go.CurrentStateGroup == StateGroup.File && !fo.HaveLoadedFile) return;
 
@@ -87,14 +88,14 @@ namespace IxnoRel.StateMachine
                     if (go.CurrentStateGroup == StateGroup.Scan)
                     {
                         if (DoAutoIndexColorOnScan())
-                            QueueUpdateAnalysis(DetectionType.UpdatePalette);
+                            QueueUpdateAnalysis(DetectionType.Palette);
                         else
                             DetectionResults.ColorMapClear();
                     }
                     else if (go.CurrentStateGroup == StateGroup.File)
                     {
                         if (DoAutoIndexColorOnFile())
-                            QueueUpdateAnalysis(DetectionType.UpdatePalette);
+                            QueueUpdateAnalysis(DetectionType.Palette);
                         else
                             DetectionResults.ColorMapClear();
                     }
@@ -119,7 +120,7 @@ namespace IxnoRel.StateMachine
                 case Item.PARAMETER_ID.FILE_UNSHARP_INTENSITY:
                 case Item.PARAMETER_ID.FILE_SMOOTHEN_RADIUS:
                     if (DoAutoIndexColorOnFile())
-                        QueueUpdateAnalysis(DetectionType.UpdatePalette);
+                        QueueUpdateAnalysis(DetectionType.Palette);
                     else
                         DetectionResults.ColorMapClear();
                     return;
@@ -143,7 +144,7 @@ namespace IxnoRel.StateMachine
                 case Item.PARAMETER_ID.SCAN_UNSHARP_INTENSITY:
                 case Item.PARAMETER_ID.SCAN_SMOOTHEN_RADIUS:
                     if (DoAutoIndexColorOnScan())
-                        QueueUpdateAnalysis(DetectionType.UpdatePalette);
+                        QueueUpdateAnalysis(DetectionType.Palette);
                     else
                         DetectionResults.ColorMapClear();
                     return;
@@ -153,12 +154,12 @@ namespace IxnoRel.StateMachine
                     // when none has been detected yet, so a detected map is not replaced. Nothing
                     // is cleared here.
                     if (DoAutoIndexColorOnFile() && !DetectionResults.ColorMapDetected)
-                        QueueUpdateAnalysis(DetectionType.UpdatePalette);
+                        QueueUpdateAnalysis(DetectionType.Palette);
                     return;
                 case Item.PARAMETER_ID.SCAN_AUTO_INDEXCOLOR:
                 case Item.PARAMETER_ID.SCAN_INDEXCOLOR_MAP:
                     if (DoAutoIndexColorOnScan() && !DetectionResults.ColorMapDetected)
-                        QueueUpdateAnalysis(DetectionType.UpdatePalette);
+                        QueueUpdateAnalysis(DetectionType.Palette);
                     return;
                 default:
                     return;
@@ -171,7 +172,7 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal void QueueUpdateBwLevelsIfNeccessary(Item.PARAMETER_ID id)
         {
-            if (!IsAutoUpdateEnabled(DetectionType.UpdateEnhanceBw)) return;
+            if (!IsAutoUpdateEnabled(DetectionType.BWLevel)) return;
             if (go.CurrentStateGroup == StateGroup.Scan && !so.HaveImportedScan) return;
             if (go.CurrentStateGroup == StateGroup.File && !fo.HaveLoadedFile) return;
 
@@ -221,7 +222,7 @@ namespace IxnoRel.StateMachine
                 case Item.PARAMETER_ID.FILE_AUTO_WHITEPOINT:
                     // The point analysis is queued only if no point has been detected. The levels
                     // are always re-evaluated, since they depend on the points.
-                    if (!DetectionResults.AutoBwPointDetected) QueueUpdateAnalysis(DetectionType.UpdateBwPoint);
+                    if (!DetectionResults.AutoBwPointDetected) QueueUpdateAnalysis(DetectionType.BWPoint);
                     QueueUpdateBwLevels(DetectionResults, fo.AdjustmentSettings);
                     return;
                 case Item.PARAMETER_ID.SCAN_BRIGHTNESS:
@@ -247,7 +248,7 @@ namespace IxnoRel.StateMachine
                     return;
                 case Item.PARAMETER_ID.SCAN_AUTO_BLACKPOINT:
                 case Item.PARAMETER_ID.SCAN_AUTO_WHITEPOINT:
-                    if (!DetectionResults.AutoBwPointDetected) QueueUpdateAnalysis(DetectionType.UpdateBwPoint);
+                    if (!DetectionResults.AutoBwPointDetected) QueueUpdateAnalysis(DetectionType.BWPoint);
                     QueueUpdateBwLevels(DetectionResults, so.ScannerSettings);
                     return;
                 case Item.PARAMETER_ID.SCAN_AUTO_ENHANCE_BLACK:
@@ -256,7 +257,7 @@ namespace IxnoRel.StateMachine
                 case Item.PARAMETER_ID.FILE_AUTO_ENHANCE_WHITE:
                     // Levels or sensitivity changes queue enhancement only when no enhancement
                     // result exists yet.
-                    if (!DetectionResults.AutoEnhanceBwDetected) QueueUpdateAnalysis(DetectionType.UpdateEnhanceBw);
+                    if (!DetectionResults.AutoEnhanceBwDetected) QueueUpdateAnalysis(DetectionType.BWLevel);
                     return;
                 default:
                     return;
@@ -268,7 +269,7 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal void QueueUpdateHistogramIfNeccessary(Item.PARAMETER_ID id)
         {
-            if (!IsAutoUpdateEnabled(DetectionType.UpdateHistogram)) return;
+            if (!IsAutoUpdateEnabled(DetectionType.Histogram)) return;
             if (go.CurrentStateGroup == StateGroup.Scan && !so.HaveImportedScan) return;
             if (go.CurrentStateGroup == StateGroup.File && !fo.HaveLoadedFile) return;
 
@@ -317,7 +318,7 @@ namespace IxnoRel.StateMachine
                 case Item.PARAMETER_ID.SCAN_ENHANCE_WHITE:
                 case Item.PARAMETER_ID.SCAN_UNSHARP_INTENSITY:
                 case Item.PARAMETER_ID.SCAN_SMOOTHEN_RADIUS:
-                    QueueUpdateAnalysis(DetectionType.UpdateHistogram);
+                    QueueUpdateAnalysis(DetectionType.Histogram);
                     return;
                 default:
                     return;
@@ -333,7 +334,7 @@ namespace IxnoRel.StateMachine
         private void QueueUpdateBwPoints(DetectionResults results, AdjustBaseSettings adjust)
         {
             if (adjust.AutoBlackPoint.Value || adjust.AutoWhitePoint.Value)
-                QueueUpdateAnalysis(DetectionType.UpdateBwPoint);
+                QueueUpdateAnalysis(DetectionType.BWPoint);
             else
                 results.BwPointClear();
         }
@@ -345,7 +346,7 @@ namespace IxnoRel.StateMachine
         private void QueueUpdateBwLevels(DetectionResults results, AdjustBaseSettings adjust)
         {
             if (adjust.AutoEnhanceBlack.Value || adjust.AutoEnhanceWhite.Value)
-                QueueUpdateAnalysis(DetectionType.UpdateEnhanceBw);
+                QueueUpdateAnalysis(DetectionType.BWLevel);
             else
                 results.EnhanceBwClear();
         }
@@ -438,7 +439,7 @@ namespace IxnoRel.StateMachine
         {
             if (!so.ScannerSettings.AutoIndexedColor.Value) 
                 return false;
-            if (so.ScannerSettings.ScanMode.Value != ScanModeType.Color256) 
+            if (so.ScannerSettings.ScanMode.Value != ScanModeType.COLORINDEXED) 
                 return false;
             return true;
         }
@@ -447,11 +448,11 @@ namespace IxnoRel.StateMachine
         {
             if (!fo.AdjustmentSettings.AutoIndexedColor.Value) 
                 return false;
-            if (fo.AdjustmentSettings.ScanMode.Value != ScanModeType.Color256) 
+            if (fo.AdjustmentSettings.ScanMode.Value != ScanModeType.COLORINDEXED) 
                 return false;
             // No palette is detected when the file is natively Color256 already. Auto indexed
             // colour is used on file only when converting from another native mode.
-            if (fo.FileReaderInterface.NativeScanMode == ScanModeType.Color256) 
+            if (fo.FileReaderInterface.NativeScanMode == ScanModeType.COLORINDEXED) 
                 return false;
             return true;
 
@@ -465,12 +466,12 @@ namespace IxnoRel.StateMachine
         {
             switch (adjust.ScanMode.Value)
             {
-                case ScanModeType.Gray:
-                case ScanModeType.DitheredBw:
+                case ScanModeType.GRAYTONE:
+                case ScanModeType.BWADAPTIVE:
                     return adjust.AutoEnhanceBlack.Value || adjust.AutoEnhanceWhite.Value;
-                case ScanModeType.Color:
-                case ScanModeType.Bw:
-                case ScanModeType.Color256:
+                case ScanModeType.COLOR24BIT:
+                case ScanModeType.BWTHRESHOLD:
+                case ScanModeType.COLORINDEXED:
                     return false;
                 default:
                     Log.WriteLine(Log.Level.Error,
@@ -487,12 +488,12 @@ namespace IxnoRel.StateMachine
         {
             switch (adjust.ScanMode.Value)
             {
-                case ScanModeType.Bw:
-                case ScanModeType.Gray:
-                case ScanModeType.DitheredBw:
+                case ScanModeType.BWTHRESHOLD:
+                case ScanModeType.GRAYTONE:
+                case ScanModeType.BWADAPTIVE:
                     return adjust.AutoWhitePoint.Value || adjust.AutoBlackPoint.Value;
-                case ScanModeType.Color:
-                case ScanModeType.Color256:
+                case ScanModeType.COLOR24BIT:
+                case ScanModeType.COLORINDEXED:
                     return false;
                 default:
                     Log.WriteLine(Log.Level.Error,
@@ -517,9 +518,9 @@ namespace IxnoRel.StateMachine
         /// </summary>
         private void ResetAnalysisFlags()
         {
-            queueAnalysis[DetectionType.UpdateBwPoint] = false;
-            queueAnalysis[DetectionType.UpdateHistogram] = false;
-            queueAnalysis[DetectionType.UpdateEnhanceBw] = false;
+            queueAnalysis[DetectionType.BWPoint] = false;
+            queueAnalysis[DetectionType.Histogram] = false;
+            queueAnalysis[DetectionType.BWLevel] = false;
         }
 
         #endregion
@@ -534,9 +535,9 @@ namespace IxnoRel.StateMachine
             switch (results.CurrentAnalysis)
             {
                 // The histogram result lives only in DetectionResults, so no setting is changed.
-                case DetectionType.UpdateHistogram:
+                case DetectionType.Histogram:
                     break;
-                case DetectionType.UpdateAlignment:
+                case DetectionType.Alignment:
                     if (!adjust.AutoAlign.Value) break;
                     // Automatic results are written with history recording turned off, so they do
                     // not become undo steps. Recording is turned back on right after the
@@ -545,7 +546,7 @@ namespace IxnoRel.StateMachine
                     adjust.Align.Value = results.Alignment;
                     HistoryActionManager.Instance.AddNextToHistory = true;
                     break;
-                case DetectionType.UpdateBwPoint:
+                case DetectionType.BWPoint:
                     HistoryActionManager.Instance.AddNextToHistory = false;
                     // Only the point whose auto flag is on is overwritten. A manually set black or
                     // white point is left as the user chose.
@@ -555,7 +556,7 @@ namespace IxnoRel.StateMachine
                         adjust.WhitePoint.ValueInternal = results.WhitePoint;
                     HistoryActionManager.Instance.AddNextToHistory = true;
                     break;
-                case DetectionType.UpdateEnhanceBw:
+                case DetectionType.BWLevel:
                     HistoryActionManager.Instance.AddNextToHistory = false;
                     if (adjust.AutoEnhanceBlack.Value)
                         adjust.EnhanceBlack.Value = results.EnhanceBlack;
@@ -563,22 +564,22 @@ namespace IxnoRel.StateMachine
                         adjust.EnhanceWhite.Value = results.EnhanceWhite;
                     HistoryActionManager.Instance.AddNextToHistory = true;
                     break;
-                case DetectionType.UpdatePalette:
+                case DetectionType.Palette:
                     if (!adjust.AutoIndexedColor.Value) break;
                     HistoryActionManager.Instance.AddNextToHistory = false;
                     adjust.IndexedColorMap.Value = results.ColorMap;
                     HistoryActionManager.Instance.AddNextToHistory = true;
                     break;
-                case DetectionType.AutoWhitePoint:
+                case DetectionType.PickWhitePoint:
                     // The picked value is truncated to int by the cast, for example 231.8 becomes
                     // 231. It is applied through SetWhitePoint without the history toggling used
                     // above.
                     adjust.SetWhitePoint((int)results.PickedWhitePoint);
                     break;
-                case DetectionType.AutoBlackPoint:
+                case DetectionType.PickBlackPoint:
                     adjust.SetBlackPoint((int)results.PickedBlackPoint);
                     break;
-                case DetectionType.AutoGrayBalance:
+                case DetectionType.PickGrayBalance:
                     // Each of the three picked gamma values is converted to a balance value on its
                     // own, in Item1, Item2, Item3 order.
                     adjust.SetBalance(
@@ -606,10 +607,10 @@ namespace IxnoRel.StateMachine
                 // The original offsets and size are converted from the current unit to pixels
                 // before they become the detection area.
                 options.sourceOptions.memoryOptions.Area = new RectangleF(
-                    (float) units.ConvertFromCurrent(paramsOriginal.XOffset.Value, unitType.Pixel),
-                    (float) units.ConvertFromCurrent(paramsOriginal.YOffset.Value, unitType.Pixel),
-                    (float) units.ConvertFromCurrent(paramsOriginal.Width.Value, unitType.Pixel),
-                    (float) units.ConvertFromCurrent(paramsOriginal.Length.Value, unitType.Pixel));
+                    (float) units.ConvertFromCurrent(paramsOriginal.XOffset.Value, unitType.pixels),
+                    (float) units.ConvertFromCurrent(paramsOriginal.YOffset.Value, unitType.pixels),
+                    (float) units.ConvertFromCurrent(paramsOriginal.Width.Value, unitType.pixels),
+                    (float) units.ConvertFromCurrent(paramsOriginal.Length.Value, unitType.pixels));
             }
         }
 
@@ -651,47 +652,47 @@ namespace IxnoRel.StateMachine
                 // Each detector is considered only when its auto update is enabled and its result
                 // is not already detected. Its old result is cleared before deciding, so a
                 // detector that is not pushed leaves an empty result rather than a stale one.
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.UpdateAlignment) && !g.Analysis.DetectionResults.AlignmentDetected)
+                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.Alignment) && !g.Analysis.DetectionResults.AlignmentDetected)
                 {
                     g.Analysis.DetectionResults.AlignmentClear();
                     // Alignment is not run when book output is on, even with AutoAlign set.
                     if (settings.AutoAlign.Value && !s.ShouldOutputBook)
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.UpdateAlignment);
+                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Alignment);
                 }
 
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.UpdateBwPoint) && !g.Analysis.DetectionResults.AutoBwPointDetected)
+                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.BWPoint) && !g.Analysis.DetectionResults.AutoBwPointDetected)
                 {
                     g.Analysis.DetectionResults.BwPointClear();
                     if (g.Analysis.DoAutoBwPoint(settings))
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.UpdateBwPoint);
+                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.BWPoint);
                 }
 
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.UpdateEnhanceBw) && !g.Analysis.DetectionResults.AutoEnhanceBwDetected)
+                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.BWLevel) && !g.Analysis.DetectionResults.AutoEnhanceBwDetected)
                 {
                     g.Analysis.DetectionResults.EnhanceBwClear();
                     if (g.Analysis.DoAutoEnhanceBw(settings))
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.UpdateEnhanceBw);
+                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.BWLevel);
                 }
 
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.UpdatePalette) && !g.Analysis.DetectionResults.ColorMapDetected)
+                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.Palette) && !g.Analysis.DetectionResults.ColorMapDetected)
                 {
                     g.Analysis.DetectionResults.ColorMapClear();
                     if (g.Analysis.DoAutoIndexColorOnScan())
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.UpdatePalette);
+                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Palette);
                 }
 
                 // Histogram results are not guarded by a detected flag. The histogram is
                 // recomputed on every build where the mode allows it.
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.UpdateHistogram))
+                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.Histogram))
                 {
                     if (fileMode)
                     {
                         // In file mode no histogram is computed for files whose native mode is Bw
                         // or Color.
-                        if (f.FileReaderInterface.NativeScanMode != ScanModeType.Bw && f.FileReaderInterface.NativeScanMode != ScanModeType.Color) 
+                        if (f.FileReaderInterface.NativeScanMode != ScanModeType.BWTHRESHOLD && f.FileReaderInterface.NativeScanMode != ScanModeType.COLOR24BIT) 
                         {
                             g.Analysis.DetectionResults.HistogramClear();
-                            g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.UpdateHistogram);
+                            g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Histogram);
                         }
                     }
                     else
@@ -701,7 +702,7 @@ namespace IxnoRel.StateMachine
                         if (!s.DestinationSettings.Destination.IsTwain() && !g.PreferenceSettings.BatchMode.Value)
                         {
                             g.Analysis.DetectionResults.HistogramClear();
-                            g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.UpdateHistogram);
+                            g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Histogram);
                         }
                     }
                 }

@@ -328,7 +328,7 @@ namespace IxnoRel.StateMachine
                             }
 
                             // store the destination settings to the history
-                            IxnoRel.Primitives.History.HistoryActionManager.Instance.SubmitHistoryActions();
+                            IxnoRel.Primitives.History.HistoryActionManager.Instance.SubmitHistoryActions(true);
                         }
                         break;
 
@@ -537,8 +537,8 @@ namespace IxnoRel.StateMachine
                 {
                     switch (DestinationSettings.ScanMode.Value)
                     {
-                        case ScanModeType.AdaptiveThreshold:
-                        case ScanModeType.Threshold:
+                        case ScanModeType.BWADAPTIVE:
+                        case ScanModeType.BWTHRESHOLD:
                             // Threshold output is always forced while exporting, even when the
                             // destination mode equals the native mode, so that the bitonal type
                             // below gets set.
@@ -548,13 +548,13 @@ namespace IxnoRel.StateMachine
                             }
                             break;
 
-                        case ScanModeType.IndexedColors:
+                        case ScanModeType.COLORINDEXED:
                             // Indexed colours on a colour file are previewed as plain colour while
                             // the map is hidden in the viewer; exporting always uses the indexed
                             // mode.
                             if (!Exporting && !AdjustmentSettings.IndexedColorShowInViewer.Value)
                             {
-                                if (FileReaderInterface.NativeScanMode == ScanModeType.Color)
+                                if (FileReaderInterface.NativeScanMode == ScanModeType.COLOR24BIT)
                                 {
                                     exportOutputScanMode = false;
                                 }
@@ -568,11 +568,11 @@ namespace IxnoRel.StateMachine
                 options.filterOptions.colorDepthOptions.colorDepth = outputScanMode.ToTaskType();
                 switch (outputScanMode)
                 {
-                    case ScanModeType.Threshold:
+                    case ScanModeType.BWTHRESHOLD:
                         options.filterOptions.colorDepthOptions.bwType = TELSALIA.Logic.TaskWrapper.Filter.BwType.btStandard;
                         break;
 
-                    case ScanModeType.AdaptiveThreshold:
+                    case ScanModeType.BWADAPTIVE:
                         options.filterOptions.colorDepthOptions.bwType = TELSALIA.Logic.TaskWrapper.Filter.BwType.btAdaptive;
                         break;
                 }
@@ -581,10 +581,10 @@ namespace IxnoRel.StateMachine
                 {
                     ColorManagement.UpdateColorManagement(ref profileColorManagement, ref options);
 
-                    options.sourceOptions.memoryOptions.Area = new System.Drawing.RectangleF(Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.XOffset.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)),
-                                                                                             Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.YOffset.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)),
-                                                                                             Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Width.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)),
-                                                                                             Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Length.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)));
+                    options.sourceOptions.memoryOptions.Area = new System.Drawing.RectangleF(Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.XOffset.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
+                                                                                             Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.YOffset.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
+                                                                                             Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Width.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
+                                                                                             Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Length.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)));
                     // A crop that rounds to zero pixels in either direction cannot be exported, so
                     // the method stops here before any scale, rotation, viewer or multipage
                     // options are written.
@@ -604,7 +604,7 @@ namespace IxnoRel.StateMachine
                     // The crop area is mapped into rotated coordinates only after the rotation and
                     // flip are stored, using the fixed rotation, alignment angle, mirror flag and
                     // the size of the data in memory.
-                    options.sourceOptions.memoryOptions.Area = IxnoRel.Primitives.RotationHelper.ToRotatedCoordinates(options.sourceOptions.memoryOptions.Area,
+                    options.sourceOptions.memoryOptions.Area = RotationHelper.ToRotatedCoordinates(options.sourceOptions.memoryOptions.Area,
                                                                                                                          AdjustmentSettings.FixedRotation.Value,
                                                                                                                          AdjustmentSettings.Align.Value,
                                                                                                                          AdjustmentSettings.Mirror.Value,
@@ -668,26 +668,26 @@ namespace IxnoRel.StateMachine
 
             switch (AdjustmentSettings.ScanMode.Value)
             {
-                case ScanModeType.Threshold:
+                case ScanModeType.BWTHRESHOLD:
                     // The threshold adjustment receives 255 as its third argument.
                     UpdateSettings.BwThreshold(ref options, AdjustmentSettings, 255);
                     break;
 
-                case ScanModeType.AdaptiveThreshold:
+                case ScanModeType.BWADAPTIVE:
                     UpdateSettings.BwAdaptive(ref options, AdjustmentSettings);
                     break;
 
-                case ScanModeType.GrayScale:
+                case ScanModeType.GRAYTONE:
                     UpdateSettings.Grayscale(ref options, AdjustmentSettings, false, output16Bit);
                     break;
 
-                case ScanModeType.Color:
+                case ScanModeType.COLOR24BIT:
                     // Neutral channel factors start at 1 and are only changed when a balance
                     // profile is present, which happens only while exporting.
                     double[] neutralAdjust = { 1, 1, 1 };
                     if (null != profileColorManagement)
                     {
-                        if (XmlProfile.XmlProfileColorManagement.TypeState.Balance
+                        if (Settings.ColorManagementProfileType.CLC
                             == profileColorManagement.Type)
                         {
                             profileColorManagement.BalanceLuminosityAdjusted(ref neutralAdjust[0],
@@ -698,7 +698,7 @@ namespace IxnoRel.StateMachine
                     UpdateSettings.Color(ref options, AdjustmentSettings, neutralAdjust, false, output16Bit);
                     break;
 
-                case ScanModeType.IndexedColors:
+                case ScanModeType.COLORINDEXED:
                     double[] c = { 1, 1, 1 };
                     // The colour map is always applied while exporting, but in the viewer only
                     // when it is shown and already holds at least one entry.
@@ -727,12 +727,12 @@ namespace IxnoRel.StateMachine
 
             // Here the offsets passed as the rotation and alignment arguments are zero, so only
             // the mirror flag changes the crop position.
-            System.Drawing.RectangleF rotatedBounds = IxnoRel.Primitives.RotationHelper.ToRotatedCoordinates(new System.Drawing.RectangleF()
+            System.Drawing.RectangleF rotatedBounds = RotationHelper.ToRotatedCoordinates(new System.Drawing.RectangleF()
             {
-                X = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.XOffset.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)),
-                Y = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.YOffset.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)),
-                Width = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Width.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution)),
-                Height = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Length.Value, GalretiaUnits.CurrentUnits, unitType.Pixel, FileReaderInterface.Resolution))
+                X = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.XOffset.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
+                Y = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.YOffset.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
+                Width = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Width.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
+                Height = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Length.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution))
             }, xOffset, yOffset, mirror, DataSize);
 
             // The fit rectangle is the rotated crop scaled per axis; with factorX 0.5 a crop at X

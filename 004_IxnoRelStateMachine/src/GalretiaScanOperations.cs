@@ -245,7 +245,7 @@ namespace IxnoRel.StateMachine
 
             OriginalSettings.SettingsOriginalSetup editOriginalSettingSetup = new OriginalSettings.SettingsOriginalSetup
             {
-                Mode = OriginalSettings.ModeType.Edit,
+                Mode = OriginalSettings.ModeType.ScanEdit,
                 PreferenceSettings = go.PreferenceSettings,
                 ScannerInterface = ScannerPropertyInterface,
                 ScannerSettings = ScannerSettings,
@@ -920,28 +920,28 @@ namespace IxnoRel.StateMachine
                 // Scanmode specific setup.
                 switch (scanMode)
                 {
-                    case ScanModeType.BlackWhiteScanMode:
+                    case ScanModeType.BWTHRESHOLD:
                         UpdateSettings.BwThreshold(ref options.filterOptions, ScannerSettings, ScannerSettings.WhitePoint.Default);
                         break;
 
-                    case ScanModeType.BlackWhiteAutoScanMode:
+                    case ScanModeType.BWADAPTIVE:
                         UpdateSettings.BwAdaptive(ref options.filterOptions, ScannerSettings);
                         break;
 
-                    case ScanModeType.GrayScale500ScanMode:
+                    case ScanModeType.GRAYTONE:
                         UpdateSettings.Grayscale(ref options.filterOptions, ScannerSettings, true, scanStraight16Bit);
                         break;
 
-                    case ScanModeType.ColorScanMode:
+                    case ScanModeType.COLOR24BIT:
                         double[] factors = new double[] { 1.0, 1.0, 1.0 };
-                        if (destinationIccXmlSetup != null && destinationIccXmlSetup.Type == XmlComponentType.ColorManagement)
+                        if (destinationIccXmlSetup != null && destinationIccXmlSetup.Type == ColorManagementProfileType.CLC)
                         {
                             destinationIccXmlSetup.BalanceLuminosityAdjusted(ref factors[0], ref factors[1], ref factors[2]);
                         }
                         UpdateSettings.Color(ref options.filterOptions, ScannerSettings, factors, true, scanStraight16Bit);
                         break;
 
-                    case ScanModeType.IndexedColorScanMode:
+                    case ScanModeType.COLORINDEXED:
                         double[] indexedFactors = new double[] { 1.0, 1.0, 1.0 };
                         bool applyIndexedColorTransform = false;
                         // The indexed color map is applied on import only when auto detection is
@@ -1003,10 +1003,10 @@ namespace IxnoRel.StateMachine
 
             // Crop margins are computed at 100 dpi, so 0.2 inch becomes 20 pixels and 1 inch
             // becomes 100 pixels.
-            options.sizeDetect5Options.cropOptions.left = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(0.2, unitType.Inch, unitType.Pixel, 100)); // 0.2
-            options.sizeDetect5Options.cropOptions.right = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(0.2, unitType.Inch, unitType.Pixel, 100)); // 0.2
-            options.sizeDetect5Options.cropOptions.top = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(1, unitType.Inch, unitType.Pixel, 100)); // 1
-            options.sizeDetect5Options.cropOptions.bottom = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(1, unitType.Inch, unitType.Pixel, 100)); // 1
+            options.sizeDetect5Options.cropOptions.left = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(0.2, unitType.inch, unitType.pixels, 100)); // 0.2
+            options.sizeDetect5Options.cropOptions.right = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(0.2, unitType.inch, unitType.pixels, 100)); // 0.2
+            options.sizeDetect5Options.cropOptions.top = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(1, unitType.inch, unitType.pixels, 100)); // 1
+            options.sizeDetect5Options.cropOptions.bottom = checked((int)IxnoRel.Primitives.GalretiaUnits.Convert(1, unitType.inch, unitType.pixels, 100)); // 1
 
             // Book scans detect the offset from the right edge and all other scans from the left
             // edge.
@@ -1019,12 +1019,12 @@ namespace IxnoRel.StateMachine
             // afterwards by detection instead of by the original settings.
             if (GetAutoWidthStrategy() == AutoWidthStrategyType.TwoPass || ShouldOutputBook)
             {
-                options.sourceOptions.scannerOptions.width = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(ScannerPropertyInterface.MaxWidth, unitType.CurrentDpi));
+                options.sourceOptions.scannerOptions.width = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(ScannerPropertyInterface.MaxWidth, unitType.pixels));
 
                 switch (ScannerPropertyInterface.ScannerType)
                 {
                     case ScannerType.Flatbed:
-                    case ScannerType.Cis:
+                    case ScannerType.Table:
                         // A length of 0 leaves the scan length to the scanner, and this is used
                         // for every length that is not fixed.
                         options.sourceOptions.scannerOptions.length = 0;
@@ -1035,8 +1035,8 @@ namespace IxnoRel.StateMachine
                         break;
 
                     default:
-                        if (OriginalSettingsScan.SizeMethod.Value == SizeMethodType.MaxWidthAndAutoLength ||
-                            OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AutoWidthAndMaxLength)
+                        if (OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOSIZE ||
+                            OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOLENGTH)
                         {
                             options.sourceOptions.scannerOptions.length = 0;
                         }
@@ -1049,7 +1049,7 @@ namespace IxnoRel.StateMachine
                                 // already the maximum width.
                                 length *= (1.0 + (OriginalSettingsScan.OverSize.Value / 100.0));
                             }
-                            options.sourceOptions.scannerOptions.length = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.CurrentDpi));
+                            options.sourceOptions.scannerOptions.length = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.pixels));
                         }
                         StatePreviewingScan.FillSizeDetectionOptions(ref options);
                         break;
@@ -1065,9 +1065,9 @@ namespace IxnoRel.StateMachine
             List<double> possibleLengths = new List<double>();
             // A zero length with max width and auto length means no fixed length is set, so the
             // lengths of the paper formats matching this width become snap targets.
-            // AutoSizeMethodType.All leaves the list empty.
-            if (length_ < 1e-6 && OriginalSettingsScan.SizeMethod.Value == SizeMethodType.MaxWidthAndAutoLength &&
-                OriginalSettingsScan.AutoSizeMethod.Value != AutoSizeMethodType.All)
+            // AutoSizeMethodType.Software leaves the list empty.
+            if (length_ < 1e-6 && OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOSIZE &&
+                OriginalSettingsScan.AutoSizeMethod.Value != AutoSizeMethodType.Software)
             {
                 possibleLengths = BusinessEngine.Instance.GeneralOperations.PaperSeries.FindPossibleLengths(width, OriginalSettingsScan.AutoSizeMethod.Value);
                 length_ = 0.0;
@@ -1107,18 +1107,18 @@ namespace IxnoRel.StateMachine
                 possibleLengths = possibleLengths.Select(x => x * (1 - ScannerSettings.VerticalAdjustmentFactor.Value/100)).ToList();
             }
             
-            options.sourceOptions.scannerOptions.xOffset = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(xOffset, unitType.CurrentDpi));
-            options.sourceOptions.scannerOptions.width = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(width, unitType.CurrentDpi));
-            options.sourceOptions.scannerOptions.yOffset = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(yOffset, unitType.CurrentDpi));
-            options.sourceOptions.scannerOptions.length = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(length_, unitType.CurrentDpi));
+            options.sourceOptions.scannerOptions.xOffset = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(xOffset, unitType.pixels));
+            options.sourceOptions.scannerOptions.width = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(width, unitType.pixels));
+            options.sourceOptions.scannerOptions.yOffset = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(yOffset, unitType.pixels));
+            options.sourceOptions.scannerOptions.length = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(length_, unitType.pixels));
 
             // Filters
             options.filterOptions.scaleOptions.type = ScaleType.Advanced;
             options.filterOptions.scaleOptions.Sampling = ScaleSamplingType.Lanczos;
             options.filterOptions.scaleOptions.Factor = DestinationSettings.OutputScale.Value / 100.0;
 
-            double outputWidthPixel = IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(outputWidthInch, unitType.Pixel);
-            double outputLengthPixel = IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(outputLengthInch, unitType.Pixel);
+            double outputWidthPixel = IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(outputWidthInch, unitType.pixels);
+            double outputLengthPixel = IxnoRel.Primitives.GalretiaUnits.Scan.ConvertFromCurrent(outputLengthInch, unitType.pixels);
 
             options.filterOptions.fitOptions.width = checked((int)outputWidthPixel);
             options.filterOptions.fitOptions.length = checked((int)outputLengthPixel);
@@ -1128,17 +1128,17 @@ namespace IxnoRel.StateMachine
             // cleared to 0 and the oversize is passed to the live width logic instead.
             if (GetAutoWidthStrategy() == AutoWidthStrategyType.Live) // Live AutoWidth
             {
-                options.sourceOptions.superScannerOptions.liveAutoWidth.liveWidthType = LiveWidthType.Auto;
+                options.sourceOptions.superScannerOptions.liveAutoWidth.liveWidthType = TELSALIA.Logic.TaskWrapper.Scanner.LiveWidthType.Auto;
                 options.filterOptions.fitOptions.width = 0;
                 options.sourceOptions.superScannerOptions.liveAutoWidth.oversize = (float)OriginalSettingsScan.OverSize.Value;
             }
             // Snapping may exceed a candidate length by up to 1 cm, converted to pixels at the
             // scan resolution.
-            options.filterOptions.snapLengthOptions.allowedOversize = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.Convert(1.0, unitType.Cm, unitType.Pixel));
+            options.filterOptions.snapLengthOptions.allowedOversize = checked((int)IxnoRel.Primitives.GalretiaUnits.Scan.Convert(1.0, unitType.cm, unitType.pixels));
 
             // Candidate lengths are converted to whole pixels and sorted ascending before being
             // handed to the snap filter.
-            List<int> possibleLengthsPixel = possibleLengths.Select(x => IxnoRel.Primitives.GalretiaUnits.Scan.Convert(x, IxnoRel.Primitives.GalretiaUnits.CurrentUnits, unitType.Pixel)).Select(x=>Convert.ToInt32(x)).OrderBy(x=>x).ToList()  ;
+            List<int> possibleLengthsPixel = possibleLengths.Select(x => IxnoRel.Primitives.GalretiaUnits.Scan.Convert(x, IxnoRel.Primitives.GalretiaUnits.CurrentUnits, unitType.pixels)).Select(x=>Convert.ToInt32(x)).OrderBy(x=>x).ToList()  ;
             options.filterOptions.snapLengthOptions.SetSnapLengths(possibleLengthsPixel);
 
             return IxnoRelErrors.IxnoRelErrorValue.NoError;
@@ -1149,10 +1149,10 @@ namespace IxnoRel.StateMachine
             // The edit area is rounded to whole pixels at the ScanEdit resolution, which
             // UpdateLastFileOptions sets from the last scan.
             options.sourceOptions.memoryOptions.Area = new RectangleF(
-                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.XOffset.Value, unitType.Pixel)),
-                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.YOffset.Value, unitType.Pixel)),
-                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.Width.Value, unitType.Pixel)),
-                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.Length.Value, unitType.Pixel)));
+                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.XOffset.Value, unitType.pixels)),
+                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.YOffset.Value, unitType.pixels)),
+                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.Width.Value, unitType.pixels)),
+                Convert.ToInt32(IxnoRel.Primitives.GalretiaUnits.ScanEdit.ConvertFromCurrent(OriginalSettingsEdit.Length.Value, unitType.pixels)));
 
             // A zero-width or zero-height area after rounding to pixels is rejected before any
             // rotation or scaling is applied.
@@ -1308,7 +1308,7 @@ namespace IxnoRel.StateMachine
             GalretiaScanOperations so = BusinessEngine.Instance.ScanOperations;
 
             // A paper name is given only for manual size; other methods report Non standard.
-            if (so.OriginalSettingsScan.SizeMethod.Value != SizeMethodType.ManualSize)
+            if (so.OriginalSettingsScan.SizeMethod.Value != SizeMethodType.FIXEDSIZE)
             {
                 return null;
             }
@@ -1386,9 +1386,9 @@ namespace IxnoRel.StateMachine
                 SizeMethodType sizeMethod = sizePolicy.Setup.OriginalSettings.SizeMethod.Value;
                 switch (sizeMethod)
                 {
-                    case SizeMethodType.AutoWidthAndMaxLength:
-                    case SizeMethodType.MaxWidthAndAutoLength:
-                    case SizeMethodType.MaxWidthAndMaxLength:
+                    case SizeMethodType.AUTOLENGTH:
+                    case SizeMethodType.AUTOSIZE:
+                    case SizeMethodType.AUTOWIDTH:
                         // The size method is re-applied after detection without a history entry,
                         // so the detected size reaches the original settings.
                         HistoryActionManager.Instance.AddNextToHistory = false;
@@ -1531,12 +1531,12 @@ namespace IxnoRel.StateMachine
         private bool CanUseSensorsForAutoWidth
         {
             get { return ScannerPropertyInterface.HasAutoSizeSensors && 
-                ScannerPropertyInterface.CurrentLoadPosition == LoadPositionType.Auto &&
+                ScannerPropertyInterface.CurrentLoadPosition == LoadPositionType.Left &&
                 !ScannerSettings.UseOffsetLoad && SizePolicyScan.DetectedUniquePaperSize(); }
         }
         private bool CanUseLiveAutoWidth
         {
-            get { return ScannerPropertyInterface.Family.AllowLiveAutoSize && OriginalSettingsScan.AutoSizeMethod.Value == AutoSizeMethodType.All; }
+            get { return ScannerPropertyInterface.Family.AllowLiveAutoSize && OriginalSettingsScan.AutoSizeMethod.Value == AutoSizeMethodType.Software; }
         }
         /// <summary>
         /// Flatbed and CIS scanners pick between two-pass and off; all other types use the roller
@@ -1547,7 +1547,7 @@ namespace IxnoRel.StateMachine
             switch (ScannerPropertyInterface.ScannerType)
             {
                 case ScannerType.Flatbed:
-                case ScannerType.Cis:
+                case ScannerType.Table:
                     return GetAutoWidthStrategy_Flatbed();
 
                 default:
@@ -1559,9 +1559,9 @@ namespace IxnoRel.StateMachine
         {
             switch (OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.MaxWidthAndAutoLength:
-                case SizeMethodType.MaxWidthAndMaxLength:
-                case SizeMethodType.AutoWidthAndMaxLength:
+                case SizeMethodType.AUTOSIZE:
+                case SizeMethodType.AUTOWIDTH:
+                case SizeMethodType.AUTOLENGTH:
                     return AutoWidthStrategyType.TwoPass;
             }
             return AutoWidthStrategyType.Off;
@@ -1571,8 +1571,8 @@ namespace IxnoRel.StateMachine
         {
             switch (OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.MaxWidthAndAutoLength:
-                case SizeMethodType.MaxWidthAndMaxLength:
+                case SizeMethodType.AUTOSIZE:
+                case SizeMethodType.AUTOWIDTH:
                     // For roller scanners the order is full-length auto size, then sensors, then
                     // live, and prescan as the fallback.
                     if (ScannerSettings.FullLengthAutoSize.Value)
@@ -1600,8 +1600,8 @@ namespace IxnoRel.StateMachine
             {
                 switch (ScannerPropertyInterface.ScannerStatus)
                 {
-                    case ScanStatusType.StInitializing:
-                    case ScanStatusType.StWarmingUp:
+                    case ScanStatusType.Initializing:
+                    case ScanStatusType.WarmingUp:
                         return true;
                 }
                 return false;
@@ -1612,7 +1612,7 @@ namespace IxnoRel.StateMachine
         {
             using (new GalretiaLog.LogRegion("IsScannerInSleepMode"))
             {
-                if (ScannerPropertyInterface.ScannerStatus == ScanStatusType.StSleeping)
+                if (ScannerPropertyInterface.ScannerStatus == ScanStatusType.Standby)
                     return true;
                 return false;
             }
@@ -1625,7 +1625,7 @@ namespace IxnoRel.StateMachine
                 ScanStatusType scanStatus = ScannerPropertyInterface.ScannerStatus;
                 // Adjusting-ready counts as ready here; CheckIsScannerAdjustingReady asks the user
                 // separately.
-                if (scanStatus == ScanStatusType.StWaiting || scanStatus == ScanStatusType.StAdjustingReady)
+                if (scanStatus == ScanStatusType.Ready || scanStatus == ScanStatusType.AutoAdjusting)
                     return true;
                 GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Debug, "Scanner not ready for scanning. Status is: " + scanStatus.ToString());
                 return false;
@@ -1679,17 +1679,17 @@ namespace IxnoRel.StateMachine
             switch (ScannerPropertyInterface.ScannerType)
             {
                 case ScannerType.Flatbed:
-                case ScannerType.Cis:
+                case ScannerType.Table:
                     // Handle Cover open not supported by flatbeds.
                     return true;
 
-                case ScannerType.NonFlatbed:
+                case ScannerType.Feed:
                     OriginalReadyStatusType originalReadyStatus;
                     // Stops once the original is ready or a scan is already running. An original
                     // that is not ready while manual load is supported does not prompt, so the
                     // loop keeps polling.
                     while ((originalReadyStatus = ScannerPropertyInterface.GetOriginalReadyStatus(false)) !=
-                            OriginalReadyStatusType.ReadyOK && !ScannerPropertyInterface.IsScanning)
+                            OriginalReadyStatusType.Ready && !ScannerPropertyInterface.IsScanning)
                     {
                         if (ScannerPropertyInterface.IsLidOpen)
                         {
@@ -1703,7 +1703,7 @@ namespace IxnoRel.StateMachine
                         }
                         else
                         {
-                            if (originalReadyStatus == OriginalReadyStatusType.OriginalNotReady)
+                            if (originalReadyStatus == OriginalReadyStatusType.NotReady)
                             {
                                 if (!(ScannerSettings.ManualLoad.Value && ScannerPropertyInterface.IsManualLoadSupported) &&
                                     !BusinessEngine.Instance.Events.FireAskUserToInsertMediaOrCancel())
@@ -1816,7 +1816,7 @@ namespace IxnoRel.StateMachine
 
         internal bool IsScannerInKnownState()
         {
-            if (ScannerPropertyInterface.ScannerStatus == ScanStatusType.StUnknown)
+            if (ScannerPropertyInterface.ScannerStatus == ScanStatusType.Unknown)
                 return false;
             return true;
         }
@@ -1853,7 +1853,7 @@ namespace IxnoRel.StateMachine
 
         internal bool CheckIsScannerAdjustingReady()
         {
-            if (ScannerPropertyInterface.ScannerStatus == ScanStatusType.StAdjustingReady)
+            if (ScannerPropertyInterface.ScannerStatus == ScanStatusType.AutoAdjusting)
             {
                 bool continueScan = BusinessEngine.Instance.Events.FireAskUserToContinueOrCancelDueToScannerAdjusting();
                 if (!continueScan)

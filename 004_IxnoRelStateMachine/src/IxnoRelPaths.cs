@@ -1,5 +1,6 @@
 using System.IO;
 using IxnoRel.Primitives.IO;
+using TELSALIA.Logic.IO.FileSystem;
 
 namespace IxnoRel.StateMachine
 {

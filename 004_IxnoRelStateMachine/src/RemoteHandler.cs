@@ -123,7 +123,9 @@ namespace IxnoRel.StateMachine
         {
             None,
             Copy,
-            Scan
+            Scan,
+            DataViewer,
+            Settings
         }
 
         private int MaxSize => 2000;

@@ -9,5 +9,6 @@ namespace IxnoRel.StateMachine
         NotStarted = 1,
         Cancel = 2,
         Error = 3,
+        MultipageEmptyScan = 4,
     }
 }

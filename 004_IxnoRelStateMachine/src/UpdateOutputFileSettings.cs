@@ -61,9 +61,9 @@ namespace IxnoRel.StateMachine
             #region JPG2000
 
             options.jpg2000Options.compressionMode = paramsDestination.Jpeg2000CompressionMode.Value.ToTaskType();
-            // FormatType.Jp2 gives a Jp2 subtype; any other format, including non-JPEG 2000 ones,
+            // FormatType.Jpeg2000 gives a Jp2 subtype; any other format, including non-JPEG 2000 ones,
             // gives Jpx, which matters only when the format is JPEG 2000.
-            options.jpg2000Options.subType = paramsDestination.FileFormat.Value == FormatType.Jp2
+            options.jpg2000Options.subType = paramsDestination.FileFormat.Value == FormatType.Jpeg2000
                 ? Jpeg2000SubType.Jp2
                 : Jpeg2000SubType.Jpx;
             options.jpg2000Options.layers = paramsDestination.Jpeg2000ProgressiveScanLayers.Value;
@@ -87,15 +87,15 @@ namespace IxnoRel.StateMachine
             // options already held.
             switch (scanMode)
             {
-                case ScanModeType.BitonalText:
-                case ScanModeType.BitonalTextPower7:
+                case ScanModeType.BWTHRESHOLD:
+                case ScanModeType.BWADAPTIVE:
                 {
                     options.tifOptions.compression = paramsDestination.TiffBwCompression.Value.ToTaskType();
                     break;
                 }
-                case ScanModeType.GreyText:
-                case ScanModeType.GreyMixed:
-                case ScanModeType.ColorMixed:
+                case ScanModeType.GRAYTONE:
+                case ScanModeType.COLOR24BIT:
+                case ScanModeType.COLORINDEXED:
                 {
                     options.tifOptions.compression = paramsDestination.TiffCompression.Value.ToTaskType();
                     break;

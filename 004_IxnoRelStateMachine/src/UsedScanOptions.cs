@@ -30,6 +30,6 @@ namespace IxnoRel.StateMachine
         /// <summary>
         /// Defaults match a plain RGB scan saved with no path or name yet.
         /// </summary>
-        public FormatType FileFormat { get; internal set; } = FormatType.KALTIFF;
+        public FormatType FileFormat { get; internal set; } = FormatType.Tiff;
     }
 }

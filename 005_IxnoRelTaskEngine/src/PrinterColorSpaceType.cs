@@ -8,6 +8,7 @@ namespace IxnoRel.TaskEngine
     {
         SRGB,
         AdobeRGB,
-        DeviceRGB
+        DeviceRGB,
+        SGray
     }
 }

@@ -152,7 +152,7 @@ namespace Galretia.SetupPanel
 
         private void DetermineVisibility()
         {
-            this.checkBoxPromptBatchScan.Visible = Application.Instance.ScanOperations.ScannerInterface.CanBatchScan;
+            this.checkBoxPromptBatchScan.Visible = Application.Instance.ScanOperations.ScannerPropertyInterface.CanBatchScan;
         }
 
         private void SetupAccountDropDownList()
@@ -275,7 +275,7 @@ namespace Galretia.SetupPanel
 
                 if (DialogResult.OK == dlgResult)
                 {
-                    if (!Application.Instance.Accounting.DeleteAccount(accountName))
+                    if (!Application.Instance.GeneralOperations.Accounting.DeleteAccount(accountName))
                     {
                         Log.WriteLine(Log.Level.Error, "Failed to delete account named: " + accountName);
                     }
@@ -458,7 +458,7 @@ namespace Galretia.SetupPanel
             {
                 get
                 {
-                    return Application.Instance.Accounting.AllAccounts;
+                    return Application.Instance.GeneralOperations.Accounting.AllAccounts;
                 }
             }
 

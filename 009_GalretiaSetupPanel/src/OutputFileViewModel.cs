@@ -96,10 +96,7 @@ namespace Galretia.SetupPanel
 
     void OnSettingChanged(object sender, EventArgsSetting e)
     {
-      if (sender == DestinationSettings || sender is BaseSetting)
-      {
-        Refresh();
-      }
+      Refresh();
     }
 
     static void Menu<T>(NotifyingStringMenu menu, EnumSetting<T> setting)

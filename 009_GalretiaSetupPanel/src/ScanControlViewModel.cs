@@ -259,12 +259,12 @@ namespace Galretia.SetupPanel
       });
       refreshers.Add(() => Menu(LightSourceMenu, Scanner.LightSource, Enum.GetValues(typeof(LightSourceType)).Cast<LightSourceType>()));
       refreshers.Add(() => Menu(AlignmentMethodMenu, Scanner.AlignmentMethod, Enum.GetValues(typeof(AlignmentMethodType)).Cast<AlignmentMethodType>()));
-      refreshers.Add(() => Flag(SoftLoad, Scanner.SoftLoad, ScannerProperty.SoftLoad.Supported));
-      refreshers.Add(() => Flag(FastLoadPaper, Scanner.FastLoad, ScannerProperty.FastLoad.Supported));
+      refreshers.Add(() => Flag(SoftLoad, Scanner.SoftLoad, ScannerProperty.SoftLoad?.Supported == true));
+      refreshers.Add(() => Flag(FastLoadPaper, Scanner.FastLoad, ScannerProperty.FastLoad?.Supported == true));
       refreshers.Add(() => Flag(ALECorrection, Scanner.ALE, ScannerProperty.IsALESupported));
       refreshers.Add(() => Flag(EHACorrection, Scanner.EHA, ScannerProperty.IsEHASupported));
       refreshers.Add(() => Flag(HighQuality, Scanner.HighQuality, ScannerProperty.IsHighQualitySupported));
-      refreshers.Add(() => Flag(AutoLoadPaper, Scanner.AutoPaperLoad, ScannerProperty.AutoPaperLoad.Supported));
+      refreshers.Add(() => Flag(AutoLoadPaper, Scanner.AutoPaperLoad, ScannerProperty.AutoPaperLoad?.Supported == true));
       refreshers.Add(() => Flag(ManualLoad, Scanner.ManualLoad, ScannerProperty.IsManualLoadSupported));
       refreshers.Add(() => Flag(DetectCenter, Scanner.OffsetLoad, ScannerProperty.SupportsOffsetLoad));
       refreshers.Add(() => Flag(FullLengthAutoSize, Scanner.FullLengthAutoSize, ScannerProperty.SupportsFullLengthAutoSize));
@@ -292,8 +292,9 @@ namespace Galretia.SetupPanel
         MediaBottomOffset.IsVisible = offsets.HasFlag(PaperOffsetType.Bottom);
         MediaSideOffset.IsVisible = offsets.HasFlag(PaperOffsetType.Left);
         var speed = ScannerProperty.ScanSpeedLimitAbs;
-        ScanSpeedLimit.IsEnabled = ScannerProperty.IsSpeedControlSupported && speed.Supported;
-        ScanSpeedLimit.SetRange(speed.Range.Min, speed.Range.Max, speed.Range.Inc, speed.Default, speed.Value);
+        ScanSpeedLimit.IsEnabled = ScannerProperty.IsSpeedControlSupported && speed != null && speed.Supported;
+        if (speed != null)
+          ScanSpeedLimit.SetRange(speed.Range.Min, speed.Range.Max, speed.Range.Inc, speed.Default, speed.Value);
         var stitch = ScannerProperty.StitchCorrections;
         for (var i = 0; i < StitchAreas; i++)
         {

@@ -694,7 +694,7 @@ namespace Nextimage
                             return GetMultipageScanInfoLabelText(BusinessEngine.Instance.TaskEngine.PageCount);
                     }
 
-                    if (so.BookSession != GalretiaScanOperations.BookSessionType.None)
+                    if (so.BookSession != GalretiaScanOperations.BookSessionType.Off)
                         return GetBookInfoLabelText();
                     break;
                 case TaskTab.Visible.SetMode:
@@ -704,7 +704,7 @@ namespace Nextimage
                             return GetMultipageScanInfoLabelText(BusinessEngine.Instance.SetHandler.Count);
                     }
 
-                    if (so.BookSession != GalretiaScanOperations.BookSessionType.None)
+                    if (so.BookSession != GalretiaScanOperations.BookSessionType.Off)
                         return GetBookInfoLabelText();
                     break;
                 case TaskTab.Visible.FileMode:

@@ -38,6 +38,8 @@ namespace Nextimage
 	{
 		private bool startIconized;
 
+		internal bool StartIconized => startIconized;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="NextimageForm"/> class from the command line.
 		/// </summary>

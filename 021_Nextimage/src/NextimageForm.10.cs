@@ -78,7 +78,7 @@ namespace Nextimage
         {
             // After an aborted task the entry leaves the viewer and GUI state as they were, so
             // nothing switches into importing mode.
-            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Aborted)
+            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Cancel)
             {
                 return;
             }
@@ -107,7 +107,7 @@ namespace Nextimage
 
         private void OnEntryExportingScan()
         {
-            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Aborted)
+            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Cancel)
             {
                 return;
             }
@@ -139,7 +139,7 @@ namespace Nextimage
 
         private void OnEntryImportingFile()
         {
-            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Aborted)
+            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Cancel)
             {
                 return;
             }
@@ -195,7 +195,7 @@ namespace Nextimage
 
         private void OnEntryExportingFile()
         {
-            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Aborted)
+            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Cancel)
             {
                 return;
             }

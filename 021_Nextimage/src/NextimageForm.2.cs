@@ -65,7 +65,7 @@ namespace Nextimage
             {
                 scanParamsNotToUpdate.Add(item);
             }
-            BusinessEngine.Instance.Events.NotifySetGuiMode += new EventHandler<ScanHistoryManagement.ScanEntry.ScanModeEnum>(form.SetHistoryMode);
+            BusinessEngine.Instance.Events.NotifySetGuiMode += new EventHandler<IxnoRel.StateMachine.ScanHistoryManagement.ScanEntry.ScanModeEnum>(form.SetHistoryMode);
             StateMachine stateMachine = BusinessEngine.Instance.StateMachine;
             // The first state-machine event depends on whether the program was started in file
             // mode. The same test picks the GUI state further down, so both must stay in
@@ -88,7 +88,7 @@ namespace Nextimage
             ScanOperations.ScannerSettings.AskCurrentSettingsPath += () => TaskSettings.GetPath(MainProvider.StateMachineProperties.Mode, Twain.Enabled);
             // Program settings are loaded before TaskSettings and preferences, because both of
             // those read values the settings file may set.
-            BusinessEngine.Instance.Settings.LoadProgramSettings(initial: false, LogicPaths.ProgramSettingsFile);
+            BusinessEngine.Instance.Settings.LoadProgramSettings(notify: true, LogicPaths.ProgramSettingsFile);
             TaskSettings.Load(MainProvider.StateMachineProperties.Mode, Twain.Enabled);
             InitializePreferences(BusinessEngine.Instance.GeneralOperations.PreferenceSettings);
             // The update check is skipped for the demo scanner and when automatic update is turned
@@ -100,7 +100,7 @@ namespace Nextimage
             }
             // Under TWAIN the images go back to the calling client, so the destination is
             // overridden whatever was loaded from settings.
-            if (Nextimage.Twain.Enabled)
+            if (Twain.Enabled)
             {
                 ScanOperations.DestinationSettings.Destination = IxnoRel.Settings.Group.DestinationType.Twain;
             }
@@ -116,7 +116,7 @@ namespace Nextimage
             // This scanner search runs only with no physical scanner, a wide system, and a visible
             // startup window. The splash screen is stopped first so the dialog is not hidden
             // behind it.
-            if (!ScanOperations.ScannerSettings.PhysicalScannerFound && HasWideSystem && !startIconized && !TrayNotifyIcon.Visible)
+            if (!ScanOperations.ScannerSettings.PhysicalScannerFound && HasWideSystem && !StartIconized && !TrayNotifyIcon.Visible)
             {
                 SplashScreen.Stop();
                 Galretia.SetupPanel.Dialogs.RefreshScannerDialog.SearchScanner(form, false);
@@ -160,17 +160,17 @@ namespace Nextimage
             ActionPanelHandler.BookMode.IsVisible = false;
             ActionPanelHandler.BookMode.IsVisible = ScanOperations.ScannerPropertyInterface.BookScanningSupported;
             ActionPanelHandler.BookMode.Value = GeneralOperations.PreferenceSettings.BookMode.Value;
-            UpdateViewerState(MainProvider.StateMachineProperties.IsFileMode ? GuiStateType.FileMode : GuiStateType.ViewMode);
+            UpdateViewerState(MainProvider.StateMachineProperties.IsFileMode ? GuiStateType.File : GuiStateType.Scan);
             // The splash screen is stopped again here because the earlier stop is conditional.
             SplashScreen.Stop();
             // Startup dialogs only appear when the window is not started minimized and the engine
             // is ready. Usage statistics are also skipped under TWAIN.
-            if (!startIconized && BusinessEngine.IsInstanceReady)
+            if (!StartIconized && BusinessEngine.IsInstanceReady)
             {
                 ShowFirstStartupPreferencesDialogIfNeeded();
                 ShowProductRegistrationDialogIfNeeded(true, true);
                 DependencyCheck.Run(form);
-                if (!Nextimage.Twain.Enabled)
+                if (!Twain.Enabled)
                 {
                     SetupUsageStatistics();
                 }
@@ -191,7 +191,7 @@ namespace Nextimage
             {
                 // A TWAIN autoscan call always uses the fixed TwainAutoScanPreset and starts
                 // scanning at once, skipping the one-touch action and opening a file.
-                if (Nextimage.Twain.Argument == TwainArgumentType.Autoscan)
+                if (Twain.Argument == TwainArgumentType.Autoscan)
                 {
                     ((GalretiaPresets)ScanOperations.Presets).CurrentPreset = "TwainAutoScanPreset";
                     PresetDropDownMenu.Text = "TwainAutoScanPreset";
@@ -282,14 +282,14 @@ namespace Nextimage
 
         private void ViewerWrapper_MeasureLineUpdate(object sender, EventArgs e)
         {
-            SetupPanel.MeasureToolSet(selected: true, viewerWrapper.GetMeasurements().AngleInDegrees);
+            SetupPanel.MeasureToolSet(on: true, viewerWrapper.GetMeasurements().AngleInDegrees);
             measureLabelHandler.Update();
         }
 
         private void ViewerWrapper_MeasureLineHidden(object sender, EventArgs e)
         {
             measureLabelHandler.Visible = false;
-            SetupPanel.MeasureToolSet(selected: false, 0.0);
+            SetupPanel.MeasureToolSet(on: false, 0.0);
         }
 
         private void ViewerWrapper_MeasureLineShown(object sender, EventArgs e)
@@ -368,7 +368,7 @@ namespace Nextimage
             SystemOptions.AllowSleep = true;
             PowerManagement.PowerDownScanner();
             Environment.ExitCode = 4;
-            CloseForm(force: true);
+            CloseForm(skipWarning: true);
         }
 
         private void SubscribeToClickEvents()

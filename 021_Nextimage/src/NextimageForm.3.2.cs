@@ -398,7 +398,7 @@ namespace Nextimage
                 }
 
                 this.ShowFirstStartupPreferencesDialogIfNeeded();
-                if (needCheckForScanner && this.HasWideSystem)
+                if (needCheckForScanner && HasWideSystem)
                 {
                     RefreshScannerDialog.SearchScanner(this, true);
                 }
@@ -485,12 +485,10 @@ namespace Nextimage
                 {
                     case FixUploadIssueDialog.SolutionType.AuthenticateAndRetryJob:
                         var loginResult = Command.Login(this.Handle, UploadWorker.Instance.CurrentJob.Destination, UploadWorker.Instance.CurrentJob.Tenant);
-                        // After a successful login the job is retried and the share panel's logout
-                        // state refreshed. A failed login leaves UserSolution unset, so the job
-                        // keeps waiting for input.
+                        // After a successful login the job is retried. A failed login leaves
+                        // UserSolution unset, so the job keeps waiting for input.
                         if (loginResult == ResultType.Success)
                         {
-                            this.sharePanel.UpdateLogout();
                             UploadWorker.Instance.UserSolution = UploadWorker.UserSolutionType.Retry;
                             break;
                         }
@@ -505,9 +503,6 @@ namespace Nextimage
                         break;
                 }
             }
-
-            // The cloud button image is refreshed even when the dialog was cancelled.
-            this.UpdateCloudButtonImage();
         }
 
         [SuppressMessage("Microsoft.MSInternal", "CA908:AvoidTypesThatRequireJitCompilationInPrecompiledAssemblies", Justification = "Subroutine.")]
@@ -812,6 +807,13 @@ namespace Nextimage
             if (Twain.Enabled)
             {
                 this.RestartAndClose(m);
+                return;
+            }
+
+            // While the thick-original dialog is open, the scan button answers it instead.
+            if (this.redirectScanEvent != null)
+            {
+                this.redirectScanEvent(this, EventArgs.Empty);
                 return;
             }
 

@@ -93,7 +93,7 @@ namespace Nextimage {
       // even if the user closes the program partway through.
       PreferenceParams.FirstTimeMessagesShown.Value = true;
 
-      FirstStartupPreferencesDlg.Run(this);
+      FirstStartupPreferencesDialog.Run(this);
 
       if (!SystemOptions.IsEmbeddedOS) {
         ImportPresetsFromNi4();

@@ -393,7 +393,7 @@ namespace Nextimage
             }
 
             // combined and COPY
-            if (function == TaskTab.Function.File || function == TaskTab.Function.Scan || function == TaskTab.Function.Copy)
+            if (function == TaskTab.Function.File || function == TaskTab.Function.Scan || function == TaskTab.Function.Twain)
             {
                 // A separator is added only when presets are listed above it, so the menu never
                 // starts with one.
@@ -628,7 +628,7 @@ namespace Nextimage
             {
                 // Auto update is suspended during the reset so that dependent updates run once
                 // with the final values and not for each individual setting.
-                this.SetAutoUpdateState(false); // Don't do it in between - wait until end
+                SetAutoUpdateState(false); // Don't do it in between - wait until end
                 if (MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.File))
                 {
                     this.ResetFileSettings();
@@ -638,7 +638,7 @@ namespace Nextimage
                     this.ResetScanSettings();
                 }
 
-                this.SetAutoUpdateState(true);
+                SetAutoUpdateState(true);
             }
         }
 
@@ -690,6 +690,9 @@ namespace Nextimage
         };
 
         private bool NotifyThickOriginalNextTime = true;
+
+        /// <summary>Set while a dialog takes the scanner's scan button (see OneTouchHandleWndProc).</summary>
+        private EventHandler redirectScanEvent;
 
         private readonly List<Tuple<PresetMenuCommand, string, int>> presetMenuTuples = new List<Tuple<PresetMenuCommand, string, int>>();
 

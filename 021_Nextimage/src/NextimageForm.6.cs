@@ -153,7 +153,7 @@ namespace Nextimage
             ScanModeButton.Checked = !ScanModeButton.Checked;
             SetMode(TaskTab.Visible.Scan);
             HistoryButtonShow(true);
-            this.HideSnapshot(snapshot);
+            HideSnapshot(snapshot);
         }
 
         private void CopyModeButton_Click(object sender, EventArgs e)
@@ -168,7 +168,7 @@ namespace Nextimage
             CopyModeButton.Checked = !CopyModeButton.Checked;
             SetMode(TaskTab.Visible.Copy);
             HistoryButtonShow(true);
-            this.HideSnapshot(snapshot);
+            HideSnapshot(snapshot);
         }
 
         private void FileModeButton_Click(object sender, EventArgs e)
@@ -185,7 +185,7 @@ namespace Nextimage
             FileModeButton.Checked = !FileModeButton.Checked;
             SetMode(TaskTab.Visible.File);
             HistoryButtonShow(false);
-            this.HideSnapshot(snapshot);
+            HideSnapshot(snapshot);
         }
 
         private void ZoomCropButtonCheckedChanged(object sender, EventArgs e)
@@ -457,7 +457,7 @@ namespace Nextimage
                 this.ExportingMultipageFile = false;
                 SetAutoUpdateState(true);
 
-                if (result == MultipageWriteResult.Failed)
+                if (result == MultipageWriteResult.Failure)
                 {
                     MessageBox.MessageBox.ShowDialog(this, Resources.Multipage_FailedToSave, Resources.Multipage_FailedToSave_Title, MessageBoxButtons.OK, MessageBoxIcon.None);
                 }
@@ -756,7 +756,7 @@ namespace Nextimage
             }
 
             // The last task result is always set to Cancelled, whether a scan was stopped or not.
-            GeneralOperations.LastTaskResult = TaskResultType.Cancelled;
+            GeneralOperations.LastTaskResult = TaskResultType.Cancel;
             EnterScanHistoryMode();
         }
 
@@ -801,9 +801,9 @@ namespace Nextimage
 
         private void ActionPanelHandlerCancelSinglePage(object sender, List<string> currentFiles)
         {
-            // A single-page cancel is handled only while the remote handler is still Initializing;
+            // A single-page cancel is handled only while no remote client drives the scan;
             // in any other state the request is ignored.
-            if (this.Remote.CurrentState != RemoteHandler.StateType.EmptyScan)
+            if (this.Remote.CurrentState != RemoteHandler.StateType.None)
             {
                 return;
             }

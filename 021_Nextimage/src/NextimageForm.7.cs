@@ -53,7 +53,7 @@ namespace Nextimage
 
 				// A remote client cannot answer a modal dialog, so while the remote handler is not
 				// idle the whole document is cancelled without asking.
-				if (Remote.CurrentState != RemoteHandler.StateType.Idle)
+				if (Remote.CurrentState != RemoteHandler.StateType.None)
 				{
 					dialog.Result = CancelMultipageDialog.ResultType.Document;
 				}
@@ -115,7 +115,7 @@ namespace Nextimage
 				dialog.PageOpen = ScanOperations.HaveImportedScan;
 				dialog.PageCount = BusinessEngine.Instance.SetHandler.Count;
 
-				if (Remote.CurrentState != RemoteHandler.StateType.Idle)
+				if (Remote.CurrentState != RemoteHandler.StateType.None)
 				{
 					dialog.Result = CancelMultipageDialog.ResultType.Document;
 				}
@@ -167,14 +167,14 @@ namespace Nextimage
 
         /// <summary>
         /// Returns false when the current tab's settings do not allow a scan or copy to start; any
-        /// error dialogs are shown by the validators themselves. PrintCalibration never imports
-        /// from here, and an unknown tab function throws.
+        /// error dialogs are shown by the validators themselves. An unknown tab function throws.
         /// </summary>
         bool ValidateImportOperation()
         {
 			switch (TaskTab.GetTabFunction(MainProvider.StateMachineProperties.Mode, !Twain.Enabled))
 			{
 				case TaskTab.Function.Scan:
+				case TaskTab.Function.Twain:
 				case TaskTab.Function.File:
 					// Scan and File share the checks: in scan mode, the scan settings must
 					// validate, and if SMTP is allowed, scan-to-email must be ready; otherwise it
@@ -208,8 +208,8 @@ namespace Nextimage
 					}
 					return true;
 
-				case TaskTab.Function.Preview:
-				case TaskTab.Function.OneTouch:
+				case TaskTab.Function.ScanFree:
+				case TaskTab.Function.TwainFree:
 					// The child controls of the free panel are validated only when scan operations
 					// exist.
 					if (null != ScanOperations && !freePanel.ValidateChildren())
@@ -217,9 +217,6 @@ namespace Nextimage
 						return false;
 					}
 					return true;
-
-				case TaskTab.Function.PrintCalibration:
-					return false;
 
 				case TaskTab.Function.Undefined:
 					return true;
@@ -265,7 +262,7 @@ namespace Nextimage
 
             // A remote client cannot answer the unsaved-changes prompt, so the scan goes ahead and
             // the changes are discarded.
-            if (Remote.CurrentState != RemoteHandler.StateType.Idle)
+            if (Remote.CurrentState != RemoteHandler.StateType.None)
             {
                 return true;
             }
@@ -497,8 +494,8 @@ namespace Nextimage
         public bool IsStitchingPossible(GalretiaScanOperations so)
         {
             // Support (stitching can only be done) if
-            //  - plustek
-            if(so.ScannerPropertyInterface.ScannerType!=ScannerType.Plustek)
+            //  - flatbed (plustek)
+            if(so.ScannerPropertyInterface.ScannerType!=ScannerType.Flatbed)
             {
                 return false;
             }
@@ -521,10 +518,10 @@ namespace Nextimage
             // Stitching is only done with a custom paper size
             switch (so.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.Custom:
+                case SizeMethodType.MANUAL:
                     return true;
 
-                case SizeMethodType.Original:
+                case SizeMethodType.AUTOSIZE:
                     //inform user that the feature combination can not be supported
                     string message = Nextimage.Properties.Resources.ScanButtonClick_FeatureCombinationNotPossible_Message;
                     IxroRo.MessageBox.MessageBox.ShowDialog(this, message,
@@ -682,7 +679,7 @@ namespace Nextimage
         /// </summary>
         public void CloseBookSession()
         {
-            if (ScanOperations.BookSession == GalretiaScanOperations.BookSessionType.None)
+            if (ScanOperations.BookSession == GalretiaScanOperations.BookSessionType.Off)
             {
                 return;
             }
@@ -776,7 +773,7 @@ namespace Nextimage
             PrinterSetupToolStripMenuItem.Visible = !freeEditionUI;
             EmailSetupToolStripMenuItem.Visible = !freeEditionUI;
             oneTouchSetupToolStripMenuItem.Visible = null != ScanOperations &&
-                                                     ScanOperations.ScannerPropertyInterface.KeyboardLayout != OneTouchKeyboardLayoutType.NotAvailable &&
+                                                     ScanOperations.ScannerPropertyInterface.KeyboardLayout != OneTouchKeyboardLayoutType.NoButtons &&
                                                      !freeEditionUI;
             toolStripSeparator4.Visible = !embeddedOS;
 

@@ -850,32 +850,32 @@ namespace Nextimage
         {
             switch (props.Mode)
             {
-                case Visible.Scan:
+                case Logic.Settings.TaskTab.Visible.Scan:
                     if (Logic.StateMachine.BusinessEngine.Instance.TaskEngine.IsDocumentOpen && this.ScanOperations.ShouldOutputMultipageOrSet)
                     {
                         return this.GetMultipageScanInfoLabelText(Logic.StateMachine.BusinessEngine.Instance.TaskEngine.PageCount);
                     }
 
-                    if (this.ScanOperations.BookSession != GalretiaScanOperations.BookSessionType.None)
+                    if (this.ScanOperations.BookSession != GalretiaScanOperations.BookSessionType.Off)
                     {
                         return this.GetBookInfoLabelText();
                     }
 
                     break;
-                case Visible.Copy:
+                case Logic.Settings.TaskTab.Visible.Copy:
 
                     if (Logic.StateMachine.BusinessEngine.Instance.SetHandler.IsOpen && this.ScanOperations.ShouldOutputMultipageOrSet)
                     {
                         return this.GetMultipageScanInfoLabelText(Logic.StateMachine.BusinessEngine.Instance.SetHandler.Count);
                     }
 
-                    if (this.ScanOperations.BookSession != GalretiaScanOperations.BookSessionType.None)
+                    if (this.ScanOperations.BookSession != GalretiaScanOperations.BookSessionType.Off)
                     {
                         return this.GetBookInfoLabelText();
                     }
 
                     break;
-                case Visible.File:
+                case Logic.Settings.TaskTab.Visible.File:
                     if (Logic.StateMachine.BusinessEngine.Instance.MultipageController.MultipageFileIsLoaded)
                     {
                         return this.GetMultipageFileInfoLabelText();
@@ -909,7 +909,7 @@ namespace Nextimage
                 var multipageController = Logic.StateMachine.BusinessEngine.Instance.MultipageController;
 
                 currentPage = multipageController.ActivePage.CurrentPageNumber + 1;
-                pageCount = multipageController.ActivePageCount;
+                pageCount = (int)multipageController.ActivePageCount;
             }
 
             var prefix = this.ExportingMultipageFile ? Properties.Resources.NextimageForm_MultipageInfo_Saving : Properties.Resources.MultipageDialog_Page;

@@ -115,7 +115,7 @@ namespace Nextimage
 
             // With no image in file mode the zoom text shows zero percent instead of a stale
             // value.
-            if (!this.MainProvider.ImageAvailable && props.State.HasFlag(Nextimage.Helpers.GuiStateType.File))
+            if (!MainProvider.ImageAvailable && props.State.HasFlag(Nextimage.Helpers.GuiStateType.File))
                 ZoomText.Text = string.Format("0 {0}", Nextimage.Properties.Resources.Percent);
 
             bool showViewer = props.State.HasFlag(Nextimage.Helpers.GuiStateType.ViewerImport) || props.State.HasFlag(Nextimage.Helpers.GuiStateType.ViewerExport);
@@ -451,8 +451,8 @@ namespace Nextimage
 
             // The vertical toolbar is only refreshed once the business engine exists and state
             // properties are available.
-            if (this.MainProvider.StateMachineProperties != null && IxnoRel.StateMachine.BusinessEngine.IsInstanceReady)
-                EnableVerticalToolbar(this.MainProvider.StateMachineProperties);
+            if (MainProvider.StateMachineProperties != null && IxnoRel.StateMachine.BusinessEngine.IsInstanceReady)
+                EnableVerticalToolbar(MainProvider.StateMachineProperties);
 
             // The form is re-enabled before SetButtons so the button states computed there are the
             // ones finally shown.

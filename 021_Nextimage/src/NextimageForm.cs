@@ -44,6 +44,7 @@ using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using Nextimage.Viewer;
 using StateMachineToolkit;
+using StateMachine = IxnoRel.StateMachine.StateMachine;
 using Nextimage.Dialogs.StitchingWizard;
 using TELSALIA.Logic.TaskWrapper;
 
@@ -285,20 +286,21 @@ namespace Nextimage
 		}
 
 		/// <summary>
-		/// Scanned images and inspected files both return to the scan task, while copied images
+		/// Scans to file, TWAIN or e-mail return to the scan task, while scans to the printer
 		/// return to the copy task. Other scan modes leave the task unchanged.
 		/// </summary>
 		public void SetHistoryMode(object sender, ScanEntry.ScanModeEnum scanMode)
 		{
 			switch (scanMode)
 			{
-				case ScanEntry.ScanModeEnum.ScanImage:
+				case ScanEntry.ScanModeEnum.ScanToFile:
+				case ScanEntry.ScanModeEnum.ScanToTwain:
 					SetMode(TaskTab.Visible.Scan);
 					break;
-				case ScanEntry.ScanModeEnum.InspectFile:
+				case ScanEntry.ScanModeEnum.ScanToEmail:
 					SetMode(TaskTab.Visible.Scan);
 					break;
-				case ScanEntry.ScanModeEnum.CopyImage:
+				case ScanEntry.ScanModeEnum.ScanToPrinter:
 					SetMode(TaskTab.Visible.Copy);
 					break;
 			}
@@ -338,7 +340,7 @@ namespace Nextimage
                     MessageBoxIcon.Asterisk);
             }
 
-            Viewer.Tools.SetToolMode(Viewer.Tools.ColorPicker, ToolModeType.Off);
+            Viewer.Tools.SetToolMode(Viewer.Tools.ColorPicker, TELSALIA.GUI.Viewer.Helpers.ToolModeType.None);
 
             // A value of -1 means the change does not cross the file mode boundary and is not
             // recorded as an undoable step.

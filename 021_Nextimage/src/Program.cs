@@ -160,25 +160,7 @@ namespace Nextimage
                 // this.
                 Control.CheckForIllegalCrossThreadCalls = false;
 
-                NextimageForm form = new NextimageForm(cmdArguments);
-                if (showSplashScreen)
-                {
-                    // The splash form runs on its own thread; giving it the main form as owner
-                    // ties the two windows.
-                    SplashScreen.Instance.Owner = form;
-                }
-
-                form.OneTouchInitialize(
-                    firstInstance,
-                    cmdArguments.startInMode,
-                    cmdArguments.useScannerHandle);
-                form.SetAllowRdFeatures(cmdArguments.AllowRdFeatures);
-                form.OpenWithFile = cmdArguments.File;
-
-                Application.Run(form);
-
-                // Runs after the message loop ends, when the main form has closed.
-                form.StopRemoteCallService(true);
+                RunMainForm(firstInstance, showSplashScreen);
                 Trace.Close();
 
                 if (SystemOptions.IsEmbeddedEdition && SystemOptions.IsEmbeddedOS)
@@ -191,6 +173,33 @@ namespace Nextimage
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Creates and runs the main window. Kept apart from the start so that everything before it
+        /// runs even where the window's viewer host cannot be loaded.
+        /// </summary>
+        private static void RunMainForm(bool firstInstance, bool showSplashScreen)
+        {
+            NextimageForm form = new NextimageForm(cmdArguments);
+            if (showSplashScreen)
+            {
+                // The splash form runs on its own thread; giving it the main form as owner
+                // ties the two windows.
+                SplashScreen.Instance.Owner = form;
+            }
+
+            form.OneTouchInitialize(
+                firstInstance,
+                cmdArguments.startInMode,
+                cmdArguments.useScannerHandle);
+            form.SetAllowRdFeatures(cmdArguments.AllowRdFeatures);
+            form.OpenWithFile = cmdArguments.File;
+
+            Application.Run(form);
+
+            // Runs after the message loop ends, when the main form has closed.
+            form.StopRemoteCallService(true);
         }
 
         private static bool VerifyEmbedded()

@@ -88,6 +88,12 @@ namespace GalretiaLog
             region = new CtxLog.LogRegion(name);
         }
 
+        /// <summary>A region of the named member with a text that tells what it handles.</summary>
+        public LogRegion(string text, string name)
+        {
+            region = new CtxLog.LogRegion(name + ": " + text);
+        }
+
         public void Dispose()
         {
             region.Dispose();

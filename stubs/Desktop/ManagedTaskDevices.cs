@@ -167,7 +167,7 @@ namespace TELSALIA.Logic.TaskWrapper
             void Range(string name, int value, int min, int max, int inc) =>
                 properties[ScannerPrefix + name] = new DeviceProperty { Type = PropertyType.Interval, Value = value, Default = value, Writable = true, Minimum = min, Maximum = max, Increment = inc };
 
-            Value("naIsRealScanner", PropertyType.INT, 1);
+            properties[ScannerPrefix + "naIsRealScanner"] = new DeviceProperty { Type = PropertyType.INT, Read = () => Equals(properties[ScannerPrefix + "propScanner"].Value, "Demo scanner") ? 0 : 1 };
             Value("naIsSoftwareScanner", PropertyType.INT, 0);
             // eOrca44: a 44 inch wide-format feed scanner with a CIS camera (type FeedCis).
             Value("naScannerFamily", PropertyType.INT, 35);

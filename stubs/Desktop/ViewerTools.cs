@@ -30,7 +30,13 @@ namespace TELSALIA.GUI.Viewer.ExtensionMethods
 
         /// <summary>The rectangle grown by the border on every side.</summary>
         public static RectangleF AddInflate(this RectangleF rectangle, float border) => RectangleF.Inflate(rectangle, border, border);
+    }
+}
 
+namespace TELSALIA.GUI.Viewer
+{
+    public static class ViewerRectangleExtensions
+    {
         public static Rectangle ToRectangle(this RectangleF rectangle) => Rectangle.Round(rectangle);
     }
 }

@@ -76,20 +76,17 @@ namespace Nextimage.Tests
         /// Scans one 10 x 5 inch original (100 dpi image) to a TIFF file, as the scan button does,
         /// and waits until the machine rests again. Returns the result of the import.
         /// </summary>
-        private TaskResultType ScanToFile(bool withOriginal = true)
+        private TaskResultType ScanToFile()
         {
-            if (withOriginal)
+            using (var page = new Bitmap(1000, 500, PixelFormat.Format24bppRgb))
             {
-                using (var page = new Bitmap(1000, 500, PixelFormat.Format24bppRgb))
+                page.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(page))
                 {
-                    page.SetResolution(100, 100);
-                    using (Graphics g = Graphics.FromImage(page))
-                    {
-                        g.Clear(Color.White);
-                        g.FillRectangle(Brushes.Black, 100, 100, 300, 200);
-                    }
-                    page.Save(Path.Combine(pages, "page1.png"), ImageFormat.Png);
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.Black, 100, 100, 300, 200);
                 }
+                page.Save(Path.Combine(pages, "page1.png"), ImageFormat.Png);
             }
             GalretiaScanOperations so = engine.ScanOperations;
             so.DestinationSettings.Destination = DestinationType.File;
@@ -186,11 +183,12 @@ namespace Nextimage.Tests
         }
 
         [Fact]
-        public void FailedScan_CountsAsCancelledWithItsError()
+        public void ScanThatCannotBeWritten_CountsAsCancelledAndItsErrorIsClassified()
         {
             StartWithConsent(CusParticipation.Enabled);
+            File.WriteAllText(Path.Combine(folder, "out"), "a file where the output folder should be");
 
-            Assert.NotEqual(TaskResultType.OK, ScanToFile(withOriginal: false));
+            Assert.NotEqual(TaskResultType.OK, ScanToFile());
             UsageStatistics.Stop();
 
             Assert.Equal(0, Count("ActionsData", "TotalCount", "Scans"));

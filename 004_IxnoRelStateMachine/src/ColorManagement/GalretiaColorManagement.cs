@@ -175,7 +175,7 @@ namespace IxnoRel.StateMachine.ColorManagement
             var generalOperations = BusinessEngine.Instance.GeneralOperations;
 
             // Default value = normal.
-            generalOperations.PrinterPropertyInterface.PrinterColorSpace = IxnoRel.TaskEngine.PrinterColorSpaceType.Normal;
+            generalOperations.PrinterPropertyInterface.PrinterColorSpace = IxnoRel.TaskEngine.PrinterColorSpaceType.SRGB;
 
             // Need to setup the mode according to the current destination and the current color management mode.
             if (!paramsDestination.Destination.IsPrinter())
@@ -216,8 +216,8 @@ namespace IxnoRel.StateMachine.ColorManagement
                 var scanMode = this.paramsAdjustments.ScanMode.Value;
                 switch (scanMode)
                 {
-                    case ScanModeType.BlackWhite:
-                    case ScanModeType.Grayscale:
+                    case ScanModeType.BWTHRESHOLD:
+                    case ScanModeType.GRAYTONE:
                         return;
                     default:
                         switch (paramsDestination.PrintColorManagementMode.Value)

@@ -53,7 +53,7 @@ namespace IxnoRel.StateMachine.ColorManagement
             printerInterface = BusinessEngine.Instance.GeneralOperations.PrinterPropertyInterface;
             // Read once at construction, so a change in the scanner's load positions later is not
             // reflected.
-            UseCenterLoad = scannerInterface.LoadPositions.HasFlag(LoadPositionType.Parallel);
+            UseCenterLoad = scannerInterface.LoadPositions.HasFlag(LoadPositionType.Center);
             PrinterName = printerSettings.Printer.Value;
             if (printerInterface.IsPaperSourceSupported)
             {
@@ -61,13 +61,13 @@ namespace IxnoRel.StateMachine.ColorManagement
             }
             // Colour is preferred whenever the printer offers it; otherwise the sheets are printed
             // in monochrome.
-            if (printerInterface.ValidPrinterColorSpaces.Contains(PrinterColorSpaceType.Color))
+            if (printerInterface.ValidPrinterColorSpaces.Contains(PrinterColorSpaceType.SRGB))
             {
-                PrinterColorSpace = PrinterColorSpaceType.Color;
+                PrinterColorSpace = PrinterColorSpaceType.SRGB;
             }
             else
             {
-                PrinterColorSpace = PrinterColorSpaceType.Monochrome;
+                PrinterColorSpace = PrinterColorSpaceType.SGray;
             }
         }
 
@@ -260,7 +260,7 @@ namespace IxnoRel.StateMachine.ColorManagement
         private void SetAccountingScanRecord()
         {
             StringBuilder builder = new StringBuilder();
-            builder.AppendFormat("<imageType>{0}</imageType>", ScanModeType.Color.ToString());
+            builder.AppendFormat("<imageType>{0}</imageType>", ScanModeType.COLOR24BIT.ToString());
             builder.AppendFormat("<scanType>{0}</scanType>", ScanType.System.ToString());
             scannerInterface.SetValue("galretiaScannerProp_propAccountingScanInfo", builder.ToString());
         }
@@ -346,13 +346,13 @@ namespace IxnoRel.StateMachine.ColorManagement
                         length = double.Parse(split[1], CultureInfo.InvariantCulture);
                         // Adds a 25% margin, so a sheet height of 40 gives a scan length of 50
                         // before unit conversion.
-                        length = GalretiaUnits.Scan.ConvertToCurrent(length * 1.25, unitType.InternalScanUnits);
+                        length = GalretiaUnits.Scan.ConvertToCurrent(length * 1.25, unitType.inchDiv1200);
                     }
                     else if (split[0].Equals("SHEETWIDTH", StringComparison.OrdinalIgnoreCase))
                     {
                         split[1] = split[1].Replace(',', '.');
                         width = double.Parse(split[1], CultureInfo.InvariantCulture);
-                        width = GalretiaUnits.Scan.ConvertToCurrent(width * 1.25, unitType.InternalScanUnits);
+                        width = GalretiaUnits.Scan.ConvertToCurrent(width * 1.25, unitType.inchDiv1200);
                     }
                 }
             }
@@ -381,10 +381,10 @@ namespace IxnoRel.StateMachine.ColorManagement
             // within the window.
             double offset = scanOperations.OriginalSettingsScan.CalculateOffsetX(width);
 
-            options.sourceOptions.scannerOptions.xOffset = (int)GalretiaUnits.Scan.ConvertFromCurrent(offset, unitType.ScannerUnits);
-            options.sourceOptions.scannerOptions.width = (int)GalretiaUnits.Scan.ConvertFromCurrent(width, unitType.ScannerUnits);
+            options.sourceOptions.scannerOptions.xOffset = (int)GalretiaUnits.Scan.ConvertFromCurrent(offset, unitType.inchDiv1200);
+            options.sourceOptions.scannerOptions.width = (int)GalretiaUnits.Scan.ConvertFromCurrent(width, unitType.inchDiv1200);
             options.sourceOptions.scannerOptions.yOffset = 0;
-            options.sourceOptions.scannerOptions.length = (int)GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.ScannerUnits);
+            options.sourceOptions.scannerOptions.length = (int)GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.inchDiv1200);
 
             // Set to 1 here, then overwritten with 255 below. Only the later value reaches the
             // transfer.

@@ -108,13 +108,13 @@ namespace IxnoRel.StateMachine.ColorManagement
             {
                 printerInterface.PaperSource = printerSettings.PaperSource.Value;
             }
-            if (printerInterface.ValidPrinterColorSpaces.Contains((PrinterColorSpaceType.Color)))
+            if (printerInterface.ValidPrinterColorSpaces.Contains((PrinterColorSpaceType.SRGB)))
             {
-                PrinterColorSpace = PrinterColorSpaceType.Color;
+                PrinterColorSpace = PrinterColorSpaceType.SRGB;
             }
             else
             {
-                PrinterColorSpace = PrinterColorSpaceType.Monochrome;
+                PrinterColorSpace = PrinterColorSpaceType.SGray;
             }
         }
 
@@ -280,9 +280,9 @@ namespace IxnoRel.StateMachine.ColorManagement
             // The printer name is escaped because it is placed inside XML text.
             builder.AppendFormat("<printer>{0}</printer>", SecurityElement.Escape(PrinterName));
             // The unit attribute states 1/1200 inch, so the conversion target
-            // unitType.ScannerUnits must stay in that unit.
-            builder.AppendFormat("<width unit='1/1200\"'>{0}</width>", (int)GalretiaUnits.Convert(readerInterface.WidthInPixels, unitType.Pixels, unitType.ScannerUnits, readerInterface.Resolution));
-            builder.AppendFormat("<length unit='1/1200\"'>{0}</length>", (int)GalretiaUnits.Convert(readerInterface.LengthInPixels, unitType.Pixels, unitType.ScannerUnits, readerInterface.Resolution));
+            // unitType.inchDiv1200 must stay in that unit.
+            builder.AppendFormat("<width unit='1/1200\"'>{0}</width>", (int)GalretiaUnits.Convert(readerInterface.WidthInPixels, unitType.pixels, unitType.inchDiv1200, readerInterface.Resolution));
+            builder.AppendFormat("<length unit='1/1200\"'>{0}</length>", (int)GalretiaUnits.Convert(readerInterface.LengthInPixels, unitType.pixels, unitType.inchDiv1200, readerInterface.Resolution));
             scannerInterface.SetValue("galretiaScannerProp_propAccountingPrintInfo", builder.ToString());
         }
     }

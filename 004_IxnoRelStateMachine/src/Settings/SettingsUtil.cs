@@ -12,27 +12,27 @@ namespace IxnoRel.StateMachine.Settings
         {
             switch (sst)
             {
-                case ScanStatusType.PROGRAMMING: return Resource.ScannerProgramming;
+                case ScanStatusType.ProgrammingMode: return Resource.ScannerProgramming;
 
-                case ScanStatusType.INITIALIZING: return Resource.ScannerInitializing;
+                case ScanStatusType.Initializing: return Resource.ScannerInitializing;
 
-                case ScanStatusType.WARMINGUP: return Resource.ScannerWarmingUp;
+                case ScanStatusType.WarmingUp: return Resource.ScannerWarmingUp;
 
                 // Unlike the other states, the ready and unknown texts are fixed English rather
                 // than localised resources.
-                case ScanStatusType.READY: return "Scanner is ready";
+                case ScanStatusType.Ready: return "Scanner is ready";
 
-                case ScanStatusType.ERROR: return Resource.ScannerError;
+                case ScanStatusType.Error: return Resource.ScannerError;
 
-                case ScanStatusType.TESTMODE: return Resource.ScannerTestMode;
+                case ScanStatusType.TestMode: return Resource.ScannerTestMode;
 
-                case ScanStatusType.SELFTEST: return Resource.ScannerSelfTestMode;
+                case ScanStatusType.SelfTest: return Resource.ScannerSelfTestMode;
 
-                case ScanStatusType.CALIBRATE: return Resource.ScannerCalibrating;
+                case ScanStatusType.Calibrating: return Resource.ScannerCalibrating;
 
-                case ScanStatusType.ADJUST: return Resource.ScannerAdjusting;
+                case ScanStatusType.AutoAdjusting: return Resource.ScannerAdjusting;
 
-                case ScanStatusType.SLEEP: return Resource.ScannerSleep;
+                case ScanStatusType.Standby: return Resource.ScannerSleep;
 
                 default: return "Scanner is in unknown state";
             }

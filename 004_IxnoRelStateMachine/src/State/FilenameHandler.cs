@@ -302,9 +302,9 @@ namespace IxnoRel.StateMachine.State
         {
             using (new LogRegion())
             {
-                // Trailing slashes are trimmed so exactly one backslash separates the folder from
-                // the file name.
-                string inp = path.TrimEnd("/\\".ToCharArray()) + "\\" + filename;
+                // Trailing slashes are trimmed so exactly one separator stands between the folder
+                // and the file name.
+                string inp = path.TrimEnd("/\\".ToCharArray()) + Path.DirectorySeparatorChar + filename;
 
                 string ending = "." + format.GetExtension();
 

@@ -40,14 +40,14 @@ namespace IxnoRel.StateMachine.State
             // pixels at the given dpi.
             if (printerPropInterface.IsIncludedMarginsSupported)
             {
-                printerPropInterface.IncludedMargins = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginLeft, unitType.Default, unitType.Points, dpi));
+                printerPropInterface.IncludedMargins = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginLeft, unitType.inchDiv1200, unitType.inch, dpi) * 72);
                 return;
             }
 
-            options.filterOptions.printerMarginOptions.left = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginLeft, unitType.Default, unitType.Pixel, dpi));
-            options.filterOptions.printerMarginOptions.top = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginTop, unitType.Default, unitType.Pixel, dpi));
-            options.filterOptions.printerMarginOptions.right = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginRight, unitType.Default, unitType.Pixel, dpi));
-            options.filterOptions.printerMarginOptions.bottom = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginBottom, unitType.Default, unitType.Pixel, dpi));
+            options.filterOptions.printerMarginOptions.left = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginLeft, unitType.inchDiv1200, unitType.pixels, dpi));
+            options.filterOptions.printerMarginOptions.top = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginTop, unitType.inchDiv1200, unitType.pixels, dpi));
+            options.filterOptions.printerMarginOptions.right = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginRight, unitType.inchDiv1200, unitType.pixels, dpi));
+            options.filterOptions.printerMarginOptions.bottom = Convert.ToInt32(GalretiaUnits.Convert(printerPropInterface.MarginBottom, unitType.inchDiv1200, unitType.pixels, dpi));
         }
     }
 }

@@ -30,6 +30,7 @@ namespace IxnoRel.StateMachine.State
             TransferOptions options = TransferOptions.Default;
 
             options.sourceOptions.source = TransferSourceType.File;
+            options.sourceOptions.fileOptions.pathOptions.inputPath = BusinessEngine.Instance.FileOperations.FileReaderInterface.CurrentFile;
             options.targetOptions.target = TransferTargetType.None;
 
             BusinessEngine.Instance.FileOperations.UpdateFileEditSettings(ref options);
@@ -62,16 +63,16 @@ namespace IxnoRel.StateMachine.State
 
             switch (go.Analysis.DetectionResults.CurrentAnalysis)
             {
-                case DetectionType.WhitePoint:
+                case DetectionType.PickWhitePoint:
                     task = EnterPickWhitePoint(options);
                     break;
-                case DetectionType.BlackPoint:
+                case DetectionType.PickBlackPoint:
                     task = EnterPickBlackPoint(options);
                     break;
-                case DetectionType.GrayBalance:
+                case DetectionType.PickGrayBalance:
                     task = EnterPickGrayBalance(options);
                     break;
-                case DetectionType.ColorPalette:
+                case DetectionType.Palette:
                     task = EnterDetectPalette(options);
                     break;
                 case DetectionType.BWPoint:

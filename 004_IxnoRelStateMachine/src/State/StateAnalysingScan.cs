@@ -76,22 +76,22 @@ namespace IxnoRel.StateMachine.State
             var go = BusinessEngine.Instance.GeneralOperations;
             switch (go.Analysis.DetectionResults.CurrentAnalysis)
             {
-                case DetectionType.WhitePoint:
+                case DetectionType.PickWhitePoint:
                     task = EnterPickWhitePoint(options);
                     break;
-                case DetectionType.BlackPoint:
+                case DetectionType.PickBlackPoint:
                     task = EnterPickBlackPoint(options);
                     break;
-                case DetectionType.GrayBalance:
+                case DetectionType.PickGrayBalance:
                     task = EnterPickGrayBalance(options);
                     break;
-                case DetectionType.ColorPalette:
+                case DetectionType.Palette:
                     task = EnterDetectPalette(options);
                     break;
-                case DetectionType.BwPoint:
+                case DetectionType.BWPoint:
                     task = EnterDetectBWPoint(options);
                     break;
-                case DetectionType.BwLevel:
+                case DetectionType.BWLevel:
                     task = EnterDetectBWLevel(options);
                     break;
                 case DetectionType.Alignment:
@@ -171,7 +171,7 @@ namespace IxnoRel.StateMachine.State
             if (so.ShouldOutputBook)
             {
                 options.sourceOptions.memoryOptions.spineCropRadius =
-                    (int)Primitives.GalretiaUnits.Scan.ConvertFromCurrent(so.OriginalSettingsEdit.SpineCropRadius.Value);
+                    (int)Primitives.GalretiaUnits.Scan.ConvertFromCurrent(so.OriginalSettingsEdit.SpineCropRadius.Value, Primitives.unitType.pixels);
                 // The area is mapped into rotated coordinates using the book rotation, so it is
                 // only changed after the detector size has been applied.
                 options.sourceOptions.memoryOptions.Area = RotationHelper.ToRotatedCoordinates(

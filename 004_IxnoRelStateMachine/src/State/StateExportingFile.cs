@@ -133,7 +133,7 @@ namespace IxnoRel.StateMachine.State
 
             // An empty or missing name means the user cancelled naming; the flag lets callers tell
             // that apart from an error.
-            var filename = FilenameHandler.CreateFinalFilenames(fo.DestinationSettings, false)?[0];
+            var filename = FilenameHandler.CreateFinalFilenames(fo.DestinationSettings, false, 1)?[0];
             if (string.IsNullOrEmpty(filename))
             {
                 fo.MultipageNamingCanceled = true;

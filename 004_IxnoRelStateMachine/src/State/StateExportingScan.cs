@@ -107,29 +107,29 @@ namespace IxnoRel.StateMachine.State
 
 			// The book geometry is cached from the original edit settings before scanning; the
 			// spine radius is stored in inches so it does not depend on the current unit.
-			if (so.BookSession != BookSessionType.None)
+			if (so.BookSession != GalretiaScanOperations.BookSessionType.Off)
 			{
 				so.LastBookSize.Left = so.OriginalSettingsEdit.XOffset.Value;
 				so.LastBookSize.Top = so.OriginalSettingsEdit.YOffset.Value;
 				so.LastBookSize.Width = so.OriginalSettingsEdit.Width.Value;
 				so.LastBookSize.Length = so.OriginalSettingsEdit.Length.Value;
-				so.LastBookSpineRadiusInInches = GalretiaUnits.ScanEdit.ConvertFromCurrent(so.OriginalSettingsEdit.SpineCropRadius.Value, unitType.Inch);
+				so.LastBookSpineRadiusInInches = GalretiaUnits.ScanEdit.ConvertFromCurrent(so.OriginalSettingsEdit.SpineCropRadius.Value, unitType.inch);
 			}
 
 			// Scan and handle the destination that is not a file
-			options.transferType = TaskEngine.TransferType.Copy;
+			options.transferType = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferType.Copy;
 			// With nesting turned off, each scanned file is exported separately so that every file
 			// prints as its own job.
 			if (ShouldExportSet && !go.PrinterSettings.Nesting.Value)
 			{
 				// Export to print with a single file (must use the TransferType.Export to make the printing single per scanned file)
-				options.transferType = TaskEngine.TransferType.Export;
+				options.transferType = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferType.Export;
 			}
 			else if (so.ShouldOutputMultipageOrSet && !so.DestinationSettings.Destination.IsPrinter())
 			{
 				// We use the copy transfer if the we are scanning an collection of files and the destination is 
 				// not printer (since we need to do the scan 2 time if we are importing.
-				options.transferType = TaskEngine.TransferType.CopyMultiPage;
+				options.transferType = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferType.CopyMultiPage;
 			}
 
 			// TaskFinished runs on the task continuation, not on the caller's thread, once the
@@ -154,7 +154,7 @@ namespace IxnoRel.StateMachine.State
 			if (ShouldExportSet)
 				BusinessEngine.Instance.SetHandler.Close();
 
-			if (go.LastTaskResult == TaskResultType.Success)
+			if (go.LastTaskResult == TaskResultType.OK)
 			{
 				//Reset any parameter changed flag since we just did a scan
 				so.ParameterChangedSinceLastSave = false;
@@ -260,7 +260,7 @@ namespace IxnoRel.StateMachine.State
 				return false;
 			}
 
-			options.sourceOptions.source = TaskEngine.TransferSourceType.Scanner;
+			options.sourceOptions.source = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferSourceType.Scanner;
 
 			if (!SetupTarget(ref options))
 			{
@@ -281,7 +281,7 @@ namespace IxnoRel.StateMachine.State
 			// The spine radius is passed in pixels, and only for book output; 0 turns spine
 			// handling off.
 			options.targetOptions.spineRadius = so.ShouldOutputBook
-			                                    	? (int)GalretiaUnits.ScanEdit.ConvertFromCurrent(so.OriginalSettingsEdit.SpineCropRadius.Value, unitType.Pixel)
+			                                    	? (int)GalretiaUnits.ScanEdit.ConvertFromCurrent(so.OriginalSettingsEdit.SpineCropRadius.Value, unitType.pixels)
 			                                    	: 0;
 
 			switch (so.DestinationSettings.Destination)
@@ -303,11 +303,11 @@ namespace IxnoRel.StateMachine.State
 					return SetupPrint(ref options);
 
 				case DestinationType.Twain:
-					options.targetOptions.target = TaskEngine.TransferTargetType.Buffer;
+					options.targetOptions.target = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.Buffer;
 					return true;
 
 				case DestinationType.Memory:
-					options.targetOptions.target = TaskEngine.TransferTargetType.Preview;
+					options.targetOptions.target = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.Preview;
 					return true;
 
 				default:
@@ -325,7 +325,7 @@ namespace IxnoRel.StateMachine.State
 		/// <returns>Last operation succeeded?</returns>
 		private bool SetupSave(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
-			options.targetOptions.target = so.ShouldOutputBook ? TaskEngine.TransferTargetType.File2Files : TaskEngine.TransferTargetType.File1File;
+			options.targetOptions.target = so.ShouldOutputBook ? TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.File2Files : TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.File1File;
 
 			// A book scanned as separate pages writes two files, one per page; in multipage or set
 			// mode both pages go into a single file name.
@@ -393,7 +393,7 @@ namespace IxnoRel.StateMachine.State
 			}
 
 			// Printing to printer
-			options.targetOptions.target = TaskEngine.TransferTargetType.Printer;
+			options.targetOptions.target = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.Printer;
 
 			// Configure for input from file
 			options.sourceOptions.source = TransferSourceType.File;
@@ -442,7 +442,7 @@ namespace IxnoRel.StateMachine.State
 		private bool SetupUpdateSet(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			//Print page
-			options.targetOptions.target = so.ShouldOutputBook ? TaskEngine.TransferTargetType.File2Files : TaskEngine.TransferTargetType.File1File;
+			options.targetOptions.target = so.ShouldOutputBook ? TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.File2Files : TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.File1File;
 
 			// The first page of a set opens it; later pages write to the set's current file names
 			// or to a remote rescan path.
@@ -494,7 +494,7 @@ namespace IxnoRel.StateMachine.State
 		private bool SetupPrint(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)
 		{
 			//If should export set then print all pages
-			options.targetOptions.target = so.ShouldOutputBook && !ShouldExportSet ? TransferTargetType.WorkingCopyAndPreview : TaskEngine.TransferTargetType.Printer;
+			options.targetOptions.target = so.ShouldOutputBook && !ShouldExportSet ? TransferTargetType.WorkingCopyAndPreview : TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.Printer;
 
 			// Print given presets
 			string printerName = go.PrinterSettings.Printer.Value;

@@ -118,7 +118,7 @@ namespace IxnoRel.StateMachine.State
 			// The source is the selected file, which is read into the preview.
 			options.sourceOptions.source = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferSourceType.File;
 			options.sourceOptions.fileOptions.pathOptions.inputPath = fo.FileReaderInterface.CurrentFile;
-			options.targetOptions.target = TaskEngine.TransferTargetType.Preview;
+			options.targetOptions.target = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferTargetType.Preview;
 
 			// Set embedded icc profile when available (update embedded icc).
 			GalretiaColorManagementInputIcc.UpdateEmbeddedIccGuid();
@@ -127,7 +127,7 @@ namespace IxnoRel.StateMachine.State
 			options.sourceOptions.fileOptions.pathOptions.outputIccPath = GalretiaColorManagementInputIcc.CurrentEmbeddedIcc;
 
 			// Start a copy transfer into the working copy.
-			options.transferType = TaskEngine.TransferType.Copy;
+			options.transferType = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferType.Copy;
 			TaskEngine.Transfer(options).ContinueWith(x => TaskFinished(x.Result));
 		}
 
@@ -157,11 +157,11 @@ namespace IxnoRel.StateMachine.State
 			// Reset the file presets to programm (needed to able to change width and height once importing files)
 			BusinessEngine.Instance.GeneralOperations.PreferenceSettings.FilePreset.Set(null, ParameterNotifyType.Never);
 
-			fo.SizePolicy.ChangeOutputSizeMethod(SizeMethodType.ShowAll);
+			fo.SizePolicy.ChangeOutputSizeMethod(SizeMethodType.AUTOSIZE);
 			fo.SizePolicy.ChangeOutputScaleOnly(100);
 
 			// Intentionally change the input size because a size mode change is undone
-			if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Success)
+			if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.OK)
 			{
 				// On success the input size is taken from the file; on failure every size is set
 				// to zero so no stale dimensions remain.
@@ -183,7 +183,7 @@ namespace IxnoRel.StateMachine.State
 				fo.AdjustmentSettings.ForceNotifyParams();
 
 			// Check for inherited path.
-			if (fo.DestinationSettings.InheritFilename.Value && BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Success && !fo.FileReaderInterface.IsMultipageWorkingCopyFile)
+			if (fo.DestinationSettings.InheritFilename.Value && BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.OK && !fo.FileReaderInterface.IsMultipageWorkingCopyFile)
 			{
 				// The output name is inherited only after a successful load of a single file, not
 				// a multipage working copy.
@@ -209,7 +209,7 @@ namespace IxnoRel.StateMachine.State
 			// Clear redo stack
 			HistoryActionManager.Instance.ClearRedoStack();
 
-			if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.Success)
+			if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.OK)
 			{
 				//Reset any parameter changed flag.
 				fo.ParameterChangedSinceLastSave = false;

@@ -8,6 +8,7 @@ using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using IxnoRel.StateMachine.Settings;
 using IxnoRel.TaskEngine;
+using IxnoRel.TaskEngine.ExtensionMethods;
 using IxnoRel.Settings.Item;
 using Galretia.Errors;
 using GalretiaLog;
@@ -44,23 +45,23 @@ namespace IxnoRel.StateMachine.State
             {
                 switch (so.OriginalSettingsScan.SizeMethod.Value)
                 {
-                    case SizeMethodType.AutoLength:
-                    case SizeMethodType.FullScan:
+                    case SizeMethodType.AUTOLENGTH:
+                    case SizeMethodType.AUTOSIZE:
                         return so.DestinationSettings.Destination.IsTwain();
                 }
                 return false;
             }
         }
-        private bool NeedPostAnalysis => go.Analysis.DetectionResults.DetectorStack.Where(x => x != DetectionType.Contrast).Count() > 0;
+        private bool NeedPostAnalysis => go.Analysis.DetectionResults.DetectorStack.Where(x => x != DetectionType.Histogram).Count() > 0;
 
         /// <summary>
         /// The tiny tolerance treats a rotation that is nearly zero as no rotation.
         /// </summary>
         private bool NeedPostRotation => so.ShouldOutputBook || Math.Abs(so.ScannerSettings.FullRotation) > 0.000001;
         private bool NeedPostMirror => so.ScannerSettings.Mirror.Value;
-        private bool NeedPostResize => ((so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AutoLength ||
-                                        so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.FullScan) &&
-                                       (so.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.Manual));
+        private bool NeedPostResize => ((so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOLENGTH ||
+                                        so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOSIZE) &&
+                                       (so.DestinationSettings.OutputSizeMethod.Value == SizeMethodType.MANUAL));
 
         /// <summary>
         /// Does nothing when history is disabled. Otherwise the memory cache is pointed at the
@@ -200,8 +201,8 @@ namespace IxnoRel.StateMachine.State
         {
             switch (so.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.AutoWidth:
-                case SizeMethodType.FullScan:
+                case SizeMethodType.AUTOWIDTH:
+                case SizeMethodType.AUTOSIZE:
                     break;
                 default:
                     if (go.PreferenceSettings.BatchMode.Value)
@@ -388,9 +389,9 @@ namespace IxnoRel.StateMachine.State
                 SetAutoSize(selectedArea);
             else SetFullSize(selectedArea);
 
-            so.OriginalSettingsEdit.SizeMethod.Value = SizeMethodType.Manual;
+            so.OriginalSettingsEdit.SizeMethod.Value = SizeMethodType.MANUAL;
             so.OriginalSettingsEdit.SetImportedSize(selectedArea);
-            so.SizePolicyEdit.ChangeInputSizeMethod(SizeMethodType.Manual);
+            so.SizePolicyEdit.ChangeInputSizeMethod(SizeMethodType.MANUAL);
 
             so.OriginalSettingsEdit.ForceNotifyParams();
         }
@@ -423,8 +424,8 @@ namespace IxnoRel.StateMachine.State
             // values that were set for the scan.
             switch (so.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.AutoWidth:
-                case SizeMethodType.FullScan:
+                case SizeMethodType.AUTOWIDTH:
+                case SizeMethodType.AUTOSIZE:
                     {
                         selectedArea.Left = so.OriginalSettingsEdit.XOffset.Value;
                         selectedArea.Width = so.OriginalSettingsEdit.Width.Value;
@@ -440,8 +441,8 @@ namespace IxnoRel.StateMachine.State
 
             switch (so.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.AutoLength:
-                case SizeMethodType.FullScan:
+                case SizeMethodType.AUTOLENGTH:
+                case SizeMethodType.AUTOSIZE:
                     {
                         selectedArea.Top = so.OriginalSettingsEdit.YOffset.Value;
                         selectedArea.Length = so.OriginalSettingsEdit.Length.Value;
@@ -490,7 +491,7 @@ namespace IxnoRel.StateMachine.State
                     selectedArea.Length = so.LastBookSize.Length;
                     // The remembered spine radius is stored in inches, so it is converted into the
                     // current edit unit before it is written back.
-                    spineCropRadius = GalretiaUnits.ScanEdit.ConvertToCurrent(so.LastBookSpineRadiusInInches, unitType.INCH);
+                    spineCropRadius = GalretiaUnits.ScanEdit.ConvertToCurrent(so.LastBookSpineRadiusInInches, unitType.inch);
                 }
             }
             else
@@ -518,28 +519,28 @@ namespace IxnoRel.StateMachine.State
             Size size = so.DataSize;
             switch (so.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.AutoWidth:
-                case SizeMethodType.FullScan:
+                case SizeMethodType.AUTOWIDTH:
+                case SizeMethodType.AUTOSIZE:
                     // Auto-sized axes use the real pixel size of the scanned data, converted into
                     // the current unit, instead of the requested size.
-                    selectedArea.Left = GalretiaUnits.Scan.ConvertToCurrent(0, unitType.PIXEL);
-                    selectedArea.Width = GalretiaUnits.Scan.ConvertToCurrent(size.Width, unitType.PIXEL);
+                    selectedArea.Left = GalretiaUnits.Scan.ConvertToCurrent(0, unitType.pixels);
+                    selectedArea.Width = GalretiaUnits.Scan.ConvertToCurrent(size.Width, unitType.pixels);
                     break;
             }
             switch (so.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.AutoLength:
-                case SizeMethodType.FullScan:
-                    selectedArea.Top = GalretiaUnits.Scan.ConvertToCurrent(0, unitType.PIXEL);
-                    selectedArea.Length = GalretiaUnits.Scan.ConvertToCurrent(size.Height, unitType.PIXEL);
+                case SizeMethodType.AUTOLENGTH:
+                case SizeMethodType.AUTOSIZE:
+                    selectedArea.Top = GalretiaUnits.Scan.ConvertToCurrent(0, unitType.pixels);
+                    selectedArea.Length = GalretiaUnits.Scan.ConvertToCurrent(size.Height, unitType.pixels);
                     break;
             }
 
             // For full scans with a paper series, the measured length snaps to the closest
             // standard length for the detected width; if no length is possible, the measured value
             // stays.
-            if (so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.FullScan &&
-                so.OriginalSettingsScan.AutoSizeMethod.Value != AutoSizeMethodType.None)
+            if (so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOSIZE &&
+                so.OriginalSettingsScan.AutoSizeMethod.Value != AutoSizeMethodType.Software)
             {
                var list = go.PaperSeries.FindPossibleLengths(selectedArea.Width, so.OriginalSettingsScan.AutoSizeMethod.Value);
                if (list.Count > 0)
@@ -582,7 +583,7 @@ namespace IxnoRel.StateMachine.State
 
             FillMemoryOptions(ref options);
 
-            var setType = so.DestinationSettings.Destination.IsPrinter() ? ScanType.PrintBatch : ScanType.File;
+            var setType = so.DestinationSettings.Destination.IsPrinter() ? ScanType.Copy : ScanType.Scan;
             so.SetAccountingScanRecord(setType, TaskEngine.PropertyInterface);
 
             return true;

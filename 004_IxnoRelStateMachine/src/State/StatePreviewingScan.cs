@@ -36,7 +36,7 @@ namespace IxnoRel.StateMachine.State
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
 
             // make undecided from unknown
-            if (scanOperations.BookSession == GalretiaScanOperations.BookSessionType.Unknown)
+            if (scanOperations.BookSession == GalretiaScanOperations.BookSessionType.Off)
                 scanOperations.SetBookSession(GalretiaScanOperations.BookSessionType.Undecided);
 
             if (!CheckReady())
@@ -79,7 +79,7 @@ namespace IxnoRel.StateMachine.State
 
             // detection only saved if scan was successful (we assume returning
             // to scanready state from previewingscan means as much)
-            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskError.Ok)
+            if (BusinessEngine.Instance.GeneralOperations.LastTaskResult == TaskResultType.OK)
             {
                 FilterSizeDetectResult detectedSize = GetDetectedSize();
                 FilterSizeDetectResult fullSize = GetFullSize();
@@ -104,7 +104,7 @@ namespace IxnoRel.StateMachine.State
             FilterSizeDetectResult result = TaskEngine.DetectSize();
 
             // x scan result needs to be shifted between left and right coordinates
-            int offsetX = checked((int)GalretiaUnits.Convert(xOffset, unitType.px150, unitType.px, result.dpiX));
+            int offsetX = checked((int)GalretiaUnits.Convert(xOffset, unitType.pixels, unitType.pixels, result.dpiX));
 
             result.left += offsetX;
             result.right += offsetX;
@@ -139,7 +139,7 @@ namespace IxnoRel.StateMachine.State
         private void DetermineScanArea()
         {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
-            var maxInpch = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(scanOperations.ScannerPropertyInterface.MaxWidth, unitType.px150));
+            var maxInpch = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(scanOperations.ScannerPropertyInterface.MaxWidth, unitType.pixels));
             PaperSensorData paperSensorData = scanOperations.ScannerPropertyInterface.PaperSensorData;
 
             if (paperSensorData.IsEmpty)
@@ -149,8 +149,8 @@ namespace IxnoRel.StateMachine.State
             }
             else
             {
-                xOffset = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(paperSensorData.MinimumLeft, unitType.px150));
-                width = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(paperSensorData.MaximumRight - paperSensorData.MinimumLeft, unitType.px150));
+                xOffset = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(paperSensorData.MinimumLeft, unitType.pixels));
+                width = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(paperSensorData.MaximumRight - paperSensorData.MinimumLeft, unitType.pixels));
 
                 // A sensed span wider than the bed is cut to maxInpch; when the left edge is not
                 // at zero, the offset becomes half the excess, never negative.
@@ -209,7 +209,7 @@ namespace IxnoRel.StateMachine.State
             options.sourceOptions.scannerOptions.width = width;
             options.sourceOptions.scannerOptions.yOffset = 0;
             // The preview length is fixed at one inch in px150, which is 150.
-            options.sourceOptions.scannerOptions.length = checked((int)GalretiaUnits.Scan.Convert(1, unitType.in150, unitType.px150));
+            options.sourceOptions.scannerOptions.length = checked((int)GalretiaUnits.Scan.Convert(1, unitType.inch, unitType.pixels));
             options.sourceOptions.scannerOptions.colorSpace = scanOperations.ScannerPropertyInterface.ColorSpace;
             options.sourceOptions.scannerOptions.fastBatch = FastBatchType.Default;
             options.sourceOptions.scannerOptions.originalPosition = OriginalPositionType.Default;
@@ -232,7 +232,7 @@ namespace IxnoRel.StateMachine.State
         {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
 
-            if (scanOperations.ScannerPropertyInterface.ScannerType == ScannerType.X90)
+            if (scanOperations.ScannerPropertyInterface.ScannerType == ScannerType.Table)
             {
                 DetectionUpdateTopOffset(ref options);
 
@@ -261,7 +261,7 @@ namespace IxnoRel.StateMachine.State
             topMediaOffsetRangeMin = System.Math.Max(0, topMediaOffsetRangeMin);
             options.sourceOptions.scannerOptions.mediaOffsetTop -= topMediaOffsetRangeMin;
             // The margin is reported in inches at 600 dpi; for example 300 px150 gives 0.5.
-            options.filterOptions.sizeDetectOptions.topBackgroundInches = (float)GalretiaUnits.Convert(topMediaOffsetRangeMin, unitType.px150, unitType.in150, 600);
+            options.filterOptions.sizeDetectOptions.topBackgroundInches = (float)GalretiaUnits.Convert(topMediaOffsetRangeMin, unitType.pixels, unitType.inch, 600);
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace IxnoRel.StateMachine.State
             int topMediaOffsetRangeMax = System.Math.Min(600, checked(scanOperations.ScannerPropertyInterface.TopMediaOffsetRange.Max - checked((int)scanOperations.ScannerSettings.BottomOffset.RawValue)));
             topMediaOffsetRangeMax = System.Math.Max(0, topMediaOffsetRangeMax);
             options.sourceOptions.scannerOptions.mediaOffsetBottom += topMediaOffsetRangeMax;
-            options.filterOptions.sizeDetectOptions.bottomBackgroundInches = (float)GalretiaUnits.Convert(topMediaOffsetRangeMax, unitType.px150, unitType.in150, 600);
+            options.filterOptions.sizeDetectOptions.bottomBackgroundInches = (float)GalretiaUnits.Convert(topMediaOffsetRangeMax, unitType.pixels, unitType.inch, 600);
         }
 
         private void FillDestinationOptions(ref TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options)

@@ -25,8 +25,8 @@ namespace IxnoRel.StateMachine.State
 
             // original movement for sheet feeder300/1300 always end up in top of stack
             ScannerType scannerType = scanOperations.ScannerPropertyInterface.ScannerType;
-            if (scannerType == ScannerType.SheetFeed300 ||
-                scannerType == ScannerType.SheetFeed1300)
+            if (scannerType == ScannerType.Table ||
+                scannerType == ScannerType.Table)
                 return OriginalPositionType.Tray3;
 
             // for the other scanners the value is based on input from the user

@@ -185,7 +185,7 @@ namespace IxnoRel.StateMachine.XmlProfile
             profile.SetValue(section, entryInkLevel, InkLevel);
             // Balances are written only for PRT profiles; other types reload with 1.0 on each
             // channel.
-            if (Type == ColorManagementProfileType.PRT)
+            if (Type == ColorManagementProfileType.CLC)
             {
                 profile.SetValue(section, entryBalanceRed, BalanceRed);
                 profile.SetValue(section, entryBalanceGreen, BalanceGreen);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Galretia.SetupPanel.Properties;
 using TELSALIA.Logic.IO.FileSystem;
+using TELSALIA.Logic.IO.FileSystem.Browse;
 
 namespace Galretia.SetupPanel.Dialogs
 {
@@ -41,8 +42,8 @@ namespace Galretia.SetupPanel.Dialogs
             StartPosition = FormStartPosition.CenterParent;
             tree.Dock = DockStyle.Fill;
             tree.Font = new System.Drawing.Font(Font.FontFamily, 12f);
-            tree.BeforeExpand += (s, e) => FillChildren(e.Node);
-            tree.AfterSelect += (s, e) => pathBox.Text = (string)e.Node.Tag;
+            tree.BeforeExpand += (s, e) => AddChildren(e.Node.Nodes, (BrowseNode)e.Node.Tag);
+            tree.AfterSelect += (s, e) => pathBox.Text = ((BrowseNode)e.Node.Tag).FullPath ?? string.Empty;
             pathBox.Dock = DockStyle.Top;
             okButton.Text = "OK";
             okButton.DialogResult = DialogResult.OK;
@@ -79,7 +80,7 @@ namespace Galretia.SetupPanel.Dialogs
 
         public SelectionModeType SelectionMode { get; set; } = SelectionModeType.FolderDialogOnly;
 
-        /// <summary>File pattern(s) such as "*.xml" or "*.tif;*.jpg"; empty shows all files.</summary>
+        /// <summary>File pattern(s) such as "*.xml" or "*.tif;*.jpg".</summary>
         public string Filter { get; set; } = string.Empty;
 
         public string InitialDirectory { get; set; } = string.Empty;
@@ -99,55 +100,54 @@ namespace Galretia.SetupPanel.Dialogs
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            foreach (var drive in DriveInfo.GetDrives().Where(IsOffered))
+            var setup = new BrowseSetup
             {
-                var node = new TreeNode(drive.Name) { Tag = drive.RootDirectory.FullName };
-                node.Nodes.Add(new TreeNode());
-                tree.Nodes.Add(node);
-            }
+                ShowInternalDrives = showInternalDrives,
+                ShowExternalDrives = showExternalDrives,
+                ShowNetworkDrives = showNetworkDrives,
+                ShowFiles = ShowFiles,
+                ExtensionFilter = Filter ?? string.Empty
+            };
+            var root = new RootNode(setup);
+            AddChildren(tree.Nodes, root);
             pathBox.Text = InitialDirectory ?? string.Empty;
         }
 
-        private bool IsOffered(DriveInfo drive)
+        private static TreeNode ToTreeNode(BrowseNode node)
         {
-            switch (drive.DriveType)
-            {
-                case DriveType.Network:
-                    return showNetworkDrives;
-                case DriveType.Removable:
-                case DriveType.CDRom:
-                    return showExternalDrives;
-                default:
-                    return showInternalDrives;
-            }
+            var item = new TreeNode(node.Name) { Tag = node };
+            if (!(node is FileNode))
+                item.Nodes.Add(new TreeNode());
+            return item;
         }
 
-        private void FillChildren(TreeNode node)
+        /// <summary>
+        /// Lists a node's children; a network location that refuses access asks for a login once
+        /// and is listed again.
+        /// </summary>
+        private void AddChildren(TreeNodeCollection items, BrowseNode node)
         {
-            node.Nodes.Clear();
-            var path = (string)node.Tag;
-            try
+            items.Clear();
+            var update = node.Update(NetworkTimeout);
+            update.RunSynchronously();
+            var result = update.Result;
+            if (result.ErrorCode == FileSystemErrorType.AccessDenied && node.LoginSupported &&
+                UseridPasswordDialog.ShowTemporaryLoginIfNecessary(this, node.FullPath) == DialogResult.OK)
             {
-                foreach (var dir in Directory.GetDirectories(path).OrderBy(d => d))
-                {
-                    var child = new TreeNode(Path.GetFileName(dir)) { Tag = dir };
-                    child.Nodes.Add(new TreeNode());
-                    node.Nodes.Add(child);
-                }
-                if (ShowFiles)
-                {
-                    var patterns = string.IsNullOrEmpty(Filter) ? new[] { "*" } : Filter.Split(';', '|').Where(p => p.Contains("*")).ToArray();
-                    foreach (var file in patterns.SelectMany(p => Directory.GetFiles(path, p.Trim())).Distinct().OrderBy(f => f))
-                    {
-                        node.Nodes.Add(new TreeNode(Path.GetFileName(file)) { Tag = file });
-                    }
-                }
+                update = node.Update(NetworkTimeout);
+                update.RunSynchronously();
+                result = update.Result;
             }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            if (result != FileSystemResult.OK && node.Children == null)
             {
-                // An unreadable folder is shown without children.
+                IxroRo.MessageBox.MessageBox.ShowDialog(this, GetErrorText(result), Resources.Browse_AccessError, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
             }
+            foreach (var child in node.Children ?? Enumerable.Empty<BrowseNode>())
+                items.Add(ToTreeNode(child));
         }
+
+        private const int NetworkTimeout = 10000;
 
         /// <summary>A choice that the selection mode does not allow keeps the dialog open.</summary>
         protected override void OnFormClosing(FormClosingEventArgs e)

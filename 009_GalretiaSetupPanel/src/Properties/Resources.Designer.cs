@@ -2025,5 +2025,77 @@ namespace Galretia.SetupPanel.Properties {
                 return ResourceManager.GetString("Dialog_Cancel", resourceCulture);
             }
         }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to This wizard makes an output ICC profile for the printer: it prints a measuring sheet, and you choose the ICM file your measuring tool made from it..
+        /// </summary>
+        internal static string WizardIcc_IntroBelmetor {
+            get {
+                return ResourceManager.GetString("WizardIcc_IntroBelmetor", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to This wizard makes an output ICC profile for the printer: it prints a measuring sheet, and you choose the ICM profile registered from its measurement..
+        /// </summary>
+        internal static string WizardIcc_IntroWindows {
+            get {
+                return ResourceManager.GetString("WizardIcc_IntroWindows", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print sheet.
+        /// </summary>
+        internal static string WizardIcc_PrintSheet {
+            get {
+                return ResourceManager.GetString("WizardIcc_PrintSheet", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Print the measuring sheet, or choose a sheet file of your own to print..
+        /// </summary>
+        internal static string WizardIcc_PrintSheetText {
+            get {
+                return ResourceManager.GetString("WizardIcc_PrintSheetText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Refresh.
+        /// </summary>
+        internal static string WizardIcc_Refresh {
+            get {
+                return ResourceManager.GetString("WizardIcc_Refresh", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Choose the ICM profile made from the measured sheet..
+        /// </summary>
+        internal static string WizardIcc_SelectIcmText {
+            get {
+                return ResourceManager.GetString("WizardIcc_SelectIcmText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Choose the ICM file made from the measured sheet..
+        /// </summary>
+        internal static string WizardIcc_BrowseIcmText {
+            get {
+                return ResourceManager.GetString("WizardIcc_BrowseIcmText", resourceCulture);
+            }
+        }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Printing.
+        /// </summary>
+        internal static string WizardIcc_Processing {
+            get {
+                return ResourceManager.GetString("WizardIcc_Processing", resourceCulture);
+            }
+        }
     }
 }

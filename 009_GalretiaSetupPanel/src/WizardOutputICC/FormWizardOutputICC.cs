@@ -9,6 +9,7 @@ using IxnoRel.StateMachine.ColorManagement;
 using IxnoRel.TaskEngine.ExtensionMethods;
 using Galretia.SetupPanel.Dialogs;
 using Galretia.SetupPanel.Properties;
+using Galretia.SetupPanel.WizardCLC.Pages;
 using Galretia.SetupPanel.WizardOutputICC.Pages;
 using GalretiaLog;
 using Galretia.SetupPanel.Annotations;

@@ -12,6 +12,7 @@ using IxnoRel.Settings.Item;
 using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine;
+using IxnoRel.TaskEngine.ExtensionMethods;
 using Galretia.SetupPanel;
 using Galretia.SetupPanel.ActionPanel;
 using Nextimage.Annotations;
@@ -582,9 +583,9 @@ namespace Nextimage
                 case PARAMETER_ID.SCAN_SCANNER:
                     ActionPanelViewModel.MediaButtonSupport.Value = MediaButtonHandler.IsSoftwareMediaButtonAvailable;
 
-                    // Batch mode is offered only for a real TWAIN scanner, never for the demo
+                    // Batch mode is offered only for a real sheet-fed scanner, never for the demo
                     // scanner.
-                    BatchMode.IsVisible = scanOperations.ScannerPropertyInterface.ScannerType == ScannerType.Twain
+                    BatchMode.IsVisible = scanOperations.ScannerPropertyInterface.ScannerType == ScannerType.Feed
                                           && !scanOperations.ScannerPropertyInterface.IsDemoScanner;
                     // A different scanner type can change which buttons apply, so the whole panel
                     // is recomputed without an export in progress.

@@ -57,6 +57,8 @@ namespace TELSALIA.Logic.TaskWrapper.TaskEngine
         public TargetOptions targetOptions;
         public FilterCollectionOptions filterOptions;
         public MemoryWriterOptions memoryWriterOptions;
+        /// <summary>Copies the transfer itself prints, for printers that cannot collate.</summary>
+        public int copies;
 
         public static TransferOptions Default => new TransferOptions
         {

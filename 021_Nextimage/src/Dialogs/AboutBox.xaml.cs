@@ -203,7 +203,7 @@ namespace Nextimage.Dialogs
 
             this.ProductRegistration = $"{ScanOperations.ScannerPropertyInterface.ScannerName} (b{ScanOperations.ScannerPropertyInterface.FirmwareRevision})";
 
-            if (ScanOperations.ScannerPropertyInterface.SoftwareOption != SoftwareOptionType.None)
+            if (ScanOperations.ScannerPropertyInterface.SoftwareOption != SoftwareOptionType.Default)
             {
                 // No space precedes the option text, giving for example "Model (b12)(Option)".
                 this.ProductRegistration = this.ProductRegistration + "(" +

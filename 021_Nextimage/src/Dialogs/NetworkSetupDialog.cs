@@ -36,7 +36,7 @@ namespace Nextimage.Dialogs
                 return DialogResult.OK;
             }
 
-            NetworkSetup.LogAdapterSettings(Log.Level.Debug);
+            NetworkSetup.LogAdapterSettings(GalretiaLog.Log.Level.Debug);
             var adapters = NetworkSetup.GetAdapters();
             // This needs GetAdapters to return at least one adapter; with an empty list the
             // indexing here throws before the dialog opens.
@@ -184,7 +184,7 @@ namespace Nextimage.Dialogs
         private void SaveSettings(AdapterInfo info)
         {
             NetworkSetup.Set(info);
-            NetworkSetup.LogAdapterSettings(Log.Level.Debug, false);
+            NetworkSetup.LogAdapterSettings(GalretiaLog.Log.Level.Debug, false);
         }
 
         private void comboBoxAdapters_MenuItemSelected(object sender, int index)

@@ -92,7 +92,7 @@ namespace Nextimage.Dialogs
             // first row edits AppKey3, the second AppKey1 and the third AppKey2.
             switch (keyboardLayout)
             {
-                case OneTouchKeyboardLayoutType.TypeA:
+                case OneTouchKeyboardLayoutType.TWButtons_DottedScanCopyEmail:
                     m_setup = new OneTouchModelSetup
                     {
                         FirstKey = new OneTouchAppKeyMappings { Icon = Nextimage.Properties.Resources.TW_OneTouchButtonScan, Mode = settings.AppKey2Mode, PresetName = settings.AppKey2PresetName },
@@ -100,7 +100,7 @@ namespace Nextimage.Dialogs
                         ThirdKey = new OneTouchAppKeyMappings { Icon = Nextimage.Properties.Resources.TW_OneTouchButtonEmail, Mode = settings.AppKey3Mode, PresetName = settings.AppKey3PresetName }
                     };
                     break;
-                case OneTouchKeyboardLayoutType.TypeC:
+                case OneTouchKeyboardLayoutType.SDButtons_1And2And3:
                     m_setup = new OneTouchModelSetup
                     {
                         FirstKey = new OneTouchAppKeyMappings { Icon = Nextimage.Properties.Resources.SD_OneTouchButton1, Mode = settings.AppKey3Mode, PresetName = settings.AppKey3PresetName },
@@ -108,7 +108,7 @@ namespace Nextimage.Dialogs
                         ThirdKey = new OneTouchAppKeyMappings { Icon = Nextimage.Properties.Resources.SD_OneTouchButton3, Mode = settings.AppKey2Mode, PresetName = settings.AppKey2PresetName }
                     };
                     break;
-                case OneTouchKeyboardLayoutType.TypeB:
+                case OneTouchKeyboardLayoutType.HDButtons_ScanCopyEmail:
                     m_setup = new OneTouchModelSetup
                     {
                         FirstKey = new OneTouchAppKeyMappings { Icon = Nextimage.Properties.Resources.HD_OneTouchButtonEmail, Mode = settings.AppKey3Mode, PresetName = settings.AppKey3PresetName },

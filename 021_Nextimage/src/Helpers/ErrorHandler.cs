@@ -1,6 +1,7 @@
 using IxroRo.Helpers;
 using IxroRo.Interfaces;
 using IxroRo.MessageBox;
+using MessageBox = IxroRo.MessageBox.MessageBox;
 using Galretia.Errors;
 using IxnoRel.Features;
 using IxnoRel.StateMachine.ErrorHandling;

@@ -50,9 +50,9 @@ namespace Nextimage.Helpers
             {
                 mode = value;
 
-                // The snapshot shows File mode in Edit and every other mode in Start, whatever the
+                // The snapshot shows File mode in FileEdit and every other mode in ScanEmpty, whatever the
                 // current state is.
-                var state = value == TaskTab.Visible.File ? GuiStateType.Edit : GuiStateType.Start;
+                var state = value == TaskTab.Visible.File ? GuiStateType.FileEdit : GuiStateType.ScanEmpty;
                 var propertyCollection = new PropertyCollection(value, state);
 
                 // Set buttons appropriately to selected mode

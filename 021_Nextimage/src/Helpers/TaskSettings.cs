@@ -57,8 +57,8 @@ namespace Nextimage.Helpers
                 return;
             }
 
-            // File mode saves at Flow level; every other mode saves at User level.
-            var flags = taskTab == TaskTab.Function.File ? SettingsLevelFlags.Flow : SettingsLevelFlags.User;
+            // File mode saves at File level; every other mode saves at Scan level.
+            var flags = taskTab == TaskTab.Function.File ? SettingsLevelFlags.File : SettingsLevelFlags.Scan;
 
             BusinessEngine.Instance.Settings.SaveTaskSettings(flags, Path.Combine(Paths[taskTab].User, settingsFile), null, null);
         }
@@ -80,7 +80,7 @@ namespace Nextimage.Helpers
             // Check if user directory is empty
             if (Directory.EnumerateFiles(userPath).Any())
             {
-                var flags = taskTab == TaskTab.Function.File ? SettingsLevelFlags.Flow : SettingsLevelFlags.User;
+                var flags = taskTab == TaskTab.Function.File ? SettingsLevelFlags.File : SettingsLevelFlags.Scan;
 
                 BusinessEngine.Instance.Settings.LoadTaskSettings(true, flags, Path.Combine(userPath, settingsFile), null, null);
 
@@ -112,8 +112,8 @@ namespace Nextimage.Helpers
         {
             var predefinedPath = Paths[taskTab].Predefined;
 
-            var flags = taskTab == TaskTab.Function.File ? SettingsLevelFlags.Flow : SettingsLevelFlags.User;
-            // Adds the Predefined flag to the Flow or User level, so the engine knows these values
+            var flags = taskTab == TaskTab.Function.File ? SettingsLevelFlags.File : SettingsLevelFlags.Scan;
+            // Adds the Predefined flag to the File or Scan level, so the engine knows these values
             // come from the defaults.
             flags |= SettingsLevelFlags.Predefined;
 

@@ -54,9 +54,10 @@ namespace Nextimage.Remote
 		}
 
 		/// <summary>
-		/// Reports Preview while no web service exists, and a write is dropped in that case.
+		/// Reports None (no remote session) while no web service exists, and a write is dropped in
+		/// that case.
 		/// </summary>
-		public StateType CurrentState { get { return this.WebService == null ? StateType.Preview : this.WebService.CurrentState; } set { if (this.WebService != null) { this.WebService.CurrentState = value; } } }
+		public StateType CurrentState { get { return this.WebService == null ? StateType.None : this.WebService.CurrentState; } set { if (this.WebService != null) { this.WebService.CurrentState = value; } } }
 
 		public Remote()
 		{

@@ -22,8 +22,8 @@ namespace Nextimage.Remote
 
 		public RemoteHandler.StateType CurrentState
 		{
-			// Yields NoState when operations or handler are null.
-			get => GeneralOperations?.RemoteHandler?.CurrentState ?? RemoteHandler.StateType.NoState;
+			// Yields None when operations or handler are null.
+			get => GeneralOperations?.RemoteHandler?.CurrentState ?? RemoteHandler.StateType.None;
 			set => GeneralOperations?.RemoteHandler?.SetCurrentState(value, GeneralOperations?.PreferenceSettings?.MultipageOrSetMode?.Value ?? false);
 		}
 

@@ -109,7 +109,7 @@ namespace Nextimage.Viewer
             var currentUnit = MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.File) ? GalretiaUnits.File : GalretiaUnits.ScanEdit;
 
             var result = viewer.GetMeasurements();
-            var (label, text) = GetTexts(new Size(result.Width, result.Height), currentUnit.ConvertToCurrent(result.Length, unitType.Pixel), result.AngleInDegrees, result.AngleChangeInDegrees);
+            var (label, text) = GetTexts(new Size(result.Width, result.Height), currentUnit.ConvertToCurrent(result.Length, unitType.pixels), result.AngleInDegrees, result.AngleChangeInDegrees);
             labelLabel.Text = label;
             textLabel.Text = text;
         }
@@ -127,7 +127,7 @@ namespace Nextimage.Viewer
             // The sample must be at least as wide as any real text, or the value label clips. Each
             // value takes its widest form, e.g. 999.99999 matches inch plus precise mode (2 + 3 =
             // 5 decimals).
-            var text = $"{999.99999} {unitType.Inch.Text()} ({99999} x {99999} {Resources.Pixels})\n{(-180):F1}{degreeChar} ({deltaChar} {(-180):F1}{degreeChar})"; // Pay attention to which is longest (Pixels has an additional s) and widest (Capital I or lower case W?)
+            var text = $"{999.99999} {unitType.inch.Text()} ({99999} x {99999} {Resources.Pixels})\n{(-180):F1}{degreeChar} ({deltaChar} {(-180):F1}{degreeChar})"; // Pay attention to which is longest (Pixels has an additional s) and widest (Capital I or lower case W?)
             return Tuple.Create(label, text);
         }
 
@@ -148,10 +148,10 @@ namespace Nextimage.Viewer
             var decimals = 0;
             switch (GalretiaUnits.CurrentUnits)
             {
-                case unitType.Centimeter:
+                case unitType.cm:
                     decimals += 1;
                     break;
-                case unitType.Inch:
+                case unitType.inch:
                     decimals += 2;
                     break;
             }

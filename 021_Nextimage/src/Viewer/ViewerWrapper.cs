@@ -105,8 +105,8 @@ namespace Nextimage.Viewer
 
             switch (state)
             {
-                case GuiStateType.FileNewPaperPageType:
-                case GuiStateType.FileNewBookPageType:
+                // A file page, paper or book, is being edited; UpdateFrameToolMode picks the frame.
+                case GuiStateType.FileEdit:
                     viewer.Tools.SetToolMode(viewer.Tools.Image, TELSALIA.GUI.Viewer.Helpers.ToolModeType.Move);
                     UpdateFrameToolMode();
                     break;
@@ -196,7 +196,7 @@ namespace Nextimage.Viewer
                 viewer.Tools.BookFrame.ImageCoordinates = rotated;
                 var unit = fileState ? GalretiaUnits.File : GalretiaUnits.ScanEdit;
                 // The spine radius is stored in the current unit but drawn in pixels.
-                viewer.Tools.BookFrame.SpineRadius = (float)unit.ConvertFromCurrent(originalSettingsEdit.SpineCropRadius.Value, unitType.Pixel);
+                viewer.Tools.BookFrame.SpineRadius = (float)unit.ConvertFromCurrent(originalSettingsEdit.SpineCropRadius.Value, unitType.pixels);
             }
             else
                 viewer.Tools.PaperFrame.ImageCoordinates = rotated;
@@ -299,7 +299,7 @@ namespace Nextimage.Viewer
             // A frame outside the image, or narrower or shorter than 1 mm at the current
             // resolution, is rejected and the stored frame is drawn again. At 300 dpi, 1 mm is
             // about 11.8 pixels.
-            if (!imageCoordinates.IntersectsWith(viewer.Tools.Image.FullCoordinates) || imageCoordinates.Width < GalretiaUnits.Convert(1, unitType.Millimeter, unitType.Pixel, resolution) || imageCoordinates.Height < GalretiaUnits.Convert(1, unitType.Millimeter, unitType.Pixel, resolution))
+            if (!imageCoordinates.IntersectsWith(viewer.Tools.Image.FullCoordinates) || imageCoordinates.Width < GalretiaUnits.Convert(1, unitType.mm, unitType.pixels, resolution) || imageCoordinates.Height < GalretiaUnits.Convert(1, unitType.mm, unitType.pixels, resolution))
             {
                 UpdateFrame();
                 return;
@@ -327,7 +327,7 @@ namespace Nextimage.Viewer
             }
         }
 
-        private double ConvertToCurrentUnit(double val, int resolution) => GalretiaUnits.Convert(val, unitType.Pixel, GalretiaUnits.CurrentUnits, resolution);
+        private double ConvertToCurrentUnit(double val, int resolution) => GalretiaUnits.Convert(val, unitType.pixels, GalretiaUnits.CurrentUnits, resolution);
         private RectangleF ConvertToCurrentUnit(RectangleF rect, int resolution) => new RectangleF
         {
             X = (float)ConvertToCurrentUnit(rect.X, resolution),
@@ -361,10 +361,10 @@ namespace Nextimage.Viewer
         {
             var unit = fileState ? GalretiaUnits.File : GalretiaUnits.ScanEdit;
             return new RectangleF(
-                            (float)unit.ConvertFromCurrent(originalSettingsEdit.XOffset.Value, unitType.Pixel),
-                            (float)unit.ConvertFromCurrent(originalSettingsEdit.YOffset.Value, unitType.Pixel),
-                            (float)unit.ConvertFromCurrent(originalSettingsEdit.Width.Value, unitType.Pixel),
-                            (float)unit.ConvertFromCurrent(originalSettingsEdit.Length.Value, unitType.Pixel)
+                            (float)unit.ConvertFromCurrent(originalSettingsEdit.XOffset.Value, unitType.pixels),
+                            (float)unit.ConvertFromCurrent(originalSettingsEdit.YOffset.Value, unitType.pixels),
+                            (float)unit.ConvertFromCurrent(originalSettingsEdit.Width.Value, unitType.pixels),
+                            (float)unit.ConvertFromCurrent(originalSettingsEdit.Length.Value, unitType.pixels)
                             );
         }
 

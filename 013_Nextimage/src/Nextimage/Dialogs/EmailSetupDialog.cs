@@ -202,12 +202,12 @@ namespace Nextimage.Dialogs
                     // sender's own mailbox. The plain password is read straight from the text box,
                     // because the Password property would return the encrypted form.
                     Smtp.Send(SmtpServerTextBox.Text, Int32.Parse(PortTextBox.Text), FromAddressTextBox.Text, UserNameTextBox.Text, PasswordTextBox.Text, EnableSsl, FromAddressTextBox.Text, subject, body, null);
-                    IxroRo.MessageBox.Show(this, Resources.EmailSetupDialog_TestEmailSentSuccessfully_Message, Resources.EmailSetupDialog_TestEmailSuccessfullySent_Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    IxroRo.MessageBox.MessageBox.Show(this, Resources.EmailSetupDialog_TestEmailSentSuccessfully_Message, Resources.EmailSetupDialog_TestEmailSuccessfullySent_Caption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
             catch (Exception)
             {
-                IxroRo.MessageBox.Show(this, Resources.EmailSetupDialog_SentTestEmailFailed_Message, Resources.EmailSetupDialog_TestEmailFailed_Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                IxroRo.MessageBox.MessageBox.Show(this, Resources.EmailSetupDialog_SentTestEmailFailed_Message, Resources.EmailSetupDialog_TestEmailFailed_Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -267,7 +267,7 @@ namespace Nextimage.Dialogs
                     if (!silent)
                     {
                         string message = string.Format(Resources.EmailSetupDialog_TestFieldNotAllowedToBeEmpty, textBox.Item2);
-                        IxroRo.MessageBox.Show(this, message, Resources.EmailSetupDialog_MissingInformation, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        IxroRo.MessageBox.MessageBox.Show(this, message, Resources.EmailSetupDialog_MissingInformation, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     return false;
                 }

@@ -119,11 +119,11 @@ namespace Nextimage.Dialogs
 			if (success)
 			{
 				// Let user know operation is complete
-				IxroRo.MessageBox.Show(this, Nextimage.Properties.Resources.ExportingServiceFiles_ResultSuccessText, Nextimage.Properties.Resources.ExportingServiceFiles_ResultTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
+				IxroRo.MessageBox.MessageBox.Show(this, Nextimage.Properties.Resources.ExportingServiceFiles_ResultSuccessText, Nextimage.Properties.Resources.ExportingServiceFiles_ResultTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
 			}
 			else
 			{
-				IxroRo.MessageBox.Show(this, Nextimage.Properties.Resources.ExportingServiceFiles_ResultFailedText, Nextimage.Properties.Resources.ExportingServiceFiles_ResultTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				IxroRo.MessageBox.MessageBox.Show(this, Nextimage.Properties.Resources.ExportingServiceFiles_ResultFailedText, Nextimage.Properties.Resources.ExportingServiceFiles_ResultTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 
 			Close();

@@ -8,7 +8,7 @@ namespace Nextimage.Dialogs
     using IxnoRel.Settings.Group;
     using IxnoRel.Primitives;
     using IxnoRel.Features;
-    using Galretia.EmbeddedSetup;
+    using TELSALIA.Logic.OS;
 
     /// <summary>
     /// Asks for the basic preferences on the first startup.
@@ -44,7 +44,7 @@ namespace Nextimage.Dialogs
             // Only inches preselects ANSI; any other unit preselects ISO A, so ARCH and ISO B are
             // never preselected.
             var unit = BusinessEngine.Instance.GeneralOperations.PreferenceSettings.Units.Value;
-            if (unit == unitType.Inch)
+            if (unit == unitType.inch)
             {
                 this.radioButtonANSI.Checked = true;
             }
@@ -55,7 +55,7 @@ namespace Nextimage.Dialogs
 
             // Rows 2 and 3 hold the full-screen and touch entries; collapsing them to zero height
             // leaves only the description, the paper-size row and OK visible.
-            if (EmbeddedOptions.IsEmbeddedEdition)
+            if (SystemOptions.IsEmbeddedEdition)
             {
                 // in embedded mode we only show Description and OK button, entries are hidden
                 this.tableLayoutPanelSimple1.RowStyles[2].SizeType = SizeType.Absolute;
@@ -65,7 +65,7 @@ namespace Nextimage.Dialogs
                 this.tableLayoutPanelSimple1.RowStyles[3].Height = 0;
             }
 
-            if (ProductInformation.Edition == ProductInformation.EditionEnum.Professional)
+            if (!ProductInformation.AllowTouch())
             {
                 this.TouchScreenPanel.Hide();
                 this.labelTouchMode.Hide();
@@ -99,7 +99,7 @@ namespace Nextimage.Dialogs
 
             // The paper buttons form one radio group in UnitsPanel, so exactly one is checked;
             // ANSI and ARCH both map to inches, ISO A and ISO B to millimetres.
-            pSettings.Units.Value = this.radioButtonANSI.Checked || this.radioButtonARCH.Checked ? unitType.Inch : unitType.Millimeter;
+            pSettings.Units.Value = this.radioButtonANSI.Checked || this.radioButtonARCH.Checked ? unitType.inch : unitType.mm;
             // ISO B also turns on the ISO A series, and ANSI or ARCH turn on both US series, so a
             // single choice can enable two series.
             pSettings.ShowPaperSeriesIsoA.Value = this.radioButtonISOA.Checked || this.radioButtonISOB.Checked;
@@ -108,7 +108,7 @@ namespace Nextimage.Dialogs
             pSettings.ShowPaperSeriesArch.Value = this.radioButtonANSI.Checked || this.radioButtonARCH.Checked;
 
             // Embedded editions keep 1000 history entries, all others 25.
-            int scanHistoryMaxEntries = EmbeddedOptions.IsEmbeddedEdition ? 1000 : 25;
+            int scanHistoryMaxEntries = SystemOptions.IsEmbeddedEdition ? 1000 : 25;
             pSettings.ScanHistoryMaxEntries.Value = scanHistoryMaxEntries;
 
             BusinessEngine.Instance.ScanOperations.OriginalSettingsScan.UpdateAutoSizeMethodsDefault(true);

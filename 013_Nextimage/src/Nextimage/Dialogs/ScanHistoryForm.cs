@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using IxroRo;
-using IxnoRel.Features.ScanHistoryManagement;
+using IxnoRel.StateMachine.ScanHistoryManagement;
 
 namespace Nextimage.Dialogs {
     public partial class ScanHistoryForm : Form {
@@ -109,7 +109,7 @@ namespace Nextimage.Dialogs {
 
             // The warning does not cancel the pick; the entry is still returned with OK.
             if (SelectedScanEntry.IsMultipage) {
-                IxroRo.MessageBox.Show(this, Properties.Resources.ScanHistoryForm_WarnMultipage_Message, Properties.Resources.ScanHistoryForm_WarnMultipage_Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                IxroRo.MessageBox.MessageBox.Show(this, Properties.Resources.ScanHistoryForm_WarnMultipage_Message, Properties.Resources.ScanHistoryForm_WarnMultipage_Caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             DialogResult = DialogResult.OK;

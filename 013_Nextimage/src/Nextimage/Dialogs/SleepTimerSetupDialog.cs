@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using IxroRo;
 using IxnoRel.StateMachine;
+using TELSALIA.Logic.OS;
 
 namespace Nextimage.Dialogs
 {
@@ -22,9 +23,9 @@ namespace Nextimage.Dialogs
         {
             // Outside the embedded edition only a warning is shown, and nothing is opened or
             // saved.
-            if (!EmbeddedOptions.IsEmbeddedEdition)
+            if (!SystemOptions.IsEmbeddedEdition)
             {
-                IxroRo.MessageBox.Show(parent, Properties.Resources.EmbeddedOnlyFeatureText, Properties.Resources.EmbeddedOnlyFeatureTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                IxroRo.MessageBox.MessageBox.Show(parent, Properties.Resources.EmbeddedOnlyFeatureText, Properties.Resources.EmbeddedOnlyFeatureTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
@@ -37,7 +38,7 @@ namespace Nextimage.Dialogs
             {
                 // buttonOK_Click has already written the value into the preferences; this writes
                 // it to the settings file.
-                BusinessEngine.Instance.SaveProgramSettings(IxnoRelPaths.ProgramSettingsFile);
+                BusinessEngine.Instance.Settings.SaveProgramSettings();
             }
         }
 

@@ -4153,5 +4153,50 @@ namespace Nextimage.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Service.
+        /// </summary>
+        internal static string AboutSecretButtonText {
+            get {
+                return ResourceManager.GetString("AboutSecretButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to System image:.
+        /// </summary>
+        internal static string AboutEmbeddedSystemImage {
+            get {
+                return ResourceManager.GetString("AboutEmbeddedSystemImage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Recovery image:.
+        /// </summary>
+        internal static string AboutEmbeddedRecoveryImage {
+            get {
+                return ResourceManager.GetString("AboutEmbeddedRecoveryImage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scanner model:.
+        /// </summary>
+        internal static string AboutEmbeddedScannerModel {
+            get {
+                return ResourceManager.GetString("AboutEmbeddedScannerModel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Patents: see the documentation that came with the scanner..
+        /// </summary>
+        internal static string AboutEmbeddedPatent {
+            get {
+                return ResourceManager.GetString("AboutEmbeddedPatent", resourceCulture);
+            }
+        }
     }
 }

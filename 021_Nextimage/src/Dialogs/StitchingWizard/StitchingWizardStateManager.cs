@@ -31,7 +31,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             State = StitchingStateEnum.BeforeFirstScan;
             taskEngine = BusinessEngine.Instance.TaskEngine;
             taskEngine.ErrorOccurredRedirect += TaskEngine_OnErrorOccured;
-            taskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.Manual;
+            taskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.Redirect;
             // Two passes suffice when two full-width passes overlap by at least two inches beyond
             // the wanted width. With inches as units, maxWidth 36 and wantedWidth 70 give 72 - 70
             // = 2 >= 2, so two passes; wantedWidth 71 needs three. This overwrites the field
@@ -71,7 +71,7 @@ namespace Nextimage.Dialogs.StitchingWizard
         
         public void DisposeManagedResources()
         {
-            BusinessEngine.Instance.TaskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.Automatic;
+            BusinessEngine.Instance.TaskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.Normal;
             BusinessEngine.Instance.TaskEngine.ErrorOccurredRedirect -= TaskEngine_OnErrorOccured;
         }
 
@@ -83,7 +83,7 @@ namespace Nextimage.Dialogs.StitchingWizard
         private double maxLength => so.ScannerPropertyInterface.MaxLength;
         private double wantedWidth => so.OriginalSettingsScan.Width.Value;
         private double wantedLength => so.OriginalSettingsScan.Length.Value;
-        private double oneInch => GalretiaUnits.Scan.ConvertToCurrent(1.0, unitType.Inch);
+        private double oneInch => GalretiaUnits.Scan.ConvertToCurrent(1.0, unitType.inch);
 
         public event EventHandler<TaskError> TaskComplete;
         public event EventHandler<TaskError> ErrorOccurred;
@@ -275,17 +275,17 @@ namespace Nextimage.Dialogs.StitchingWizard
             options.sourceOptions.scannerOptions.Dpi = so.ScannerSettings.Resolution.Value;
             options.sourceOptions.scannerOptions.exposuresPerLine = so.ScannerSettings.GetUsedExposuresPerLine();
 
-            // FitScannerMax scans the scanner's full length instead of the original's.
-            var length = so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.FitScannerMax
+            // An automatic length scans the scanner's full length instead of the original's.
+            var length = so.OriginalSettingsScan.SizeMethod.Value == SizeMethodType.AUTOLENGTH
                 ? maxLength
                 : wantedLength;
             var offset = GetOffsetAndWidth();
             // Values are converted to mil (1/1000 inch); checked makes an out-of-range value throw
             // OverflowException instead of wrapping.
-            options.sourceOptions.scannerOptions.xOffset = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(offset.Item1, unitType.Mil));
-            options.sourceOptions.scannerOptions.width = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(offset.Item2, unitType.Mil));
+            options.sourceOptions.scannerOptions.xOffset = checked((int)(GalretiaUnits.Scan.ConvertFromCurrent(offset.Item1, unitType.inch) * 1000));
+            options.sourceOptions.scannerOptions.width = checked((int)(GalretiaUnits.Scan.ConvertFromCurrent(offset.Item2, unitType.inch) * 1000));
             options.sourceOptions.scannerOptions.yOffset = 0;
-            options.sourceOptions.scannerOptions.length = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.Mil));
+            options.sourceOptions.scannerOptions.length = checked((int)(GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.inch) * 1000));
             options.sourceOptions.scannerOptions.colorSpace = ((WithModeBaseSettings)so.ScannerSettings).ScanBitMode == ScanBitModeType.SCANMODE_8BIT
                 ? 0
                 : 255;
@@ -298,8 +298,8 @@ namespace Nextimage.Dialogs.StitchingWizard
 
             // target options
             var scanType = so.DestinationSettings.Destination.IsPrinter()
-                ? ScanType.WL
-                : ScanType.WOL;
+                ? ScanType.Copy
+                : ScanType.Scan;
 
             // Counts as the last pass after the second scan when two passes suffice, otherwise
             // only after the third. Because of the AdvanceState call above, State here is already
@@ -361,7 +361,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             // The first pass starts at 0, and the second is right-aligned to the scanner's maximum
             // width. E.g. maxWidth 24 and wantedWidth 30 give offset 6 and width 21, so the second
             // pass starts at 3.
-            var offset = maxWidth - GalretiaUnits.Scan.ConvertToCurrent(18, unitType.Inch);
+            var offset = maxWidth - GalretiaUnits.Scan.ConvertToCurrent(18, unitType.inch);
             var width =  wantedWidth/2 + offset;
             switch (State)
             {

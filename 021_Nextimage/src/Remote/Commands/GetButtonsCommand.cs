@@ -55,7 +55,7 @@ namespace Nextimage.Remote.Commands
         private void GetWarningButton()
         {
             // A warning counts as one virtual button, reported with the clear-warning caption.
-            if (StatusController.GetStatus().Status == StatusType.Warning)
+            if (AppMode.StatusController.GetStatus().Status == StatusType.Warning)
             {
                 Result = Properties.Resources.ClearWarningButtonText;
             }

@@ -42,18 +42,18 @@ namespace Nextimage.Remote.Commands
             // unchanged while the status is still Ok.
             switch (ScanOperations.OriginalSettingsScan.SizeMethod.Value)
             {
-                case SizeMethodType.Auto:
+                case SizeMethodType.AUTOSIZE:
                     // The automatic modes are returned as localized texts, the same strings the
                     // setup panel shows.
                     Result = Galretia.SetupPanel.Properties.Resources.Auto;
                     break;
-                case SizeMethodType.AutoLength:
+                case SizeMethodType.AUTOLENGTH:
                     Result = Galretia.SetupPanel.Properties.Resources.AutoLength;
                     break;
-                case SizeMethodType.AutoWidth:
+                case SizeMethodType.AUTOWIDTH:
                     Result = Galretia.SetupPanel.Properties.Resources.AutoWidth;
                     break;
-                case SizeMethodType.FixedSize:
+                case SizeMethodType.FIXEDSIZE:
                     Result = GetFixedInputSize();
                     break;
             }

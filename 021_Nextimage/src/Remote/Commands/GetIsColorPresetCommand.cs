@@ -36,11 +36,11 @@ namespace Nextimage.Remote.Commands
 
         internal bool IsColorManagementSupported()
         {
-            // True only when the scanner can scan in color and the scan mode is Normal or
-            // Bridging; every other mode gives False.
+            // True only when the scanner can scan in color and the scan mode is a color mode
+            // (24-bit or indexed); every other mode gives False.
             return ScanOperations.ScannerPropertyInterface.CanColor
-                   && (ScanOperations.ScannerSettings.ScanMode.Value == ScanModeType.Normal
-                       || ScanOperations.ScannerSettings.ScanMode.Value == ScanModeType.Bridging);
+                   && (ScanOperations.ScannerSettings.ScanMode.Value == ScanModeType.COLOR24BIT
+                       || ScanOperations.ScannerSettings.ScanMode.Value == ScanModeType.COLORINDEXED);
         }
 
         #endregion Internal Methods

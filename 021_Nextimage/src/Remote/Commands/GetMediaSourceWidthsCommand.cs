@@ -37,7 +37,7 @@ namespace Nextimage.Remote.Commands
         {
             // Widths are stored in millimetres and converted to the user's units, with that unit's
             // number of decimal places, for example "914.40 mm".
-            Result = PrinterSettings.BidirMediaSourcesWidth.Select(x => GalretiaUnits.Convert(x, unitType.millimeter, PreferencesSettings.Units.Value, 100)).Select(x => x.ToString("F" + Galretia.SetupPanel.UnitDefines.DecimalPlaces(PreferencesSettings.Units.Value)) + " " + PreferencesSettings.Units.ValueLocalized).ToList();
+            Result = PrinterSettings.BidirMediaSourcesWidth.Select(x => GalretiaUnits.Convert(x, unitType.mm, PreferencesSettings.Units.Value, 100)).Select(x => x.ToString("F" + Galretia.SetupPanel.UnitDefines.DecimalPlaces(PreferencesSettings.Units.Value)) + " " + PreferencesSettings.Units.ValueLocalized).ToList();
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         }
     }

@@ -8,7 +8,7 @@ namespace Nextimage.Remote.Commands
 	public static class RemoteCommandHelper
 	{
 		/// <summary>
-		/// Copy and Set map to their own states; every other tab counts as Preview.
+		/// Copy maps to its own state; every other tab counts as Scan.
 		/// </summary>
 		public static RemoteHandler.StateType GetState(IxnoRel.Settings.TaskTab.Visible mode)
 		{
@@ -16,10 +16,8 @@ namespace Nextimage.Remote.Commands
 			{
 				case IxnoRel.Settings.TaskTab.Visible.Copy:
 					return StateType.Copy;
-				case IxnoRel.Settings.TaskTab.Visible.Set:
-					return StateType.Set;
 				default:
-					return StateType.Preview;
+					return StateType.Scan;
 			}
 		}
 		

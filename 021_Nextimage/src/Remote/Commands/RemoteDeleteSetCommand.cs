@@ -48,8 +48,9 @@ namespace Nextimage.Remote.Commands
                 ActionPanelHandler.BatchMode.Value = true;
             }
             ActionPanelHandler.Cancel();
-            // After the cancel the remote state returns to START with the set flag true.
-            Remote.SetCurrentState(RemoteHandler.StateType.START, true);
+            // After the cancel the remote session ends (None, its thumbnails removed) with the
+            // set flag true; the next remote scan starts a new one.
+            Remote.SetCurrentState(RemoteHandler.StateType.None, true);
         }
     }
 }

@@ -312,7 +312,7 @@ namespace Nextimage.Remote.Commands
         {
             switch (Original.SizeMethod.Value)
             {
-                case SizeMethodType.Auto:
+                case SizeMethodType.AUTOSIZE:
                     // A nonzero auto-size method is appended, e.g. "Auto (method)"; zero shows
                     // plain "Auto".
                     if (Original.AutoSizeMethod.Value != 0)
@@ -320,11 +320,11 @@ namespace Nextimage.Remote.Commands
                         return Nextimage.Properties.Resources.SizeMethod_Auto + " (" + Original.AutoSizeMethod.ValueLocalized + ")";
                     }
                     return Nextimage.Properties.Resources.SizeMethod_Auto ?? "";
-                case SizeMethodType.Width:
+                case SizeMethodType.AUTOWIDTH:
                     // Width mode shows the known length with the Auto text in the width slot, e.g.
                     // "Auto x 500 mm".
                     return Nextimage.Properties.Resources.SizeMethod_Auto + " x " + Galretia.SetupPanel.Helpers.SizeString(Original.Length.Value, GalretiaUnits.CurrentUnits);
-                case SizeMethodType.Length:
+                case SizeMethodType.AUTOLENGTH:
                     return Galretia.SetupPanel.Helpers.SizeString(Original.Width.Value, GalretiaUnits.CurrentUnits) + " x " + Nextimage.Properties.Resources.SizeMethod_Auto;
                 default:
                     {

@@ -45,7 +45,7 @@ namespace Nextimage.Remote.Commands
                 // their media.
                 string profile = PrinterSettings.MediaName.ValueLocalized;
 
-                if (ColorManagement.Clc.GetProfileState(profile) == GalretiaColorManagementBase.ProfileStateType.NotExists)
+                if (ColorManagement.Clc.GetProfileState(profile) == GalretiaColorManagementBase.ProfileStateType.NonExisting)
                 {
                     CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning, string.Format(Properties.Resources.CLCProfileMissingForMedia, profile));
                     // Result starts empty, so the controller receives ",True" here. The CLC mode

@@ -40,16 +40,16 @@ namespace Nextimage.Remote.Commands
             if (Data == Galretia.SetupPanel.Properties.Resources.Auto)
             {
                 // Both the size policy and the stored setting are updated, so that the two agree.
-                ScanOperations.SizePolicyScan.ChangeInputSizeMethod(SizeMethodType.Auto);
-                ScanOperations.OriginalSettingsScan.SizeMethod.Value = SizeMethodType.Auto;
+                ScanOperations.SizePolicyScan.ChangeInputSizeMethod(SizeMethodType.AUTOSIZE);
+                ScanOperations.OriginalSettingsScan.SizeMethod.Value = SizeMethodType.AUTOSIZE;
             }
             else
             {
                 // The format is set before switching to fixed size, so the switch uses the new
                 // format.
                 ScanOperations.SizePolicyScan.ChangeInputPaperFormat(Data);
-                ScanOperations.SizePolicyScan.ChangeInputSizeMethod(SizeMethodType.FixedSize);
-                ScanOperations.OriginalSettingsScan.SizeMethod.Value = SizeMethodType.FixedSize;
+                ScanOperations.SizePolicyScan.ChangeInputSizeMethod(SizeMethodType.FIXEDSIZE);
+                ScanOperations.OriginalSettingsScan.SizeMethod.Value = SizeMethodType.FIXEDSIZE;
             }
             // Data is echoed back as given. Whether the format was accepted is not checked.
             Result = Data;

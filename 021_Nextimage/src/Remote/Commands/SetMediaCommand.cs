@@ -74,17 +74,17 @@ namespace Nextimage.Remote.Commands
             var state = ColorManagement.Clc.GetProfileState(Result);
             switch (state)
             {
-                case GalretiaColorManagementBase.ProfileStateType.NotExists:
+                case GalretiaColorManagementBase.ProfileStateType.NonExisting:
                     {
                         // ",True" means a profile has to be created for this media, for example
                         // "Glossy,True".
                         Result += "," + bool.TrueString;
                     } break;
-                // A profile that exists in any form, even one that is old or invalid, reports
-                // ",False", meaning nothing needs to be created.
-                case GalretiaColorManagementBase.ProfileStateType.ExistsButIsInvalid:
-                case GalretiaColorManagementBase.ProfileStateType.ExistsButIsOld:
-                case GalretiaColorManagementBase.ProfileStateType.Exists:
+                // A profile that exists in any form, predefined or the user's, reports ",False",
+                // meaning nothing needs to be created.
+                case GalretiaColorManagementBase.ProfileStateType.Predefined:
+                case GalretiaColorManagementBase.ProfileStateType.PredefinedAndUser:
+                case GalretiaColorManagementBase.ProfileStateType.User:
                     {
                         Result += "," + bool.FalseString;
                     } break;

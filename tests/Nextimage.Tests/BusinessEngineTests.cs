@@ -1,0 +1,497 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IxnoRel.Features;
+using IxnoRel.Primitives;
+using IxnoRel.Settings.Group;
+using IxnoRel.StateMachine;
+using IxnoRel.StateMachine.ScanHistoryManagement;
+using IxnoRel.TaskEngine;
+using TELSALIA.Logic.TaskWrapper.TaskEngine;
+using Xunit;
+
+namespace Nextimage.Tests
+{
+    // 004 business engine: the state machine, operations and events, joined as 021 joins them,
+    // over the engine stand-in (pages from a folder, printer into a folder).
+    [Collection("TaskEngine")]
+    public class BusinessEngineTests : IDisposable
+    {
+        private readonly string folder;
+        private readonly string pages;
+        private readonly string printed;
+        private readonly string output;
+        private readonly List<StateMachine.StateType> states = new List<StateMachine.StateType>();
+        private readonly unitType units = GalretiaUnits.CurrentUnits;
+
+        public BusinessEngineTests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "BusinessEngineTests", Guid.NewGuid().ToString("N"));
+            pages = Path.Combine(folder, "pages");
+            printed = Path.Combine(folder, "printed");
+            output = Path.Combine(folder, "output");
+            Directory.CreateDirectory(pages);
+            Directory.CreateDirectory(output);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", pages);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", printed);
+
+            // The paths as the main form's SetPaths lays them out, under the test folder.
+            LogicPaths.Executable = folder;
+            LogicPaths.ProgramData = Path.Combine(folder, "ProgramData");
+            LogicPaths.PredefinedPath = Path.Combine(folder, "Predefined");
+            LogicPaths.AdminPath = Path.Combine(folder, "Admin");
+            LogicPaths.UserPath = Path.Combine(folder, "User");
+            LogicPaths.Temp = Path.Combine(LogicPaths.UserPath, "Temp");
+            LogicPaths.ProgramSettings = Path.Combine(LogicPaths.UserPath, "Program Settings");
+            LogicPaths.Accounts = Path.Combine(LogicPaths.UserPath, "Accounts");
+            LogicPaths.Remote = Path.Combine(LogicPaths.UserPath, "Remote");
+            LogicPaths.PrinterProfiles.PathsSet(Path.Combine(LogicPaths.UserPath, "Printer Profiles"), Path.Combine(LogicPaths.AdminPath, "Printer Profiles"), Path.Combine(LogicPaths.PredefinedPath, "Printer Profiles"));
+            LogicPaths.PaperSeries.PathsSet(Path.Combine(LogicPaths.UserPath, "Paper Series"), Path.Combine(LogicPaths.AdminPath, "Paper Series"), Path.Combine(LogicPaths.PredefinedPath, "Paper Series"));
+            LogicPaths.PresetsRootPath.PathsSet(Path.Combine(LogicPaths.UserPath, "Presets"), Path.Combine(LogicPaths.AdminPath, "Presets"), Path.Combine(LogicPaths.PredefinedPath, "Presets"));
+
+            // Engine start as StartInitializeEngine and InitializedMethod do it.
+            var error = BusinessEngine.Instance.Initialize(new BusinessEngineSettings { DriverSetup = new DriverSetup() }).Result;
+            Assert.False(error.HasError, error.Message);
+            BusinessEngine.IsInstanceReady = true;
+            ProductInformation.Update(Engine.ScanOperations.ScannerPropertyInterface);
+            ScanHistoryManager.Initialize(LogicPaths.UserPath, 0, 10);
+            Engine.Settings.LoadProgramSettings(false, LogicPaths.ProgramSettingsFile);
+
+            StateMachine sm = Engine.StateMachine;
+            sm.NotifyEntryEmptyScan += () => Entered(StateMachine.StateType.EmptyScan);
+            sm.NotifyEntryImportingScan += () => Entered(StateMachine.StateType.ImportingScan);
+            sm.NotifyEntryAnalysingScan += () => Entered(StateMachine.StateType.AnalysingScan);
+            sm.NotifyEntryExportingScan += () => Entered(StateMachine.StateType.ExportingScan);
+            sm.NotifyEntryEditScan += () => Entered(StateMachine.StateType.EditScan);
+            sm.NotifyEntryEmptyFile += () => Entered(StateMachine.StateType.EmptyFile);
+            sm.NotifyEntryImportingFile += () => Entered(StateMachine.StateType.ImportingFile);
+            sm.NotifyEntryAnalysingFile += () => Entered(StateMachine.StateType.AnalysingFile);
+            sm.NotifyEntryExportingFile += () => Entered(StateMachine.StateType.ExportingFile);
+            sm.NotifyEntryEditFile += () => Entered(StateMachine.StateType.EditFile);
+        }
+
+        public void Dispose()
+        {
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            GalretiaUnits.CurrentUnits = units;
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", null);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", null);
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+
+        private static BusinessEngine Engine => BusinessEngine.Instance;
+
+        private void Entered(StateMachine.StateType state)
+        {
+            lock (states)
+                states.Add(state);
+        }
+
+        private List<StateMachine.StateType> States
+        {
+            get { lock (states) return states.ToList(); }
+        }
+
+        private void WaitFor(Func<bool> condition, int seconds = 20)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out after " + Trail);
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Queues the event as the form does, then waits until the machine has passed the given
+        /// state and rests in one of the others with no further state change for a moment.
+        /// </summary>
+        private void Run(StateMachine.EventIdType eventId, StateMachine.StateType through, params StateMachine.StateType[] restIn)
+        {
+            int before = States.Count;
+            Engine.StateMachine.QueueEvent(eventId);
+            WaitFor(() => States.Skip(before).Contains(through));
+            int seen = -1;
+            DateTime quietSince = DateTime.Now;
+            WaitFor(() =>
+            {
+                var now = States;
+                if (now.Count != seen)
+                {
+                    seen = now.Count;
+                    quietSince = DateTime.Now;
+                }
+                return restIn.Contains(now.Last()) && restIn.Contains(Engine.StateMachine.CurrentState)
+                    && (DateTime.Now - quietSince).TotalMilliseconds > 300;
+            });
+        }
+
+        private string Trail => string.Join(" ", States);
+
+        /// <summary>An original of width x length inches at 100 dpi in the scanner's page folder.</summary>
+        private string PutPage(string name, double width, double length, Color color)
+        {
+            string file = Path.Combine(pages, name);
+            using (var page = new Bitmap((int)(width * 100), (int)(length * 100), PixelFormat.Format24bppRgb))
+            {
+                page.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(page))
+                    g.Clear(color);
+                page.Save(file, ImageFormat.Png);
+            }
+            return file;
+        }
+
+        /// <summary>Scan settings for a 4 x 3 inch manual area at 50 dpi, saved to the output folder.</summary>
+        private void SetupScanToFile(FormatType format, string name)
+        {
+            var so = Engine.ScanOperations;
+            GalretiaUnits.CurrentUnits = unitType.inch;
+            so.ScannerSettings.Resolution.Value = 50;
+            // The destination follows the scan mode, and the scan mode decides the formats offered.
+            so.ScannerSettings.ScanMode.Value = ScanModeType.GRAYTONE;
+            so.SizePolicyScan.ChangeInputSizeMethod(SizeMethodType.MANUAL);
+            so.SizePolicyScan.ChangeInputSize(0, 0, 4, 3);
+            so.DestinationSettings.Destination = DestinationType.File;
+            so.DestinationSettings.FilePath.Value = output;
+            so.DestinationSettings.FileNameWithoutExtension.Value = name;
+            so.DestinationSettings.FileFormat.Value = format;
+        }
+
+        private static Size ImageSize(string file)
+        {
+            using (var image = Image.FromFile(file))
+                return image.Size;
+        }
+
+        [Fact]
+        public void ScanToFile_RunsImportAnalysisAndExport_WritesTheAskedFormatAndSize()
+        {
+            PutPage("a.png", 6, 5, Color.DarkBlue);
+            SetupScanToFile(FormatType.Tiff, "scan");
+            // Automatic alignment puts a detector on the stack, so the scan is analysed and exported.
+            Engine.ScanOperations.ScannerSettings.AutoAlign.Value = true;
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            Assert.StartsWith("ImportingScan AnalysingScan ", Trail);
+            Assert.EndsWith(" ExportingScan EditScan", Trail);
+            string file = Path.Combine(output, "scan.tif");
+            Assert.Equal(new[] { file }, Engine.ScanOperations.DestinationSettings.SaveFileNames);
+            using (var image = Image.FromFile(file))
+            {
+                Assert.Equal(ImageFormat.Tiff.Guid, image.RawFormat.Guid);
+                Assert.Equal(new Size(200, 150), image.Size);
+            }
+            Assert.True(Engine.ScanOperations.HaveImportedScan);
+        }
+
+        [Fact]
+        public void Copy_ScansToThePrinter_PagePrinted()
+        {
+            PutPage("a.png", 6, 5, Color.Green);
+            SetupScanToFile(FormatType.Tiff, "unused");
+            var so = Engine.ScanOperations;
+            so.DestinationSettings.Destination = DestinationType.Printer;
+            Engine.GeneralOperations.PrinterSettings.Printer.Value = "Nextimage Image Printer";
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            Assert.Equal(StateMachine.StateType.EditScan, Engine.StateMachine.CurrentState);
+            string page = Assert.Single(Directory.GetFiles(printed, "*.png"));
+            Assert.Equal(new Size(200, 150), ImageSize(page));
+            Assert.Empty(Directory.GetFiles(output));
+        }
+
+        [Fact]
+        public void OpenFile_AdjustAndSave_WritesTheAdjustedFile()
+        {
+            string input = PutPage("drawing.png", 3, 2, Color.Red);
+            var fo = Engine.FileOperations;
+            Run(StateMachine.EventIdType.ToFile, StateMachine.StateType.EmptyFile, StateMachine.StateType.EmptyFile);
+
+            // LoadFile: setting the current file opens it, the Import event reads it.
+            fo.FileReaderInterface.CurrentFile = input;
+            Assert.Equal(input, fo.FileReaderInterface.CurrentFile);
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingFile, StateMachine.StateType.EditFile, StateMachine.StateType.EmptyFile);
+            Assert.Equal(StateMachine.StateType.EditFile, Engine.StateMachine.CurrentState);
+            Assert.True(fo.HaveLoadedFile);
+
+            fo.SizePolicy.ChangeOutputScaleOnly(50);
+            fo.DestinationSettings.Destination = DestinationType.File;
+            fo.DestinationSettings.FilePath.Value = output;
+            fo.DestinationSettings.FileNameWithoutExtension.Value = "turned";
+            fo.DestinationSettings.FileFormat.Value = FormatType.Jpeg;
+            Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingFile, StateMachine.StateType.EditFile);
+
+            using (var image = Image.FromFile(Path.Combine(output, "turned.jpg")))
+            {
+                Assert.Equal(ImageFormat.Jpeg.Guid, image.RawFormat.Guid);
+                // The 300 x 200 original at half its size.
+                Assert.Equal(new Size(150, 100), image.Size);
+            }
+        }
+
+        [Fact]
+        public void MultipageSet_PagesCollected_SavedAsOneFile()
+        {
+            PutPage("a.png", 6, 5, Color.Red);
+            SetupScanToFile(FormatType.Tiff, "set");
+            Engine.GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value = true;
+            // Each page is analysed and then exported into the open multipage document.
+            Engine.ScanOperations.ScannerSettings.AutoAlign.Value = true;
+            Assert.True(Engine.ScanOperations.ShouldOutputMultipageOrSet);
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            Assert.True(Engine.TaskEngine.IsDocumentOpen);
+            Assert.Equal(2, Engine.TaskEngine.PageCount);
+
+            // Closing the multipage document writes it, then the image is closed (HandleCloseMultipageButtonClick).
+            Assert.False(Engine.TaskEngine.CloseDocument(false).Result.HasError);
+            Run(StateMachine.EventIdType.Close, StateMachine.StateType.EmptyScan, StateMachine.StateType.EmptyScan);
+
+            string file = Assert.Single(Directory.GetFiles(output));
+            using (var image = Image.FromFile(file))
+                Assert.Equal(2, image.GetFrameCount(FrameDimension.Page));
+        }
+
+        [Fact]
+        public void ScanHistory_RecordsTheScan()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Png, "kept");
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            Assert.True(ScanHistoryManager.Enabled);
+            ScanEntry entry = ScanHistoryManager.ScanHistory.Items.First();
+            Assert.Same(Engine.GeneralOperations.History.CurrentScanEntry, entry);
+            Assert.Equal(ScanEntry.ScanModeEnum.ScanToFile, entry.ScanMode);
+            Assert.Equal("kept.png", entry.TargetFile);
+            Assert.Equal(output, entry.Destination);
+            Assert.True(File.Exists(entry.GeneralSettingsFile));
+            Assert.Contains("kept.png", File.ReadAllText(Path.Combine(LogicPaths.UserPath, "history", "ScanHistory.xml")));
+        }
+
+        [Fact]
+        public void ScanToEmail_SentThroughTheSmtpServerOfTheSettings()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Jpeg, "mailed");
+            using (var server = new SmtpSink())
+            {
+                var prefs = Engine.GeneralOperations.PreferenceSettings;
+                prefs.SmtpServer.Value = "127.0.0.1";
+                prefs.Port.Value = server.Port.ToString();
+                prefs.EnableSsl.Value = false;
+                prefs.FromAddress.Value = "scanner@example.org";
+                prefs.DisplayName.Value = "Scanner";
+                prefs.UserName.Value = "scanner";
+                // The settings keep the password encrypted, as the e-mail setup dialog stores it.
+                prefs.Password.Value = Galretia.Encryption.TextEncryption.EncryptText("s3cret");
+                Assert.NotEqual("s3cret", prefs.Password.Value);
+                var dest = Engine.ScanOperations.DestinationSettings;
+                dest.Destination = DestinationType.Email;
+                dest.ToAddress.Value = "office@example.org";
+                dest.Subject.Value = "Drawing";
+                dest.Message.Value = "Here it is";
+
+                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+                WaitFor(() => server.Message != null);
+                Assert.Equal("s3cret", server.Password);
+                Assert.Contains("RCPT TO:<office@example.org>", server.Commands);
+                Assert.Contains("Subject: Drawing", server.Message);
+                Assert.True(server.Message.Contains("mailed.jpg"), server.Message);
+            }
+            // The attachment is removed once it was sent.
+            Assert.False(File.Exists(Path.Combine(output, "mailed.jpg")));
+        }
+
+        [Fact]
+        public void ScanToEmail_ServerDown_UserIsTold()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Jpeg, "mailed");
+            int failed = 0;
+            Engine.Events.NotifySendEmailFailed += (_, __) => failed++;
+            var prefs = Engine.GeneralOperations.PreferenceSettings;
+            prefs.SmtpServer.Value = "127.0.0.1";
+            prefs.Port.Value = SmtpSink.FreePort().ToString();
+            prefs.FromAddress.Value = "scanner@example.org";
+            prefs.UserName.Value = "";
+            Engine.ScanOperations.DestinationSettings.Destination = DestinationType.Email;
+            Engine.ScanOperations.DestinationSettings.ToAddress.Value = "office@example.org";
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            Assert.Equal(1, failed);
+        }
+
+        [Fact]
+        public void Accounting_UserScan_RecordsTheAccountAndRefusedPromptCancels()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Png, "account");
+            var accounting = Engine.GeneralOperations.Accounting;
+            Assert.True(accounting.AddAccount("alice", "pass-1234"));
+            Assert.True(accounting.ValidateUserPassword("alice", "pass-1234"));
+            Assert.False(accounting.ValidateUserPassword("alice", "wrong"));
+            var settings = Engine.GeneralOperations.AccountingSettings;
+            settings.LastAccountName.Value = "alice";
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            string record = Engine.TaskEngine.PropertyInterface.GetValue<string>("galretiaScannerProp_propAccountingScanInfo");
+            Assert.Contains("<account>alice</account>", record);
+            Assert.Contains("<fileName>account.png</fileName>", record);
+
+            // A user who declines the accounting prompt gets no scan.
+            Run(StateMachine.EventIdType.Close, StateMachine.StateType.EmptyScan, StateMachine.StateType.EmptyScan);
+            File.Delete(Path.Combine(output, "account.png"));
+            settings.PromptBeforeEveryScan.Value = true;
+            Engine.Events.AskUserForAccountingInformation += () => false;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+            Assert.Equal(StateMachine.StateType.EmptyScan, Engine.StateMachine.CurrentState);
+            Assert.Empty(Directory.GetFiles(output));
+        }
+
+        [Fact]
+        public void OutputFileNames_FromThePattern()
+        {
+            var dest = Engine.ScanOperations.DestinationSettings;
+            dest.Destination = DestinationType.File;
+            dest.FilePath.Value = output;
+            dest.FileNameWithoutExtension.Value = "plan_<yyyy>_<001>";
+            dest.FileFormat.Value = FormatType.Png;
+            string year = DateTime.Now.ToString("yyyy");
+
+            Assert.Equal(Path.Combine(output, "plan_" + year + "_001.png") + " " + Path.Combine(output, "plan_" + year + "_002.png"),
+                string.Join(" ", IxnoRel.StateMachine.State.FilenameHandler.CreateFinalFilenames(dest, false, 2)));
+
+            // The counter goes on after the files already in the folder.
+            File.WriteAllText(Path.Combine(output, "plan_" + year + "_001.png"), "");
+            Assert.Equal(Path.Combine(output, "plan_" + year + "_002.png"),
+                IxnoRel.StateMachine.State.FilenameHandler.CreateFinalFilenames(dest, false, 1).Single());
+
+            // A folder that can't be made is reported and gives no names.
+            string message = null;
+            Engine.Events.NotifyErrorMessage += (_, error) => message = error.Message;
+            dest.FilePath.Value = Path.Combine(output, "plan_" + year + "_001.png", "below");
+            Assert.Null(IxnoRel.StateMachine.State.FilenameHandler.CreateFinalFilenames(dest, false, 1));
+            Assert.Equal("Unable to create the folder.", message);
+        }
+
+        [Fact]
+        public void CancelDuringScan_BackToEmpty_NothingWritten()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Tiff, "cancelled");
+            // Stop as the scan has started, as the stop button does (StopScan).
+            Engine.StateMachine.NotifyEntryImportingScan += () => Engine.AbortCurrentTransfer();
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            Assert.Equal("ImportingScan EmptyScan", Trail);
+            Assert.False(Engine.ScanOperations.HaveImportedScan);
+            Assert.Empty(Directory.GetFiles(output));
+        }
+
+        /// <summary>
+        /// A minimal SMTP server on a free local port: takes one mail, with AUTH LOGIN, and keeps
+        /// the commands, the password and the message.
+        /// </summary>
+        private sealed class SmtpSink : IDisposable
+        {
+            private readonly System.Net.Sockets.TcpListener listener;
+            private readonly Thread thread;
+            public readonly List<string> Commands = new List<string>();
+            public volatile string Message;
+            public string Password;
+
+            public SmtpSink()
+            {
+                listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                thread = new Thread(Serve) { IsBackground = true };
+                thread.Start();
+            }
+
+            public int Port => ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+
+            public static int FreePort()
+            {
+                var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                l.Start();
+                int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+                l.Stop();
+                return port;
+            }
+
+            private void Serve()
+            {
+                try
+                {
+                    using (var client = listener.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                    using (var reader = new StreamReader(stream))
+                    using (var writer = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true })
+                    {
+                        Func<string, string> b64 = x => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(x));
+                        writer.WriteLine("220 localhost");
+                        string line;
+                        while ((line = reader.ReadLine()) != null)
+                        {
+                            Commands.Add(line);
+                            string verb = line.Split(' ')[0].ToUpperInvariant();
+                            if (verb == "EHLO")
+                            {
+                                writer.WriteLine("250-localhost");
+                                writer.WriteLine("250 AUTH LOGIN");
+                            }
+                            else if (verb == "AUTH")
+                            {
+                                writer.WriteLine("334 VXNlcm5hbWU6");
+                                reader.ReadLine();
+                                writer.WriteLine("334 UGFzc3dvcmQ6");
+                                Password = b64(reader.ReadLine());
+                                writer.WriteLine("235 ok");
+                            }
+                            else if (verb == "DATA")
+                            {
+                                writer.WriteLine("354 go on");
+                                var text = new System.Text.StringBuilder();
+                                while ((line = reader.ReadLine()) != null && line != ".")
+                                    text.AppendLine(line);
+                                writer.WriteLine("250 queued");
+                                Message = text.ToString();
+                            }
+                            else if (verb == "QUIT")
+                            {
+                                writer.WriteLine("221 bye");
+                                break;
+                            }
+                            else
+                                writer.WriteLine("250 ok");
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // the test sees no message
+                }
+            }
+
+            public void Dispose()
+            {
+                listener.Stop();
+            }
+        }
+    }
+}

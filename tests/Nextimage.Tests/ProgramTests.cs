@@ -1,0 +1,309 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using IxnoRel.Features;
+using IxnoRel.Primitives;
+using IxnoRel.Settings;
+using IxnoRel.Settings.Group;
+using IxnoRel.Settings.Preset;
+using IxnoRel.StateMachine;
+using IxnoRel.TaskEngine;
+using Nextimage.Dialogs;
+using Nextimage.Helpers;
+using TELSALIA.Logic.TaskWrapper.TaskEngine;
+using Xunit;
+
+namespace Nextimage.Tests
+{
+    // 021, the program: its command line, window settings, per-mode task settings and the
+    // dialogs the main window opens on the engine.
+    [Collection("TaskEngine")]
+    public class ProgramTests : IDisposable
+    {
+        private readonly string folder;
+        private bool engineStarted;
+
+        public ProgramTests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "ProgramTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "pages"));
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", Path.Combine(folder, "pages"));
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", Path.Combine(folder, "printed"));
+        }
+
+        public void Dispose()
+        {
+            if (engineStarted)
+            {
+                BusinessEngine.IsInstanceReady = false;
+                BusinessEngine.CloseInstance();
+            }
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", null);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", null);
+        }
+
+        // The engine as the main form starts it, with its paths under the test folder.
+        private BusinessEngine StartEngine()
+        {
+            LogicPaths.Executable = folder;
+            LogicPaths.ProgramData = Path.Combine(folder, "ProgramData");
+            LogicPaths.PredefinedPath = Path.Combine(folder, "Predefined");
+            LogicPaths.AdminPath = Path.Combine(folder, "Admin");
+            LogicPaths.UserPath = Path.Combine(folder, "User");
+            LogicPaths.Temp = Path.Combine(LogicPaths.UserPath, "Temp");
+            LogicPaths.ProgramSettings = Path.Combine(LogicPaths.UserPath, "Program Settings");
+            LogicPaths.Remote = Path.Combine(LogicPaths.UserPath, "Remote");
+            LogicPaths.PresetsRootPath.PathsSet(Path.Combine(LogicPaths.UserPath, "Presets"), Path.Combine(LogicPaths.AdminPath, "Presets"), Path.Combine(LogicPaths.PredefinedPath, "Presets"));
+            Directory.CreateDirectory(LogicPaths.ProgramSettings);
+
+            engineStarted = true;
+            var error = BusinessEngine.Instance.Initialize(new BusinessEngineSettings { DriverSetup = new DriverSetup() }).Result;
+            Assert.False(error.HasError, error.Message);
+            BusinessEngine.IsInstanceReady = true;
+            ProductInformation.Update(BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface);
+            BusinessEngine.Instance.Settings.LoadProgramSettings(false, LogicPaths.ProgramSettingsFile);
+            return BusinessEngine.Instance;
+        }
+
+        [Fact]
+        public void CommandLine_EachStartModeIsRead()
+        {
+            var expected = new[]
+            {
+                Tuple.Create("-scan", ApplicationModes.OneTouchScan, TwainArgumentType.Off),
+                Tuple.Create("/print", ApplicationModes.OneTouchPrint, TwainArgumentType.Off),
+                Tuple.Create("-EMAIL", ApplicationModes.OneTouchEmail, TwainArgumentType.Off),
+                Tuple.Create("-start", ApplicationModes.OneTouchStart, TwainArgumentType.Off),
+                Tuple.Create("-twain", ApplicationModes.TwainMode, TwainArgumentType.Twain),
+                Tuple.Create("-autoscan", ApplicationModes.TwainAuto, TwainArgumentType.Autoscan),
+                Tuple.Create("-uionly", ApplicationModes.TwainUionly, TwainArgumentType.UIOnly),
+                Tuple.Create("-nrt", ApplicationModes.Terminate, TwainArgumentType.Off),
+            };
+            foreach (var item in expected)
+            {
+                var args = new CmdArguments();
+                Assert.True(args.ReadArguments(new[] { item.Item1 }));
+                Assert.Equal(item.Item2, args.startInMode);
+                Assert.Equal(item.Item3, args.TwainArgument);
+                Assert.False(args.StartIconized);
+            }
+
+            // -rt is a resident TWAIN start: TWAIN and iconized at once.
+            var resident = new CmdArguments();
+            resident.ReadArguments(new[] { "-rt", "-rd" });
+            Assert.Equal(ApplicationModes.TwainMode, resident.startInMode);
+            Assert.True(resident.StartIconized);
+            Assert.True(resident.AllowRdFeatures);
+        }
+
+        [Fact]
+        public void CommandLine_BadArgumentsLeaveANormalStart()
+        {
+            var args = new CmdArguments();
+            args.ReadArguments(new[] { "-nosuchoption", "missing.tif", "-ws:x" });
+
+            Assert.Equal(ApplicationModes.NormalMode, args.startInMode);
+            Assert.Equal(TwainArgumentType.Off, args.TwainArgument);
+            Assert.Null(args.File);
+            // A scanner handle that is no number is dropped, but the single instance still holds.
+            Assert.True(args.SingleInstance);
+            Assert.Null(args.useScannerHandle);
+
+            // A file that exists is the one to open (given relative: a leading '/' marks an option).
+            var current = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                File.WriteAllText("drawing.tif", "x");
+                var withFile = new CmdArguments();
+                withFile.ReadArguments(new[] { "-ws:12", "drawing.tif" });
+                Assert.Equal(12, withFile.useScannerHandle);
+                Assert.Equal("drawing.tif", withFile.File);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+        }
+
+        [Fact]
+        public void WindowSettings_KeepTheMinimumWindowSize()
+        {
+            var saved = SettingsWrapper.WindowSize;
+            try
+            {
+                SettingsWrapper.WindowSize = new Size(640, 480);
+                Assert.Equal(new Size(1024, 800), SettingsWrapper.WindowSize);
+
+                SettingsWrapper.WindowSize = new Size(1600, 700);
+                Assert.Equal(new Size(1600, 800), SettingsWrapper.WindowSize);
+            }
+            finally
+            {
+                SettingsWrapper.WindowSize = saved;
+            }
+        }
+
+        [Fact]
+        public void TaskSettings_EachModeKeepsItsOwnSettings()
+        {
+            var engine = StartEngine();
+            TaskSettings.SetPaths(Path.Combine(folder, "User", "Tasks"), Path.Combine(folder, "Predefined", "Tasks"));
+            var format = engine.ScanOperations.DestinationSettings.FileFormat;
+
+            // The first visit of a mode loads its defaults; after that its settings are saved.
+            TaskSettings.Load(TaskTab.Visible.Scan, false);
+            format.Value = FormatType.Pdf;
+            TaskSettings.Save(TaskTab.Visible.Scan, false);
+            Assert.True(File.Exists(Path.Combine(TaskSettings.GetPath(TaskTab.Visible.Scan, false), "CtxEngine.xml")));
+            Assert.False(Directory.EnumerateFiles(TaskSettings.GetPath(TaskTab.Visible.File, false)).Any());
+            // TWAIN scanning has a folder of its own.
+            Assert.NotEqual(TaskSettings.GetPath(TaskTab.Visible.Scan, false), TaskSettings.GetPath(TaskTab.Visible.Scan, true));
+
+            format.Value = FormatType.Jpeg;
+            TaskSettings.Load(TaskTab.Visible.Scan, false);
+            Assert.Equal(FormatType.Pdf, format.Value);
+        }
+
+        [Fact]
+        public void EmailSetup_WritesTheDialogIntoThePreferences()
+        {
+            var engine = StartEngine();
+            var preferences = engine.GeneralOperations.PreferenceSettings;
+            preferences.SmtpServer.Value = "";
+
+            // An incomplete setup is refused without asking.
+            using (var dialog = new EmailSetupDialog())
+            {
+                dialog.InitalizeFields("", "", "", "", "", "", false, "10");
+                Assert.False(dialog.TestFields(true));
+            }
+
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<EmailSetupDialog>().FirstOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.FromAddress = "scanner@example.org";
+                dialog.DisplayName = "Scanner";
+                dialog.SmtpServer = "127.0.0.1";
+                dialog.Port = "2525";
+                dialog.SizeLimit = "25";
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            var result = EmailSetupDialog.Run(null);
+            timer.Dispose();
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("scanner@example.org", preferences.FromAddress.Value);
+            Assert.Equal("127.0.0.1", preferences.SmtpServer.Value);
+            Assert.Equal("2525", preferences.Port.Value);
+            Assert.Equal(25, preferences.AttachmentSizeWarnLimit.Value);
+            Assert.True(File.Exists(LogicPaths.ProgramSettingsFile));
+        }
+
+        [Fact]
+        public void OneTouchSetup_ScannerWithoutKeysHasNothingToMap()
+        {
+            // The engine's scanner has no application keys, so the one-touch layout is NoButtons:
+            // the dialog lists no modes and OK leaves the stored key modes as they were.
+            var engine = StartEngine();
+            Assert.Equal(OneTouchKeyboardLayoutType.NoButtons, engine.ScanOperations.ScannerPropertyInterface.KeyboardLayout);
+            var settings = engine.ScanOperations.OneTouchSettings;
+            settings.AppKey1Mode.Value = OneTouchModeType.Scan;
+            settings.AppKey2Mode.Value = OneTouchModeType.Copy;
+
+            int listed = -1;
+            using (var dialog = new OneTouchConfigurationDialog())
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    if (!dialog.Visible) return;
+                    timer.Stop();
+                    listed = ((ComboBox)dialog.Controls.Find("comboBoxScanCopyButton1", true).Single()).Items.Count;
+                    ((Button)dialog.Controls.Find("OKButton", true).Single()).PerformClick();
+                };
+                timer.Start();
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                timer.Dispose();
+            }
+
+            Assert.Equal(0, listed);
+            Assert.Equal(OneTouchModeType.Scan, settings.AppKey1Mode.Value);
+            Assert.Equal(OneTouchModeType.Copy, settings.AppKey2Mode.Value);
+        }
+
+        [Fact]
+        public void PresetSaveAs_RefusesAnIllegalNameThenCreatesThePreset()
+        {
+            var presets = StartEngine().ScanOperations.Presets;
+            string refusal = null;
+            using (var dialog = new PresetDialog { IsFileMode = false, IsCopyEdition = ProductInformation.AllowCopyTask(), PresetName = "", ExistingNames = presets.PresetsAll.ToList() })
+            {
+                dialog.PresetGroup = new PresetGroups { ImageType = true, Resolution = true };
+                // The refusal is a message box of its own, answered by a second timer while the
+                // first one waits for the dialog's OK to return.
+                var boxTimer = new Timer { Interval = 50 };
+                boxTimer.Tick += (s, e) =>
+                {
+                    var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
+                    if (box == null) return;
+                    refusal = box.Description;
+                    box.GetLogicalChildCollection<Button>().First().PerformClick();
+                };
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    if (!dialog.Visible) return;
+                    timer.Stop();
+                    var name = (TextBox)dialog.Controls.Find("textBoxPresetName", true).Single();
+                    name.Text = "bad/name";
+                    dialog.AcceptButton.PerformClick();
+                    // The refusal keeps the dialog open for another name.
+                    name.Text = "Drawings A0";
+                    dialog.AcceptButton.PerformClick();
+                };
+                boxTimer.Start();
+                timer.Start();
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                timer.Dispose();
+                boxTimer.Dispose();
+
+                Assert.NotNull(refusal);
+                Assert.Equal("Drawings A0", dialog.PresetName);
+                Assert.True(dialog.PresetGroup.ImageType);
+                // As the main window's Save as does with the result.
+                presets.CreatePreset(dialog.PresetName, dialog.PresetGroup);
+            }
+
+            Assert.Contains("Drawings A0", presets.PresetsAll);
+        }
+
+        [Fact]
+        public void NetworkSetup_IsOnlyForTheEmbeddedEdition()
+        {
+            Assert.False(TELSALIA.Logic.OS.SystemOptions.IsEmbeddedEdition);
+            string refusal = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
+                if (box == null) return;
+                timer.Stop();
+                refusal = box.Description;
+                Assert.Empty(Application.OpenForms.OfType<NetworkSetupDialog>());
+                box.GetLogicalChildCollection<Button>().First().PerformClick();
+            };
+            timer.Start();
+            NetworkSetupDialog.Run(null);
+            timer.Dispose();
+
+            Assert.Equal(Properties.Resources.EmbeddedOnlyFeatureText, refusal);
+        }
+    }
+}

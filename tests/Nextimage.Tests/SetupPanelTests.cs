@@ -1,0 +1,320 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Galretia.SetupPanel;
+using Galretia.SetupPanel.ActionPanel;
+using Galretia.SetupPanel.WizardCLC;
+using IxnoRel.Primitives;
+using IxnoRel.StateMachine;
+using IxnoRel.StateMachine.ColorManagement;
+using IxnoRel.TaskEngine;
+using IxroRo;
+using TELSALIA.Logic.TaskWrapper.TaskEngine;
+using Xunit;
+using AccountingControl = Galretia.SetupPanel.Accounting.AccountingControl;
+
+namespace Nextimage.Tests
+{
+    // 009 setup panel: the settings column, the action panel and the CLC processing step, joined
+    // to the business engine the way the main form joins them (EngineInitialized with
+    // BusinessEngine.Instance, then InitializeControls) and shown in a window.
+    [Collection("TaskEngine")]
+    public class SetupPanelTests : IDisposable
+    {
+        private readonly string folder;
+        private readonly string pages;
+        private readonly string printed;
+        private readonly BusinessEngine engine;
+        private readonly Form window = new Form { Width = 900, Height = 900 };
+
+        public SetupPanelTests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "SetupPanelTests", Guid.NewGuid().ToString("N"));
+            pages = Path.Combine(folder, "pages");
+            printed = Path.Combine(folder, "printed");
+            Directory.CreateDirectory(pages);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", pages);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", printed);
+            LogicPaths.Executable = folder;
+            LogicPaths.UserPath = folder;
+
+            BusinessEngine.CloseInstance();
+            engine = BusinessEngine.Instance;
+            Assert.False(engine.Initialize(new BusinessEngineSettings { DriverSetup = new DriverSetup() }).Result.HasError);
+            BusinessEngine.IsInstanceReady = true;
+        }
+
+        public void Dispose()
+        {
+            // The print sections poll the printer on a timer; they stop with their controls.
+            foreach (var printer in FindAll<OutputPrinterControl>(window))
+                printer.Dispose();
+            window.Hide();
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", null);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", null);
+        }
+
+        private MainControl ShowSetupPanel()
+        {
+            var panel = new MainControl { Dock = DockStyle.Fill };
+            window.Controls.Add(panel);
+            window.Show();
+            panel.EngineInitialized(BusinessEngine.Instance);
+            panel.ScanOperations = BusinessEngine.Instance.ScanOperations;
+            panel.InitializeControls();
+            Application.DoEvents();
+            return panel;
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control root) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                if (child is T found)
+                    yield return found;
+                foreach (var inner in FindAll<T>(child))
+                    yield return inner;
+            }
+        }
+
+        private static T Find<T>(Control root, string name = null) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                if (child is T found && (name == null || child.Name == name))
+                    return found;
+                var inner = Find<T>(child, name);
+                if (inner != null)
+                    return inner;
+            }
+            return null;
+        }
+
+        /// <summary>The engine reports back on the window's thread, so the test keeps its messages moving while it waits.</summary>
+        private static bool Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return done();
+        }
+
+        private void PutPageOnScanner()
+        {
+            using (var page = new Bitmap(400, 300, PixelFormat.Format24bppRgb))
+            {
+                page.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.Black, 50, 50, 100, 80);
+                }
+                page.Save(Path.Combine(pages, "page1.png"), ImageFormat.Png);
+            }
+        }
+
+        /// <summary>The action panel's handler as the main form hands it in: its modes and commands.</summary>
+        private sealed class Handler : IActionPanelHandler
+        {
+            private readonly BusinessEngine engine;
+            public int Scans;
+            public int Loads;
+
+            public Handler(BusinessEngine engine)
+            {
+                this.engine = engine;
+                ActionMode = new ManualNotifyingProperty<ActionModes>(nameof(ActionMode)) { Value = ActionModes.Scan2File };
+                BatchMode = Relay(new NotifyingProperty<bool>(nameof(BatchMode)));
+                BookMode = Relay(new NotifyingProperty<bool>(nameof(BookMode)));
+                PreviewMode = Relay(new NotifyingProperty<bool>(nameof(PreviewMode)));
+                SetMode = Relay(new NotifyingProperty<bool>(nameof(SetMode)));
+                MultiPageFile = Relay(new NotifyingProperty<bool>(nameof(MultiPageFile)));
+                ActionMode.PropertyChanged += (s, e) => PropertyChanged?.Invoke(this, e);
+            }
+
+            private NotifyingProperty<bool> Relay(NotifyingProperty<bool> mode)
+            {
+                mode.PropertyChanged += (s, e) => PropertyChanged?.Invoke(this, e);
+                return mode;
+            }
+
+            public event PropertyChangedEventHandler PropertyChanged;
+            public ManualNotifyingProperty<ActionModes> ActionMode { get; set; }
+            public NotifyingProperty<bool> BatchMode { get; set; }
+            public NotifyingProperty<bool> BookMode { get; set; }
+            public NotifyingProperty<bool> PreviewMode { get; set; }
+            public NotifyingProperty<bool> SetMode { get; set; }
+            public NotifyingProperty<bool> MultiPageFile { get; set; }
+
+            public void StartScan()
+            {
+                Scans++;
+                engine.StateMachine.QueueEvent(StateMachine.EventIdType.Import);
+            }
+
+            public void LoadFile() => Loads++;
+            public void Cancel() => engine.StateMachine.QueueEvent(StateMachine.EventIdType.Cancel);
+            public void UpdateFile() { }
+            public void SaveFile() { }
+            public void PrintFile() { }
+            public void SaveFile2Twain() { }
+            public void OpenMultiPage() { }
+            public void SetCursor(bool isOverStopButton) { }
+            public void EnableButtons() { }
+            public void EnableButtons(bool exportingMultiPageFile) { }
+        }
+
+        [Fact]
+        public void ResolutionChosenInTheScanSectionLandsInTheScannerSettings()
+        {
+            MainControl panel = ShowSetupPanel();
+            var resolution = engine.ScanOperations.ScannerSettings.Resolution;
+            var section = panel.ScanControlViewModel;
+            int target = section.ResolutionsToDisplay.Select(int.Parse).First(r => r != resolution.Value);
+            var box = Find<NumericComboBox>(panel, "ResolutionComboBox");
+
+            section.Resolution.Value = target;
+
+            Assert.Equal(target, resolution.Value);
+            Assert.Equal(target, box.Value);
+
+            // A change made elsewhere (a preset, the remote) moves the section's control.
+            resolution.Value = resolution.Min;
+            Assert.Equal(resolution.Min, section.Resolution.Value);
+            Assert.Equal(resolution.Min, box.Value);
+        }
+
+        [Fact]
+        public void OutputFileSectionSetsFolderFormatAndFileNamePattern()
+        {
+            MainControl panel = ShowSetupPanel();
+            var destination = engine.ScanOperations.DestinationSettings;
+            var output = Find<OutputFileControl>(panel, "ScanOutputFileControl");
+            Find<FlowHeaderPanel>(output, "FileAndFolderFlowPanel")?.Expand();
+            string outFolder = Path.Combine(folder, "out");
+
+            Find<TextBoxSimple>(output, "FolderTextBox").Text = outFolder;
+            output.ValidateChildren();
+
+            string jpeg = destination.FileFormat.ValidEnumStrings[destination.FileFormat.ValidEnums.IndexOf(FormatType.Jpeg)];
+            Find<IxroRo.ComboBox>(output, "FileFormatMenu").Text = jpeg;
+            var name = new TextBoxSimple { Text = "drawing-####" };
+            output.CheckAndSetFileNameAndExtension(ref name);
+            IxnoRel.Primitives.History.HistoryActionManager.Instance.SubmitHistoryActions(true);
+
+            Assert.Equal(outFolder, destination.FilePath.Value);
+            Assert.Equal(FormatType.Jpeg, destination.FileFormat.Value);
+            Assert.Equal("drawing-####", destination.FileNameWithoutExtension.Value);
+        }
+
+        [Fact]
+        public void StartButtonQueuesAScanThatImportsThePage()
+        {
+            PutPageOnScanner();
+            var handler = new Handler(engine);
+            var actionPanel = new ActionPanel { Dock = DockStyle.Bottom, Height = 90 };
+            window.Controls.Add(actionPanel);
+            window.Show();
+            actionPanel.ActionPanelHandler = handler;
+            actionPanel.ViewModel.ShowButtons(ActionModes.Scan2File);
+            actionPanel.ViewModel.StartMode.IsEnabled = true;
+
+            var imported = new ManualResetEventSlim();
+            engine.StateMachine.NotifyExitImportingScan += () => imported.Set();
+            Find<StateButton>(actionPanel, "StartButton").PerformClick();
+
+            Assert.Equal(1, handler.Scans);
+            Assert.True(Pump(() => imported.IsSet), "the scan did not end");
+            Assert.True(engine.ScanOperations.HaveImportedScan);
+
+            // Importing files starts the file load instead of a scan.
+            handler.ActionMode.Value = ActionModes.ImportFiles;
+            actionPanel.ViewModel.Start();
+            Assert.Equal(1, handler.Scans);
+            Assert.Equal(1, handler.Loads);
+        }
+
+        [Fact]
+        public void BatchAndPreviewButtonsToggleTheHandlersModes()
+        {
+            var handler = new Handler(engine);
+            var actionPanel = new ActionPanel { Dock = DockStyle.Bottom, Height = 90 };
+            window.Controls.Add(actionPanel);
+            window.Show();
+            actionPanel.ActionPanelHandler = handler;
+            // Book and batch share a row; a scanner without book scanning shows batch.
+            handler.BookMode.IsVisible = false;
+            handler.ActionMode.Touch();
+            ActionStateView view = actionPanel.ActionStateView;
+
+            Find<StateButton>(view, "batchButton").PerformClick();
+            Assert.True(handler.BatchMode.Value);
+            Assert.True(Find<StateButton>(view, "batchButton").IsActiveState);
+
+            string scanText, text, tooltip;
+            actionPanel.ViewModel.UpdateStartText(out scanText, out tooltip);
+            Find<StateButton>(view, "previewButton").PerformClick();
+            Assert.True(handler.PreviewMode.Value);
+            actionPanel.ViewModel.UpdateStartText(out text, out tooltip);
+            Assert.NotEqual(scanText, text);
+
+            // In set mode the start button scans again instead of previewing.
+            handler.SetMode.Value = true;
+            actionPanel.ViewModel.UpdateStartText(out text, out tooltip);
+            Assert.Equal(scanText, text);
+
+            Find<StateButton>(view, "batchButton").PerformClick();
+            Assert.False(handler.BatchMode.Value);
+            Assert.False(Find<StateButton>(view, "batchButton").IsActiveState);
+        }
+
+        [Fact]
+        public void ClcColourSheetStepPrintsThroughTheEngine()
+        {
+            var wizard = new GalretiaWizardCLC(false) { Landscape = true };
+            using (var step = new FormWizardProcessing(wizard, FormWizardProcessing.TaskType.PrintColorSheet))
+            {
+                Assert.Equal(DialogResult.OK, step.ShowDialog());
+            }
+            Assert.NotEmpty(Directory.GetFiles(printed));
+
+            PutPageOnScanner();
+            using (var step = new FormWizardProcessing(wizard, FormWizardProcessing.TaskType.ScanColorSheet))
+            {
+                Assert.Equal(DialogResult.OK, step.ShowDialog());
+            }
+        }
+
+        [Fact]
+        public void AccountingSectionAddsAndSelectsAUser()
+        {
+            MainControl panel = ShowSetupPanel();
+            var accounting = Find<AccountingControl>(panel).ViewModel;
+
+            Assert.True(accounting.CreateAccount("Alice"));
+
+            Assert.Contains("Alice", engine.GeneralOperations.Accounting.AllAccounts);
+            Assert.Equal("Alice", engine.GeneralOperations.AccountingSettings.LastAccountName.Value);
+            Assert.Contains("Alice", accounting.AccountName.Entries);
+            Assert.Equal("Alice", accounting.AccountName.Selected);
+
+            // A second account of the same name is refused and the selection stays.
+            Assert.False(accounting.CreateAccount("Alice"));
+            Assert.Single(engine.GeneralOperations.Accounting.AllAccounts, a => a == "Alice");
+
+            Assert.True(accounting.DeleteAccount());
+            Assert.DoesNotContain("Alice", engine.GeneralOperations.Accounting.AllAccounts);
+            Assert.Equal(string.Empty, engine.GeneralOperations.AccountingSettings.LastAccountName.Value);
+        }
+    }
+}
