@@ -7,6 +7,8 @@ if ! command -v mono >/dev/null 2>&1; then
 fi
 set -e
 dotnet build Nextimage.sln -nologo -v:q
+# The web remote, where the program starts it from (<exe dir>/RemoteServer/).
+dotnet publish 022_ScannerWebRemoteControl/ScannerWebRemoteControl.csproj -nologo -v:q -o 021_Nextimage/bin/Debug/RemoteServer
 # Native stand-ins (Mono finds name.dll as libname.so beside the exe).
 for dir in 021_Nextimage/bin/Debug tests/Nextimage.Tests/bin/Debug 020_InstallNet/bin/Debug; do
   mkdir -p "$dir"
@@ -18,16 +20,19 @@ set +e
 mkdir -p out
 export MONO_IOMAP=all
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -xml out/net48.xml
+# The setup panel's tests drive the shared engine singleton through its windows: they run in a process of their own.
+xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -noclass Nextimage.Tests.SetupPanelTests -xml out/net48.xml
+xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -class Nextimage.Tests.SetupPanelTests -xml out/net48-panel.xml
 dotnet test tests/ScannerWebRemoteControl.Tests -nologo --logger "trx;LogFileName=$PWD/out/web.trx"
 python3 - <<'PY'
 import os, re, sys, xml.etree.ElementTree as ET
 p = f = 0
-if os.path.exists("out/net48.xml"):
-    for a in ET.parse("out/net48.xml").getroot().iter("assembly"):
+for x in ("out/net48.xml", "out/net48-panel.xml"):
+    if not os.path.exists(x):
+        f += 1
+        continue
+    for a in ET.parse(x).getroot().iter("assembly"):
         p += int(a.get("passed", 0)); f += int(a.get("failed", 0)) + int(a.get("errors", 0))
-else:
-    f += 1
 if os.path.exists("out/web.trx"):
     c = ET.parse("out/web.trx").getroot().find(".//{*}Counters")
     p += int(c.get("passed", 0)); f += int(c.get("failed", 0)) + int(c.get("error", 0))

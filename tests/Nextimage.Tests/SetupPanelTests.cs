@@ -10,6 +10,7 @@ using Galretia.SetupPanel;
 using Galretia.SetupPanel.ActionPanel;
 using Galretia.SetupPanel.WizardCLC;
 using IxnoRel.Primitives;
+using IxnoRel.Settings.Group;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ColorManagement;
 using IxnoRel.TaskEngine;
@@ -42,6 +43,7 @@ namespace Nextimage.Tests
             Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", printed);
             LogicPaths.Executable = folder;
             LogicPaths.UserPath = folder;
+            LogicPaths.Accounts = Path.Combine(folder, "Accounts");
 
             BusinessEngine.CloseInstance();
             engine = BusinessEngine.Instance;
@@ -52,7 +54,7 @@ namespace Nextimage.Tests
         public void Dispose()
         {
             // The print sections poll the printer on a timer; they stop with their controls.
-            foreach (var printer in FindAll<OutputPrinterControl>(window))
+            foreach (var printer in FindAll<OutputPrinterControl>(window).ToList())
                 printer.Dispose();
             window.Hide();
             BusinessEngine.IsInstanceReady = false;
@@ -195,6 +197,33 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void QuickSettingsPanelWritesResolutionAndFileTypeToTheScanSettings()
+        {
+            var free = new FreePanel { Dock = DockStyle.Top };
+            window.Controls.Add(free);
+            window.Show();
+            free.MonitorSettingChanges = true;
+            free.Initialize();
+            var scanner = engine.ScanOperations.ScannerSettings;
+            var destination = engine.ScanOperations.DestinationSettings;
+            int target = free.ViewModel.Resolutions.Select(int.Parse).First(r => r != scanner.Resolution.Value);
+
+            free.ViewModel.Resolution.Value = target;
+            free.ViewModel.SetScanMode(scanner.ScanMode.ValidEnumStrings[scanner.ScanMode.ValidEnums.IndexOf(ScanModeType.COLOR24BIT)]);
+            free.ViewModel.FileType.Value = "PNG";
+
+            Assert.Equal(target, scanner.Resolution.Value);
+            Assert.Equal(ScanModeType.COLOR24BIT, scanner.ScanMode.Value);
+            Assert.Equal(FormatType.Png, destination.FileFormat.Value);
+
+            // PDF/A is a PDF with the archive flag; the panel shows it back as PDF/A.
+            free.ViewModel.FileType.Value = "PDF/A";
+            free.ViewModel.IsPdfArchive.Value = true;
+            Assert.Equal(FormatType.Pdf, destination.FileFormat.Value);
+            Assert.True(destination.PdfArchive.Value);
+        }
+
+        [Fact]
         public void OutputFileSectionSetsFolderFormatAndFileNamePattern()
         {
             MainControl panel = ShowSetupPanel();
@@ -221,6 +250,11 @@ namespace Nextimage.Tests
         public void StartButtonQueuesAScanThatImportsThePage()
         {
             PutPageOnScanner();
+            // The scan task of the main window scans to a file.
+            var destination = engine.ScanOperations.DestinationSettings;
+            destination.Destination = DestinationType.File;
+            destination.FilePath.Value = Path.Combine(folder, "out");
+            destination.FileNameWithoutExtension.Value = "scan";
             var handler = new Handler(engine);
             var actionPanel = new ActionPanel { Dock = DockStyle.Bottom, Height = 90 };
             window.Controls.Add(actionPanel);
@@ -278,21 +312,56 @@ namespace Nextimage.Tests
             Assert.False(Find<StateButton>(view, "batchButton").IsActiveState);
         }
 
-        [Fact]
-        public void ClcColourSheetStepPrintsThroughTheEngine()
+        /// <summary>Runs a wizard step; an error box it shows is closed and reported.</summary>
+        private static DialogResult RunStep(FormWizardProcessing step, out bool errorShown)
         {
-            var wizard = new GalretiaWizardCLC(false) { Landscape = true };
-            using (var step = new FormWizardProcessing(wizard, FormWizardProcessing.TaskType.PrintColorSheet))
+            bool shown = false;
+            using (var watch = new System.Windows.Forms.Timer { Interval = 100 })
             {
-                Assert.Equal(DialogResult.OK, step.ShowDialog());
+                watch.Tick += (s, e) =>
+                {
+                    var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
+                    if (box != null && box.Visible)
+                    {
+                        shown = true;
+                        box.Close();
+                    }
+                };
+                watch.Start();
+                DialogResult result = step.ShowDialog();
+                errorShown = shown;
+                return result;
             }
+        }
+
+        [Fact]
+        public void ClcInkLevelStepPrintsTheSheetThroughTheEngine()
+        {
+            // The ink level sheet that is installed beside the program.
+            using (var sheet = new Bitmap(300, 200, PixelFormat.Format24bppRgb))
+            {
+                sheet.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(sheet))
+                    g.Clear(Color.Cyan);
+                sheet.Save(Path.Combine(folder, "InkLevel.tif"), ImageFormat.Tiff);
+            }
+            Directory.CreateDirectory(printed);
+            var wizard = new GalretiaWizardCLC(false) { InkLevel = 80 };
+            bool error;
+            using (var step = new FormWizardProcessing(wizard, FormWizardProcessing.TaskType.PrintInkLevel))
+            {
+                Assert.Equal(DialogResult.OK, RunStep(step, out error));
+            }
+            Assert.False(error);
             Assert.NotEmpty(Directory.GetFiles(printed));
 
-            PutPageOnScanner();
-            using (var step = new FormWizardProcessing(wizard, FormWizardProcessing.TaskType.ScanColorSheet))
+            // A sheet that is not there is reported and the step fails.
+            File.Delete(Path.Combine(folder, "InkLevel.tif"));
+            using (var step = new FormWizardProcessing(wizard, FormWizardProcessing.TaskType.PrintInkLevel))
             {
-                Assert.Equal(DialogResult.OK, step.ShowDialog());
+                Assert.Equal(DialogResult.Abort, RunStep(step, out error));
             }
+            Assert.True(error);
         }
 
         [Fact]
@@ -307,6 +376,10 @@ namespace Nextimage.Tests
             Assert.Equal("Alice", engine.GeneralOperations.AccountingSettings.LastAccountName.Value);
             Assert.Contains("Alice", accounting.AccountName.Entries);
             Assert.Equal("Alice", accounting.AccountName.Selected);
+            // The account is kept for the next start.
+            var stored = new GalretiaAccounts(engine.GeneralOperations.AccountingSettings);
+            stored.Load();
+            Assert.Contains("Alice", stored.AllAccounts);
 
             // A second account of the same name is refused and the selection stays.
             Assert.False(accounting.CreateAccount("Alice"));

@@ -7,7 +7,7 @@ using IxnoRel.StateMachine;
 using Nextimage.Dialogs;
 using Nextimage.Properties;
 using VelnoTia;
-using Galretia.EmbeddedSetup;
+using TELSALIA.Logic.OS;
 using Microsoft.Win32;
 
 namespace Nextimage
@@ -22,7 +22,7 @@ namespace Nextimage
         private System.Windows.Forms.Label labelSystemImage;
         private System.Windows.Forms.Label labelRecoveryImage;
         private System.Windows.Forms.Label labelScannerModel;
-        private IxroRo.CtxGroupBox groupBox1;
+        private IxroRo.GalretiaGroupBox groupBox1;
         private System.Windows.Forms.Button button1;
         private IxroRo.LabelSimple labelSimple1;
         private System.Windows.Forms.Button buttonSecret;
@@ -39,7 +39,7 @@ namespace Nextimage
 
         private void AboutBoxEmbedded_Shown(object sender, EventArgs e)
         {
-            Text = string.Format("{0} {1}", Resources.About, VelnoTiaModule.NextImage.Product);
+            Text = string.Format("{0} {1}", Resources.About, VelnoTiaModule.Nextimage.Product);
 
             RegistryKey currUser = Registry.CurrentUser;
             // Missing key or values leave the labels at their designer text; the build numbers are
@@ -57,19 +57,19 @@ namespace Nextimage
                 }
             }
 
-            SystemImage.Text += " (b" + VelnoTiaModule.NextImage.InstallBuild + ", b" + VelnoTiaModule.WideSystem.InstallBuild + ")";
+            SystemImage.Text += " (b" + VelnoTiaModule.Nextimage.InstallBuild + ", b" + VelnoTiaModule.WideSystem.InstallBuild + ")";
 
             ScannerModel.Text = BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.ScannerName + " (b" + BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.FirmwareRevision + ")";
-            if (BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.SoftwareOption != IxnoRel.TaskEngine.SoftwareOptionType.NONE)
+            if (BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.SoftwareOption != IxnoRel.TaskEngine.SoftwareOptionType.Default)
             {
                 ScannerModel.Text += "(" + BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.SoftwareOptionText + ")";
             }
 
             // The extra button appears only in the embedded edition and only when a service key is
             // present.
-            if (EmbeddedOptions.IsEmbeddedEdition)
+            if (SystemOptions.IsEmbeddedEdition)
             {
-                if (Galretia.EmbeddedSetup.ServiceKey.IsKeyPresent())
+                if (SystemOptions.HasServiceKey())
                 {
                     buttonSecret.Visible = true;
                     buttonSecret.Enabled = true;
@@ -103,7 +103,7 @@ namespace Nextimage
             this.labelSystemImage = new System.Windows.Forms.Label();
             this.labelRecoveryImage = new System.Windows.Forms.Label();
             this.labelScannerModel = new System.Windows.Forms.Label();
-            this.groupBox1 = new IxroRo.CtxGroupBox();
+            this.groupBox1 = new IxroRo.GalretiaGroupBox();
             this.tableLayoutPanelSimple1 = new IxroRo.TableLayoutPanelSimple();
             this.SystemImage = new System.Windows.Forms.Label();
             this.RecoveryImage = new System.Windows.Forms.Label();

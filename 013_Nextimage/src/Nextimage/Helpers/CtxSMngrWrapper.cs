@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using System.Security;
 using System.Runtime.InteropServices;
 using CtxLog;
-using CtxWinErrorsWrapper;
+using Galretia.WinErrorsWrapper;
 
-namespace NEXTImage.Helpers
+namespace Nextimage.Helpers
 {
     /// <summary>
     /// Class CtxSMngrWrapper

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace NEXTImage.Helpers
+namespace Nextimage.Helpers
 {
     /// <summary>
     /// Stack of active tools. The top is the active tool, and each tool appears at most once.

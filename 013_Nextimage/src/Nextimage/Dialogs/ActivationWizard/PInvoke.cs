@@ -1,5 +1,3 @@
-using Galretia.Cloud;
-using Galretia.EmbeddedSetup;
 using TELSALIA.GUI.Viewer;
 using Nextimage.Properties;
 using System.Runtime.InteropServices;

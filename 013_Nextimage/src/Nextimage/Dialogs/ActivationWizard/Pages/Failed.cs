@@ -34,9 +34,9 @@ namespace Nextimage.Dialogs.ActivationWizard.Pages
         public void SaveErrorFile(string ErrorFile)
         {
 
-            using (FolderBrowser dlg = new FolderBrowser(true,true,!Galretia.EmbeddedSetup.EmbeddedOptions.IsEmbeddedEdition))
+            using (FolderBrowser dlg = new FolderBrowser(true,true,!TELSALIA.Logic.OS.SystemOptions.IsEmbeddedEdition))
             {
-                dlg.SelectionMode = SelectionModeType.FOLDER;
+                dlg.SelectionMode = SelectionModeType.FolderDialogOnly;
                 dlg.InitialDirectory = "";
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {

@@ -1,4 +1,3 @@
-using CodeProject.Text;
 using IxroRo;
 using System;
 using System.ComponentModel;

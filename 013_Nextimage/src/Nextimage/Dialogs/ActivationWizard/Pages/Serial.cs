@@ -1,4 +1,4 @@
-namespace NEXTImage.Dialogs.ActivationWizard.Pages
+namespace Nextimage.Dialogs.ActivationWizard.Pages
 {
     using System;
     using System.ComponentModel;
