@@ -19,7 +19,11 @@ done
 set +e
 mkdir -p out
 export MONO_IOMAP=all
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+# The machine registry of the test runs (HKEY_LOCAL_MACHINE under Mono) stays under out/.
+export MONO_REGISTRY_PATH="$PWD/out/registry"
+# The runner beside the tests: Application.ExecutablePath (Dependency.ini's folder) is then the test folder.
+cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* tests/Nextimage.Tests/bin/Debug/
+runner=tests/Nextimage.Tests/bin/Debug/xunit.console.exe
 # The setup panel's tests drive the shared engine singleton through its windows: they run in a process of their own.
 xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -noclass Nextimage.Tests.SetupPanelTests -xml out/net48.xml
 xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -class Nextimage.Tests.SetupPanelTests -xml out/net48-panel.xml

@@ -10,6 +10,7 @@ using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Preset;
 using IxnoRel.StateMachine;
 using IxnoRel.TaskEngine;
+using Microsoft.Win32;
 using Nextimage.Dialogs;
 using Nextimage.Helpers;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
@@ -282,6 +283,50 @@ namespace Nextimage.Tests
             }
 
             Assert.Contains("Drawings A0", presets.PresetsAll);
+        }
+
+        [Fact]
+        public void DependencyCheck_WarnsWhenSystemSoftwareOrFirmwareIsTooOld()
+        {
+            var scanner = StartEngine().ScanOperations.ScannerPropertyInterface;
+            // WIDEsystem 3.1 build 45 is installed; the program reads its key once, on first use.
+            using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Galretia\WideSystem"))
+            {
+                key.SetValue("Version", "3.1");
+                key.SetValue("InstallBuild", "45");
+            }
+            var ini = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Dependency.ini");
+            Func<string, string, string> check = (firmware, widesystem) =>
+            {
+                File.WriteAllText(ini, "[" + scanner.Family.Text + "]\r\nWantedFirmware=" + firmware + "\r\n[Software]\r\nWantedWidesystem=" + widesystem + "\r\n");
+                string warning = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
+                    if (box == null) return;
+                    timer.Stop();
+                    warning = box.Description;
+                    box.GetLogicalChildCollection<Button>().First().PerformClick();
+                };
+                timer.Start();
+                DependencyCheck.Run(null);
+                timer.Dispose();
+                return warning;
+            };
+            try
+            {
+                // The scanner's own firmware and the installed build are enough.
+                Assert.Null(check(scanner.FirmwareRelease, "3.1-45"));
+                Assert.Equal(Properties.Resources.DependencyChecks_WantsNeedFirmwareText, check("99.0", "3.1-45"));
+                // Too old system software is told first, and the firmware is then not looked at.
+                Assert.Equal(Properties.Resources.DependencyChecks_WantsNeedWidesystemText, check("99.0", "3.1-46"));
+            }
+            finally
+            {
+                File.Delete(ini);
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
+            }
         }
 
         [Fact]
