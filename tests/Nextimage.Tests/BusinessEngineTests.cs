@@ -28,18 +28,9 @@ namespace Nextimage.Tests
         private readonly List<StateMachine.StateType> states = new List<StateMachine.StateType>();
         private readonly unitType units = GalretiaUnits.CurrentUnits;
 
-        public BusinessEngineTests()
+        // The paths as the main form's SetPaths lays them out, under the given test folder.
+        internal static void SetPathsUnder(string folder)
         {
-            folder = Path.Combine(Path.GetTempPath(), "BusinessEngineTests", Guid.NewGuid().ToString("N"));
-            pages = Path.Combine(folder, "pages");
-            printed = Path.Combine(folder, "printed");
-            output = Path.Combine(folder, "output");
-            Directory.CreateDirectory(pages);
-            Directory.CreateDirectory(output);
-            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", pages);
-            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", printed);
-
-            // The paths as the main form's SetPaths lays them out, under the test folder.
             LogicPaths.Executable = folder;
             LogicPaths.ProgramData = Path.Combine(folder, "ProgramData");
             LogicPaths.PredefinedPath = Path.Combine(folder, "Predefined");
@@ -52,6 +43,20 @@ namespace Nextimage.Tests
             LogicPaths.PrinterProfiles.PathsSet(Path.Combine(LogicPaths.UserPath, "Printer Profiles"), Path.Combine(LogicPaths.AdminPath, "Printer Profiles"), Path.Combine(LogicPaths.PredefinedPath, "Printer Profiles"));
             LogicPaths.PaperSeries.PathsSet(Path.Combine(LogicPaths.UserPath, "Paper Series"), Path.Combine(LogicPaths.AdminPath, "Paper Series"), Path.Combine(LogicPaths.PredefinedPath, "Paper Series"));
             LogicPaths.PresetsRootPath.PathsSet(Path.Combine(LogicPaths.UserPath, "Presets"), Path.Combine(LogicPaths.AdminPath, "Presets"), Path.Combine(LogicPaths.PredefinedPath, "Presets"));
+        }
+
+        public BusinessEngineTests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "BusinessEngineTests", Guid.NewGuid().ToString("N"));
+            pages = Path.Combine(folder, "pages");
+            printed = Path.Combine(folder, "printed");
+            output = Path.Combine(folder, "output");
+            Directory.CreateDirectory(pages);
+            Directory.CreateDirectory(output);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", pages);
+            Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", printed);
+
+            SetPathsUnder(folder);
 
             // Engine start as StartInitializeEngine and InitializedMethod do it.
             var error = BusinessEngine.Instance.Initialize(new BusinessEngineSettings { DriverSetup = new DriverSetup() }).Result;

@@ -48,15 +48,7 @@ namespace Nextimage.Tests
         // The engine as the main form starts it, with its paths under the test folder.
         private BusinessEngine StartEngine()
         {
-            LogicPaths.Executable = folder;
-            LogicPaths.ProgramData = Path.Combine(folder, "ProgramData");
-            LogicPaths.PredefinedPath = Path.Combine(folder, "Predefined");
-            LogicPaths.AdminPath = Path.Combine(folder, "Admin");
-            LogicPaths.UserPath = Path.Combine(folder, "User");
-            LogicPaths.Temp = Path.Combine(LogicPaths.UserPath, "Temp");
-            LogicPaths.ProgramSettings = Path.Combine(LogicPaths.UserPath, "Program Settings");
-            LogicPaths.Remote = Path.Combine(LogicPaths.UserPath, "Remote");
-            LogicPaths.PresetsRootPath.PathsSet(Path.Combine(LogicPaths.UserPath, "Presets"), Path.Combine(LogicPaths.AdminPath, "Presets"), Path.Combine(LogicPaths.PredefinedPath, "Presets"));
+            BusinessEngineTests.SetPathsUnder(folder);
             Directory.CreateDirectory(LogicPaths.ProgramSettings);
 
             engineStarted = true;
@@ -66,6 +58,28 @@ namespace Nextimage.Tests
             ProductInformation.Update(BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface);
             BusinessEngine.Instance.Settings.LoadProgramSettings(false, LogicPaths.ProgramSettingsFile);
             return BusinessEngine.Instance;
+        }
+
+        // Runs show while a timer answers the first message box it opens with the box's first
+        // button; whileShown runs as the box stands. Returns the box's text, or null when none opened.
+        private static string AnswerMessageBox(Action show, Action whileShown = null)
+        {
+            string text = null;
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
+                    if (box == null) return;
+                    timer.Stop();
+                    text = box.Description;
+                    whileShown?.Invoke();
+                    box.GetLogicalChildCollection<Button>().First().PerformClick();
+                };
+                timer.Start();
+                show();
+            }
+            return text;
         }
 
         [Fact]
@@ -299,20 +313,7 @@ namespace Nextimage.Tests
             Func<string, string, string> check = (firmware, widesystem) =>
             {
                 File.WriteAllText(ini, "[" + scanner.Family.Text + "]\r\nWantedFirmware=" + firmware + "\r\n[Software]\r\nWantedWidesystem=" + widesystem + "\r\n");
-                string warning = null;
-                var timer = new Timer { Interval = 50 };
-                timer.Tick += (s, e) =>
-                {
-                    var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
-                    if (box == null) return;
-                    timer.Stop();
-                    warning = box.Description;
-                    box.GetLogicalChildCollection<Button>().First().PerformClick();
-                };
-                timer.Start();
-                DependencyCheck.Run(null);
-                timer.Dispose();
-                return warning;
+                return AnswerMessageBox(() => DependencyCheck.Run(null));
             };
             try
             {
@@ -333,20 +334,8 @@ namespace Nextimage.Tests
         public void NetworkSetup_IsOnlyForTheEmbeddedEdition()
         {
             Assert.False(TELSALIA.Logic.OS.SystemOptions.IsEmbeddedEdition);
-            string refusal = null;
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                var box = IxroRo.MessageBox.MessageBox.ShownMessageBox;
-                if (box == null) return;
-                timer.Stop();
-                refusal = box.Description;
-                Assert.Empty(Application.OpenForms.OfType<NetworkSetupDialog>());
-                box.GetLogicalChildCollection<Button>().First().PerformClick();
-            };
-            timer.Start();
-            NetworkSetupDialog.Run(null);
-            timer.Dispose();
+            string refusal = AnswerMessageBox(() => NetworkSetupDialog.Run(null),
+                () => Assert.Empty(Application.OpenForms.OfType<NetworkSetupDialog>()));
 
             Assert.Equal(Properties.Resources.EmbeddedOnlyFeatureText, refusal);
         }
