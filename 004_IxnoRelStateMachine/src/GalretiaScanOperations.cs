@@ -136,7 +136,7 @@ namespace IxnoRel.StateMachine
                 switch (DestinationSettings.Destination)
                 {
                     case DestinationType.Printer:
-                        return false;
+                        return true;
 
                     case DestinationType.File:
                         return DestinationSettings.FileFormat.Value.SupportsMultipage();

@@ -68,7 +68,7 @@ namespace Galretia.SetupPanel
 
     DestinationSettings Destination => FileMode ? fileOperations?.DestinationSettings : scanOperations?.DestinationSettings;
 
-    IxnoRel.Settings.SizePolicy.InputOutputSizePolicy SizePolicy => FileMode ? null : scanOperations?.SizePolicyEdit ?? scanOperations?.SizePolicyScan;
+    IxnoRel.Settings.SizePolicy.InputOutputSizePolicy SizePolicy => FileMode ? fileOperations?.SizePolicy : scanOperations?.SizePolicyEdit ?? scanOperations?.SizePolicyScan;
 
     public void EngineInitialized(GalretiaScanOperations scanOps, GalretiaFileOperations fileOps)
     {

@@ -276,13 +276,12 @@ namespace Nextimage
 
             GalretiaScanOperations scanOperation = this.ScanOperations;
 
-            // In copy mode with multipage-or-set enabled, closing exports the set as a multipage
-            // file instead of closing the document, and the export result becomes the return
-            // value.
+            // In copy mode with multipage-or-set enabled, closing prints every page of the set
+            // instead of closing the document, and the export result becomes the return value.
             if (MainProvider.StateMachineProperties.Mode == TaskTab.Visible.Copy && GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value)
             {
                 BusinessEngine.Instance.SetHandler.ShouldExportSet = true;
-                return Export(DestinationType.File);
+                return Export(DestinationType.Printer);
             }
 
             bool isDocumentOpen = BusinessEngine.Instance.TaskEngine.IsDocumentOpen;

@@ -366,7 +366,7 @@ namespace Nextimage
                     {
                         return DestinationType.File;
                     }
-                    return DestinationType.File;
+                    return DestinationType.Email;
             }
             Log.WriteLine(Log.Level.Error, $"Invalid mode ({MainProvider.StateMachineProperties.Mode})");
             return DestinationType.None;
@@ -395,7 +395,7 @@ namespace Nextimage
                     {
                         return DestinationType.File;
                     }
-                    return DestinationType.File;
+                    return DestinationType.Email;
             }
             Log.WriteLine(Log.Level.Error, $"Invalid mode ({MainProvider.StateMachineProperties.Mode})");
             return DestinationType.None;

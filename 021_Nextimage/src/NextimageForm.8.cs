@@ -682,8 +682,22 @@ namespace Nextimage
 
             if (!MainProvider.StateMachineProperties.IsFileMode)
             {
+                // Entering the empty file state on the way clears the current file, so it is set
+                // again there, before the Import queued below reads it.
+                Logic.StateMachine.StateMachine.StateChangeHandler setFileAgain = null;
+                setFileAgain = () =>
+                {
+                    Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyEntryEmptyFile -= setFileAgain;
+                    fileOperations.FileReaderInterface.CurrentFile = fileName;
+                };
+                Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyEntryEmptyFile += setFileAgain;
+
                 // Switches to file mode so the loaded image goes through the file workflow.
                 this.FileModeButton_Click(null, null);
+                if (!MainProvider.StateMachineProperties.IsFileMode)
+                {
+                    Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyEntryEmptyFile -= setFileAgain;
+                }
             }
 
             if (fileOperations.FileReaderInterface.IsMultipageFile)

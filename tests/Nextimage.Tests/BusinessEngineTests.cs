@@ -498,5 +498,94 @@ namespace Nextimage.Tests
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public void CopySet_Finish_PrintsEveryPageOfTheSet()
+        {
+            PutPage("a.png", 6, 5, Color.Green);
+            SetupScanToFile(FormatType.Tiff, "unused");
+            // Copy mode (GetScanDestination: Printer) with set mode on: each scan is a page of the set.
+            Engine.ScanOperations.DestinationSettings.Destination = DestinationType.Printer;
+            Engine.GeneralOperations.PrinterSettings.Printer.Value = "Nextimage Image Printer";
+            Engine.GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value = true;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+            Assert.Equal(2, Engine.SetHandler.Count);
+            Assert.False(Directory.Exists(printed));
+
+            // Finish, as HandleCloseMultipageButtonClick and Export(Printer) do it.
+            Engine.SetHandler.ShouldExportSet = true;
+            Engine.ScanOperations.DestinationSettings.Destination = DestinationType.Printer;
+            Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingScan, StateMachine.StateType.EmptyScan, StateMachine.StateType.EditScan);
+
+            Assert.Equal(StateMachine.StateType.EmptyScan, Engine.StateMachine.CurrentState);
+            Assert.Equal(2, Directory.GetFiles(printed, "*.png").Length);
+            Assert.False(Engine.SetHandler.IsOpen);
+        }
+
+        [Fact]
+        public void OpenFile_FromScanMode_LoadsTheFile()
+        {
+            string input = PutPage("drawing.png", 3, 2, Color.Red);
+            var fo = Engine.FileOperations;
+
+            // LoadFile in scan mode: the file is opened, set again as the empty file state is
+            // entered, the mode switch queues ToFile, then Import.
+            fo.FileReaderInterface.CurrentFile = input;
+            StateMachine.StateChangeHandler setFileAgain = null;
+            setFileAgain = () =>
+            {
+                Engine.StateMachine.NotifyEntryEmptyFile -= setFileAgain;
+                fo.FileReaderInterface.CurrentFile = input;
+            };
+            Engine.StateMachine.NotifyEntryEmptyFile += setFileAgain;
+            Engine.StateMachine.QueueEvent(StateMachine.EventIdType.ToFile);
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingFile, StateMachine.StateType.EditFile, StateMachine.StateType.EmptyFile);
+
+            Assert.Equal("EmptyFile ImportingFile EditFile", Trail);
+            Assert.True(fo.HaveLoadedFile);
+            Assert.Equal(input, fo.FileReaderInterface.CurrentFile);
+        }
+
+        [Fact]
+        public void FileModeSizeBox_ChangesTheFileOutputSize()
+        {
+            string input = PutPage("drawing.png", 3, 2, Color.Red);
+            var fo = Engine.FileOperations;
+            Run(StateMachine.EventIdType.ToFile, StateMachine.StateType.EmptyFile, StateMachine.StateType.EmptyFile);
+            fo.FileReaderInterface.CurrentFile = input;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingFile, StateMachine.StateType.EditFile, StateMachine.StateType.EmptyFile);
+            // The file panel's image adjust section, as MainControl and ImageAdjustControl join it.
+            var adjust = new Galretia.SetupPanel.ImageAdjustViewModel { FileMode = true };
+            adjust.EngineInitialized(Engine.ScanOperations, fo);
+
+            adjust.SetScale(50);
+
+            Assert.Equal(50, fo.DestinationSettings.OutputScale.Value);
+        }
+
+        [Fact]
+        public void ScanToEmail_NoRecipient_SendFails()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Jpeg, "mailed");
+            int failed = 0;
+            Engine.Events.NotifySendEmailFailed += (_, __) => failed++;
+            using (var server = new SmtpSink())
+            {
+                var prefs = Engine.GeneralOperations.PreferenceSettings;
+                prefs.SmtpServer.Value = "127.0.0.1";
+                prefs.Port.Value = server.Port.ToString();
+                prefs.FromAddress.Value = "scanner@example.org";
+                prefs.UserName.Value = "";
+                Engine.ScanOperations.DestinationSettings.Destination = DestinationType.Email;
+                Engine.ScanOperations.DestinationSettings.ToAddress.Value = "";
+
+                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+                Assert.Equal(1, failed);
+                Assert.Null(server.Message);
+            }
+        }
     }
 }

@@ -76,6 +76,11 @@ namespace IxnoRel.StateMachine.Mail
 							}
 						}
 
+						// The framework's client refuses a mail without recipient; Mono's would send it.
+						if (mailMessage.To.Count == 0)
+						{
+							throw new InvalidOperationException("A recipient must be specified.");
+						}
 						client.Send(mailMessage);
 					}				
 				}				

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Mail;
-using System.Text;
 using Galretia.Encryption;
 using GalretiaLog;
 
@@ -37,34 +34,14 @@ namespace TELSALIA.Logic.IO.Email
         {
             try
             {
-                using (var client = new SmtpClient(setup.Host, setup.Port))
-                using (var message = new MailMessage())
-                {
-                    client.UseDefaultCredentials = false;
-                    // An empty user name means anonymous sending.
-                    if (!String.IsNullOrEmpty(setup.User))
-                        client.Credentials = new NetworkCredential(setup.User, TextEncryption.DecryptText(setup.Password));
-                    client.EnableSsl = setup.SSL;
-
-                    message.From = String.IsNullOrEmpty(setup.FromName) ? new MailAddress(setup.FromAddress) : new MailAddress(setup.FromAddress, setup.FromName);
-                    foreach (var to in setup.To)
-                        foreach (var address in to.Split(" ;".ToCharArray(), StringSplitOptions.RemoveEmptyEntries))
-                            message.To.Add(address);
-                    message.Subject = setup.Subject;
-                    message.SubjectEncoding = Encoding.UTF8;
-                    message.Body = setup.Body;
-                    message.BodyEncoding = Encoding.UTF8;
-                    if (setup.Attachments != null)
-                        foreach (var file in setup.Attachments)
-                            message.Attachments.Add(new Attachment(file));
-
-                    client.Send(message);
-                }
+                // The program's own SMTP sender does the sending; it takes the password decrypted.
+                IxnoRel.StateMachine.Mail.Smtp.Send(setup.Host, setup.Port, setup.FromAddress, setup.User, TextEncryption.DecryptText(setup.Password), setup.SSL,
+                    String.Join(";", setup.To), setup.Subject, setup.Body, setup.Attachments);
                 return true;
             }
             catch (Exception ex)
             {
-                Log.WriteLine(Log.Level.Error, "Sending email using smtp failed: " + ex.Message);
+                Log.WriteLine(Log.Level.Error, ex.Message + ": " + ex.InnerException?.Message);
                 return false;
             }
         }
