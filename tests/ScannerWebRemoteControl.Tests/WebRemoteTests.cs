@@ -255,5 +255,86 @@ namespace ScannerWebRemoteControl.Tests
             Assert.Equal(CommandType.CancelMenu, sent[1].Command);
             Assert.Equal("/CopyApp", response.Headers.Location.OriginalString);
         }
+        [Fact]
+        public async Task EverySettingLinkOfTheCopyAppOpensItsPage()
+        {
+            var client = app.Client();
+            app.Answer(CommandType.QueryMaximumCopies, "9");
+            var pages = new List<string>();
+            foreach (var list in new[] { "/CopyApp", "/Destination", "/Original" })
+            {
+                var html = await client.GetStringAsync(list);
+                foreach (System.Text.RegularExpressions.Match link in System.Text.RegularExpressions.Regex.Matches(html, "href=\"([^\"]*handler=SettingClicked[^\"]*)\""))
+                {
+                    var response = await client.GetAsync(WebUtility.HtmlDecode(link.Groups[1].Value));
+                    var page = response.Headers.Location.OriginalString;
+                    Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(page)).StatusCode);
+                    pages.Add(page);
+                }
+            }
+
+            Assert.Equal(new[] { "/Original", "/Destination", "/Printer", "/Quality", "/Media", "/Copies", "/Printer", "/Quality", "/MediaSource", "/Media", "/Copies", "/CLC", "/Preset", "/InputSize", "/Resolution", "/SoftHandling", "/PositionAfterScan" }, pages);
+        }
+
+        [Fact]
+        public async Task ChosenPrinterIsStoredAndSentWithThePrintersCommand()
+        {
+            var client = app.Client();
+            app.Answer(CommandType.GetDefaultPrinter, "Plotter 36");
+            await client.GetStringAsync("/CopyApp");
+            var html = await client.GetStringAsync("/Printer");
+            app.Take();
+
+            var response = await client.GetAsync(Href(html, "handler=ChoiceClicked", "choice=Plotter"));
+
+            Assert.Equal("Plotter 36", app.StoredSettings().Printer);
+            var sent = app.Take();
+            Assert.Equal(new[] { CommandType.PrinterSelect, CommandType.CancelMenu }, sent.Take(2).Select(x => x.Command));
+            Assert.Equal("Plotter 36", sent[0].Data);
+            Assert.Equal("/CopyApp", response.Headers.Location.OriginalString);
+        }
+
+        [Fact]
+        public async Task ChoiceTheProgramHasNoCommandForIsOnlyStored()
+        {
+            var client = app.Client();
+            var html = await client.GetStringAsync("/PositionAfterScan");
+            app.Take();
+
+            await client.GetAsync(Href(html, "handler=ChoiceClicked", "choice=Eject%20front"));
+
+            Assert.Equal(LanneVan.OriginalMoveType.EJECTFRONT, app.StoredSettings().PositionAfterScan);
+            Assert.Equal(CommandType.CancelMenu, app.Take().First().Command);
+        }
+
+        [Fact]
+        public async Task ChoiceTheProgramRefusesStaysStoredAndThePageReloads()
+        {
+            var client = app.Client();
+            var html = await client.GetStringAsync("/CLC");
+            app.Take();
+            app.Answer(CommandType.SetInputOutputCLCMode, "no profile", PipeCommandStatusType.Error);
+
+            var response = await client.GetAsync(Href(html, "handler=ChoiceClicked", "choice=Use"));
+
+            Assert.True(app.StoredSettings().CLC);
+            var sent = app.Take().Single();
+            Assert.Equal(CommandType.SetInputOutputCLCMode, sent.Command);
+            Assert.Equal("True", sent.Data);
+            Assert.Equal("/CLC", response.Headers.Location.OriginalString);
+        }
+
+        [Fact]
+        public async Task RefreshStoresTheSettingsTheProgramAnswers()
+        {
+            app.Answer(CommandType.RefreshApplication, "{\"Copies\":4,\"Preset\":\"Line Drawing\"}");
+
+            await app.Client().GetAsync("/CopyApp?handler=ActionClicked&actionType=Refresh");
+
+            var sent = app.Take().Single();
+            Assert.Equal(CommandType.RefreshApplication, sent.Command);
+            Assert.Equal(4, app.StoredSettings().Copies);
+            Assert.Equal("Line Drawing", app.StoredSettings().Preset);
+        }
     }
 }

@@ -279,7 +279,9 @@ namespace ScannerWebRemoteControl.ExtensionMethods
             List<Tuple<string, string>> tuples = new List<Tuple<string, string>>
             {
                 new Tuple<string, string>(OriginalMoveType.EJECTBACK.ToString(), Resource.PositionAfterScanEjectBack),
-                new Tuple<string, string>(OriginalMoveType.EJECTFRONT.ToString(), Resource.PositionAfterScanEjectFront)
+                new Tuple<string, string>(OriginalMoveType.EJECTFRONT.ToString(), Resource.PositionAfterScanEjectFront),
+                // The stored default, shown as AsText shows it.
+                new Tuple<string, string>(OriginalMoveType.STRAIGHT.ToString(), Resource.PositionAfterScanEjectBack)
             };
 
             StringMapperUtility stringMapper = new StringMapperUtility(tuples);

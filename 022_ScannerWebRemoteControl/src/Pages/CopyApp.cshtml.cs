@@ -278,7 +278,10 @@ namespace ScannerWebRemoteControl.Pages
 		private IActionResult OnRefreshClicked( )
 		{
 			var settings = Db.CurrentSettings( );
-			factory.CreateAndExecuteCommand( CommandType.RefreshApplication, "", settings );
+			var command = factory.CreateAndExecuteCommand( CommandType.RefreshApplication, "", settings );
+			// The program answers its own values of the settings it takes from the copy app.
+			if ( command.IsOk )
+				Newtonsoft.Json.JsonConvert.PopulateObject( command.Result, settings );
 			Db.SaveChanges( );
 			return RedirectToPage( PageNames.CopyApp );
 		}
