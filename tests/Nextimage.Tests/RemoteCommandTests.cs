@@ -90,6 +90,8 @@ namespace Nextimage.Tests
                 (CommandType.RemoteDelete, typeof(RemoteDeleteCommand)),
                 (CommandType.RemoteRescan, typeof(RemoteRescanCommand)),
                 (CommandType.RemoteMessageClicked, typeof(RemoteMessageClickedCommand)),
+                (CommandType.RefreshApplication, typeof(RefreshApplicationCommand)),
+                (CommandType.LogWarning, typeof(LogWarningCommand)),
             };
             foreach (var (type, commandClass) in table)
             {
@@ -101,8 +103,7 @@ namespace Nextimage.Tests
             }
 
             // A command the program has no class for yields none.
-            Assert.Null(Interpret(CommandType.RefreshApplication));
-            Assert.Null(Interpret(CommandType.LogWarning, "read-only preview"));
+            Assert.Null(Interpret(CommandType.Unknown));
         }
 
         [Fact]
@@ -169,6 +170,55 @@ namespace Nextimage.Tests
             {
                 RemoteBroadcastListener.Stop();
             }
+        }
+        [Fact]
+        public async Task CopyAppRefreshAndReadOnlyWarningAreAnsweredOk()
+        {
+            var printer = engine.GeneralOperations.PrinterSettings;
+            engine.GeneralOperations.PreferenceSettings.RemoteAccessAllowed.Value = true;
+            using (new RemoteWebService(new IxroRo.Interfaces.StatusController()))
+            {
+                var remote = new InterProcessPipe("Nextimage");
+
+                var refresh = await remote.SendCommandAsync(CommandType.RefreshApplication, "{\"Copies\":7,\"Quality\":\"Best\"}");
+                var text = "Preview file read-only " + Guid.NewGuid();
+                var warning = await remote.SendCommandAsync(CommandType.LogWarning, text);
+
+                Assert.Equal(PipeCommandStatusType.Ok, refresh.Item1);
+                var settings = Newtonsoft.Json.Linq.JObject.Parse(refresh.Item2);
+                Assert.Equal(printer.Copies.Value, (int)settings["Copies"]);
+                Assert.Equal(printer.Printer.Value, (string)settings["Printer"]);
+                Assert.Equal(engine.GeneralOperations.PreferenceSettings.PreviewMode.Value, (bool)settings["PrintPreview"]);
+                Assert.Equal(PipeCommandStatusType.Ok, warning.Item1);
+                Assert.Contains(File.ReadAllLines(CtxLog.LogFileSettings.FileFullPath), line => line.Contains("WARNING") && line.EndsWith(text));
+            }
+        }
+
+        [Fact]
+        public void MessageBoxButtonPressedFromThePhoneIsPressed()
+        {
+            var results = new System.Collections.Generic.List<string>();
+            foreach (var press in new Func<string>[]
+            {
+                // The remote page's message panel sends a 0-based index, the copy app's button a 1-based one.
+                () => { var c = Interpret(CommandType.RemoteMessageClicked, "1"); c.Execute(); return c.CommandStatus + " " + c.Result; },
+                () => { var c = (SetButtonPushedCommand)Interpret(CommandType.ClickButton, "1"); c.ClickButtonOnMessageBox(); return c.CommandStatus + " " + c.Result; },
+            })
+            {
+                using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        if (IxroRo.MessageBox.MessageBox.ShownMessageBox == null) return;
+                        timer.Stop();
+                        results.Add(press());
+                    };
+                    timer.Start();
+                    results.Add(IxroRo.MessageBox.MessageBox.ShowDialog(null, "Overwrite?", "Save", System.Windows.Forms.MessageBoxButtons.YesNo).ToString());
+                }
+            }
+
+            Assert.Equal(new[] { "Ok " + IxroRo.Properties.Resources.No, "No", "Ok " + IxroRo.Properties.Resources.Yes, "Yes" }, results);
         }
     }
 }

@@ -113,6 +113,10 @@ namespace Nextimage.Remote
 					return new GetNoOfCopiesCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
 				case CommandType.PrintPreviewCopies:
 					return new SetNoOfCopiesCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, MainForm = MainForm };
+				case CommandType.RefreshApplication:
+					return new RefreshApplicationCommand(type) { ScanOperations = ScanOperations, PrinterSettings = GeneralOperations.PrinterSettings, PreferenceSettings = GeneralOperations.PreferenceSettings };
+				case CommandType.LogWarning:
+					return new LogWarningCommand(type);
 				// Commands the program sends to itself while it handles the ones above.
 				case CommandType.PrinterSelect:
 					return new SetPrinterCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, PrinterPropertyInterface = GeneralOperations.PrinterPropertyInterface, MainForm = MainForm };

@@ -3,9 +3,6 @@ using IxroRo.Helpers;
 using IxroRo.Interfaces;
 using IxroRo.MessageBox;
 using INextimage.Pipes;
-using System.Windows.Automation.Peers;
-using System.Windows.Automation.Provider;
-using System.Windows.Controls;
 using System.Windows.Threading;
 using WinFormsApp = System.Windows.Forms.Application;
 using WinFormsButton = System.Windows.Forms.Button;
@@ -84,9 +81,9 @@ namespace Nextimage.Remote.Commands
             if (MessageBox.ShownMessageBox == null)
                 return false;
 
-            var button = MessageBox.ShownMessageBox.GetLogicalChildCollection<Button>()[buttonIndex];
-            Result = button.Content.ToString();
-            (new ButtonAutomationPeer(button).GetPattern(PatternInterface.Invoke) as IInvokeProvider)?.Invoke();
+            var button = MessageBox.ShownMessageBox.GetLogicalChildCollection<WinFormsButton>()[buttonIndex];
+            Result = button.Text;
+            button.PerformClick();
             return true;
         }
     }

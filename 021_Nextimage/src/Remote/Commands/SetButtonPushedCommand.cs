@@ -1,9 +1,6 @@
 namespace Nextimage.Remote.Commands
 {
     using System.Collections.Generic;
-    using System.Windows;
-    using System.Windows.Automation.Peers;
-    using System.Windows.Automation.Provider;
     using System.Windows.Forms;
     using IxroRo;
     using IxroRo.Helpers;
@@ -88,7 +85,7 @@ namespace Nextimage.Remote.Commands
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         }
 
-        private void ClickButtonOnMessageBox()
+        internal void ClickButtonOnMessageBox()
         {
             if (IxroRo.MessageBox.MessageBox.ShownMessageBox == null)
             {
@@ -97,25 +94,15 @@ namespace Nextimage.Remote.Commands
 
             var mb = IxroRo.MessageBox.MessageBox.ShownMessageBox;
 
-            IList<System.Windows.Controls.Button> buttons = mb.GetLogicalChildCollection<System.Windows.Controls.Button>();
+            IList<Button> buttons = mb.GetLogicalChildCollection<Button>();
             int buttonIndex;
             int.TryParse(Data, out buttonIndex);
-            // The same 1-based index is used here: Data "2" selects the second button in the
-            // logical tree.
-            System.Windows.Controls.Button button = buttons[buttonIndex - 1];
+            // The same 1-based index is used here: Data "2" selects the second button, counted
+            // from the left.
+            Button button = buttons[buttonIndex - 1];
 
-            Result = button.Content.ToString();
-            // A WPF button has no PerformClick, so the click goes through the UI Automation invoke
-            // pattern, which raises Click as a user press would.
-            ButtonAutomationPeer peer = new ButtonAutomationPeer(button);
-            IInvokeProvider invokeProv = peer.GetPattern(PatternInterface.Invoke) as IInvokeProvider;
-            if (invokeProv != null)
-            {
-                invokeProv.Invoke();
-            }
-
-            // Ok is set even when the button exposes no invoke pattern, and Result still carries
-            // its caption.
+            Result = button.Text;
+            button.PerformClick();
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         }
     }
