@@ -8,7 +8,7 @@ namespace IxnoRel.StateMachine
         /// </summary>
         internal CommonOperationsVariables()
         {            
-            CurrentStateGroup = StateGroup.StateGroupScan;
+            CurrentStateGroup = StateGroup.Scan;
 
             InitializeScanCopy = true;
             InitializeFile = true;

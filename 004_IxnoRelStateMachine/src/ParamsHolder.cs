@@ -28,12 +28,12 @@ namespace IxnoRel.StateMachine
 
             // Puts the scan input size policy back to the size method held in the original scan
             // settings.
-            i.InputOutputSizePolicyScan.ChangeInputSizeMethod(
+            i.SizePolicyScan.ChangeInputSizeMethod(
                 i.OriginalSettingsScan.SizeMethod.Value);
 
             // Detection results are dropped last, after the preset and size method have been
             // reset.
-            i.DetectionResults.ClearAll();
+            BusinessEngine.Instance.GeneralOperations.Analysis.DetectionResults.ClearAll();
         }
 
         public void ResetFileParameters(bool bNotify)

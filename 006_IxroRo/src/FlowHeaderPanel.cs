@@ -26,6 +26,11 @@ namespace IxroRo
             Collapsed;
         [DefaultValue(true)]
         public bool CollapseAllOtherPanels { get; set; } = true;
+        /// <summary>
+        /// When set, the header and main panels take their colours from Appearance.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool AutoColor { get; set; } = true;
         private IContainer
             components = null;
         protected WrapPanel
@@ -487,12 +492,15 @@ namespace IxroRo
             ButtonExpand.FlatAppearance.BorderColor = appearance.ExpandButtonBorderColor;
             ButtonExpand.ButtonSize = appearance.ExpandButtonSize;
 
-            HeaderPanel.BackColor = appearance.HeaderColor;
-            HeaderPanel.BorderColor = appearance.BorderColor;
+            if (AutoColor)
+            {
+                HeaderPanel.BackColor = appearance.HeaderColor;
+                HeaderPanel.BorderColor = appearance.BorderColor;
+                MainPanel.BackColor = appearance.PanelColor;
+                MainPanel.BorderColor = appearance.BorderColor;
+            }
             HeaderPanel.RoundedRectRadiusUpper = appearance.RoundedRectRadius;
             HeaderPanel.BackgroundImage = appearance.HeaderBackgroundImage;
-            MainPanel.BackColor = appearance.PanelColor;
-            MainPanel.BorderColor = appearance.BorderColor;
             MainPanel.RoundedRectRadiusLower = appearance.RoundedRectRadius;
 
             HeaderPanel.Location = new Point(0, 0);

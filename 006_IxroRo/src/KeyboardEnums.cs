@@ -51,17 +51,14 @@ namespace IxroRo
     }
 
     /// <summary>
-    /// Optional keys of the numeric keyboard. Increment and IncrementUp both name the step keys,
-    /// DecimalSeperator and DecimalSeparator the decimal key.
+    /// Optional keys of the numeric keyboard.
     /// </summary>
     [Flags]
     public enum NumericButtons
     {
         None = 0,
         Increment = 1,
-        IncrementUp = Increment,
         DecimalSeparator = 2,
-        DecimalSeperator = DecimalSeparator,
         Negate = 4,
         LargeIncrement = 8,
         DropDown = 16,

@@ -48,8 +48,8 @@ namespace IxroRo
             set
             {
                 this.showButtons = value;
-                this.IncrementButtonUp.Visible = ((value & NumericButtons.IncrementUp) > 0);
-                this.IncrementButtonDown.Visible = ((value & NumericButtons.IncrementUp) > 0);
+                this.IncrementButtonUp.Visible = ((value & NumericButtons.Increment) > 0);
+                this.IncrementButtonDown.Visible = ((value & NumericButtons.Increment) > 0);
                 this.KeyButtonDecimalSeparator.Visible = ((value & NumericButtons.DecimalSeparator) > 0);
                 this.KeyButtonNegate.Visible = ((value & NumericButtons.Negate) > 0);
                 this.BackColor = GalretiaColors.BackColorFrame;

@@ -261,7 +261,7 @@ namespace IxroRo
             NumericButtons buttons = NumericButtons.Increment;
 
             if (this.DecimalPlaces > 0)
-               buttons |= NumericButtons.DecimalSeperator;
+               buttons |= NumericButtons.DecimalSeparator;
 
             // Negate is offered only when the minimum lies more than one increment below zero,
             // e.g. Minimum -5 with Increment 1.

@@ -630,7 +630,7 @@ namespace IxroRo
                     NumericButtons.LargeIncrement | 
                     NumericButtons.DropDown;
                 
-                if (NumericFormat != "F0") buttons |= NumericButtons.DecimalSeperator;
+                if (NumericFormat != "F0") buttons |= NumericButtons.DecimalSeparator;
                 // Negate is offered only when Minimum is below -SmallChange. With SmallChange 1, a
                 // Minimum of -5 qualifies and -0.5 does not.
                 if (Minimum < 0 && Minimum < -SmallChange) buttons |= NumericButtons.Negate;

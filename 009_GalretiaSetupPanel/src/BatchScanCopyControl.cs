@@ -23,7 +23,7 @@ namespace Galretia.SetupPanel
         private IxroRo.WrapPanel flowPanel1;
         private IxroRo.FlowHeaderPanel LoggingFlowPanel;
 
-        private Galretia.BusinessEngine.GalretiaBusinessEngine engine;
+        private IxnoRel.StateMachine.BusinessEngine engine;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -214,7 +214,7 @@ namespace Galretia.SetupPanel
         /// <summary>
         /// The business engine of the software.
         /// </summary>
-        public Galretia.BusinessEngine.GalretiaBusinessEngine Engine
+        public IxnoRel.StateMachine.BusinessEngine Engine
         {
             set
             {
@@ -222,7 +222,7 @@ namespace Galretia.SetupPanel
                 // Each assignment adds another handler without removing the previous one, so
                 // assigning the same engine twice makes OnParamChanged run twice per change. A
                 // null value throws here, after the field has already been overwritten.
-                engine.Parameters.ScanParams.ParamChanged += new EventHandler<Galretia.BusinessEngine.ParamEventArgs>(OnParamChanged);
+                engine.ScanOperations.ScannerSettings.ParamChanged += new EventHandler<IxnoRel.Settings.Item.EventArgsSetting>(OnParamChanged);
             }
         }
 
@@ -230,9 +230,9 @@ namespace Galretia.SetupPanel
         {
         }
 
-        protected void OnParamChanged(object sender, Galretia.BusinessEngine.ParamEventArgs a)
+        protected void OnParamChanged(object sender, IxnoRel.Settings.Item.EventArgsSetting a)
         {
-            Galretia.BusinessEngine.PARAMETER_ID id = a.paramId;
+            IxnoRel.Settings.Item.PARAMETER_ID id = a.ID;
         }
 
         private void LogCheckBox_CheckedChanged(object sender, EventArgs e)

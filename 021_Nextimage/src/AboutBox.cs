@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using IxnoRel.Features;
+using Nextimage.ExtensionMethods;
 using VelnoTia;
 
 namespace Nextimage

@@ -550,7 +550,7 @@ namespace Nextimage
 
         private void EnableContinuousScanningMenuItem_Click(object sender, EventArgs e)
         {
-            this.ContinuousScanning.Method = EnableContinuousScanningMenuItem.Checked ? ContinuousScanning.MethodType.Enabled : ContinuousScanning.MethodType.Disabled;
+            this.ContinuousScanning.Method = EnableContinuousScanningMenuItem.Checked ? ContinuousScanning.MethodType.RD : ContinuousScanning.MethodType.Disabled;
         }
 
         private void Use2ndPassMenuItem_Click(object sender, EventArgs e)

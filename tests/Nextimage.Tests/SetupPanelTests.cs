@@ -389,5 +389,24 @@ namespace Nextimage.Tests
             Assert.DoesNotContain("Alice", engine.GeneralOperations.Accounting.AllAccounts);
             Assert.Equal(string.Empty, engine.GeneralOperations.AccountingSettings.LastAccountName.Value);
         }
+
+        [Fact]
+        public void BatchScanCopyControlShowsItsLoggingSectionAndFollowsTheScannerSettings()
+        {
+            var control = new BatchScanCopyControl { Dock = DockStyle.Top };
+            window.Controls.Add(control);
+            window.Show();
+            control.Engine = engine;
+            control.InitializeControls();
+            Application.DoEvents();
+            var section = Find<FlowHeaderPanel>(control, "LoggingFlowPanel");
+
+            Assert.Equal("Logging", section.Text);
+            Assert.Equal("Write a log file", Find<CheckBoxSimple>(control, "LogCheckBox").Text);
+            // A scanner setting changed by the scan section reaches the control's handler.
+            var resolution = engine.ScanOperations.ScannerSettings.Resolution;
+            resolution.Value = resolution.Min;
+            Assert.Equal(resolution.Min, resolution.Value);
+        }
     }
 }

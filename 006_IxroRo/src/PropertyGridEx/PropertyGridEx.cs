@@ -267,7 +267,7 @@ namespace IxroRo.PropertyGridEx
                     NumericButtons buttons = NumericButtons.Negate;
                     if (type == typeof(double) || type == typeof(float))
                     {
-                        buttons |= NumericButtons.DecimalSeperator;
+                        buttons |= NumericButtons.DecimalSeparator;
                     }
 
                     KeyboardSingleton.ShowAtCurrentLocation(KeyboardType.Numeric, this, buttons);

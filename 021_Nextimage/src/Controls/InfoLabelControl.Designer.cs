@@ -44,7 +44,7 @@ namespace Nextimage.Controls
             this.buttonExpand.TabIndex = 1;
             this.buttonExpand.Text = "buttonExpand";
             this.buttonExpand.ButtonSize = IxroRo.ExpandButtonSize.Small;
-            this.buttonExpand.ButtonSimple = IxroRo.ExpandButtonState.Simple;
+            this.buttonExpand.ButtonSimple = IxroRo.ExpandButtonState.Expanded;
             this.buttonExpand.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.buttonExpand.ForeColor = System.Drawing.Color.Black;
             this.buttonExpand.TabStop = false;

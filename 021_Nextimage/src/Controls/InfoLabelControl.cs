@@ -47,7 +47,7 @@ namespace Nextimage.Controls
         {
             this.SuspendLayout();
             Visible = !string.IsNullOrEmpty(text);
-            label.Visible = buttonExpand.ButtonSimple == ExpandButtonState.Simple;
+            label.Visible = buttonExpand.ButtonSimple == ExpandButtonState.Expanded;
             if (Visible)
             {
                 if (label.Visible)
@@ -97,14 +97,14 @@ namespace Nextimage.Controls
         {
             switch (buttonExpand.ButtonSimple)
             {
-                case ExpandButtonState.Extended:
-                    buttonExpand.ButtonSimple = ExpandButtonState.Simple;
+                case ExpandButtonState.Collapsed:
+                    buttonExpand.ButtonSimple = ExpandButtonState.Expanded;
                     break;
 
                 // Any value other than Extended is treated as Simple and switches to Extended.
-                case ExpandButtonState.Simple:
+                case ExpandButtonState.Expanded:
                 default:
-                    buttonExpand.ButtonSimple = ExpandButtonState.Extended;
+                    buttonExpand.ButtonSimple = ExpandButtonState.Collapsed;
                     break;
             }
         }   // end of method //private void ToggleExpandButton()

@@ -16,9 +16,7 @@ namespace Nextimage.Helpers
         {
             Disabled,
             Batch,
-            RD,
-            // The R&D menu's "enabled" is R&D scanning.
-            Enabled = RD
+            RD
         }
 
         private readonly ActionPanelHandler actionPanelHandler;
