@@ -1,10 +1,11 @@
 // Stand-in for TELSALIA.Logic.TaskWrapper.ManagedTask, the maker's scanner, printer and imaging
 // engine (a device driver stack, not rebuilt). Plain replacement that runs the transfers the
 // program asks for:
-//  - scanner: one wide-format feed scanner; each page it "scans" is the next image file of the
-//    folder named by the environment variable NEXTIMAGE_SCANNER_PAGES (default: the folder
-//    NextimageScanner in the temp folder). It holds no licence: licence bit clear, copy not
-//    allowed, out-of-box time 0.
+//  - scanner: one wide-format feed scanner, or with NEXTIMAGE_SCANNER_TYPE=book a flatbed book
+//    scanner with image stitching; each page it "scans" is the next image file of the folder
+//    named by the environment variable NEXTIMAGE_SCANNER_PAGES (default: the folder
+//    NextimageScanner in the temp folder), each page taken is a load. It holds no licence:
+//    licence bit clear, copy not allowed, out-of-box time 0.
 //  - printer: the printers named by NEXTIMAGE_PRINTERS (';'-separated, default one printer);
 //    each printed page is written as a PNG into the folder NEXTIMAGE_PRINTER_FOLDER (default:
 //    NextimagePrinter in the temp folder).
@@ -68,6 +69,7 @@ namespace TELSALIA.Logic.TaskWrapper
         private int runningTransfers;
 
         private Bitmap memory;
+        private TargetOptions documentTarget;
         private MemoryWriterOptions memoryWriterOptions = MemoryWriterOptions.Default;
 
         public ManagedTask()
@@ -233,8 +235,23 @@ namespace TELSALIA.Logic.TaskWrapper
                     pages[i] = filtered;
                 }
 
-                bool multipage = options.transferType == TransferType.CopyMultiPage || options.transferType == TransferType.MemoryToMultipage;
-                result = WriteTarget(options, pages, multipage && IsDocumentOpen && PageCount > 0);
+                // Set data (MemorySetNative) gathers its pages into one document like the multipage
+                // transfers; while the document is open, a transfer without a target of its own
+                // adds to the document's target.
+                bool multipage = options.transferType == TransferType.CopyMultiPage || options.transferType == TransferType.MemoryToMultipage
+                    || options.transferType == TransferType.MemorySetNative;
+                bool append = multipage && IsDocumentOpen && PageCount > 0;
+                if (append && options.targetOptions.target == TransferTargetType.Default)
+                {
+                    options.targetOptions = documentTarget;
+                }
+                result = WriteTarget(options, pages, append);
+                if (result == GalretiaResult.OK && KeepsScanInMemory(options.transferType))
+                {
+                    // The scan stays in memory beside its target; SaveMemory writes it to the cache.
+                    KeepInMemory(pages[0]);
+                    memoryWriterOptions = options.memoryWriterOptions;
+                }
                 if (result == GalretiaResult.OK && options.targetOptions.thumbnail.enabled)
                 {
                     result = WriteThumbnail(options.targetOptions.thumbnail, pages[0]);
@@ -245,6 +262,7 @@ namespace TELSALIA.Logic.TaskWrapper
                     {
                         if (multipage)
                         {
+                            documentTarget = options.targetOptions;
                             IsDocumentOpen = true;
                             IsPageOpen = true;
                             PageCount++;
@@ -262,6 +280,11 @@ namespace TELSALIA.Logic.TaskWrapper
             {
                 pages.ForEach(x => x.Dispose());
             }
+        }
+
+        private static bool KeepsScanInMemory(TransferType type)
+        {
+            return type == TransferType.MemoryNative || type == TransferType.MemorySetNative || type == TransferType.MemoryTransformed;
         }
 
         private static bool IsScannerSource(TransferOptions options)

@@ -23,6 +23,7 @@ namespace TELSALIA.Logic.TaskWrapper
         private const string ScannerPrefix = "galretiaScannerProp_";
         private const string PrinterPrefix = "IMG_IO_P_";
         private const string ScannerName = "Wide Format Feed Scanner 44";
+        private const string BookScannerName = "Flatbed Book Scanner 18";
         private const int PhysicalDpi = 600;
         /// <summary>
         /// A scan reads its original in stripes, so a cancel can stop it part way.
@@ -62,6 +63,12 @@ namespace TELSALIA.Logic.TaskWrapper
         }
 
         private static string ScannerFolder => Setting("NEXTIMAGE_SCANNER_PAGES", Path.Combine(Path.GetTempPath(), "NextimageScanner"));
+
+        /// <summary>
+        /// NEXTIMAGE_SCANNER_TYPE=book makes the scanner a flatbed book scanner; any other value
+        /// leaves the feed scanner.
+        /// </summary>
+        private static bool BookScanner => string.Equals(Setting("NEXTIMAGE_SCANNER_TYPE", "feed"), "book", StringComparison.OrdinalIgnoreCase);
 
         private static string PrinterFolder => Setting("NEXTIMAGE_PRINTER_FOLDER", Path.Combine(Path.GetTempPath(), "NextimagePrinter"));
 
@@ -167,11 +174,15 @@ namespace TELSALIA.Logic.TaskWrapper
             void Range(string name, int value, int min, int max, int inc) =>
                 properties[ScannerPrefix + name] = new DeviceProperty { Type = PropertyType.Interval, Value = value, Default = value, Writable = true, Minimum = min, Maximum = max, Increment = inc };
 
+            bool book = BookScanner;
+            string scannerName = book ? BookScannerName : ScannerName;
             properties[ScannerPrefix + "naIsRealScanner"] = new DeviceProperty { Type = PropertyType.INT, Read = () => Equals(properties[ScannerPrefix + "propScanner"].Value, "Demo scanner") ? 0 : 1 };
             Value("naIsSoftwareScanner", PropertyType.INT, 0);
-            // eOrca44: a 44 inch wide-format feed scanner with a CIS camera (type FeedCis).
-            Value("naScannerFamily", PropertyType.INT, 35);
-            Value("naType", PropertyType.INT, 7);
+            // eOrca44: a 44 inch wide-format feed scanner with a CIS camera (type FeedCis); or
+            // eFlatWing: an 18 inch flatbed (type FlatbedCis) that scans books and stitches
+            // wider originals from two scans.
+            Value("naScannerFamily", PropertyType.INT, book ? 18 : 35);
+            Value("naType", PropertyType.INT, book ? 8 : 7);
             Value("naHardwareConnectionType", PropertyType.INT, 1);
             // Licence support is reported, but no licence: not activated, licence bit clear, copy
             // not allowed, out-of-box time 0.
@@ -181,12 +192,13 @@ namespace TELSALIA.Logic.TaskWrapper
             Value("propSoftwareOptionText", PropertyType.STRING, "");
             Value("naColorSupport", PropertyType.INT, 1);
             Value("naNumberOfCameras", PropertyType.INT, 1);
-            Value("naMaxScanWidth", PropertyType.INT, 44);
-            Value("naPhysicalScanWidth", PropertyType.INT, 44);
-            Value("naMaxScanLength", PropertyType.INT, 600);
+            Value("naMaxScanWidth", PropertyType.INT, book ? 18 : 44);
+            Value("naPhysicalScanWidth", PropertyType.INT, book ? 18 : 44);
+            Value("naMaxScanLength", PropertyType.INT, book ? 25 : 600);
             Value("naPhysicalDpiX", PropertyType.INT, PhysicalDpi);
             Value("naMaxExposuresPerLine", PropertyType.INT, 1);
-            Value("naLoadPosition", PropertyType.INT, 1);
+            // Center load; bit 3 tells a book scanner.
+            Value("naLoadPosition", PropertyType.INT, book ? 1 | 8 : 1);
             Value("CurrentLoadPosition", PropertyType.INT, 1);
             Value("naManualLoadSupported", PropertyType.INT, 0);
             Value("naLensCorrection", PropertyType.INT, 0);
@@ -227,14 +239,16 @@ namespace TELSALIA.Logic.TaskWrapper
             };
             properties[ScannerPrefix + "propScanner"] = new DeviceProperty
             {
-                Type = PropertyType.Enumeration, Value = ScannerName, Default = ScannerName, Writable = true,
-                Hardcoded = new List<object> { "Demo scanner", ScannerName }
+                Type = PropertyType.Enumeration, Value = scannerName, Default = scannerName, Writable = true,
+                Hardcoded = new List<object> { "Demo scanner", scannerName }
             };
             properties[ScannerPrefix + "propScannerHandle"] = new DeviceProperty
             {
                 Type = PropertyType.Enumeration, Value = 1, Default = 1, Hardcoded = new List<object> { 0, 1 }
             };
             properties[ScannerPrefix + "propOriginalStatus"] = new DeviceProperty { Type = PropertyType.INT, Read = () => OriginalStatus() };
+            // Each page taken from the folder is a load: the one in the scanner and those before it.
+            properties[ScannerPrefix + "propNumberOfLoads"] = new DeviceProperty { Type = PropertyType.INT, Read = () => Originals().Count > 0 ? originalIndex + 1 : 0 };
         }
 
         #endregion

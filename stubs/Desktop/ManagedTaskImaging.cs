@@ -156,26 +156,21 @@ namespace TELSALIA.Logic.TaskWrapper
         }
 
         /// <summary>
-        /// The requested part of the image held in memory, turned and scaled as asked.
+        /// The image held in memory mirrored and turned as asked, then the requested part of it
+        /// (the area is given in the turned image's coordinates), scaled as asked.
         /// </summary>
         private static Bitmap ReadMemory(Bitmap source, MemoryReaderOptions options)
         {
-            Rectangle area = Rectangle.Round(options.Area);
-            area.Intersect(new Rectangle(0, 0, source.Width, source.Height));
-            if (area.Width <= 0 || area.Height <= 0)
+            Bitmap page;
+            using (Bitmap turned = Turn(source, (((int)Math.Round(options.RotateInDegrees / 90.0)) % 4 + 4) % 4, options.horizontalFlip))
             {
-                area = new Rectangle(0, 0, source.Width, source.Height);
-            }
-            Bitmap page = Crop(source, area);
-            if (options.horizontalFlip)
-            {
-                page.RotateFlip(RotateFlipType.RotateNoneFlipX);
-            }
-            switch ((((int)Math.Round(options.RotateInDegrees / 90.0)) % 4 + 4) % 4)
-            {
-                case 1: page.RotateFlip(RotateFlipType.Rotate90FlipNone); break;
-                case 2: page.RotateFlip(RotateFlipType.Rotate180FlipNone); break;
-                case 3: page.RotateFlip(RotateFlipType.Rotate270FlipNone); break;
+                Rectangle area = Rectangle.Round(options.Area);
+                area.Intersect(new Rectangle(0, 0, turned.Width, turned.Height));
+                if (area.Width <= 0 || area.Height <= 0)
+                {
+                    area = new Rectangle(0, 0, turned.Width, turned.Height);
+                }
+                page = Crop(turned, area);
             }
             if (options.scale > 0 && Math.Abs(options.scale - 1.0) > 1e-6)
             {
@@ -221,6 +216,36 @@ namespace TELSALIA.Logic.TaskWrapper
             int height = Math.Max(1, (int)Math.Round(source.Height * factorY));
             Bitmap page = Render(source, new RectangleF(0, 0, source.Width, source.Height), width, height);
             page.SetResolution((float)(Resolution(source.HorizontalResolution) * factorX), (float)(Resolution(source.VerticalResolution) * factorY));
+            return page;
+        }
+
+        /// <summary>
+        /// A copy mirrored left to right if asked, then turned clockwise by the quarter turns,
+        /// moving the pixels one by one.
+        /// </summary>
+        private static Bitmap Turn(Bitmap source, int quarters, bool mirror)
+        {
+            int width = source.Width, height = source.Height;
+            bool swap = quarters % 2 == 1;
+            var page = new Bitmap(swap ? height : width, swap ? width : height, PixelFormat.Format24bppRgb);
+            float dpiX = Resolution(source.HorizontalResolution), dpiY = Resolution(source.VerticalResolution);
+            page.SetResolution(swap ? dpiY : dpiX, swap ? dpiX : dpiY);
+            byte[] from = Pixels(source, out int fromStride);
+            byte[] to = Pixels(page, out int toStride);
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    int mx = mirror ? width - 1 - x : x;
+                    int tx = quarters == 0 ? mx : quarters == 1 ? height - 1 - y : quarters == 2 ? width - 1 - mx : y;
+                    int ty = quarters == 0 ? y : quarters == 1 ? mx : quarters == 2 ? height - 1 - y : width - 1 - mx;
+                    int f = y * fromStride + x * 3, t = ty * toStride + tx * 3;
+                    to[t] = from[f];
+                    to[t + 1] = from[f + 1];
+                    to[t + 2] = from[f + 2];
+                }
+            }
+            SetPixels(page, to);
             return page;
         }
 
@@ -312,7 +337,9 @@ namespace TELSALIA.Logic.TaskWrapper
             }
             if (filters.mirrorOptions.mirror)
             {
-                result.RotateFlip(RotateFlipType.RotateNoneFlipX);
+                Bitmap mirrored = Turn(result, 0, true);
+                result.Dispose();
+                result = mirrored;
             }
             FilterColorDepthOptions depth = filters.colorDepthOptions;
             int threshold = depth.bwThresholdOptions.threshold == 0 ? 128 : depth.bwThresholdOptions.threshold;

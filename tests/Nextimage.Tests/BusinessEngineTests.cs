@@ -57,7 +57,11 @@ namespace Nextimage.Tests
             Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", printed);
 
             SetPathsUnder(folder);
+            StartEngine();
+        }
 
+        private void StartEngine()
+        {
             // Engine start as StartInitializeEngine and InitializedMethod do it.
             var error = BusinessEngine.Instance.Initialize(new BusinessEngineSettings { DriverSetup = new DriverSetup() }).Result;
             Assert.False(error.HasError, error.Message);
@@ -586,6 +590,124 @@ namespace Nextimage.Tests
                 Assert.Equal(1, failed);
                 Assert.Null(server.Message);
             }
+        }
+
+        [Fact]
+        public void OpenFile_TurnedAndMirrored_SavedTurned()
+        {
+            // 300 x 200 pixels: red left half, blue right half.
+            string input = PutPage("drawing.png", 3, 2, Color.Red);
+            using (var page = new Bitmap(input))
+            using (var copy = new Bitmap(page))
+            {
+                using (Graphics g = Graphics.FromImage(copy))
+                    g.FillRectangle(Brushes.Blue, 150, 0, 150, 200);
+                copy.Save(input + ".png", ImageFormat.Png);
+            }
+            var fo = Engine.FileOperations;
+            Run(StateMachine.EventIdType.ToFile, StateMachine.StateType.EmptyFile, StateMachine.StateType.EmptyFile);
+            fo.FileReaderInterface.CurrentFile = input + ".png";
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingFile, StateMachine.StateType.EditFile, StateMachine.StateType.EmptyFile);
+
+            fo.AdjustmentSettings.FixedRotation.Value = 90;
+            fo.AdjustmentSettings.MirrorSet(true);
+            fo.DestinationSettings.Destination = DestinationType.File;
+            fo.DestinationSettings.FilePath.Value = output;
+            fo.DestinationSettings.FileNameWithoutExtension.Value = "turned";
+            fo.DestinationSettings.FileFormat.Value = FormatType.Png;
+            Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingFile, StateMachine.StateType.EditFile);
+
+            // Mirrored (red to the right), then turned a quarter clockwise (the right half on the bottom).
+            using (var image = new Bitmap(Path.Combine(output, "turned.png")))
+            {
+                Assert.Equal(new Size(200, 300), image.Size);
+                Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(100, 50).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(100, 250).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void MultipageSet_ScansWithoutAnalysis_GoIntoOneFile()
+        {
+            PutPage("a.png", 6, 5, Color.Red);
+            SetupScanToFile(FormatType.Tiff, "set");
+            Engine.GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value = true;
+
+            for (int i = 0; i < 3; i++)
+                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            Assert.Equal(3, Engine.TaskEngine.PageCount);
+            Assert.False(Engine.TaskEngine.CloseDocument(false).Result.HasError);
+
+            string file = Assert.Single(Directory.GetFiles(output));
+            using (var image = Image.FromFile(file))
+                Assert.Equal(3, image.GetFrameCount(FrameDimension.Page));
+        }
+
+        [Fact]
+        public void BatchScan_SheetTaken_NextSheetCountsAsNewPaper()
+        {
+            PutPage("a.png", 6, 5, Color.Red);
+            PutPage("b.png", 6, 5, Color.Green);
+            SetupScanToFile(FormatType.Png, "batch");
+
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+
+            // What continuous batch scanning waits for before it starts the next page.
+            Assert.True(Engine.ScanOperations.NewPaperInserted);
+        }
+
+        [Fact]
+        public void BookScanner_BookSessionStarts_StitchingWizardOpens()
+        {
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", "book");
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            try
+            {
+                // A fresh engine start finds the book scanner.
+                StartEngine();
+                PutPage("a.png", 6, 5, Color.Red);
+                SetupScanToFile(FormatType.Png, "book");
+                Engine.GeneralOperations.PreferenceSettings.BookMode.Value = true;
+                Assert.False(Engine.ScanOperations.ScannerPropertyInterface.CobraSoftwareLicense.HasLicense);
+
+                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+                Assert.Equal(GalretiaScanOperations.BookSessionType.On, Engine.ScanOperations.BookSession);
+
+                using (var wizard = new Nextimage.Dialogs.StitchingWizard.StitchingWizard())
+                    Assert.False(wizard.IsDisposed);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", null);
+            }
+        }
+
+        [Fact]
+        public void ScanHistory_ReopenedScan_ExportsItsOwnImage()
+        {
+            PutPage("a.png", 6, 5, Color.Blue);
+            SetupScanToFile(FormatType.Png, "kept");
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            ScanEntry entry = Engine.GeneralOperations.History.CurrentScanEntry;
+            Assert.True(File.Exists(entry.CacheFile));
+            Run(StateMachine.EventIdType.Close, StateMachine.StateType.EmptyScan, StateMachine.StateType.EmptyScan);
+            Color scanned;
+            using (var image = new Bitmap(Path.Combine(output, "kept.png")))
+                scanned = image.GetPixel(100, 75);
+            File.Delete(Path.Combine(output, "kept.png"));
+            File.Delete(Path.Combine(pages, "a.png"));
+            PutPage("b.png", 6, 5, Color.Red);
+
+            // As the scan history dialog's OK does it.
+            Engine.GeneralOperations.History.SelectedScanEntry = entry;
+            Engine.GeneralOperations.History.Active = true;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            // Saved history closes the scan after its export.
+            Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingScan, StateMachine.StateType.EmptyScan);
+
+            using (var image = new Bitmap(Path.Combine(output, "kept.png")))
+                Assert.Equal(scanned.ToArgb(), image.GetPixel(100, 75).ToArgb());
         }
     }
 }
