@@ -171,6 +171,12 @@ namespace TELSALIA.Logic.OS.Setup
         public static void LogAdapterSettings(Log.Level level, bool logAll = false)
         {
             if (!Log.IsLogLevelEnabled(level)) return;
+            // Outside Windows there is no WMI: the adapters GetAdapters lists are written.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                Log.WriteLine(level, string.Join(Environment.NewLine, GetAdapters()));
+                return;
+            }
 
             // With logAll every adapter WMI reports is written, not only those GetAdapters
             // returns.

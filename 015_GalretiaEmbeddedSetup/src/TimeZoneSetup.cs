@@ -24,6 +24,16 @@ namespace TELSALIA.Logic.OS.Setup
 
         public static List<TimeZoneInfo> GetList()
         {
+            // Outside Windows there is no tzutil: the zones are the runtime's, the local one
+            // included, named by offset and id.
+            if (timeZones == null && Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                var local = System.TimeZoneInfo.Local;
+                timeZones = System.TimeZoneInfo.GetSystemTimeZones().Where(z => z.Id != local.Id).Concat(new[] { local })
+                    .OrderBy(z => z.BaseUtcOffset).ThenBy(z => z.Id)
+                    .Select(z => new TimeZoneInfo { DisplayName = string.Format("(UTC{0}{1:hh\\:mm}) {2}", z.BaseUtcOffset < TimeSpan.Zero ? "-" : "+", z.BaseUtcOffset, z.Id), TimeZone = z.Id })
+                    .ToList();
+            }
             if (timeZones == null)
             {
                 string tFile = Path.GetTempFileName();
@@ -46,6 +56,11 @@ namespace TELSALIA.Logic.OS.Setup
         }
         public static TimeZoneInfo GetCurrent(ref bool daylightSavingsTimeOff)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+            {
+                daylightSavingsTimeOff = false;
+                return GetList().First(x => x.TimeZone == System.TimeZoneInfo.Local.Id);
+            }
             string tFile = Path.GetTempFileName();
             try
             {
