@@ -461,7 +461,7 @@ namespace IxroRo
             sliderDropDownButton.Font = Font;
 
             sliderDropDownButton.Size = new Size(Font.Height, Font.Height);
-            Appearance.NumericTextFont = Font;
+            Appearance.NumericTextFont = (Font)Font.Clone();
             // The text box is sized to fit four digits in the current font.
             Appearance.NumericTextBoxWidth = TextRenderer.MeasureText("9999", Font).Width;
             ControlLayout();

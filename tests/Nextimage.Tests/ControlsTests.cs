@@ -328,5 +328,23 @@ namespace Nextimage.Tests
                 Assert.Equal(DialogResult.Cancel, box.Result);
             }
         }
+
+        [Fact]
+        public void Slider_DisposingItsAppearanceLeavesTheSharedFontUsable()
+        {
+            // A panel's sliders share one appearance, owned by the panel's components; the font the
+            // sliders take from their window outlives the panel.
+            using (var font = new Font(FontFamily.GenericSansSerif, 11))
+            using (var form = new Form())
+            {
+                var appearance = new SliderControlAppearance();
+                form.Controls.Add(new SliderControl { Appearance = appearance });
+                form.Show();
+                form.Font = font;
+                appearance.Dispose();
+
+                Assert.True(font.GetHeight() > 0);
+            }
+        }
     }
 }
