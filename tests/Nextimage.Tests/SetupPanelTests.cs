@@ -408,5 +408,47 @@ namespace Nextimage.Tests
             resolution.Value = resolution.Min;
             Assert.Equal(resolution.Min, resolution.Value);
         }
+
+        [Fact]
+        public void EverySectionOfThePanelCarriesItsTitle()
+        {
+            MainControl panel = ShowSetupPanel();
+            var sections = new[] { "Scan", "FileInputFile", "ScanImageAdjust", "FileImageAdjust", "ScanOutputFile", "FileOutputFile", "CopyPrint", "FilePrint", "Accounting" };
+
+            foreach (var section in sections)
+            {
+                string title = Find<FlowHeaderPanel>(panel, section + "FlowPanel").Text;
+                Assert.False(string.IsNullOrEmpty(title) || title == "HeaderText", section);
+            }
+            Assert.Equal("Scanner", Find<FlowHeaderPanel>(panel, "ScanFlowPanel").Text);
+        }
+
+        /// <summary>Raises a control's own handler of a mouse event, as the window does for a click.</summary>
+        private static void Raise(Control control, string handler, EventArgs e)
+        {
+            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { e });
+        }
+
+        [Fact]
+        public void FileFormatListOpensAndTheChosenFormatLandsInTheSettings()
+        {
+            MainControl panel = ShowSetupPanel();
+            var destination = engine.ScanOperations.DestinationSettings;
+            var output = Find<OutputFileControl>(panel, "ScanOutputFileControl");
+            Find<FlowHeaderPanel>(output, "FileAndFolderFlowPanel")?.InstantExpand();
+            var menu = Find<IxroRo.ComboBox>(output, "FileFormatMenu");
+            string jpeg = destination.FileFormat.ValidEnumStrings[destination.FileFormat.ValidEnums.IndexOf(FormatType.Jpeg)];
+            Assert.NotEqual(FormatType.Jpeg, destination.FileFormat.Value);
+
+            // A click on the menu's button: the list opens in a window of its own, on its own thread.
+            Raise(Find<DropDownButton>(menu), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Assert.True(Pump(() => menu.IsDroppedDown), "the list did not open");
+            var list = Application.OpenForms.OfType<DropDownListForm>().Single();
+            var item = FindAll<IxroRo.MenuItem>(list).Single(i => i.Text == jpeg);
+            list.Invoke((Action)(() => Raise(item, "OnClick", EventArgs.Empty)));
+
+            Assert.True(Pump(() => !menu.IsDroppedDown && destination.FileFormat.Value == FormatType.Jpeg), "the format was not taken");
+            Assert.Equal(jpeg, menu.Text);
+        }
     }
 }
