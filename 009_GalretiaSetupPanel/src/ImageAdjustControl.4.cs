@@ -433,6 +433,8 @@ namespace Galretia.SetupPanel
 
         private void AlignLeftButton_RepeatClickDoneEvent(object sender, int count)
         {
+            // Each step of a held run is written as it comes (AlignBy), so its end has no final
+            // value left to send.
         }
 
         private void AlignRightButton_RepeatClickEvent(object sender, int count)
@@ -442,6 +444,8 @@ namespace Galretia.SetupPanel
 
         private void AlignRightButton_RepeatClickDoneEvent(object sender, int count)
         {
+            // Each step of a held run is written as it comes (AlignBy), so its end has no final
+            // value left to send.
         }
 
         private void RotateMirrorTableLayoutPanel_Click(object sender, EventArgs e)
@@ -466,6 +470,7 @@ namespace Galretia.SetupPanel
 
         private void RotationMirrorFlowPanel_Collapsed(object sender, EventArgs e)
         {
+            // The header holds only its title and reset menu: no summary to refresh.
         }
 
         private void PaletteHeaderLabel_Click(object sender, EventArgs e)
