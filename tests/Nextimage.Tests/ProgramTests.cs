@@ -308,6 +308,7 @@ namespace Nextimage.Tests
             {
                 key.SetValue("Version", "3.1");
                 key.SetValue("InstallBuild", "45");
+                key.SetValue("Path", WideSystemFolder);
             }
             var ini = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Dependency.ini");
             Func<string, string, string> check = (firmware, widesystem) =>
@@ -338,6 +339,131 @@ namespace Nextimage.Tests
                 () => Assert.Empty(Application.OpenForms.OfType<NetworkSetupDialog>()));
 
             Assert.Equal(Properties.Resources.EmbeddedOnlyFeatureText, refusal);
+        }
+
+        // The WIDEsystem folder of both tests that read its key (read once a process, so the
+        // values are the same whichever test runs first).
+        private static string WideSystemFolder => Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WideSystem");
+
+        // Runs an embedded-only dialog's Run as the main window's menu does, with the edition on as
+        // the -embedded start turns it on; whileShown acts on the dialog once it is up.
+        private static DialogResult RunEmbedded<T>(Func<DialogResult> run, Action<T> whileShown) where T : Form
+        {
+            TELSALIA.Logic.OS.SystemOptions.IsEmbeddedEdition = true;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (dialog == null || !dialog.Visible) return;
+                timer.Stop();
+                whileShown(dialog);
+            };
+            try
+            {
+                timer.Start();
+                return run();
+            }
+            finally
+            {
+                timer.Dispose();
+                TELSALIA.Logic.OS.SystemOptions.IsEmbeddedEdition = false;
+            }
+        }
+
+        private static T Control<T>(Form dialog, string name) where T : Control => (T)dialog.Controls.Find(name, true).Single();
+
+        [Fact]
+        public void DateTimeSetup_ShowsTheClockAndZoneAndKeepsTheDayWithinTheMonth()
+        {
+            decimal year = 0, day = 0;
+            string zone = null;
+            var result = RunEmbedded<DateTimeSetupDialog>(() => DateTimeSetupDialog.Run(null), dialog =>
+            {
+                year = Control<NumericUpDown>(dialog, "numericUpDownYear").Value;
+                zone = Control<IxroRo.ComboBox>(dialog, "dropDownTextBoxMenuTimezone").Text;
+                Control<NumericUpDown>(dialog, "numericUpDownYear").Value = 2024;
+                Control<NumericUpDown>(dialog, "numericUpDownMonth").Value = 1;
+                Control<NumericUpDown>(dialog, "numericUpDownDay").Value = 31;
+                // The month's up button, then the check that leaving the field runs.
+                Control<NumericUpDown>(dialog, "numericUpDownMonth").UpButton();
+                dialog.ValidateChildren();
+                day = Control<NumericUpDown>(dialog, "numericUpDownDay").Value;
+                Control<Button>(dialog, "buttonCancel").PerformClick();
+            });
+
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.Equal(DateTime.Now.Year, year);
+            Assert.EndsWith(TimeZoneInfo.Local.Id, zone);
+            Assert.Equal(29, day);
+        }
+
+        [Fact]
+        public void NetworkSetup_ShowsTheAdapterAndOkWithoutEditsLeavesItAsItIs()
+        {
+            var adapter = TELSALIA.Logic.OS.Setup.NetworkSetup.GetAdapters().First(a => a.IPEnabled);
+            string address = null;
+            var result = RunEmbedded<NetworkSetupDialog>(() => NetworkSetupDialog.Run(null), dialog =>
+            {
+                address = string.Join(".", Enumerable.Range(1, 4).Select(i => Control<NumericUpDown>(dialog, "numericUpDownIpAddress" + i).Text));
+                Control<Button>(dialog, "buttonOK").PerformClick();
+            });
+
+            // Unchanged settings are not written (writing needs the system's adapter setup).
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(adapter.IPAddress, address);
+        }
+
+        [Fact]
+        public void SoftwareUpdate_ListsTheComponentsAndStartsTheDownload()
+        {
+            Directory.CreateDirectory(WideSystemFolder);
+            using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Galretia\WideSystem"))
+            {
+                key.SetValue("Version", "3.1");
+                key.SetValue("InstallBuild", "45");
+                key.SetValue("Path", WideSystemFolder);
+            }
+            // The updater's settings, its status file and the updater itself, which notes its arguments.
+            File.WriteAllText(Path.Combine(WideSystemFolder, "ScannerSoftwareUpdater.ini"), "[General]\r\nLocalFolder=" + folder + "\r\nStatusFile=status.xml\r\n");
+            var status = new AMS.Profile.Xml(Path.Combine(folder, "status.xml")) { RootName = "Software" };
+            status.SetValue("Firmware", "CurrentVersion", "2.1");
+            status.SetValue("Firmware", "CurrentBuild", 10);
+            status.SetValue("Firmware", "LatestVersion", "2.2.0");
+            status.SetValue("Firmware", "LatestBuild", 12);
+            status.SetValue("Firmware", "Status", "DOWNLOAD");
+            string updater = Path.Combine(WideSystemFolder, "ScannerSoftwareUpdater.exe");
+            File.WriteAllText(updater, "#!/bin/sh\necho \"$@\" > \"" + Path.Combine(folder, "updater.txt") + "\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + updater + "\"").WaitForExit();
+            try
+            {
+                string[] row = null;
+                string explanation = null;
+                // As the main window's message button opens it.
+                using (var dialog = new SoftwareUpdateDialog())
+                {
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) =>
+                    {
+                        if (!dialog.Visible) return;
+                        timer.Stop();
+                        row = new[] { "labelSoftware1", "labelCurrent1", "labelLatest1" }.Select(n => Control<Label>(dialog, n).Text).ToArray();
+                        explanation = Control<Label>(dialog, "labelExplain").Text;
+                        Control<Button>(dialog, "buttonAction").PerformClick();
+                    };
+                    timer.Start();
+                    Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    timer.Dispose();
+                }
+
+                Assert.Equal(new[] { "Firmware", "2.1.0  (b 10)", "2.2.0  (b 12)" }, row);
+                Assert.Equal(Properties.Resources.SoftwareUpdate_DOWNLOAD, explanation);
+                string noted = Path.Combine(folder, "updater.txt");
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(noted) && File.ReadAllText(noted).Trim() == "-DOWNLOAD", 10000));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
+            }
         }
     }
 }
