@@ -465,5 +465,71 @@ namespace Nextimage.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
             }
         }
+
+        // A TIFF of one uncompressed RGB page a colour, written by hand: the imaging library here
+        // cannot add frames.
+        private static void WritePages(string path, params Color[] colors)
+        {
+            const int width = 16, height = 12, entries = 9;
+            using (var o = new BinaryWriter(File.Create(path)))
+            {
+                o.Write(new byte[] { 0x49, 0x49, 42, 0 });
+                o.Write(8);
+                for (int page = 0; page < colors.Length; page++)
+                {
+                    int bits = (int)o.BaseStream.Position + 2 + entries * 12 + 4, pixels = bits + 6;
+                    Action<short, short, int, int> tag = (id, type, count, value) => { o.Write(id); o.Write(type); o.Write(count); o.Write(value); };
+                    o.Write((short)entries);
+                    tag(256, 4, 1, width);
+                    tag(257, 4, 1, height);
+                    tag(258, 3, 3, bits);
+                    tag(259, 3, 1, 1);
+                    tag(262, 3, 1, 2);
+                    tag(273, 4, 1, pixels);
+                    tag(277, 3, 1, 3);
+                    tag(278, 4, 1, height);
+                    tag(279, 4, 1, width * height * 3);
+                    o.Write(page == colors.Length - 1 ? 0 : pixels + width * height * 3);
+                    o.Write(new short[] { 8, 8, 8 }.SelectMany(BitConverter.GetBytes).ToArray());
+                    for (int i = 0; i < width * height; i++)
+                        o.Write(new[] { colors[page].R, colors[page].G, colors[page].B });
+                }
+            }
+        }
+
+        [Fact]
+        public void MultipageFile_DialogShowsEveryPageAndOpensTheOneClicked()
+        {
+            var engine = StartEngine();
+            string file = Path.Combine(folder, "three pages.tif");
+            WritePages(file, Color.Red, Color.Green, Color.Blue);
+            // As the main window's LoadFile opens a multipage file.
+            var reader = engine.FileOperations.FileReaderInterface;
+            reader.CurrentFile = file;
+            Assert.True(reader.IsMultipageFile);
+            engine.MultipageController.SetMultipageFile(reader.CurrentFile);
+
+            int shown = 0;
+            using (var dialog = new MultipageDialog(engine.MultipageController, true))
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    if (!dialog.Visible) return;
+                    timer.Stop();
+                    var thumbnails = dialog.Controls.Find("MainPanel", true).Single().Controls.Cast<Control>().ToList();
+                    shown = thumbnails.Count;
+                    // A click on the second page, away from its selection box.
+                    typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(thumbnails[1], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 80, 0) });
+                };
+                timer.Start();
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                timer.Dispose();
+
+                Assert.Equal(3, shown);
+                Assert.Equal(1, dialog.PageSelected.OriginalPageNumber);
+            }
+        }
     }
 }
