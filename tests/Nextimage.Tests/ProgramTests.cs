@@ -345,6 +345,25 @@ namespace Nextimage.Tests
         // values are the same whichever test runs first).
         private static string WideSystemFolder => Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WideSystem");
 
+        private static void InstallWideSystem()
+        {
+            Directory.CreateDirectory(WideSystemFolder);
+            using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Galretia\WideSystem"))
+            {
+                key.SetValue("Version", "3.1");
+                key.SetValue("InstallBuild", "45");
+                key.SetValue("Path", WideSystemFolder);
+            }
+        }
+
+        // A WIDEsystem tool here: a shell script that runs the given body.
+        private static void InstallTool(string name, string body)
+        {
+            string tool = Path.Combine(WideSystemFolder, name);
+            File.WriteAllText(tool, "#!/bin/sh\n" + body + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + tool + "\"").WaitForExit();
+        }
+
         // Runs an embedded-only dialog's Run as the main window's menu does, with the edition on as
         // the -embedded start turns it on; whileShown acts on the dialog once it is up.
         private static DialogResult RunEmbedded<T>(Func<DialogResult> run, Action<T> whileShown) where T : Form
@@ -416,13 +435,7 @@ namespace Nextimage.Tests
         [Fact]
         public void SoftwareUpdate_ListsTheComponentsAndStartsTheDownload()
         {
-            Directory.CreateDirectory(WideSystemFolder);
-            using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Galretia\WideSystem"))
-            {
-                key.SetValue("Version", "3.1");
-                key.SetValue("InstallBuild", "45");
-                key.SetValue("Path", WideSystemFolder);
-            }
+            InstallWideSystem();
             // The updater's settings, its status file and the updater itself, which notes its arguments.
             File.WriteAllText(Path.Combine(WideSystemFolder, "ScannerSoftwareUpdater.ini"), "[General]\r\nLocalFolder=" + folder + "\r\nStatusFile=status.xml\r\n");
             var status = new AMS.Profile.Xml(Path.Combine(folder, "status.xml")) { RootName = "Software" };
@@ -431,9 +444,7 @@ namespace Nextimage.Tests
             status.SetValue("Firmware", "LatestVersion", "2.2.0");
             status.SetValue("Firmware", "LatestBuild", 12);
             status.SetValue("Firmware", "Status", "DOWNLOAD");
-            string updater = Path.Combine(WideSystemFolder, "ScannerSoftwareUpdater.exe");
-            File.WriteAllText(updater, "#!/bin/sh\necho \"$@\" > \"" + Path.Combine(folder, "updater.txt") + "\"\n");
-            System.Diagnostics.Process.Start("chmod", "+x \"" + updater + "\"").WaitForExit();
+            InstallTool("ScannerSoftwareUpdater.exe", "echo \"$@\" > \"" + Path.Combine(folder, "updater.txt") + "\"");
             try
             {
                 string[] row = null;
@@ -529,6 +540,36 @@ namespace Nextimage.Tests
 
                 Assert.Equal(3, shown);
                 Assert.Equal(1, dialog.PageSelected.OriginalPageNumber);
+            }
+        }
+
+        [Fact]
+        public void ExportServiceFiles_WritesThePackageIntoTheChosenFolder()
+        {
+            StartEngine();
+            InstallWideSystem();
+            // WIDEsystem's support package tool, given its settings and the package to write.
+            InstallTool("SupportPackage.exe", "echo \"$1\" > \"$2\"");
+            string package = Path.Combine(folder, "usb", "ServicePackage_20240102_030405.zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(package));
+            try
+            {
+                // As the main window's Export Service Files menu runs it, on the folder chosen.
+                string told = AnswerMessageBox(() =>
+                {
+                    using (var dialog = new ExportServiceFilesDialog(package))
+                    {
+                        IxroRo.ControlHelper.ScaleFont(dialog);
+                        dialog.ShowDialog();
+                    }
+                });
+
+                Assert.Equal(Properties.Resources.ExportingServiceFiles_ResultSuccessText, told);
+                Assert.Equal(Path.Combine(WideSystemFolder, "SupportPackage.xml"), File.ReadAllText(package).Trim());
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
             }
         }
     }
