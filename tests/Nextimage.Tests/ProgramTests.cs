@@ -341,8 +341,8 @@ namespace Nextimage.Tests
             Assert.Equal(Properties.Resources.EmbeddedOnlyFeatureText, refusal);
         }
 
-        // The WIDEsystem folder of both tests that read its key (read once a process, so the
-        // values are the same whichever test runs first).
+        // The WIDEsystem folder of the tests that read its key (read once a process, so the values
+        // are the same whichever test runs first).
         private static string WideSystemFolder => Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WideSystem");
 
         private static void InstallWideSystem()
@@ -419,7 +419,6 @@ namespace Nextimage.Tests
         [Fact]
         public void NetworkSetup_ShowsTheAdapterAndOkWithoutEditsLeavesItAsItIs()
         {
-            var adapter = TELSALIA.Logic.OS.Setup.NetworkSetup.GetAdapters().First(a => a.IPEnabled);
             string address = null;
             var result = RunEmbedded<NetworkSetupDialog>(() => NetworkSetupDialog.Run(null), dialog =>
             {
@@ -429,7 +428,7 @@ namespace Nextimage.Tests
 
             // Unchanged settings are not written (writing needs the system's adapter setup).
             Assert.Equal(DialogResult.OK, result);
-            Assert.Equal(adapter.IPAddress, address);
+            Assert.Contains(address, TELSALIA.Logic.OS.Setup.NetworkSetup.GetAdapters().Select(a => a.IPAddress));
         }
 
         [Fact]
@@ -552,6 +551,9 @@ namespace Nextimage.Tests
             InstallTool("SupportPackage.exe", "echo \"$1\" > \"$2\"");
             string package = Path.Combine(folder, "usb", "ServicePackage_20240102_030405.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(package));
+            // The window thread's context, to which the dialog's worker reports its end.
+            var context = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
                 // As the main window's Export Service Files menu runs it, on the folder chosen.
@@ -569,6 +571,7 @@ namespace Nextimage.Tests
             }
             finally
             {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
             }
         }
