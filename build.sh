@@ -17,7 +17,7 @@ for dir in 021_Nextimage/bin/Debug tests/Nextimage.Tests/bin/Debug 020_InstallNe
   done
 done
 set +e
-mkdir -p out
+mkdir -p out && rm -f out/net48*.xml out/web.trx
 export MONO_IOMAP=all
 # The machine registry of the test runs (HKEY_LOCAL_MACHINE under Mono) stays under out/.
 export MONO_REGISTRY_PATH="$PWD/out/registry"
@@ -26,7 +26,10 @@ cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* tests/Nextimage.Te
 runner=tests/Nextimage.Tests/bin/Debug/xunit.console.exe
 # The setup panel's tests drive the shared engine singleton through its windows: they run in a process of their own.
 xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -noclass Nextimage.Tests.SetupPanelTests -xml out/net48.xml
-xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -class Nextimage.Tests.SetupPanelTests -xml out/net48-panel.xml
+# Mono's WinForms now and then aborts a process whose windows run on two threads (a drop-down list runs on its own):
+# a panel run that died before writing its results runs once more; a failed test is not run again.
+panel() { timeout 900 xvfb-run -a mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -class Nextimage.Tests.SetupPanelTests -xml out/net48-panel.xml; }
+panel || [ -e out/net48-panel.xml ] || panel
 dotnet test tests/ScannerWebRemoteControl.Tests -nologo --logger "trx;LogFileName=$PWD/out/web.trx"
 python3 - <<'PY'
 import os, re, sys, xml.etree.ElementTree as ET
