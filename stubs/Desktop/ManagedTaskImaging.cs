@@ -372,10 +372,11 @@ namespace TELSALIA.Logic.TaskWrapper
                         WriteJpeg(path, page, options.jpgOptions.quality);
                         break;
                     case FileFormatType.FILETYPE_PNG:
-                        page.Save(path, ImageFormat.Png);
-                        break;
                     case FileFormatType.FILETYPE_BMP:
-                        page.Save(path, ImageFormat.Bmp);
+                        using (var stream = System.IO.File.Create(path))
+                        {
+                            page.Save(stream, options.fileFormat == FileFormatType.FILETYPE_PNG ? ImageFormat.Png : ImageFormat.Bmp);
+                        }
                         break;
                     case FileFormatType.FILETYPE_PDF:
                         WritePdf(path, page, options.pdfOptions.jpgOptions.quality);
@@ -385,7 +386,8 @@ namespace TELSALIA.Logic.TaskWrapper
                 }
                 return GalretiaResult.OK;
             }
-            catch (Exception e) when (e is IOException || e is ArgumentException || e is UnauthorizedAccessException || e is ExternalException)
+            // Mono raises the imaging library's generic error as a plain Exception.
+            catch (Exception e) when (e is IOException || e is ArgumentException || e is UnauthorizedAccessException || e is ExternalException || e.GetType() == typeof(Exception))
             {
                 return Error(EngineError.FileError);
             }
@@ -408,7 +410,10 @@ namespace TELSALIA.Logic.TaskWrapper
                 var parameters = new EncoderParameters(1);
                 parameters.Param[0] = new EncoderParameter(Encoder.Compression,
                     (long)(compression == TiffCompressionType.Uncompressed ? EncoderValue.CompressionNone : EncoderValue.CompressionLZW));
-                page.Save(path, Codec(ImageFormat.Tiff), parameters);
+                using (var stream = System.IO.File.Create(path))
+                {
+                    page.Save(stream, Codec(ImageFormat.Tiff), parameters);
+                }
                 return;
             }
             var pages = new List<Bitmap>();

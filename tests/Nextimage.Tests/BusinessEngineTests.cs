@@ -686,20 +686,34 @@ namespace Nextimage.Tests
         [Fact]
         public void ScanHistory_ReopenedScan_ExportsItsOwnImage()
         {
+            // The cache folder as the options keep it (a trailing backslash), the history in it as the form starts it.
+            var prefs = Engine.GeneralOperations.PreferenceSettings;
+            prefs.DataCacheLocation = Path.Combine(folder, "cache");
+            ScanHistoryManager.Initialize(prefs.DataCacheLocation, 0, 10);
             PutPage("a.png", 6, 5, Color.Blue);
             SetupScanToFile(FormatType.Png, "kept");
             Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
             ScanEntry entry = Engine.GeneralOperations.History.CurrentScanEntry;
-            Assert.True(File.Exists(entry.CacheFile));
             Run(StateMachine.EventIdType.Close, StateMachine.StateType.EmptyScan, StateMachine.StateType.EmptyScan);
+            Size size;
             Color scanned;
             using (var image = new Bitmap(Path.Combine(output, "kept.png")))
+            {
+                size = image.Size;
                 scanned = image.GetPixel(100, 75);
+            }
             File.Delete(Path.Combine(output, "kept.png"));
             File.Delete(Path.Combine(pages, "a.png"));
             PutPage("b.png", 6, 5, Color.Red);
+            SetupScanToFile(FormatType.Png, "other");
+            Engine.ScanOperations.SizePolicyScan.ChangeInputSize(0, 0, 3, 2);
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            Run(StateMachine.EventIdType.Close, StateMachine.StateType.EmptyScan, StateMachine.StateType.EmptyScan);
+            Assert.Equal(2, ScanHistoryManager.ScanHistory.Items.Count(x => File.Exists(x.CacheFile)));
+            Assert.Equal(2, Directory.GetFiles(Path.Combine(folder, "cache", "history"), "*.cache").Length);
 
-            // As the scan history dialog's OK does it.
+            // As the scan history dialog's OK does it, with another sheet in the scanner.
+            PutPage("c.png", 6, 5, Color.Green);
             Engine.GeneralOperations.History.SelectedScanEntry = entry;
             Engine.GeneralOperations.History.Active = true;
             Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
@@ -707,7 +721,10 @@ namespace Nextimage.Tests
             Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingScan, StateMachine.StateType.EmptyScan);
 
             using (var image = new Bitmap(Path.Combine(output, "kept.png")))
+            {
+                Assert.Equal(size, image.Size);
                 Assert.Equal(scanned.ToArgb(), image.GetPixel(100, 75).ToArgb());
+            }
         }
     }
 }
