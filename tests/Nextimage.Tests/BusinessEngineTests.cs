@@ -5,12 +5,16 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Galretia.SetupPanel;
+using Galretia.SetupPanel.ActionPanel;
 using IxnoRel.Features;
 using IxnoRel.Primitives;
+using IxnoRel.Settings;
 using IxnoRel.Settings.Group;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using IxnoRel.TaskEngine;
+using Nextimage.Helpers;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 using Xunit;
 
@@ -644,16 +648,40 @@ namespace Nextimage.Tests
         }
 
         [Fact]
-        public void BatchScan_SheetTaken_NextSheetCountsAsNewPaper()
+        public void BatchScan_NextSheetIn_TimerStartsOneScanWithTheBatchStillOn()
         {
             PutPage("a.png", 6, 5, Color.Red);
             PutPage("b.png", 6, 5, Color.Green);
             SetupScanToFile(FormatType.Png, "batch");
+            // Continuous scanning on the action panel's handler, as the main window joins them, in
+            // batch mode with the start button enabled and the scan open for editing.
+            var handler = new ActionPanelHandler { ActionPanelViewModel = new ActionPanelViewModel(), BatchMode = new NotifyingProperty<bool>("BatchMode", true) };
+            handler.ActionPanelViewModel.StartMode.IsEnabled = true;
+            MainProvider.StateMachineProperties = new PropertyCollection(TaskTab.Visible.Scan, GuiStateType.ScanEdit);
+            var started = new System.Collections.Concurrent.BlockingCollection<bool>();
+            try
+            {
+                using (var continuous = new ContinuousScanning(handler))
+                {
+                    // What the scan's Import reads to carry the batch on.
+                    continuous.StartScan += (s, e) => started.Add(continuous.Enabled);
+                    // A press scans the first sheet in batch mode; the edit state arms the timer.
+                    continuous.Method = ContinuousScanning.MethodType.Batch;
+                    Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+                    continuous.Enabled = true;
 
-            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
-
-            // What continuous batch scanning waits for before it starts the next page.
-            Assert.True(Engine.ScanOperations.NewPaperInserted);
+                    bool enabled;
+                    Assert.True(started.TryTake(out enabled, 5000), "no scan started for the next sheet");
+                    Assert.True(enabled);
+                    // No second scan while the first is on its way.
+                    Assert.False(started.TryTake(out enabled, 500));
+                    Assert.True(continuous.Enabled);
+                }
+            }
+            finally
+            {
+                MainProvider.StateMachineProperties = null;
+            }
         }
 
         [Fact]

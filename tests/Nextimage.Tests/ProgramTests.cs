@@ -519,7 +519,7 @@ namespace Nextimage.Tests
             Assert.True(reader.IsMultipageFile);
             engine.MultipageController.SetMultipageFile(reader.CurrentFile);
 
-            int shown = 0;
+            string[] labels = null;
             using (var dialog = new MultipageDialog(engine.MultipageController, true))
             {
                 var timer = new Timer { Interval = 50 };
@@ -528,7 +528,7 @@ namespace Nextimage.Tests
                     if (!dialog.Visible) return;
                     timer.Stop();
                     var thumbnails = dialog.Controls.Find("MainPanel", true).Single().Controls.Cast<Control>().ToList();
-                    shown = thumbnails.Count;
+                    labels = thumbnails.Select(t => (string)t.GetType().GetProperty("ThumbnailText").GetValue(t)).ToArray();
                     // A click on the second page, away from its selection box.
                     typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                         .Invoke(thumbnails[1], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 80, 0) });
@@ -537,7 +537,8 @@ namespace Nextimage.Tests
                 Assert.Equal(DialogResult.OK, dialog.ShowDialog());
                 timer.Dispose();
 
-                Assert.Equal(3, shown);
+                // Counted from 1, as the main window counts the pages.
+                Assert.Equal(new[] { 1, 2, 3 }.Select(n => Properties.Resources.MultipageDialog_Page + n), labels);
                 Assert.Equal(1, dialog.PageSelected.OriginalPageNumber);
             }
         }

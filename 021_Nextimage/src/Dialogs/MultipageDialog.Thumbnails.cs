@@ -64,7 +64,7 @@ namespace Nextimage.Dialogs {
                 }
 
                 ThumbnailItem.IsSelected = IsSelected;
-                ThumbnailItem.ThumbnailText = PageInfo.IsDeleted ? "-" : Resources.MultipageDialog_Page + PageInfo.CurrentPageNumber;
+                ThumbnailItem.ThumbnailText = PageInfo.IsDeleted ? "-" : Resources.MultipageDialog_Page + (PageInfo.CurrentPageNumber + 1);
             }
         }
 

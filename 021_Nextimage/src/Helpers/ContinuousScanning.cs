@@ -23,6 +23,7 @@ namespace Nextimage.Helpers
         private readonly Timer timer = new Timer { Interval = 100, AutoReset = true };
         private readonly Stopwatch sleepWatch = new Stopwatch();
         private MethodType method = MethodType.Disabled;
+        private bool enabled;
 
         public event ElapsedEventHandler StartScan;
 
@@ -52,13 +53,14 @@ namespace Nextimage.Helpers
 
         public bool Enabled
         {
-            get { return timer.Enabled; }
+            get { return enabled; }
             set
             {
                 if (value && method == MethodType.Disabled)
                     value = false;
                 if (value && !timer.Enabled)
                     sleepWatch.Restart();
+                enabled = value;
                 timer.Enabled = value;
             }
         }
@@ -93,8 +95,9 @@ namespace Nextimage.Helpers
             if (!ReadyForScan())
                 return;
 
-            // One scan at a time: the form arms the timer again when the scan has ended.
-            Enabled = false;
+            // One scan at a time: only the timer stops, so the scan's Import still sees continuous
+            // scanning enabled; Import clears it and the form arms it again when the scan has ended.
+            timer.Stop();
             StartScan?.Invoke(this, e);
         }
 
