@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using INextimage.Pipes;
-using IxnoRel.Primitives;
 using IxnoRel.StateMachine;
 using Nextimage.Remote;
 using Nextimage.Remote.Commands;
@@ -28,8 +27,7 @@ namespace Nextimage.Tests
             Directory.CreateDirectory(Path.Combine(folder, "pages"));
             Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", Path.Combine(folder, "pages"));
             Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", Path.Combine(folder, "printed"));
-            LogicPaths.Executable = folder;
-            LogicPaths.UserPath = folder;
+            BusinessEngineTests.SetPathsUnder(folder);
 
             BusinessEngine.CloseInstance();
             engine = BusinessEngine.Instance;
@@ -92,6 +90,16 @@ namespace Nextimage.Tests
                 (CommandType.RemoteMessageClicked, typeof(RemoteMessageClickedCommand)),
                 (CommandType.RefreshApplication, typeof(RefreshApplicationCommand)),
                 (CommandType.LogWarning, typeof(LogWarningCommand)),
+                (CommandType.GetPrinterList, typeof(GetPrinterListCommand)),
+                (CommandType.GetPresetList, typeof(GetPresetListCommand)),
+                (CommandType.GetInputSizeList, typeof(GetInputSizeListCommand)),
+                (CommandType.GetResolutionList, typeof(GetResolutionListCommand)),
+                (CommandType.GetQualityList, typeof(GetQualityListCommand)),
+                (CommandType.GetMediaSourceNames, typeof(GetMediaSourceNamesCommand)),
+                (CommandType.SetInputSize, typeof(SetInputSizeCommand)),
+                (CommandType.SetResolution, typeof(SetResolutionCommand)),
+                (CommandType.SetQuality, typeof(SetQualityCommand)),
+                (CommandType.SetPositionAfterScan, typeof(SetPositionAfterScanCommand)),
             };
             foreach (var (type, commandClass) in table)
             {
@@ -135,6 +143,12 @@ namespace Nextimage.Tests
                 Assert.Equal(PipeCommandStatusType.Ok, maximum.Item1);
                 Assert.Equal(printer.Copies.Max.ToString(), maximum.Item2);
                 Assert.Equal(printer.Copies.Value.ToString(), copies.Item2);
+
+                // A list is answered as JSON, a refused choice with the command's own status.
+                var printers = await remote.SendCommandAsync(CommandType.GetPrinterList);
+                var refusedPreset = await remote.SendCommandAsync(CommandType.RemoteSetPreset, "NoSuchPreset");
+                Assert.Equal(new[] { printer.Printer.Value }, SerializeHelper.Deserialize<string[]>(printers.Item2));
+                Assert.Equal(PipeCommandStatusType.WrongState, refusedPreset.Item1);
 
                 // Without the user's permission every command is refused.
                 engine.GeneralOperations.PreferenceSettings.RemoteAccessAllowed.Value = false;

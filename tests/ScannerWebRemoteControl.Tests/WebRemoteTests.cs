@@ -260,6 +260,10 @@ namespace ScannerWebRemoteControl.Tests
         {
             var client = app.Client();
             app.Answer(CommandType.QueryMaximumCopies, "9");
+            foreach (var list in new[] { CommandType.GetPrinterList, CommandType.GetPresetList, CommandType.GetInputSizeList, CommandType.GetResolutionList, CommandType.GetQualityList, CommandType.GetMediaSourceNames, CommandType.MediaSize })
+            {
+                app.Answer(list, "[]");
+            }
             var pages = new List<string>();
             foreach (var list in new[] { "/CopyApp", "/Destination", "/Original" })
             {
@@ -277,34 +281,37 @@ namespace ScannerWebRemoteControl.Tests
         }
 
         [Fact]
-        public async Task ChosenPrinterIsStoredAndSentWithThePrintersCommand()
+        public async Task SettingPagesListTheProgramsChoicesAndSendTheChosenOne()
         {
             var client = app.Client();
-            app.Answer(CommandType.GetDefaultPrinter, "Plotter 36");
-            await client.GetStringAsync("/CopyApp");
-            var html = await client.GetStringAsync("/Printer");
-            app.Take();
+            // Page, the command that lists its choices, a choice, the command that sends it with its data.
+            var pages = new (string, CommandType, string, CommandType, string, Func<Settings, object>)[]
+            {
+                ("Printer", CommandType.GetPrinterList, "Plotter 44", CommandType.PrinterSelect, "Plotter 44", s => s.Printer),
+                ("Preset", CommandType.GetPresetList, "Maps colour", CommandType.RemoteSetPreset, "Maps colour", s => s.Preset),
+                ("InputSize", CommandType.GetInputSizeList, "A1", CommandType.SetInputSize, "A1", s => s.InputSize),
+                ("Resolution", CommandType.GetResolutionList, "300", CommandType.SetResolution, "300", s => s.Resolution.ToString()),
+                ("Quality", CommandType.GetQualityList, "Best", CommandType.SetQuality, "Best", s => s.Quality),
+                ("MediaSource", CommandType.GetMediaSourceNames, "Roll 2", CommandType.SetInputRoll, "Roll 2", s => s.MediaSource),
+                ("Media", CommandType.MediaSize, "Matte Film", CommandType.SetInputMedia, "Matte Film", s => s.Media),
+                ("PositionAfterScan", CommandType.Unknown, "Eject front", CommandType.SetPositionAfterScan, "EJECTFRONT", s => s.PositionAfterScan.ToString()),
+            };
+            foreach (var (page, list, choice, command, data, stored) in pages)
+            {
+                app.Answer(list, SerializeHelper.Serialize(new[] { "Other", choice }));
+                var html = await client.GetStringAsync("/" + page);
+                app.Take();
 
-            var response = await client.GetAsync(Href(html, "handler=ChoiceClicked", "choice=Plotter"));
+                // Both listed choices, not only the stored one (position after scan: its two).
+                Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(html, "handler=ChoiceClicked").Count);
+                var response = await client.GetAsync(Href(html, "handler=ChoiceClicked", "choice=" + Uri.EscapeDataString(choice) + "&"));
 
-            Assert.Equal("Plotter 36", app.StoredSettings().Printer);
-            var sent = app.Take();
-            Assert.Equal(new[] { CommandType.PrinterSelect, CommandType.CancelMenu }, sent.Take(2).Select(x => x.Command));
-            Assert.Equal("Plotter 36", sent[0].Data);
-            Assert.Equal("/CopyApp", response.Headers.Location.OriginalString);
-        }
-
-        [Fact]
-        public async Task ChoiceTheProgramHasNoCommandForIsOnlyStored()
-        {
-            var client = app.Client();
-            var html = await client.GetStringAsync("/PositionAfterScan");
-            app.Take();
-
-            await client.GetAsync(Href(html, "handler=ChoiceClicked", "choice=Eject%20front"));
-
-            Assert.Equal(LanneVan.OriginalMoveType.EJECTFRONT, app.StoredSettings().PositionAfterScan);
-            Assert.Equal(CommandType.CancelMenu, app.Take().First().Command);
+                var sent = app.Take();
+                Assert.Equal(new[] { command, CommandType.CancelMenu }, sent.Take(2).Select(x => x.Command));
+                Assert.Equal(data, sent[0].Data);
+                Assert.Equal(data, stored(app.StoredSettings()));
+                Assert.Equal("/CopyApp", response.Headers.Location.OriginalString);
+            }
         }
 
         [Fact]

@@ -117,6 +117,26 @@ namespace Nextimage.Remote
 					return new RefreshApplicationCommand(type) { ScanOperations = ScanOperations, PrinterSettings = GeneralOperations.PrinterSettings, PreferenceSettings = GeneralOperations.PreferenceSettings };
 				case CommandType.LogWarning:
 					return new LogWarningCommand(type);
+				case CommandType.GetPrinterList:
+					return new GetPrinterListCommand(type) { PrinterProperty = GeneralOperations.PrinterPropertyInterface };
+				case CommandType.GetPresetList:
+					return new GetPresetListCommand(type) { Presets = ScanOperations.Presets };
+				case CommandType.GetInputSizeList:
+					return new GetInputSizeListCommand(type) { PaperSeries = GeneralOperations.PaperSeries };
+				case CommandType.GetResolutionList:
+					return new GetResolutionListCommand(type) { ScannerPropertyInterface = ScanOperations.ScannerPropertyInterface };
+				case CommandType.GetQualityList:
+					return new GetQualityListCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				case CommandType.GetMediaSourceNames:
+					return new GetMediaSourceNamesCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings };
+				case CommandType.SetInputSize:
+					return new SetInputSizeCommand(type) { ScanOperations = ScanOperations, MainForm = MainForm };
+				case CommandType.SetResolution:
+					return new SetResolutionCommand(type) { ScannerSettings = ScanOperations.ScannerSettings, MainForm = MainForm };
+				case CommandType.SetQuality:
+					return new SetQualityCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, MainForm = MainForm };
+				case CommandType.SetPositionAfterScan:
+					return new SetPositionAfterScanCommand(type) { ScanOperations = ScanOperations, MainForm = MainForm };
 				// Commands the program sends to itself while it handles the ones above.
 				case CommandType.PrinterSelect:
 					return new SetPrinterCommand(type) { PrinterSettings = GeneralOperations.PrinterSettings, PrinterPropertyInterface = GeneralOperations.PrinterPropertyInterface, MainForm = MainForm };

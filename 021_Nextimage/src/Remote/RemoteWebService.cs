@@ -159,12 +159,15 @@ namespace Nextimage.Remote
 				cmd = CommandFactory.InterpretPipeCommand(args);
 
 				cmd?.Execute();
-				CtxLog.Log.D("Result: " + (cmd.Result ?? "null"));
+				// A list command keeps its list in its own Result; it is answered as JSON.
+				var result = cmd is RemoteListCommand list ? SerializeHelper.Serialize(list.Result) : cmd.Result;
+				CtxLog.Log.D("Result: " + (result ?? "null"));
 
-				// make sure another command didn't change the status
+				// The command's own status goes into the answer, with its Result unless it failed.
+				args.CommandStatus = cmd.CommandStatus;
 				if (args.CommandStatus != PipeCommandStatusType.Failure)
 				{
-					args.Result = cmd.Result;
+					args.Result = result;
 				}
 				else
 				{

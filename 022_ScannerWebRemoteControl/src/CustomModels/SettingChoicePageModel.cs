@@ -10,10 +10,9 @@ using ScannerWebRemoteControl.Utilities;
 namespace ScannerWebRemoteControl.CustomModels
 {
     /// <summary>
-    /// A page for one setting, as SoftHandling is: a choice list taken from the setting's Fill, with
-    /// only Back shown. The choice is stored in the settings row and sent to the program with the
-    /// command the program has for the setting; a setting the program has no command for is only
-    /// stored.
+    /// A page for one setting, as SoftHandling is: a choice list that the program's list command
+    /// answers (or the setting's Fill, for a setting without one), with only Back shown. The choice
+    /// is stored in the settings row and sent to the program with the command it has for the setting.
     /// </summary>
     public abstract class SettingChoicePageModel : SingleSettingPageModel
     {
@@ -29,11 +28,18 @@ namespace ScannerWebRemoteControl.CustomModels
         }
 
         /// <summary>
-        /// The value the setting's tile shows; settings with two values override this with both.
+        /// The program's command that answers the setting's choices as a JSON list, or Unknown.
+        /// </summary>
+        protected virtual CommandType ListCommand => CommandType.Unknown;
+
+        /// <summary>
+        /// The list the program answers; without one, the value the setting's tile shows (settings
+        /// with two values override this with both).
         /// </summary>
         protected virtual List<string> GetChoices(SettingOptions options)
         {
-            return options.Text.Take(1).ToList();
+            var list = ListCommand == CommandType.Unknown ? null : factory.CreateAndExecuteCommand(ListCommand);
+            return list != null && list.IsOk ? SerializeHelper.Deserialize<List<string>>(list.Result) : options.Text.Take(1).ToList();
         }
 
         /// <summary>

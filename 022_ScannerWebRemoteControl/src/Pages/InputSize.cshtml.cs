@@ -5,12 +5,10 @@ using ScannerWebRemoteControl.Utilities;
 
 namespace ScannerWebRemoteControl.Pages
 {
-	/// <summary>
-	/// The program has no command for the input size: the choice is only stored.
-	/// </summary>
 	public class InputSizeModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.InputSize;
+		protected override CommandType ListCommand => CommandType.GetInputSizeList;
 
 		public InputSizeModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{
@@ -19,7 +17,7 @@ namespace ScannerWebRemoteControl.Pages
 		protected override PipeCommand Store( Settings settings, string choice )
 		{
 			settings.InputSize = choice;
-			return null;
+			return factory.CreateCommand( CommandType.SetInputSize, choice );
 		}
 	}
 }

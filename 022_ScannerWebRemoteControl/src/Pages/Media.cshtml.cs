@@ -8,6 +8,7 @@ namespace ScannerWebRemoteControl.Pages
 	public class MediaModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.Media;
+		protected override CommandType ListCommand => CommandType.MediaSize;
 
 		public MediaModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{

@@ -8,6 +8,7 @@ namespace ScannerWebRemoteControl.Pages
 	public class MediaSourceModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.MediaSource;
+		protected override CommandType ListCommand => CommandType.GetMediaSourceNames;
 
 		public MediaSourceModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{

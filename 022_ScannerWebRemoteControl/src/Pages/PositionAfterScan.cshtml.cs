@@ -8,9 +8,6 @@ using ScannerWebRemoteControl.Utilities;
 
 namespace ScannerWebRemoteControl.Pages
 {
-	/// <summary>
-	/// The program has no command for the position after scan: the choice is only stored.
-	/// </summary>
 	public class PositionAfterScanModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.PositionAfterScan;
@@ -27,7 +24,7 @@ namespace ScannerWebRemoteControl.Pages
 		protected override PipeCommand Store( Settings settings, string choice )
 		{
 			settings.PositionAfterScan = choice == Resource.PositionAfterScanEjectFront ? OriginalMoveType.EJECTFRONT : OriginalMoveType.EJECTBACK;
-			return null;
+			return factory.CreateCommand( CommandType.SetPositionAfterScan, settings.PositionAfterScan.ToString() );
 		}
 	}
 }

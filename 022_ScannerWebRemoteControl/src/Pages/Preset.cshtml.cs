@@ -8,6 +8,7 @@ namespace ScannerWebRemoteControl.Pages
 	public class PresetModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.Preset;
+		protected override CommandType ListCommand => CommandType.GetPresetList;
 
 		public PresetModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{

@@ -8,6 +8,7 @@ namespace ScannerWebRemoteControl.Pages
 	public class PrinterModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.Printer;
+		protected override CommandType ListCommand => CommandType.GetPrinterList;
 
 		public PrinterModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{

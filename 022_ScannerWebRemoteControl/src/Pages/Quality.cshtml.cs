@@ -5,12 +5,10 @@ using ScannerWebRemoteControl.Utilities;
 
 namespace ScannerWebRemoteControl.Pages
 {
-	/// <summary>
-	/// The program has no command for the quality: the choice is only stored.
-	/// </summary>
 	public class QualityModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.Quality;
+		protected override CommandType ListCommand => CommandType.GetQualityList;
 
 		public QualityModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{
@@ -19,7 +17,7 @@ namespace ScannerWebRemoteControl.Pages
 		protected override PipeCommand Store( Settings settings, string choice )
 		{
 			settings.Quality = choice;
-			return null;
+			return factory.CreateCommand( CommandType.SetQuality, choice );
 		}
 	}
 }

@@ -6,12 +6,12 @@ using ScannerWebRemoteControl.Utilities;
 namespace ScannerWebRemoteControl.Pages
 {
 	/// <summary>
-	/// The program has no command for the resolution: the choice is only stored. A choice reads
-	/// as the tile shows it, e.g. "300 dpi".
+	/// A choice reads as the program lists it, e.g. "300", or as the tile shows it, e.g. "300 dpi".
 	/// </summary>
 	public class ResolutionModel : SettingChoicePageModel
 	{
 		protected override SettingType Setting => SettingType.Resolution;
+		protected override CommandType ListCommand => CommandType.GetResolutionList;
 
 		public ResolutionModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{
@@ -20,7 +20,7 @@ namespace ScannerWebRemoteControl.Pages
 		protected override PipeCommand Store( Settings settings, string choice )
 		{
 			settings.Resolution = int.Parse( choice.Split( ' ' )[ 0 ] );
-			return null;
+			return factory.CreateCommand( CommandType.SetResolution, settings.Resolution.ToString() );
 		}
 	}
 }

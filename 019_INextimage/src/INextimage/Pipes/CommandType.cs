@@ -43,6 +43,17 @@ namespace INextimage.Pipes {
         SetCopies,
         PrintPreviewCopies,
         LogWarning,
+        // The setting pages' choices (the media's: MediaSize) and the choices they send.
+        GetPrinterList,
+        GetPresetList,
+        GetInputSizeList,
+        GetResolutionList,
+        GetQualityList,
+        GetMediaSourceNames,
+        SetInputSize,
+        SetResolution,
+        SetQuality,
+        SetPositionAfterScan,
         // Commands the desktop program (021) uses within itself.
         LaunchNextimage,
         PrinterSelect,
