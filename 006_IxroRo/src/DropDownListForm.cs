@@ -341,7 +341,13 @@ namespace IxroRo
         {
             try
             {
-                if (e.ProgressPercentage == 0)
+                // Under Mono the worker reports on the first window thread, not the list's own: it
+                // goes on here, so the list's windows are only changed on their thread.
+                if (InvokeRequired)
+                {
+                    BeginInvoke(new ProgressChangedEventHandler(ListBackgroundWorkerProgressChanged), sender, e);
+                }
+                else if (e.ProgressPercentage == 0)
                 {
                     CleanUpPreCloseDropDown();
                 }
@@ -354,6 +360,11 @@ namespace IxroRo
 
         protected void ListBackgroundWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new RunWorkerCompletedEventHandler(ListBackgroundWorkerRunWorkerCompleted), sender, e);
+                return;
+            }
             CleanUpPostCloseDropDown();
         }
 

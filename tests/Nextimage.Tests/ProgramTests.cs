@@ -552,8 +552,7 @@ namespace Nextimage.Tests
             string package = Path.Combine(folder, "usb", "ServicePackage_20240102_030405.zip");
             Directory.CreateDirectory(Path.GetDirectoryName(package));
             // The window thread's context, to which the dialog's worker reports its end.
-            var context = System.Threading.SynchronizationContext.Current;
-            System.Threading.SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var context = new WindowThreadContext();
             try
             {
                 // As the main window's Export Service Files menu runs it, on the folder chosen.
@@ -571,7 +570,7 @@ namespace Nextimage.Tests
             }
             finally
             {
-                System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+                context.Dispose();
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
             }
         }

@@ -312,10 +312,11 @@ namespace Nextimage.Tests
             Assert.False(Find<StateButton>(view, "batchButton").IsActiveState);
         }
 
-        /// <summary>Runs a wizard step; an error box it shows is closed and reported.</summary>
+        /// <summary>Runs a wizard step (its awaits go on in this thread's window loop); an error box it shows is closed and reported.</summary>
         private static DialogResult RunStep(FormWizardProcessing step, out bool errorShown)
         {
             bool shown = false;
+            using (new WindowThreadContext())
             using (var watch = new System.Windows.Forms.Timer { Interval = 100 })
             {
                 watch.Tick += (s, e) =>
@@ -441,13 +442,16 @@ namespace Nextimage.Tests
             Assert.NotEqual(FormatType.Jpeg, destination.FileFormat.Value);
 
             // A click on the menu's button: the list opens in a window of its own, on its own thread.
-            Raise(Find<DropDownButton>(menu), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            var button = Find<DropDownButton>(menu);
+            Raise(button, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
             Assert.True(Pump(() => menu.IsDroppedDown), "the list did not open");
             var list = Application.OpenForms.OfType<DropDownListForm>().Single();
             var item = FindAll<IxroRo.MenuItem>(list).Single(i => i.Text == jpeg);
             list.Invoke((Action)(() => Raise(item, "OnClick", EventArgs.Empty)));
 
-            Assert.True(Pump(() => !menu.IsDroppedDown && destination.FileFormat.Value == FormatType.Jpeg), "the format was not taken");
+            // Until the list's thread has closed its window and ended, so that no later window is made while
+            // that thread still runs its own (Mono's X11 calls are not safe from two threads at once).
+            Assert.True(Pump(() => !button.IsDropdownShown && destination.FileFormat.Value == FormatType.Jpeg), "the format was not taken");
             Assert.Equal(jpeg, menu.Text);
         }
     }
