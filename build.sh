@@ -25,12 +25,12 @@ export MONO_REGISTRY_PATH="$PWD/out/registry"
 cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* tests/Nextimage.Tests/bin/Debug/
 runner=tests/Nextimage.Tests/bin/Debug/xunit.console.exe
 # A test that runs past a minute is named while it runs ("[Long Running Test]", tests/Nextimage.Tests/xunit.runner.json);
-# each suite is stopped after 15 minutes, so a hang fails with the name of the test that hung.
+# each suite is stopped after a limit (the main one 15 minutes, the panel's 5), so a hang fails with the name of the test that hung.
 # The setup panel's tests drive the shared engine singleton through its windows: they run in a process of their own.
 xvfb-run -a timeout -k 10 900 mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -noclass Nextimage.Tests.SetupPanelTests -xml out/net48.xml
 # libgdiplus now and then aborts a process in GdipDeleteFont (a double free, about one panel run in forty here; Mono's
 # crash report then hangs until the limit): a panel run that died before writing its results runs once more.
-panel() { xvfb-run -a timeout -k 10 900 mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -class Nextimage.Tests.SetupPanelTests -xml out/net48-panel.xml; }
+panel() { xvfb-run -a timeout -k 10 300 mono "$runner" tests/Nextimage.Tests/bin/Debug/Nextimage.Tests.dll -noshadow -parallel none -class Nextimage.Tests.SetupPanelTests -xml out/net48-panel.xml; }
 panel || [ -e out/net48-panel.xml ] || panel
 dotnet test tests/ScannerWebRemoteControl.Tests -nologo --logger "trx;LogFileName=$PWD/out/web.trx"
 python3 - <<'PY'
