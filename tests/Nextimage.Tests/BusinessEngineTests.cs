@@ -735,6 +735,8 @@ namespace Nextimage.Tests
             PutPage("b.png", 6, 5, Color.Red);
             SetupScanToFile(FormatType.Png, "other");
             Engine.ScanOperations.SizePolicyScan.ChangeInputSize(0, 0, 3, 2);
+            // The history names a scan's files by the second it starts in; a user's next scan starts in a later one.
+            Thread.Sleep(1100);
             Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
             Run(StateMachine.EventIdType.Close, StateMachine.StateType.EmptyScan, StateMachine.StateType.EmptyScan);
             Assert.Equal(2, ScanHistoryManager.ScanHistory.Items.Count(x => File.Exists(x.CacheFile)));
