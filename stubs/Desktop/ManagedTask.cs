@@ -2,10 +2,11 @@
 // engine (a device driver stack, not rebuilt). Plain replacement that runs the transfers the
 // program asks for:
 //  - scanner: one wide-format feed scanner, or with NEXTIMAGE_SCANNER_TYPE=book a flatbed book
-//    scanner with image stitching; each page it "scans" is the next image file of the folder
-//    named by the environment variable NEXTIMAGE_SCANNER_PAGES (default: the folder
-//    NextimageScanner in the temp folder), each page taken is a load. It holds no licence:
-//    licence bit clear, copy not allowed, out-of-box time 0.
+//    scanner with image stitching (the wizard's passes joined side by side); each page it
+//    "scans" is the next image file of the folder named by the environment variable
+//    NEXTIMAGE_SCANNER_PAGES (default: the folder NextimageScanner in the temp folder), each
+//    page taken is a load. It holds no licence: licence bit clear, copy not allowed,
+//    out-of-box time 0.
 //  - printer: the printers named by NEXTIMAGE_PRINTERS (';'-separated, default one printer);
 //    each printed page is written as a PNG into the folder NEXTIMAGE_PRINTER_FOLDER (default:
 //    NextimagePrinter in the temp folder).
@@ -25,6 +26,7 @@ using TELSALIA.Logic.TaskWrapper.File;
 using TELSALIA.Logic.TaskWrapper.Filter;
 using TELSALIA.Logic.TaskWrapper.ImageTransfer;
 using TELSALIA.Logic.TaskWrapper.Memory;
+using TELSALIA.Logic.TaskWrapper.Scanner;
 using TELSALIA.Logic.TaskWrapper.TaskEngine;
 
 namespace TELSALIA.Logic.TaskWrapper
@@ -144,8 +146,22 @@ namespace TELSALIA.Logic.TaskWrapper
             });
         }
 
+        /// <summary>
+        /// One pass of the stitching wizard: its area comes in mil (1/1000 inch), and the pass is
+        /// written as a file of its own, named in pass order, into the folder the wizard names.
+        /// </summary>
         public Task<GalretiaResult> StitchWizardTransfer(TransferOptions options)
         {
+            ScannerOptions area = options.sourceOptions.scannerOptions;
+            int Pixels(int mil) => (int)((long)mil * area.Dpi / 1000);
+            area.xOffset = Pixels(area.xOffset);
+            area.yOffset = Pixels(area.yOffset);
+            area.width = Pixels(area.width);
+            area.length = Pixels(area.length);
+            options.sourceOptions.scannerOptions = area;
+            string folder = options.targetOptions.file1.baseOptions.outputPath;
+            int pass = Directory.Exists(folder) ? Directory.GetFiles(folder).Length + 1 : 1;
+            options.targetOptions.file1.baseOptions.outputPath = Path.Combine(folder, $"pass{pass}.tif");
             return Transfer(options);
         }
 
@@ -335,6 +351,12 @@ namespace TELSALIA.Logic.TaskWrapper
                         {
                             pages.Add(ReadMemory(memory, source.memoryOptions));
                         }
+                        break;
+
+                    case TransferSourceType.StitchingFile:
+                        // The wizard's passes side by side in pass order; the engine's alignment and
+                        // overlap matching are not rebuilt.
+                        pages.Add(Join(Directory.GetFiles(source.fileOptions.pathOptions.inputPath).OrderBy(x => x, StringComparer.OrdinalIgnoreCase)));
                         break;
 
                     default:

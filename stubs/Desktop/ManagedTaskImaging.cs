@@ -200,6 +200,34 @@ namespace TELSALIA.Logic.TaskWrapper
             return page;
         }
 
+        /// <summary>
+        /// The first pages of the files side by side, left to right, at the first one's resolution.
+        /// </summary>
+        private static Bitmap Join(IEnumerable<string> files)
+        {
+            List<Bitmap> parts = files.Select(x => LoadPage(x, 0)).ToList();
+            try
+            {
+                // No file gives a page of no pixels, which the Bitmap refuses (ArgumentException).
+                var page = new Bitmap(parts.Sum(x => x.Width), parts.Select(x => x.Height).DefaultIfEmpty().Max(), PixelFormat.Format24bppRgb);
+                page.SetResolution(Resolution(parts[0].HorizontalResolution), Resolution(parts[0].VerticalResolution));
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    int left = 0;
+                    foreach (Bitmap part in parts)
+                    {
+                        g.DrawImage(part, left, 0, part.Width, part.Height);
+                        left += part.Width;
+                    }
+                }
+                return page;
+            }
+            finally
+            {
+                parts.ForEach(x => x.Dispose());
+            }
+        }
+
         private static Bitmap Crop(Bitmap source, Rectangle area)
         {
             Bitmap page = Render(source, area, area.Width, area.Height);

@@ -712,6 +712,66 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void StitchedScan_WiderThanTheBookScanner_PassesJoinedSideBySide()
+        {
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", "book");
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            try
+            {
+                StartEngine();
+                // A 24 x 5 inch original on the 18 inch scanner: red, green from 12 inches on.
+                using (var page = new Bitmap(2400, 500, PixelFormat.Format24bppRgb))
+                {
+                    page.SetResolution(100, 100);
+                    using (Graphics g = Graphics.FromImage(page))
+                    {
+                        g.Clear(Color.Red);
+                        g.FillRectangle(Brushes.Lime, 1200, 0, 1200, 500);
+                    }
+                    page.Save(Path.Combine(pages, "wide.png"), ImageFormat.Png);
+                }
+                SetupScanToFile(FormatType.Tiff, "stitched");
+                var so = Engine.ScanOperations;
+                so.ScannerSettings.ScanMode.Value = ScanModeType.COLOR24BIT;
+                so.SizePolicyScan.ChangeInputSize(0, 0, 24, 5);
+
+                // The wizard's two passes, each started by its Scan button once the last one is done.
+                var done = new System.Collections.Concurrent.BlockingCollection<TaskError>();
+                using (var wizard = new Nextimage.Dialogs.StitchingWizard.StitchingWizardStateManager())
+                {
+                    wizard.TaskComplete += (s, e) => done.Add(e);
+                    wizard.ErrorOccurred += (s, e) => done.Add(e);
+                    for (int pass = 0; pass < 2; pass++)
+                    {
+                        wizard.StartScan();
+                        TaskError error;
+                        Assert.True(done.TryTake(out error, 20000), "pass " + pass);
+                        Assert.False(error.HasError, error.Message);
+                    }
+                    Assert.Equal(Nextimage.Dialogs.StitchingWizard.StitchingStateEnum.Finished, wizard.State);
+                }
+                // The wizard's OK: the main form's Import with stitching, into the file destination.
+                so.StitchingRequired = true;
+                so.DestinationSettings.Destination = DestinationType.File;
+                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+                // At 50 dpi: the first pass (0-12 in) on the left, the second (6-18 in) on the right.
+                using (var image = new Bitmap(Path.Combine(output, "stitched.tif")))
+                {
+                    Assert.Equal(new Size(1200, 250), image.Size);
+                    Assert.Equal(Color.Red.ToArgb(), image.GetPixel(550, 100).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), image.GetPixel(650, 100).ToArgb());
+                    Assert.Equal(Color.Lime.ToArgb(), image.GetPixel(1150, 100).ToArgb());
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", null);
+            }
+        }
+
+        [Fact]
         public void ScanHistory_ReopenedScan_ExportsItsOwnImage()
         {
             // The cache folder as the options keep it (a trailing backslash), the history in it as the form starts it.
