@@ -87,11 +87,21 @@ namespace Nextimage.Tests
             sm.NotifyEntryEditFile += () => Entered(StateMachine.StateType.EditFile);
         }
 
+        /// <summary>A fresh engine start on the book scanner (the setting is cleared in Dispose).</summary>
+        private void StartBookScanner()
+        {
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", "book");
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            StartEngine();
+        }
+
         public void Dispose()
         {
             BusinessEngine.IsInstanceReady = false;
             BusinessEngine.CloseInstance();
             GalretiaUnits.CurrentUnits = units;
+            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", null);
             Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_PAGES", null);
             Environment.SetEnvironmentVariable("NEXTIMAGE_PRINTER_FOLDER", null);
             try { Directory.Delete(folder, true); } catch (IOException) { }
@@ -687,87 +697,67 @@ namespace Nextimage.Tests
         [Fact]
         public void BookScanner_BookSessionStarts_StitchingWizardOpens()
         {
-            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", "book");
-            BusinessEngine.IsInstanceReady = false;
-            BusinessEngine.CloseInstance();
-            try
-            {
-                // A fresh engine start finds the book scanner.
-                StartEngine();
-                PutPage("a.png", 6, 5, Color.Red);
-                SetupScanToFile(FormatType.Png, "book");
-                Engine.GeneralOperations.PreferenceSettings.BookMode.Value = true;
-                Assert.False(Engine.ScanOperations.ScannerPropertyInterface.CobraSoftwareLicense.HasLicense);
+            // A fresh engine start finds the book scanner.
+            StartBookScanner();
+            PutPage("a.png", 6, 5, Color.Red);
+            SetupScanToFile(FormatType.Png, "book");
+            Engine.GeneralOperations.PreferenceSettings.BookMode.Value = true;
+            Assert.False(Engine.ScanOperations.ScannerPropertyInterface.CobraSoftwareLicense.HasLicense);
 
-                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
-                Assert.Equal(GalretiaScanOperations.BookSessionType.On, Engine.ScanOperations.BookSession);
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan);
+            Assert.Equal(GalretiaScanOperations.BookSessionType.On, Engine.ScanOperations.BookSession);
 
-                using (var wizard = new Nextimage.Dialogs.StitchingWizard.StitchingWizard())
-                    Assert.False(wizard.IsDisposed);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", null);
-            }
+            using (var wizard = new Nextimage.Dialogs.StitchingWizard.StitchingWizard())
+                Assert.False(wizard.IsDisposed);
         }
 
         [Fact]
         public void StitchedScan_WiderThanTheBookScanner_PassesJoinedSideBySide()
         {
-            Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", "book");
-            BusinessEngine.IsInstanceReady = false;
-            BusinessEngine.CloseInstance();
-            try
+            StartBookScanner();
+            // A 24 x 5 inch original on the 18 inch scanner: red, green from 12 inches on.
+            using (var page = new Bitmap(2400, 500, PixelFormat.Format24bppRgb))
             {
-                StartEngine();
-                // A 24 x 5 inch original on the 18 inch scanner: red, green from 12 inches on.
-                using (var page = new Bitmap(2400, 500, PixelFormat.Format24bppRgb))
+                page.SetResolution(100, 100);
+                using (Graphics g = Graphics.FromImage(page))
                 {
-                    page.SetResolution(100, 100);
-                    using (Graphics g = Graphics.FromImage(page))
-                    {
-                        g.Clear(Color.Red);
-                        g.FillRectangle(Brushes.Lime, 1200, 0, 1200, 500);
-                    }
-                    page.Save(Path.Combine(pages, "wide.png"), ImageFormat.Png);
+                    g.Clear(Color.Red);
+                    g.FillRectangle(Brushes.Lime, 1200, 0, 1200, 500);
                 }
-                SetupScanToFile(FormatType.Tiff, "stitched");
-                var so = Engine.ScanOperations;
-                so.ScannerSettings.ScanMode.Value = ScanModeType.COLOR24BIT;
-                so.SizePolicyScan.ChangeInputSize(0, 0, 24, 5);
-
-                // The wizard's two passes, each started by its Scan button once the last one is done.
-                var done = new System.Collections.Concurrent.BlockingCollection<TaskError>();
-                using (var wizard = new Nextimage.Dialogs.StitchingWizard.StitchingWizardStateManager())
-                {
-                    wizard.TaskComplete += (s, e) => done.Add(e);
-                    wizard.ErrorOccurred += (s, e) => done.Add(e);
-                    for (int pass = 0; pass < 2; pass++)
-                    {
-                        wizard.StartScan();
-                        TaskError error;
-                        Assert.True(done.TryTake(out error, 20000), "pass " + pass);
-                        Assert.False(error.HasError, error.Message);
-                    }
-                    Assert.Equal(Nextimage.Dialogs.StitchingWizard.StitchingStateEnum.Finished, wizard.State);
-                }
-                // The wizard's OK: the main form's Import with stitching, into the file destination.
-                so.StitchingRequired = true;
-                so.DestinationSettings.Destination = DestinationType.File;
-                Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
-
-                // At 50 dpi: the first pass (0-12 in) on the left, the second (6-18 in) on the right.
-                using (var image = new Bitmap(Path.Combine(output, "stitched.tif")))
-                {
-                    Assert.Equal(new Size(1200, 250), image.Size);
-                    Assert.Equal(Color.Red.ToArgb(), image.GetPixel(550, 100).ToArgb());
-                    Assert.Equal(Color.Red.ToArgb(), image.GetPixel(650, 100).ToArgb());
-                    Assert.Equal(Color.Lime.ToArgb(), image.GetPixel(1150, 100).ToArgb());
-                }
+                page.Save(Path.Combine(pages, "wide.png"), ImageFormat.Png);
             }
-            finally
+            SetupScanToFile(FormatType.Tiff, "stitched");
+            var so = Engine.ScanOperations;
+            so.ScannerSettings.ScanMode.Value = ScanModeType.COLOR24BIT;
+            so.SizePolicyScan.ChangeInputSize(0, 0, 24, 5);
+
+            // The wizard's two passes, each started by its Scan button once the last one is done.
+            var done = new System.Collections.Concurrent.BlockingCollection<TaskError>();
+            using (var wizard = new Nextimage.Dialogs.StitchingWizard.StitchingWizardStateManager())
             {
-                Environment.SetEnvironmentVariable("NEXTIMAGE_SCANNER_TYPE", null);
+                wizard.TaskComplete += (s, e) => done.Add(e);
+                wizard.ErrorOccurred += (s, e) => done.Add(e);
+                for (int pass = 0; pass < 2; pass++)
+                {
+                    wizard.StartScan();
+                    TaskError error;
+                    Assert.True(done.TryTake(out error, 20000), "pass " + pass);
+                    Assert.False(error.HasError, error.Message);
+                }
+                Assert.Equal(Nextimage.Dialogs.StitchingWizard.StitchingStateEnum.Finished, wizard.State);
+            }
+            // The wizard's OK: the main form's Import with stitching, into the file destination.
+            so.StitchingRequired = true;
+            so.DestinationSettings.Destination = DestinationType.File;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
+
+            // At 50 dpi: the first pass (0-12 in) on the left, the second (6-18 in) on the right.
+            using (var image = new Bitmap(Path.Combine(output, "stitched.tif")))
+            {
+                Assert.Equal(new Size(1200, 250), image.Size);
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(550, 100).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(650, 100).ToArgb());
+                Assert.Equal(Color.Lime.ToArgb(), image.GetPixel(1150, 100).ToArgb());
             }
         }
 
