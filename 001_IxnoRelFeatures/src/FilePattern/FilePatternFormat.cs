@@ -284,7 +284,7 @@ namespace IxnoRel.Features.FilePattern
 			if (!Directory.Exists(folder))
 			{
 				// No folder yet means counting starts from the tag number.
-				return 0;
+				return info.Number - 1;
 			}
 
 			long maxFound = -1;
