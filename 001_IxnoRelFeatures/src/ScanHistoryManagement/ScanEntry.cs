@@ -103,8 +103,8 @@ namespace IxnoRel.Features.ScanHistoryManagement
         }
 
         /// <summary>
-        /// ThumbFile is left out, so it is neither checked, deleted with the entry nor protected
-        /// from orphan cleanup.
+        /// ThumbFile is left out, so it is neither checked nor deleted with the entry;
+        /// ScanHistoryManager.ClearOrphanFiles adds it to the files it keeps.
         /// </summary>
         public string[] GetFiles()
         {

@@ -259,6 +259,7 @@ namespace IxnoRel.Features.ScanHistoryManagement
             foreach (var item in scanHistory.Items)
             {
                 usedFiles.AddRange(item.GetFiles());
+                usedFiles.Add(item.ThumbFile);
             }
 
             var settingsFile = Path.Combine(workFolder, SettingsFile);
