@@ -28,9 +28,9 @@ namespace IxnoRel.Primitives
         }
 
         /// <summary>
-        /// value must not be null, since GetType and ToString are called on it. Only
-        /// ArgumentException is caught, so a FormatException or OverflowException from Parse
-        /// reaches the caller.
+        /// value must not be null, since GetType and ToString are called on it. An
+        /// ArgumentException, FormatException or OverflowException from Parse is logged and
+        /// gives null.
         /// </summary>
         public static object DoObjectCorrection(object value, Type type)
         {
@@ -103,6 +103,16 @@ namespace IxnoRel.Primitives
                 }
             }
             catch (ArgumentException e)
+            {
+                Log.WriteLine(Log.Level.ERROR, string.Format(CultureInfo.InvariantCulture, "Exception in DoObjectCorrection: error for type {0}, message: {1} ", type.ToString(), e.Message));
+                return null;
+            }
+            catch (FormatException e)
+            {
+                Log.WriteLine(Log.Level.ERROR, string.Format(CultureInfo.InvariantCulture, "Exception in DoObjectCorrection: error for type {0}, message: {1} ", type.ToString(), e.Message));
+                return null;
+            }
+            catch (OverflowException e)
             {
                 Log.WriteLine(Log.Level.ERROR, string.Format(CultureInfo.InvariantCulture, "Exception in DoObjectCorrection: error for type {0}, message: {1} ", type.ToString(), e.Message));
                 return null;
