@@ -21,10 +21,16 @@ namespace IxnoRel.Primitives
             // while the file is read.
             XmlTextReader textReader = new XmlTextReader(fullFileName);
             textReader.XmlResolver = null;
-            // If Deserialize throws, Close is never reached and the file stays open until the
-            // reader is collected.
-            T myObject = (T)serializer.Deserialize(textReader);
-            textReader.Close();
+            // The reader is closed in the finally block, even if Deserialize throws.
+            T myObject;
+            try
+            {
+                myObject = (T)serializer.Deserialize(textReader);
+            }
+            finally
+            {
+                textReader.Close();
+            }
             return myObject;
         }
 
