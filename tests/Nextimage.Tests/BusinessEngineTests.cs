@@ -631,12 +631,14 @@ namespace Nextimage.Tests
             fo.DestinationSettings.FileFormat.Value = FormatType.Png;
             Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingFile, StateMachine.StateType.EditFile);
 
-            // Mirrored (red to the right), then turned a quarter clockwise (the right half on the bottom).
+            // Mirroring the turned image mirrors the turn too (90 becomes 270): mirrored (red to the
+            // right), then turned a quarter anticlockwise (the right half on top), as the turned image
+            // mirrored left to right.
             using (var image = new Bitmap(Path.Combine(output, "turned.png")))
             {
                 Assert.Equal(new Size(200, 300), image.Size);
-                Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(100, 50).ToArgb());
-                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(100, 250).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(100, 50).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(100, 250).ToArgb());
             }
         }
 

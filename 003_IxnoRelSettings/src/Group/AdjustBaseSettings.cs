@@ -113,9 +113,9 @@ namespace IxnoRel.Settings.Group
         public void MirrorSet(bool value)
         {
             Mirror.AddValueToHistory(value);
-            // Records the unchanged fixed rotation in the same history batch, so an undo of
-            // mirroring also brings back the fixed rotation.
-            FixedRotation.AddValueToHistory(FixedRotation.Value);
+            // Records the mirrored fixed rotation (90 becomes 270) in the same history batch, so an
+            // undo of mirroring also brings back the fixed rotation.
+            FixedRotation.AddValueToHistory((360 - FixedRotation.Value) % 360);
             // Mirroring flips the direction of the fine alignment, so the angle is negated: 2.5
             // becomes -2.5.
             Align.AddValueToHistory(-Align.Value);
@@ -249,6 +249,9 @@ namespace IxnoRel.Settings.Group
             Holefilling.Reset(ParameterNotifyType.Never);
             BwErrorDiffusion.Reset(ParameterNotifyType.Never);
             BwThreshold.Reset(ParameterNotifyType.Never);
+            bwThresholdUncorrected = Invert.Value
+                ? (0xff - BwThreshold.Value)
+                : BwThreshold.Value;
             BwAdaptiveLevel.Reset(ParameterNotifyType.Never);
             BwAdaptiveLevel2012.Reset(ParameterNotifyType.Never);
             BWAMethod.Reset(ParameterNotifyType.Never);
@@ -348,7 +351,7 @@ namespace IxnoRel.Settings.Group
         public RangeSetting<int> BwThreshold;
         /// <summary>
         /// Threshold as it would be without inversion; it is updated only by the threshold and
-        /// invert handlers and by the defaults.
+        /// invert handlers, by the defaults and by the reset.
         /// </summary>
         public int bwThresholdUncorrected;
         public RangeSetting<int> BwAdaptiveLevel;
