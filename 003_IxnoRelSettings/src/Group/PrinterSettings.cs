@@ -342,7 +342,7 @@ namespace IxnoRel.Settings.Group
 				{
 					if (Quality.ValidEnums.Any(x => x.Equals(match, StringComparison.OrdinalIgnoreCase)))
 					{
-						s = match;
+						s = Quality.ValidEnums.First(x => x.Equals(match, StringComparison.OrdinalIgnoreCase));
 						break;
 					}
 				}
