@@ -470,7 +470,8 @@ namespace IxnoRel.Settings.Group
 		/// <summary>
 		/// Order matters here: the current settings are saved under the scanner still selected, the
 		/// wrapper is switched and its specs reset, and only then are defaults and ranges rebuilt
-		/// and the settings file loaded. The name is stored in Scanner last, through ValueInternal.
+		/// and the settings file loaded. The name is stored in Scanner through ValueInternal before
+		/// the settings file is loaded.
 		/// Returns true even when loading fails; that failure is reported only through
 		/// ErrorOccurred.
 		/// </summary>
@@ -511,6 +512,8 @@ namespace IxnoRel.Settings.Group
 			// reset to all defaults that were specific to the "old" scanner
 			this.Reset(false);
 
+			this.Scanner.ValueInternal = scanner;
+
 			// load scanner settings
 			if (currentSettingsPath != null &&
 				!this.SettingsCurrentScannerLoad(true, currentSettingsPath))
@@ -524,7 +527,6 @@ namespace IxnoRel.Settings.Group
 				});
 			}
 
-			this.Scanner.ValueInternal = scanner;
 			// the scanner change is handled in any cases.
 			return true;
 		}
@@ -1574,6 +1576,8 @@ namespace IxnoRel.Settings.Group
             // The settings file is named after the scanner without its connection part, for
             // example "ScanA (USB)" gives "ScanA.xml"; Trim drops the space left before the
             // parenthesis. Its index colors go to "ScanA.xml.ScanIndexColors.xml".
+            if (string.IsNullOrEmpty(this.CurrentScannerWithoutConnectionPath))
+                return false;
             string scannerSettingsFile = Path.Combine(directory, 
                 this.CurrentScannerWithoutConnectionPath.Trim() + ".xml");
             string indexedColorFile = scannerSettingsFile + (indexColorSettingsFileEnding);
