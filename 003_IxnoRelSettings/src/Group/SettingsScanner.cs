@@ -437,15 +437,15 @@ namespace IxnoRel.Settings.Group
             _scannerSpecs.SetValue("galretiaScannerProp_propScanner", scanner, false);
             _scannerSpecs.ResetSpecs();
             Reset(false);
+            // Scanner.ValueInternal is set after the save step above, which needs the old name to
+            // build the old file name, and before the load below, which needs the new name.
+            Scanner.ValueInternal = scanner;
             // now load previously saved settings for new scanner
             if (settingsPath != null && !SettingsCurrentScannerLoad(true, settingsPath))
             {
                 GalretiaResult res = IxnoRelErrors.CreateGalretiaResult(IxnoRelErrors.IxnoRelErrorValue.ERRORVALUE_READ_SETTINGS_FILE);
                 FireError(Resource.ErrorReadingScannerSetttingsFile, res.Code);
             }
-            // Scanner.ValueInternal is set last. Until then Scanner.Value still names the old
-            // scanner, which the save step above needs in order to build the old file name.
-            Scanner.ValueInternal = scanner;
             return true;
         }
 
@@ -1164,7 +1164,7 @@ namespace IxnoRel.Settings.Group
                 Log.WriteLine(Log.Level.IMPORTANT, string.Format(CultureInfo.InvariantCulture, "Directory does not exist {0}.", directory));
                 return false;
             }
-            string currentFile = Path.Combine(directory, CurrentScannerWithoutConnection.Trim() + ".xml");
+            string currentFile = Path.Combine(directory, (CurrentScannerWithoutConnection ?? string.Empty).Trim() + ".xml");
             string colorIndexFile = currentFile + indexColorSettingsFileEnding;
             return SettingsCurrentScannerLoad(notify, currentFile, colorIndexFile);
         }
