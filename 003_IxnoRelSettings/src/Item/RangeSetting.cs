@@ -25,6 +25,8 @@ namespace IxnoRel.Settings.Item
         public T Max { get; protected set; }
         public T Increment { get; protected set; }
 
+        private bool m_bRangeSet;
+
         public static RangeSetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             return new RangeSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
@@ -35,6 +37,7 @@ namespace IxnoRel.Settings.Item
             Min = min;
             Max = max;
             Increment = inc;
+            m_bRangeSet = true;
         }
 
         internal void SetRange(TaskEngine.Property.PropertyRange<T> range)
@@ -42,15 +45,17 @@ namespace IxnoRel.Settings.Item
             Min = range.Min;
             Max = range.Max;
             Increment = range.Inc;
+            m_bRangeSet = true;
         }
 
         /// <summary>
         /// Clamps instead of rejecting, so setting 150 with a range of 0..100 stores 100. Nothing
-        /// is stored while Min or Max is still null.
+        /// is stored before SetRange has been called or while Min or Max is still null.
         /// </summary>
         protected override void DoSetValue(T value)
         {
-            if (Min == null
+            if (!m_bRangeSet
+                || Min == null
                 || Max == null)
             {
                 Log.WriteLine(Log.Level.Err, "_min == null || _max == null");
