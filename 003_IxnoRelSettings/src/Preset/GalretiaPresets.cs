@@ -709,7 +709,7 @@ namespace IxnoRel.Settings.Preset
 		public object GetPresetValueFromId(PARAMETER_ID id)
 		{
 			// First get dictionary containing Ids and their values for currently loaded preset
-			if (_ActivePresets.ContainsKey(CurrentPreset))
+			if (CurrentPreset != null && _ActivePresets.ContainsKey(CurrentPreset))
 			{
 				Dictionary<int, object> tmpPresetIdValueDict = _ActivePresets[CurrentPreset];
 				if (tmpPresetIdValueDict.ContainsKey((int)id))
@@ -919,14 +919,15 @@ namespace IxnoRel.Settings.Preset
 				}
 
 				presetsAll = null;
-				// This clears the preset name without notifying, so CurrentPreset reads null
-				// afterwards. The check against CurrentPreset further down can then match only a
-				// null preset name.
-				Setup.PresetSetting.Set(null, ParameterNotifyType.Never);
+				// When the deleted preset is the current one, this clears the preset name without
+				// notifying, and the check further down then raises the change event.
+				var wasCurrentPreset = presetname == CurrentPreset;
+				if (wasCurrentPreset)
+					Setup.PresetSetting.Set(null, ParameterNotifyType.Never);
 
 				DoDeleteCustomPreset(file);
 
-				if (presetname == CurrentPreset)
+				if (wasCurrentPreset)
 				{
 					CurrentPresetClear();
 				}
