@@ -156,14 +156,14 @@ namespace IxnoRel.Settings.Preset
             if (scaleOutTry != null)
             {
                 var newScaleOut = (double)scaleOutTry;
-                // The scale recorded for the preset is clamped to the maximum, but the value
-                // applied on load is the raw loaded value.
+                // The scale recorded for the preset and the value applied on load are both
+                // clamped to the maximum.
                 if (newScaleOut > Setup.DestinationSettings.OutputScale.Max)
                 {
                     newScaleOut = Setup.DestinationSettings.OutputScale.Max;
                 }
                 UpdatePresetIdValueDict(presetIdValueDict, Setup.DestinationSettings.OutputScale.ParameterID, newScaleOut);
-                scaleOut = (double)scaleOutTry;
+                scaleOut = newScaleOut;
                 // A stored output scale forces the ScaleOnly output method even when the preset
                 // named a different output size method, and the explicit output size below is then
                 // skipped.
