@@ -171,13 +171,16 @@ namespace IxnoRel.StateMachine
 
         private void DisposeManagedResources()
         {
-            string cachePath = GeneralOperations.PreferenceSettings.DataManagerCacheLocation.Value;
             string tempPath = Path.GetTempPath();
 
             // Only top-level files matching these prefixes are removed, in both the cache location
             // and the system temp folder.
-            FileUtility.DeleteFiles(cachePath, "galretia*.tmp", SearchOption.TopDirectoryOnly);
-            FileUtility.DeleteFiles(cachePath, "gs*.tmp", SearchOption.TopDirectoryOnly);
+            if (GeneralOperations != null)
+            {
+                string cachePath = GeneralOperations.PreferenceSettings.DataManagerCacheLocation.Value;
+                FileUtility.DeleteFiles(cachePath, "galretia*.tmp", SearchOption.TopDirectoryOnly);
+                FileUtility.DeleteFiles(cachePath, "gs*.tmp", SearchOption.TopDirectoryOnly);
+            }
             FileUtility.DeleteFiles(tempPath, "galretia*.tmp", SearchOption.TopDirectoryOnly);
             FileUtility.DeleteFiles(tempPath, "gs*.tmp", SearchOption.TopDirectoryOnly);
 
