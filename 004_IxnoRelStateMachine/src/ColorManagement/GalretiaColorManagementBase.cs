@@ -450,8 +450,9 @@ namespace IxnoRel.StateMachine.ColorManagement
             // Translate profile title to the current ui language, and translate profile to the current printer system language, if it's possible.
             if (printerPropertyInterface.IsMediaNameSupported)
             {
-                // This overwrites Title on the cached instance. Later lookups by title in the same
-                // list then compare against the localized title.
+                // A fresh instance is read from the file, so the cached instance keeps its
+                // original title for later lookups.
+                profile = new XmlProfileColorManagement(profile.FileName);
                 profile.Title = printerPropertyInterface.MediaNameToLocalized(
                     profile.PrinterMediaId, profile.Title);
             }
@@ -484,6 +485,10 @@ namespace IxnoRel.StateMachine.ColorManagement
         public bool SaveProfile(XmlProfileColorManagement profile)
         {
             string sSavePath = DetermineSavePath(profile);
+            if (sSavePath == null)
+            {
+                return false;
+            }
 
             return SaveProfile(profile, sSavePath);
         }
@@ -496,8 +501,8 @@ namespace IxnoRel.StateMachine.ColorManagement
         private string DetermineSavePath(XmlProfileColorManagement profile)
         {
             // The file name comes from the title, or from the media id where media names are
-            // supported. A title that maps to no media id gives an empty name; that is only logged
-            // here, and saving goes on.
+            // supported. A title that maps to no media id gives an empty name; that is logged
+            // here, and null is returned so nothing is saved.
             string filename = profile.Title;
 
             // Storage paths don't support localized media names.
@@ -516,6 +521,7 @@ namespace IxnoRel.StateMachine.ColorManagement
                 var valid = printerPropertyInterface.ValidMediaNames;
                 Log.WriteLine(Log.Level.ERROR, "*** _printerSpecs.ValidMediaNamesLocalized=" + string.Join(";", valid.Localized));
                 Log.WriteLine(Log.Level.ERROR, "*** _printerSpecs.ValidMediaNames=" + string.Join(";", valid.Hardcoded));
+                return null;
             }
 
             // Characters that are not allowed in file names become '-'. For example, "Glossy/Matt"
