@@ -83,7 +83,10 @@ namespace IxnoRel.StateMachine.ColorManagement
 
             // An existing target is overwritten. Exceptions from the copy are not caught here, so
             // a copy failure throws instead of returning false, and the cache is not reset.
-            File.Copy(oldProfileFileName, newFilePath, true);
+            if (!string.Equals(Path.GetFullPath(oldProfileFileName), Path.GetFullPath(newFilePath), StringComparison.OrdinalIgnoreCase))
+            {
+                File.Copy(oldProfileFileName, newFilePath, true);
+            }
             profile.FilePath = newFilePath;
 
             return base.SaveProfile(profile, savePath);
