@@ -251,7 +251,7 @@ namespace IxnoRel.StateMachine.ColorManagement
                 options.targetOptions.file1.clcOptions.tmpFolder = LogicPaths.Temp;
                 // Always scanned centre-loaded, whatever UseCenterLoad says.
                 options.targetOptions.file1.clcOptions.centerLoad = true;
-                options.transferType = TransferType.FileToPrinter;
+                options.transferType = TransferType.Default;
 
                 return taskEngine.Transfer(options);
             }
