@@ -20,6 +20,8 @@ namespace IxnoRel.StateMachine
 
         private bool m_loaded = false;
 
+        private bool m_saveFailed = false;
+
         private System.Collections.Generic.List<AccountInfo> m_accounts = new System.Collections.Generic.List<AccountInfo>();
 
         public GalretiaAccounts(AccountingSettings theAccountParams)
@@ -107,6 +109,7 @@ namespace IxnoRel.StateMachine
         protected void Save()
         {
             var filePath = string.Empty;
+            m_saveFailed = false;
             try
             {
                 filePath = Path.Combine(LogicPaths.Accounts, "Accounts.xml");
@@ -137,6 +140,7 @@ namespace IxnoRel.StateMachine
             }
             catch (Exception e)
             {
+                m_saveFailed = true;
                 Log.LogException(e);
                 Log.WriteLine(Log.Level.Error, "Failed to save accounts file : " + filePath);
             }
@@ -165,9 +169,16 @@ namespace IxnoRel.StateMachine
 
             var salt = GalretiaAccounts.GenerateSalt();
             var hashedPassword = EncodePassword(pwd, salt);
-            m_accounts.Add(new AccountInfo { AccountName = accountName, Salt = salt, HashedPassword = hashedPassword });
+            var info = new AccountInfo { AccountName = accountName, Salt = salt, HashedPassword = hashedPassword };
+            m_accounts.Add(info);
 
             Save();
+
+            if (m_saveFailed)
+            {
+                m_accounts.Remove(info);
+                return false;
+            }
 
             return true;
         }
