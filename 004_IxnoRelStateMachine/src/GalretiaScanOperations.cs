@@ -1408,11 +1408,13 @@ namespace IxnoRel.StateMachine
             if (!ShouldSendEmail)
                 return;
 
-            // A missing file only raises a notification; sending still goes on with the remaining
-            // checks.
+            // A missing file raises a notification and ends sending; the remaining attachments
+            // are still deleted.
             if (DestinationSettings.SaveFileNames.Any(x => !File.Exists(x)))
             {
                 BusinessEngine.Instance.Events.FireNotifySendEmailFailed();
+                FileUtility.DeleteFiles(DestinationSettings.SaveFileNames);
+                return;
             }
 
             if (!IsEmailTooLarge())
