@@ -201,12 +201,19 @@ namespace IxnoRel.StateMachine.Multipage
                 Thread.CurrentThread.CurrentUICulture = Culture.UICulture;
 
                 this.IsSavingMultipageFile = true;
-                MultipageWriteResult result = writer.Run();
-                this.IsSavingMultipageFile = false;
-                // FileNameWhenSaving is set by the writer's event during Run and cleared here, so
-                // it only holds a value while a save is in progress.
-                this.FileNameWhenSaving = null;
-                writer.FinalFileName -= writer_FinalFileName;
+                MultipageWriteResult result;
+                try
+                {
+                    result = writer.Run();
+                }
+                finally
+                {
+                    this.IsSavingMultipageFile = false;
+                    // FileNameWhenSaving is set by the writer's event during Run and cleared here, so
+                    // it only holds a value while a save is in progress.
+                    this.FileNameWhenSaving = null;
+                    writer.FinalFileName -= writer_FinalFileName;
+                }
 
                 return result;
             });
