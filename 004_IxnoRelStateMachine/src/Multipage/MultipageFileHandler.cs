@@ -182,7 +182,7 @@ namespace IxnoRel.StateMachine.Multipage
             // in place until the new one has succeeded.
             String fileName = Path.Combine(WorkingFolder, Guid.NewGuid().ToString() + ".tmp");
 
-            Task<TaskError> task = thumbnailLoader.ExtractThumbnail(activePage.CurrentPageNumber, fileName, true);
+            Task<TaskError> task = thumbnailLoader.ExtractThumbnail(activePage.OriginalPageNumber, fileName, true);
             // Blocks the calling thread until extraction ends.
             task.Wait();
 
