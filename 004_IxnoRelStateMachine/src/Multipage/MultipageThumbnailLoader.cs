@@ -124,9 +124,9 @@ namespace IxnoRel.StateMachine.Multipage
                 return;
             }
 
-            // The extraction reads by current page number while the output name and reader page
-            // use the original page number.
-            this.ExtractThumbnail(currentPage.PageInfo.CurrentPageNumber, outputFile, false)
+            // The extraction, the output name and the reader page all use the original page
+            // number.
+            this.ExtractThumbnail(currentPage.PageInfo.OriginalPageNumber, outputFile, false)
                 .ContinueWith(x =>
                 {
                     try
