@@ -173,6 +173,11 @@ namespace IxnoRel.StateMachine.Multipage
                         GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.WARNING, "Failed to move original multi page file to a working copy and move the temporary file back onto the original");
                     }
                 }
+                else
+                {
+                    this.isFailed = true;
+                    GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.WARNING, "Failed to move original multi page file to a working copy");
+                }
             }
 
 
