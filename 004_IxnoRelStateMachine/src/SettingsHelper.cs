@@ -268,7 +268,7 @@ namespace IxnoRel.StateMachine
         {
             foreach (var paramGroup in ParamGroups)
             {
-                if(!(paramGroup is ScannerSettings))
+                if(paramGroup != null && !(paramGroup is ScannerSettings))
                     paramGroup.UseDefaultSettings();
             }
 
@@ -276,7 +276,7 @@ namespace IxnoRel.StateMachine
             {
                 foreach (var paramGroup in ParamGroups)
                 {
-                    if(!(paramGroup is ScannerSettings))
+                    if(paramGroup != null && !(paramGroup is ScannerSettings))
                         paramGroup.ForceNotifyParams();
                 }
             }
