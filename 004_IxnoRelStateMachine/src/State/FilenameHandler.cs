@@ -133,14 +133,16 @@ namespace IxnoRel.StateMachine.State
 
             if (string.IsNullOrEmpty(path))
             {
-                // Only the answer is used here. The composition below still reads the local path
-                // captured above, not a folder picked in this dialog.
+                // The path is read again from settings after the dialog, so the composition below
+                // uses the folder picked in this dialog.
                 if (!BusinessEngine.Instance.Events.FireAskUserToSelectFolderOrCancel(
                     settings.FilePath.Value,
                     batch))
                 {
                     return null;
                 }
+
+                path = settings.FilePath.Value;
             }
 
             string inputName = settings.FileNameWithoutExtension.Value;
