@@ -108,9 +108,18 @@ namespace IxnoRel.StateMachine.State
                     return;
             }
 
-            // The continuation reads x.Result, so a faulted task rethrows inside it and
-            // TaskFinished is not reached.
-            task.ContinueWith(x => { TaskFinished(x.Result); });
+            // A faulted or cancelled task has no result to read, so Cancel is queued instead of
+            // calling TaskFinished.
+            task.ContinueWith(x =>
+            {
+                if (x.IsFaulted || x.IsCanceled)
+                {
+                    GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, string.Format("Detection failed ({0}).", x.Exception));
+                    Cancel();
+                    return;
+                }
+                TaskFinished(x.Result);
+            });
         }
 
         private Task<TaskError> EnterPickBlackPoint(TransferOptions options)
