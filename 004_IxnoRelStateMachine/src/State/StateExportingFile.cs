@@ -58,7 +58,16 @@ namespace IxnoRel.StateMachine.State
 
             // Multipage export appends to a multipage target; otherwise one file is written.
             options.transferType = fo.MultipageExport ? TransferType.MemoryToMultipage : TransferType.MemoryToFile;
-            TaskEngine.Transfer(options).ContinueWith(x => { TaskFinished(x.Result); });
+            TaskEngine.Transfer(options).ContinueWith(x =>
+            {
+                if (x.IsFaulted || x.IsCanceled)
+                {
+                    GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, "Transfer did not complete: " + x.Exception);
+                    Cancel();
+                    return;
+                }
+                TaskFinished(x.Result);
+            });
         }
 
         protected override void Exit()
