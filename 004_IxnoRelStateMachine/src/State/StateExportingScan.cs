@@ -465,12 +465,12 @@ namespace IxnoRel.StateMachine.State
 
 			// Set set master file
 			options.targetOptions.file1.fileFormat = FileFormatType.Tiff6Ifd;
-			// This assumes SaveFileNames has at least one entry, and for book output at least two
-			// entries.
+			// This assumes SaveFileNames has at least one entry; the second file is set only when
+			// a second entry exists.
 			options.targetOptions.file1.baseOptions.outputPath = so.DestinationSettings.SaveFileNames[0];
 			options.targetOptions.file1.tifOptions.compression = TELSALIA.Logic.TaskWrapper.File.TiffCompressionType.LZW;
 
-			if (so.ShouldOutputBook)
+			if (so.ShouldOutputBook && so.DestinationSettings.SaveFileNames.Count > 1)
 			{
 				// Set set slave file
 				options.targetOptions.twoFiles = true;            
