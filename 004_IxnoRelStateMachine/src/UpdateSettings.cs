@@ -90,10 +90,10 @@ namespace IxnoRel.StateMachine
             options.lutOptions.negative = adjust.Invert.Value;
             options.lutOptions.modified_gamma = BusinessEngine.Instance.GeneralOperations.PreferenceSettings.UseModifiedGamma;
 
-            // The white enhancement goes to blackAdd and the black enhancement to whiteAdd here,
-            // the reverse of the mapping in SetColor.
-            options.clcOptions.blackAdd = adjust.EnhanceWhite.Value;
-            options.clcOptions.whiteAdd = adjust.EnhanceBlack.Value;
+            // The white enhancement goes to whiteAdd and the black enhancement to blackAdd here,
+            // the same mapping as in SetColor.
+            options.clcOptions.whiteAdd = adjust.EnhanceWhite.Value;
+            options.clcOptions.blackAdd = adjust.EnhanceBlack.Value;
         }
 
         /// <summary>
