@@ -196,9 +196,9 @@ namespace IxnoRel.TaskEngine
                 if (format.Equals("CALS", StringComparison.OrdinalIgnoreCase)) { return FormatType.Cals; }
                 if (format.Equals("JPG", StringComparison.OrdinalIgnoreCase)) { return FormatType.Jpeg; }
                 if (format.Equals("JP2", StringComparison.OrdinalIgnoreCase)) { return FormatType.Jpeg2000; }
-                // "JPX" parses to Jpeg2000, not Jpeg2000Extended, so ToFormatString of
-                // Jpeg2000Extended ("JPX") reads back as Jpeg2000.
-                if (format.Equals("JPX", StringComparison.OrdinalIgnoreCase)) { return FormatType.Jpeg2000; }
+                // "JPX" parses to Jpeg2000Extended, so ToFormatString of
+                // Jpeg2000Extended ("JPX") reads back as Jpeg2000Extended.
+                if (format.Equals("JPX", StringComparison.OrdinalIgnoreCase)) { return FormatType.Jpeg2000Extended; }
                 if (format.Equals("PDF", StringComparison.OrdinalIgnoreCase)) { return FormatType.Pdf; }
                 if (format.Equals("TIFF", StringComparison.OrdinalIgnoreCase)) { return FormatType.Tiff; }
                 if (format.Equals("DWF", StringComparison.OrdinalIgnoreCase)) { return FormatType.Dwf; }
@@ -210,8 +210,7 @@ namespace IxnoRel.TaskEngine
         }
 
         /// <summary>
-        /// Gives the upper-case format text that ToFormatType parses, except that Jpeg2000Extended
-        /// comes back as Jpeg2000 (see above).
+        /// Gives the upper-case format text that ToFormatType parses back to the same format.
         /// </summary>
         public static String ToFormatString(this FormatType format)
         {

@@ -189,6 +189,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
                     return false;
                 case FormatType.Jpeg:
                 case FormatType.Jpeg2000:
+                case FormatType.Jpeg2000Extended:
                 case FormatType.Pdf:
                 case FormatType.Tiff:
                 case FormatType.Png:
