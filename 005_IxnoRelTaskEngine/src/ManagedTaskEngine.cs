@@ -53,6 +53,7 @@ namespace IxnoRel.TaskEngine
         /// </summary>
         private TaskType taskCreatedFor;
         private IAsyncResult _scannerOpenAsyncResult;
+        private Exception openException;
 
         
         #region IDisposable Members
@@ -252,6 +253,12 @@ namespace IxnoRel.TaskEngine
         /// </summary>
         private void FinishCallbackMethod(IAsyncResult ar)
         {
+            AsyncOperation asyncOp = (AsyncOperation) ar.AsyncState;
+            if (this.openException != null)
+            {
+                asyncOp.PostOperationCompleted(this.onTaskCompleteDelegate, new TaskCompleteEventArgs(TaskType.Initialized, this.openException, false, null));
+                return;
+            }
             this.UnmanagedProperties = this.UnmanagedEngine.Properties as IGalretiaProperties;
 
             Exception exception = null;
@@ -279,14 +286,14 @@ namespace IxnoRel.TaskEngine
             // event instead.
             this.IsOpen = true;
             TaskCompleteEventArgs args = new TaskCompleteEventArgs(TaskType.Initialized, exception, false, null);
-            // The operation is created on the callback thread, so this completion is posted to
-            // that thread's context, not to the one that called OpenAsync.
-            AsyncOperation asyncOp = AsyncOperationManager.CreateOperation(TaskType.Initialized);
+            // The operation was created in OpenAsync, so this completion is posted to the
+            // context of the caller of OpenAsync.
             asyncOp.PostOperationCompleted(this.onTaskCompleteDelegate, args);
         }
 
         public void Open(TaskType task)
         {
+            bool initialized = false;
             TaskEngineWorkerDelegate workerDelegate = delegate
                                                           {
                                                               try
@@ -294,6 +301,7 @@ namespace IxnoRel.TaskEngine
                                                                   UnmanagedEngine = new GalretiaTaskEngineClass();
                                                                   UnmanagedEngine.Initialize(task.ToUnmanagedType());
                                                                   taskCreatedFor = task;
+                                                                  initialized = true;
                                                               }
                                                               catch (Exception e)
                                                               {
@@ -302,9 +310,10 @@ namespace IxnoRel.TaskEngine
                                                           };
 
             IAsyncResult result = workerDelegate.BeginInvoke(null, null);
-            // This blocks until the worker is done. If initialization threw, UnmanagedEngine can
-            // be null or uninitialized, and reading its properties below will fail.
+            // This blocks until the worker is done. If initialization threw, the error has been
+            // reported and the engine stays closed.
             result.AsyncWaitHandle.WaitOne();
+            if (!initialized) return;
 
             UnmanagedProperties = (IGalretiaProperties) UnmanagedEngine.Properties;
             IsOpen = true;
@@ -312,6 +321,7 @@ namespace IxnoRel.TaskEngine
 
         public void OpenAsync(TaskType task)
         {
+            openException = null;
             TaskEngineWorkerDelegate workerDelegate = delegate
                                                           {
                                                               try
@@ -322,13 +332,15 @@ namespace IxnoRel.TaskEngine
                                                               }
                                                               catch (Exception e)
                                                               {
+                                                                  openException = e;
                                                                   HandleException(e);
                                                               }
                                                           };
 
             // FinishCallbackMethod runs once the worker ends, including after a failed
             // initialization.
-            _scannerOpenAsyncResult = workerDelegate.BeginInvoke(FinishCallbackMethod, this);
+            AsyncOperation asyncOp = AsyncOperationManager.CreateOperation(TaskType.Initialized);
+            _scannerOpenAsyncResult = workerDelegate.BeginInvoke(FinishCallbackMethod, asyncOp);
         }
 
         #endregion
