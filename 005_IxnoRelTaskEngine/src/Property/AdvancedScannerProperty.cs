@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxnoRel.TaskEngine.Property
 {
@@ -19,7 +20,7 @@ namespace IxnoRel.TaskEngine.Property
         {
             // Compares through the Value getter, so for an unsupported setting this is default(T)
             // against the stored synchronized value.
-            get { return !Value.Equals(synchronizedValue); }
+            get { return !EqualityComparer<T>.Default.Equals(Value, synchronizedValue); }
         }
 
         internal void UpdateSynchronizedValue()
