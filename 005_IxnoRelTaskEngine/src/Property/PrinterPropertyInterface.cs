@@ -181,13 +181,14 @@ namespace IxnoRel.TaskEngine.Property
         private void FilterPrinters()
         {
             IEnumerable<int> varSelector;
+            List<int> profileSelector = null;
             // The profile filter runs first. The software option filter then runs on the result,
             // so both conditions apply together.
             if (HidePrintersWithoutProfile)
             {
-                varSelector = FilterHasProfile();
-                printers = varSelector.Select(x => printers[x]).ToReadOnlyCollection();
-                printerModes = varSelector.Select(x => printerModes[x]).ToReadOnlyCollection();
+                profileSelector = FilterHasProfile().ToList();
+                printers = profileSelector.Select(x => printers[x]).ToReadOnlyCollection();
+                printerModes = profileSelector.Select(x => printerModes[x]).ToReadOnlyCollection();
             }
             switch (SoftwareOption)
             {
@@ -223,8 +224,11 @@ namespace IxnoRel.TaskEngine.Property
                         return;
                     }
             }
-            // varSelector is lazy, so it is evaluated once here and again on the next line. With
-            // the profile filter this means FindBestPredefinedPreset runs twice for each driver.
+            // With the profile filter, the full-list indexes are mapped to positions in the
+            // already narrowed lists.
+            if (profileSelector != null)
+                varSelector = varSelector.Where(x => profileSelector.Contains(x)).Select(x => profileSelector.IndexOf(x));
+            // varSelector is lazy, so it is evaluated once here and again on the next line.
             printers = varSelector.Select(x => printers[x]).ToReadOnlyCollection();
             printerModes = varSelector.Select(x => printerModes[x]).ToReadOnlyCollection();
         }
@@ -554,12 +558,12 @@ namespace IxnoRel.TaskEngine.Property
             using (new LogRegion(presetName))
             {
                 string filename = null;
-                // This matches any stored preset whose name contains presetName, but the file that
-                // is opened is built from presetName itself.
-                if (UserPresets.Any(x => x.Contains(presetName)))
+                // This matches a stored preset with exactly this name, and the file that is opened
+                // is built from presetName itself.
+                if (UserPresets.Contains(presetName))
                     filename = System.IO.Path.Combine(printerProfilesPath.User, presetName + presetExtension);
                 else
-                    if (AdminPresets.Any(x => x.Contains(presetName)))
+                    if (AdminPresets.Contains(presetName))
                     filename = System.IO.Path.Combine(printerProfilesPath.Admin, presetName + presetExtension);
                 bool success = !string.IsNullOrEmpty(filename);
                 if (success)
@@ -1145,7 +1149,7 @@ namespace IxnoRel.TaskEngine.Property
                     GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.SIMPLE, "FindBestPredefinedPreset(" + val + ")=" + lookup);
                     // Succeeds only when some predefined preset name is contained in val. The file
                     // that is applied is built from val itself.
-                    if (lookup.Length > 0)
+                    if (!string.IsNullOrEmpty(lookup))
                     {
                         this.presetName = val;
                         string presetFile = System.IO.Path.Combine(printerProfilesPath.Predefined, presetName + presetExtension);
@@ -1209,7 +1213,7 @@ namespace IxnoRel.TaskEngine.Property
             if (string.IsNullOrEmpty(printer))
                 printer = Printers.Zip(PrinterModes, (key, value) => (new { Key = value, Value = key })).Where(x => (x.Key.HasFlag(PrinterModeType.Default))).Select(x => x.Value).FirstOrDefault();
             if (string.IsNullOrEmpty(printer))
-                printer = Printers?[0];
+                printer = Printers?.FirstOrDefault();
             if (!string.IsNullOrEmpty(printer))
                 return (ReformatPrinterName(printer));
             return ("");
