@@ -20,7 +20,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
         /// Reads through Value, so an unsupported property compares default(T) with the synced
         /// value.
         /// </summary>
-        internal bool Changed => !Value.Equals(synchronizedValue);
+        internal bool Changed => !Equals(Value, synchronizedValue);
 
         internal void UpdateSynchronizedValue()
         {
