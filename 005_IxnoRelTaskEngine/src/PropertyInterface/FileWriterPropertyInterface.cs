@@ -83,14 +83,12 @@ namespace IxnoRel.TaskEngine.PropertyInterface
             List<string> formatsCurrent = GetEnumeration<string>("IMG_IO_W_Format", false);
             List<string> formatsLocalizedCurrent = GetEnumeration<string>("IMG_IO_W_Format", true);
 
-            // The lists are copied before sorting so that the unsorted current lists keep their
+            // The lists are copied in format order so that the unsorted current lists keep their
             // index order, which is used below to find each format's extension.
-            List<string> extensions = new List<string>(extensionsCurrent);
-            List<string> formats = new List<string>(formatsCurrent);
-            List<string> formatsLocalized = new List<string>(formatsLocalizedCurrent);
-            extensions.Sort();
-            formats.Sort();
-            formatsLocalized.Sort();
+            List<int> order = Enumerable.Range(0, formatsCurrent.Count).OrderBy(i => formatsCurrent[i]).ToList();
+            List<string> extensions = order.Select(i => extensionsCurrent[i]).ToList();
+            List<string> formats = order.Select(i => formatsCurrent[i]).ToList();
+            List<string> formatsLocalized = order.Select(i => formatsLocalizedCurrent[i]).ToList();
             if (SupportMultipageFormats)
             {
                 List<string> multipageFormats = GetEnumeration<string>("IMG_IO_W_MultipageFormats", false);
