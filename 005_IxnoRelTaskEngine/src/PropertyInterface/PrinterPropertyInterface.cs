@@ -225,12 +225,13 @@ namespace IxnoRel.TaskEngine.PropertyInterface
         private void FilterPrinters()
         {
             IEnumerable<int> listPrinters;
+            List<int> profileIndices = null;
 
             // The profile filter runs before the edition filter, so the edition filter then works
             // on the already reduced lists.
             if (HidePrintersWithoutProfile) 
             {
-                listPrinters = this.FilterHasProfile();
+                listPrinters = profileIndices = this.FilterHasProfile().ToList();
                 // The indices refer to positions in the driver-name enumeration and select
                 // matching entries from both parallel lists.
                 printers = listPrinters.Select(x => printers[x]).ToReadOnlyCollection();
@@ -287,6 +288,10 @@ namespace IxnoRel.TaskEngine.PropertyInterface
                     }
             }
 
+            // Indices from the full driver list are mapped to positions in the reduced lists.
+            if (profileIndices != null)
+                listPrinters = listPrinters.Where(x => profileIndices.Contains(x)).Select(x => profileIndices.IndexOf(x)).ToList();
+
             // Both collections are projected with the same indices, so they stay parallel.
             printers = listPrinters.Select(x => printers[x]).ToReadOnlyCollection();
             printerModes = listPrinters.Select(x => this.printerModes[x]).ToReadOnlyCollection();
@@ -299,7 +304,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
             manufacturer = manufacturer.ToLowerInvariant();
             List<string> driverNames = this.GetEnumeration<string>(tagDriverNames).Hardcoded.Select(x => x.ToLowerInvariant()).ToList();
             
-            return Enumerable.Range(0, driverNames.Count - 1).Where(x => driverNames[x].StartsWith(manufacturer));
+            return Enumerable.Range(0, driverNames.Count).Where(x => driverNames[x].StartsWith(manufacturer));
         }
 
         private IEnumerable<int> FilterModel(String model)
@@ -307,7 +312,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
             model = model.ToLowerInvariant();
             List<string> driverNames = this.GetEnumeration<string>(tagDriverNames).Hardcoded.Select(x => x.ToLowerInvariant()).ToList();
 
-            return Enumerable.Range(0, driverNames.Count - 1).Where(x => driverNames[x].Contains(model));
+            return Enumerable.Range(0, driverNames.Count).Where(x => driverNames[x].Contains(model));
         }
         private IEnumerable<int> FilterHasProfile()
         {
@@ -315,7 +320,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
 
             // A driver is kept only when some predefined preset name occurs inside it.
             // FindBestPredefinedPreset returns null when nothing matches.
-            return Enumerable.Range(0, driverNames.Count - 1).Where(x => !String.IsNullOrEmpty(FindBestPredefinedPreset(driverNames[x])));
+            return Enumerable.Range(0, driverNames.Count).Where(x => !String.IsNullOrEmpty(FindBestPredefinedPreset(driverNames[x])));
         }
         #endregion
 
@@ -672,11 +677,10 @@ namespace IxnoRel.TaskEngine.PropertyInterface
             {
                 // Find the preset and apply it if it's found
                 string sFileName = null;
-                // The existence test matches presets whose names contain presetName, but the file
-                // path is built from presetName exactly.
-                if ( UserPresets.Any( x => x.Contains( presetName ) ) )
+                // The existence test and the file path both use presetName exactly.
+                if ( UserPresets.Contains( presetName ) )
                     sFileName = Path.Combine( printerProfilesPath.User, presetName + presetExtension );
-                else if ( AdminPresets.Any( x => x.Contains( presetName) ) )
+                else if ( AdminPresets.Contains( presetName ) )
                     sFileName = Path.Combine( printerProfilesPath.Admin, presetName + presetExtension );
 
                 bool isApplyPreset = !String.IsNullOrEmpty( sFileName );
@@ -1407,7 +1411,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
                 var sPreset = this.FindBestPredefinedPreset( s );
                 GalretiaLog.Log.WriteLine(Log.Level.ERROR, "FindBestPredefinedPreset(" + s + ")=" + sPreset);
                 // Only names for which a predefined preset can be found are accepted.
-                if ( sPreset.Length <= 0 )
+                if ( String.IsNullOrEmpty( sPreset ) )
                     return false;   // not valid preset
 
                 // Set the preset
@@ -1483,7 +1487,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
                                        .FirstOrDefault();
             }
             if ( string.IsNullOrEmpty( sDefault ) )
-                sDefault = Printers?[ 0 ];
+                sDefault = Printers?.FirstOrDefault();
             return String.IsNullOrEmpty( sDefault ) ? "" : ReformatPrinterName( sDefault );
         }
         #endregion
