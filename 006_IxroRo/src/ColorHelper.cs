@@ -47,9 +47,8 @@ namespace IxroRo
             if (color.R > max)
                 max = color.R;
 
-            // Capped by the brightest channel, e.g. 200 allows 78 percent, so a negative result
-            // cannot occur for percents of 100 or less.
-            var maxPercent = 100 * max / 255;
+            // Capped at 100 percent; any channel below zero is clamped afterwards.
+            var maxPercent = 100;
             percent = percent > maxPercent ? maxPercent : percent;
 
             var r = (int)(color.R - (color.R * (0.01 * percent)));
