@@ -272,9 +272,9 @@ namespace IxroRo
         /// </summary>
         public void SetTextWithoutSelection(string value)
         {
-            text = value;
-            TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(text), Font,
+            TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(value), Font,
                                TextBox.Width - 10 - (MarkedText ? 5 : 0)) + (MarkedText ? "*" : "");
+            text = value;
         }
 
         public void MenuItemsClear()
