@@ -152,16 +152,18 @@ namespace IxroRo
             // Registered before the form exists; PreFilterMessage returns early while the static
             // form field is still null.
             Application.AddMessageFilter(this);
+            DropDownListForm form = null;
             Task.Run(() =>
             {
                 try
                 {
                     IsDropdownShown = true;
-                    DropDownListForm = new DropDownListForm();
-                    DropDownListForm.Initialize(DropDownItems, Width, rectangle, align, screen, ScrollButtonsOverlap);
-                    DropDownListForm.ItemSelected += DropDownListFormOnItemSelected;
+                    form = new DropDownListForm();
+                    DropDownListForm = form;
+                    form.Initialize(DropDownItems, Width, rectangle, align, screen, ScrollButtonsOverlap);
+                    form.ItemSelected += DropDownListFormOnItemSelected;
                     // Blocks this worker until the list form closes.
-                    Application.Run(DropDownListForm);
+                    Application.Run(form);
                 }
                 catch (Exception e)
                 {
@@ -179,8 +181,10 @@ namespace IxroRo
                 lock (lockDropDownListFormOnItemSelected)
                 {
                     Application.RemoveMessageFilter(this);
-                    DropDownListForm.ItemSelected -= DropDownListFormOnItemSelected;
-                    DropDownListForm = null;
+                    if (form != null)
+                        form.ItemSelected -= DropDownListFormOnItemSelected;
+                    if (DropDownListForm == form)
+                        DropDownListForm = null;
                     IsDropdownShown = false;
                 }
             });
@@ -238,7 +242,7 @@ namespace IxroRo
             else if (Parent is ComboBox)
             {
                 var comboBox = Parent as ComboBox;
-                var parentLocation = PointToScreen(new Point(comboBox.TextBox.Left, Bottom));
+                var parentLocation = comboBox.PointToScreen(new Point(comboBox.TextBox.Left, Bottom));
                 // A text box of zero width makes the anchor width 0; otherwise the whole combo box
                 // width is used.
                 var parentSize = new Size{Width = comboBox.TextBox.Width == 0 ? 0 : comboBox.Width, Height = 0};
