@@ -174,27 +174,27 @@ namespace IxroRo
                 }
 
                 //Check not to draw off the screen
-                if (height > (screen.WorkingArea.Height - rectangle.Y - 5))
+                if (height > (screen.WorkingArea.Bottom - rectangle.Y - 5))
                 {
                     // Near the bottom third, the list opens above the launcher instead. It is
                     // moved up by the form's current Height plus the list height, with at least 5
                     // from the top, and the height is then cut to the space left above.
-                    if (rectangle.Y > (screen.WorkingArea.Height * 0.66))
+                    if (rectangle.Y > (screen.WorkingArea.Top + screen.WorkingArea.Height * 0.66))
                     {
                         int testY = rectangle.Y;
                         //You are opening something close to the bottom of the screen
-                        rectangle.Y = Math.Max(5, rectangle.Y - Height - height);
+                        rectangle.Y = Math.Max(screen.WorkingArea.Top + 5, rectangle.Y - Height - height);
                         height = testY - Height - rectangle.Y;
                     }
                     else
                     {
-                        height = Math.Min(height, (screen.WorkingArea.Height - rectangle.Y - 5));
+                        height = Math.Min(height, (screen.WorkingArea.Bottom - rectangle.Y - 5));
                     }
                 }
                 else
                 {
                     //clamp eternal height, much like above but for when the overall height is small
-                    height = Math.Min(height, (screen.WorkingArea.Height - rectangle.Y - 5));
+                    height = Math.Min(height, (screen.WorkingArea.Bottom - rectangle.Y - 5));
                 }
 
                 FormSize = new Size(width, height);
@@ -400,8 +400,14 @@ namespace IxroRo
 
         private void CleanUpPreCloseDropDown()
         {
-            // Removes the items first so nothing can be clicked while the worker finishes.
+            // Removes the items first so nothing can be clicked while the worker finishes, and
+            // disposes them here, on the list's own thread.
+            var items = scrollPanel.PanelMain.Controls.Cast<Control>().ToArray();
             scrollPanel.PanelMain.Controls.Clear();
+            foreach (var item in items)
+            {
+                item.Dispose();
+            }
             droppedDown = false;
         }
 
