@@ -304,6 +304,7 @@ namespace IxroRo.FileBrowser
                             // Servers not yet in the tree get a node on demand, using the UNC
                             // server path to look up the icon.
                             treeNode = this.AddItem(treeView, treeNode, server, @"\\" + server);
+                            this.treeViewDict[treeNode.GetHashCode()] = @"\\" + server;
                         }
                         else
                         {
@@ -315,6 +316,7 @@ namespace IxroRo.FileBrowser
                         if (foundNodes == null || foundNodes.GetUpperBound(0) < 0)
                         {
                             treeNode = this.AddItem(treeView, treeNode, share, currentDir);
+                            this.treeViewDict[treeNode.GetHashCode()] = currentDir;
                             // A newly added share node is filled straight away, so the path walk
                             // below can descend into it.
                             DirectoryInfo info = new DirectoryInfo(currentDir);
