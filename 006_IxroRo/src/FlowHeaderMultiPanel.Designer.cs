@@ -21,8 +21,9 @@ namespace IxroRo
 		protected override void OnCreateControl()
 		{
 			base.OnCreateControl();
-			foreach (Control r in MainPanel.Controls)
+			for (int i = MainPanel.Controls.Count - 1; i >= 0; i--)
 			{
+				Control r = MainPanel.Controls[i];
 				if (r as FlowContainedPanel != null)
 				{
 					r.Visible = false;
@@ -49,7 +50,7 @@ namespace IxroRo
 					DropDownPanelSelector.MenuItemsAdd(p.Text, true, MenuItemStyle.TouchModeDependant, null);
 				}
 			}
-			DropDownPanelSelector.SelectedIndex = SelectedPanel;
+			DropDownPanelSelector.SelectedIndex = PanelToDropDownIndex(SelectedPanel);
 		}
 
 		public event EventHandler<PanelChangedEventArgs> SelectedPanelChanged;
@@ -61,13 +62,13 @@ namespace IxroRo
 			get { return selectedPanel; }
 			set
 			{
-				if (value == selectedPanel || SelectedPanelChanged == null) { return; }
+				if (value == selectedPanel) { return; }
 				if (value >= 0 && value < MainPanel.Controls.Count)
 				{
 					foreach (Control c in MainPanel.Controls) { c.Visible = false; }
 					selectedPanel = value;
 					MainPanel.Controls[selectedPanel].Visible = true;
-					DropDownPanelSelector.SelectedIndex = selectedPanel;
+					DropDownPanelSelector.SelectedIndex = PanelToDropDownIndex(selectedPanel);
 					SelectedPanelChanged?.Invoke(this, new PanelChangedEventArgs{Index = selectedPanel, Name = DropDownPanelSelector.SelectedString});
 				}
 			}
@@ -83,10 +84,31 @@ namespace IxroRo
 
 		private void dropDownMenu_MenuItemSelected(object sender, int index)
 		{
-			if (DropDownPanelSelector.SelectedIndex != this.SelectedPanel)
+			if (DropDownPanelSelector.SelectedIndex != PanelToDropDownIndex(this.SelectedPanel))
 			{
-				SelectedPanel = DropDownPanelSelector.SelectedIndex;
+				SelectedPanel = DropDownToPanelIndex(DropDownPanelSelector.SelectedIndex);
 			}
+		}
+
+		private int DropDownToPanelIndex(int index)
+		{
+			for (int i = 0; i < MainPanel.Controls.Count; i++)
+			{
+				var p = MainPanel.Controls[i] as FlowContainedPanel;
+				if (p != null && p.AllowPanel && index-- == 0) { return i; }
+			}
+			return -1;
+		}
+
+		private int PanelToDropDownIndex(int panel)
+		{
+			int index = -1;
+			for (int i = 0; i < MainPanel.Controls.Count; i++)
+			{
+				var p = MainPanel.Controls[i] as FlowContainedPanel;
+				if (p != null && p.AllowPanel) { index++; if (i == panel) { return index; } }
+			}
+			return -1;
 		}
 		
 		private void DropDownPanelSelector_Click(object sender, System.EventArgs e)
