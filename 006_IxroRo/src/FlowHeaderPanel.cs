@@ -289,7 +289,7 @@ namespace IxroRo
 
             panelStep = DesignMode ? 
                          maxHeight :
-                         Math.Max(40, maxHeight / (appearance.PanelExpandCollapseTime / sizeTimer.Interval));
+                         Math.Max(40, maxHeight / Math.Max(1, appearance.PanelExpandCollapseTime / sizeTimer.Interval));
             sizeTimer.Start();
         }
         private void sizeTimer_Tick(object sender, EventArgs e)
