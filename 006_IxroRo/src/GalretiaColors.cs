@@ -27,14 +27,14 @@ namespace IxroRo {
         }
 
         /// <summary>
-        /// Text is dark unless the background equals BackColorFrame, TopPanelColor or
+        /// Text is dark unless the background equals BackColorFrame or
         /// BackColorControlInFrame. Color equality also compares the colour's name, so a named
         /// colour with the same ARGB may not match.
         /// </summary>
         public static Color GetForeColor(bool enabled, Color backColor) {
             Color result = GalretiaColors.ForeColorDark;
             if (backColor == BackColorFrame)          { result = ForeColorLight; }
-            if (backColor == TopPanelColor)           { result = ForeColorLight; }
+            if (backColor == TopPanelColor)           { result = ForeColorDark; }
             if (backColor == BackColorControlInFrame) { result = ForeColorLight; }
             // The disabled colour overrides the background rule, so a disabled control always gets
             // ForeColorDisabled.
