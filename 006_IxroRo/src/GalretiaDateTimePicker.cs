@@ -28,6 +28,11 @@ public partial class GalretiaDateTimePicker : UserControl
         get { return useSimpleDateTimePicker; }
         set
         {
+            if (value && !useSimpleDateTimePicker)
+            {
+                lastValidDate = dateTimePicker1.Value;
+                UpdateTextFields();
+            }
             useSimpleDateTimePicker = value;
             UpdateVisibleTimePicker();
         }
