@@ -98,13 +98,13 @@ namespace IxroRo.Interfaces
 
             // Any open form whose type is neither registered as non-blocking nor marked with
             // AvoidStatusMessage counts as a dialog blocking remote scanning.
-            if (VisibleForms.Cast<Form>().Any(form =>
+            var blockingForm = VisibleForms.Cast<Form>().FirstOrDefault(form =>
                     !nonBlockingForms.Contains(form.GetType()) &&
-                    !Attribute.GetCustomAttributes(form.GetType()).OfType<AvoidStatusMessage>().Any()))
+                    !Attribute.GetCustomAttributes(form.GetType()).OfType<AvoidStatusMessage>().Any());
+            if (blockingForm != null)
             {
-                // The reported title is taken from the second entry in OpenForms, not from the
-                // form that matched.
-                var msg = string.Format(Properties.Resources.DialogShownStatusMessage, VisibleForms[1].Text);
+                // The reported title is taken from the form that matched.
+                var msg = string.Format(Properties.Resources.DialogShownStatusMessage, blockingForm.Text);
                 return new StatusMessage(StatusType.Info, msg);
             }
 
