@@ -144,8 +144,8 @@ public class NumericComboBox : ComboBox
         if (AppMode.TouchMode && Visible && Enabled && !textBox.ReadOnly)
         {
             NumericButtons negateButton = NumericButtons.Increment;
-            // The sign key is offered only when every allowed value is negative.
-            if (Maximum < 0)
+            // The sign key is offered only when negative values are allowed.
+            if (Minimum < 0)
             {
                 negateButton |= NumericButtons.Negate;
             }
