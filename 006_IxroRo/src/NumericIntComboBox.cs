@@ -18,6 +18,8 @@ namespace IxroRo
         {
             timer.Tick += new EventHandler(timer_Tick);
             timer.Interval = validationDelay;
+            AutoValidation = true;
+            Maximum = 100;
         }
 
         public event EventHandler ValueChanged;
