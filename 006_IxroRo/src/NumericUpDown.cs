@@ -156,13 +156,15 @@ namespace IxroRo
 
       protected override void OnTextBoxKeyDown(object source, KeyEventArgs e)
       {
-         if (!AutoValidation)
-            return;
+         if (AutoValidation)
+         {
+            timer.Stop();
 
-         timer.Stop();
+            if (e.KeyValue == '.')
+               timer.Start();
+         }
 
-         if (e.KeyValue == '.')
-            timer.Start();
+         base.OnTextBoxKeyDown(source, e);
       }
 
       protected override void OnTextBoxKeyPress(object source, KeyPressEventArgs e)
