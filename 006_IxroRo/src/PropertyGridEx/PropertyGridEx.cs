@@ -147,8 +147,8 @@ namespace IxroRo.PropertyGridEx
                 return;
             }
 
-            Graphics g = Graphics.FromHwnd(this.Handle);
             int labelWidth = 0;
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
 
             // Find largest width needed to draw the text of a label
             foreach (GridItem item in arrItems)
