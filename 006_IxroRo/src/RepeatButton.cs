@@ -197,15 +197,15 @@ namespace IxroRo
         private void repeatTimer_Tick(object sender, EventArgs e)
         {
             // The count is still zero only on the first tick after the delay, which is what
-            // switches repeating on.
-            if (repeatCount == 0)
+            // switches repeating on while the button is still held.
+            if (repeatCount == 0 && mouseDown)
             {
                 // the repeat delay has expired, let the autorepeat begin...
                 repeating = true;
             }
 
             // repeating is already true at this point on every tick, because the check above sets
-            // it whenever the count is zero.
+            // it whenever the count is zero and the button is held.
             if (repeating)
             {
                 repeatTimer.Interval = repeatInterval;
