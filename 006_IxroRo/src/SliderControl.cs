@@ -702,7 +702,7 @@ namespace IxroRo
                 if (Math.Abs(val - Value) < 1e-9) return;
                 Value = ValidateValue(val);
 
-                sliderTextBox.Text = Value.ToString();
+                sliderTextBox.Text = ValueToText(Value);
 
                 if (!sliderMoved)
                 {
@@ -712,7 +712,7 @@ namespace IxroRo
             catch (Exception)
             {
                 // Text that does not parse in the OS culture is replaced by the current value.
-                sliderTextBox.Text = Value.ToString();
+                sliderTextBox.Text = ValueToText(Value);
             }
         }
 
