@@ -223,7 +223,7 @@ namespace IxroRo
             get { return images; }
             set
             {
-                if (value == null && images != null)
+                if (images != null)
                     images.Changed -= ChangedHandler;
                 images = value;
                 if (images != null)
@@ -505,7 +505,11 @@ namespace IxroRo
             this.SuspendLayout();
             // The old boxes are dropped and the visible range is rebuilt from scratch on every
             // change, scroll or resize.
+            Control[] oldBoxes = new Control[this.Controls.Count];
+            this.Controls.CopyTo(oldBoxes, 0);
             this.Controls.Clear();
+            foreach (Control oldBox in oldBoxes)
+                oldBox.Dispose();
             if (images != null)
             {
                 // Determine the first thumbnail's location
