@@ -175,6 +175,8 @@ namespace IxroRo
 
     protected override void OnSizeChanged(EventArgs e)
     {
+      base.OnSizeChanged(e);
+
       this.LayoutControls();
     }
 
@@ -385,12 +387,12 @@ namespace IxroRo
     {
       // One step is the first child's height plus its vertical margins, so there must be at least
       // one child.
-      this.ScrollBar.Value = this.ScrollBar.Value - (this.PanelMain.Controls[0].Height + this.PanelMain.Controls[0].Margin.Top + this.PanelMain.Controls[0].Margin.Bottom);
+      this.SetScrollBarValue(this.ScrollBar.Value - (this.PanelMain.Controls[0].Height + this.PanelMain.Controls[0].Margin.Top + this.PanelMain.Controls[0].Margin.Bottom));
     }
 
     public void ScrollDownLargeChange()
     {
-      this.ScrollBar.Value = this.ScrollBar.Value + (this.PanelMain.Controls[0].Height + this.PanelMain.Controls[0].Margin.Top + this.PanelMain.Controls[0].Margin.Bottom);
+      this.SetScrollBarValue(this.ScrollBar.Value + (this.PanelMain.Controls[0].Height + this.PanelMain.Controls[0].Margin.Top + this.PanelMain.Controls[0].Margin.Bottom));
     }
 
     private void SetScrollButtons()
