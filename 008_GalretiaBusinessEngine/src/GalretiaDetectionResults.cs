@@ -328,6 +328,7 @@ namespace Galretia.BusinessEngine
             if (null == colorMapArray || 0 >= colorMapArray.Length)
             {
                 colorMap = null;
+                colorMapDetected = false;
                 return;
             }
 
