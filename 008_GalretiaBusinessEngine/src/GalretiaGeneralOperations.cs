@@ -511,17 +511,17 @@ namespace Galretia.BusinessEngine
 				UpdateDetection(TaskEngine.Task.DetectWhitePoint);
 			}
 
-			if (_queueAutoBlackPoint)
+			else if (_queueAutoBlackPoint)
 			{
 				_queueAutoBlackPoint = false;
 				UpdateDetection(TaskEngine.Task.DetectBlackPoint);
 			}
 
-			// From here on the checks form an else-if chain, so at most one of these runs per
-			// call. The order sets the priority: gray balance, then alignment, black/white levels,
-			// histogram, and the palette last. Reordering the chain changes which pending analysis
-			// runs first.
-			if (_queueAutoGrayBalance)
+			// The checks form an else-if chain, so at most one of these runs per call. The order
+			// sets the priority: white point, black point, gray balance, then alignment,
+			// black/white levels, histogram, and the palette last. Reordering the chain changes
+			// which pending analysis runs first.
+			else if (_queueAutoGrayBalance)
 			{
 				_queueAutoGrayBalance = false;
 				UpdateDetection(TaskEngine.Task.DetectGrayBalance);
