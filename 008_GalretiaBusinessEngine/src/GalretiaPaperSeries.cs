@@ -239,11 +239,20 @@ namespace Galretia.BusinessEngine
 
         /// <summary>
         /// Reads the cached user and admin lists directly, not through PaperSeriesAll. If those
-        /// caches are null (never loaded, or cleared by a save or delete), the foreach throws.
+        /// caches are null (never loaded, or cleared by a save or delete), they are read from disk first.
         /// Admin sizes can only be deleted when the current user is an administrator.
         /// </summary>
         public bool IsDeletable(String sProfile)
         {
+            if (_paperSeriesCustomUser == null)
+            {
+                _paperSeriesCustomUser = GetPaperSeries(IxnoRelPaths.PaperSeries.User);
+            }
+            if (_paperSeriesCustomAdmin == null)
+            {
+                _paperSeriesCustomAdmin = GetPaperSeries(IxnoRelPaths.PaperSeries.Admin);
+            }
+
             // Check the name in user file size format List
             foreach (InputOutputFormatSize format in _paperSeriesCustomUser)
             {
