@@ -637,7 +637,7 @@ namespace Galretia.BusinessEngine
         /// </summary>
         internal Object GetPresetValueFromId(PARAMETER_ID id)
         {
-            if (_ActivePresets.ContainsKey(CurrentPreset))
+            if (CurrentPreset != null && _ActivePresets.ContainsKey(CurrentPreset))
             {
                 Dictionary<int, Object> presetData = _ActivePresets[CurrentPreset];
                 if (presetData.ContainsKey((int)id))
