@@ -597,7 +597,7 @@ namespace Galretia.BusinessEngine {
             // we don't have a matching template
             return false;
           } else {
-            _sTemplateValue = sPreset;
+            _sTemplateValue = sBestPreset;
             // Load the printer preferences
             string sPresetFile = System.IO.Path.Combine( IxnoRelPaths.PrinterProfiles.Predefined, _sTemplateValue + _sExtension );
             ReadPrinterPresetFile( sPresetFile );
