@@ -3087,9 +3087,12 @@ namespace Galretia.BusinessEngine
                 }
                 else
                 {
-                    // A mode reset discards the user's value and goes back to the default. The
-                    // changed flag is left as is, so a pending write then sends the default.
-                    _scanSpeedLimitAbs = _scanSpeedLimitAbsDef;
+                    // A mode reset keeps a user edit until it is written, and otherwise restores
+                    // the default.
+                    if (_scanSpeedLimitAbsChanged == false)
+                    {
+                        _scanSpeedLimitAbs = _scanSpeedLimitAbsDef;
+                    }
                 }
 
                 // A maximum of 0 or below means no usable range, so support is turned off even
@@ -3125,7 +3128,10 @@ namespace Galretia.BusinessEngine
                 }
                 else
                 {
-                    _scanSpeedLimit = _scanSpeedLimitDef;
+                    if (_scanSpeedLimitChanged == false)
+                    {
+                        _scanSpeedLimit = _scanSpeedLimitDef;
+                    }
                 }
             }
             else
