@@ -11,6 +11,7 @@ namespace Galretia.BusinessEngine
         internal StateMachine.SetActions setActions;
         internal StateMachine.SetEdit setEdit;
         internal StateMachine.FinalSetEdit finalSetEdit;
+        private bool _setTEOpenFailed;
 
         internal GalretiaGeneralOperations GeneralOperations
         {
@@ -155,10 +156,18 @@ namespace Galretia.BusinessEngine
                 }
 
                 // Blocks the calling thread, polling every 100 ms, until the engine started by
-                // OpenAsync reports IsOpen. Callers holding _thisLock keep it for the whole wait.
-                while (!_setTE.IsOpen)
+                // OpenAsync reports IsOpen, or throws if the open failed. _thisLock is released
+                // while waiting.
+                lock (_thisLock)
                 {
-                    System.Threading.Thread.Sleep(100);
+                    while (!_setTE.IsOpen)
+                    {
+                        if (_setTEOpenFailed)
+                        {
+                            throw new System.InvalidOperationException("The operation is not supported at this point.");
+                        }
+                        System.Threading.Monitor.Wait(_thisLock, 100);
+                    }
                 }
                 
                 return _setTE;
@@ -181,6 +190,7 @@ namespace Galretia.BusinessEngine
                     {
                         // SetTE initialized
                         CommonOperationsVars._bSetTEInitialized = true;
+                        _setTEOpenFailed = (e.Error != null);
 
                         CheckIfInitialized(e);
                     }
