@@ -82,9 +82,12 @@ namespace Galretia.BusinessEngine
         if (fittedIndex < 0)
         {
           // An image wider than the paper can never be placed, so layout stops and it and every
-          // later image stay out of the list.
+          // later image are appended unplaced, keeping their old offsets.
           if (copyList[0].Width > paperWidth)
+          {
+            this.AddRange(copyList);
             return;
+          }
           fittedIndex = 0;
           curOffsetX = 0;
           curOffsetY += curLineMaxHeight + minSpacing;
