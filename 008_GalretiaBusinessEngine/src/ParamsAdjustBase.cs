@@ -135,9 +135,9 @@ namespace Galretia.BusinessEngine
         {
             Mirror.AddValueToHistory(value);
             // Mirroring flips the sense of rotation, so the fixed rotation becomes 360 minus its
-            // value (90 becomes 270). A value of 0 turns into 360.0, which is outside the listed
+            // value (90 becomes 270). A value of 0 stays 0, keeping it within the listed
             // rotations 0/90/180/270.
-            FixedRotation.AddValueToHistory(360.0 - FixedRotation.Value);
+            FixedRotation.AddValueToHistory((360.0 - FixedRotation.Value) % 360.0);
             // The fine alignment angle changes sign for the same reason, so 2.5 becomes -2.5.
             Align.AddValueToHistory(-Align.Value);
             // All three changes are submitted together so one undo restores mirror, rotation and
@@ -256,9 +256,6 @@ namespace Galretia.BusinessEngine
         protected virtual void SetImageAdjustDefaults()
         {
             Invert.SetDefault(false);
-            // The uncorrected threshold is derived from the current values before the defaults
-            // below are set, so it reflects BwThreshold as it stands at this point.
-            this.bwThresholdUncorrected = (!this.Invert.Value) ? this.BwThreshold.Value : 255 - this.BwThreshold.Value;
 
             Mirror.SetDefault(false);
             AutoAlign.SetDefault(false);
@@ -331,6 +328,9 @@ namespace Galretia.BusinessEngine
             Despeckle.Reset();
             Holefilling.Reset();
             BwThreshold.Reset();
+            // Reset sets the values without a change event, so the uncorrected threshold is
+            // derived here from the reset Invert and BwThreshold.
+            this.bwThresholdUncorrected = (!this.Invert.Value) ? this.BwThreshold.Value : 255 - this.BwThreshold.Value;
             BwAdaptiveLevel.Reset();
             IndexedColorMap.Reset();
             IndexedColorShowInViewer.Reset();
