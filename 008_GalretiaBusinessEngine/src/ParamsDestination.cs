@@ -353,8 +353,8 @@ namespace Galretia.BusinessEngine
         public bool GetAdvancedFileProperty(string name, out object retVal, bool bGetLocalizedIfExists)
         {
             // An unknown name builds a parameter whose type follows the file spec property type:
-            // range, enum or flag. Any other type is only logged, which leaves param null before
-            // the handler is attached below.
+            // range, enum or flag. Any other type is logged and then handled as a plain
+            // parameter.
             ParamItemSimple<object> param;
             if (!_advancedFilePropsDict.TryGetValue(name, out param))
             {
@@ -414,6 +414,9 @@ namespace Galretia.BusinessEngine
                     default:
                         GalretiaLog.Log.WriteLine(Log.Level.ErrInt, String.Format(CultureInfo.InvariantCulture,
                             "Invalid property type ({0})", FileSpecs.GetPropertyType(name)));
+                        param =
+                            ParamItemSimple<object>.CreateNew(PARAMETER_ID.DEST_ADVANCED_FILE_PROP,
+                                                              PARAMETER_ID.DEST_FILENAME_IN_PRESET, true);
                         break;
                 }
 
