@@ -214,6 +214,10 @@ namespace Galretia.BusinessEngine
             if (bNotify)
                 this.FileOriginalParams.ForceNotifyParams();
 
+            this.FileRegionParams.Reset();
+            if (bNotify)
+                this.FileRegionParams.ForceNotifyParams();
+
 
             // Adjust settings reset last, after destination and original, matching the scan reset
             // order; file mode has no size-policy sync.
