@@ -126,8 +126,8 @@ namespace Galretia.BusinessEngine
             foreach (StatusBase.Severity severityLevel in Enum.GetValues(typeof(StatusBase.Severity)))
             {
                 // printerStatus stays null until the first UpdatePrinterStatus or GetGenericStatus
-                // call, so one of those must run before this method.
-                foreach (StatusGeneric status in printerStatus)
+                // call, so GetGenericStatus reads from the printer first when no update has run.
+                foreach (StatusGeneric status in GetGenericStatus())
                 {
                     if (status.SeverityLevel == severityLevel)
                     {
