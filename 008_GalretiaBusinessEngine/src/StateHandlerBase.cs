@@ -161,6 +161,8 @@ namespace Galretia.BusinessEngine
           filename = "";
           return false;
         }
+
+        currentPath = operations.TheDestinationParams.FilePath.Value;
       }
 
       // Determine potential filename...
