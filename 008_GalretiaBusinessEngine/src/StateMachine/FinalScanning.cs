@@ -232,8 +232,11 @@ namespace Galretia.BusinessEngine.StateMachine
                 // after this scan.
                 ScanOperations.ClearPrescanDatamanager();
             }
-            ScanOperations.FinalTE.DataManager.EmptyDataManager();
-            ScanOperations.FinalTE.DataManagerProgress.EmptyDataManager();
+            if (null != ScanOperations.FinalTE)
+            {
+                ScanOperations.FinalTE.DataManager.EmptyDataManager();
+                ScanOperations.FinalTE.DataManagerProgress.EmptyDataManager();
+            }
 
             if (!CommonOperationsVars._TaskNotStarted && !CommonOperationsVars._bUnresolvedError &&
                 ScanOperations.TheScannerSpecs.FastBatchModeSupported)
@@ -245,7 +248,8 @@ namespace Galretia.BusinessEngine.StateMachine
             if ( ShouldSendEmail() )
             {
                 bool bCarryOn = true;
-                // Throws if the file is missing, so an email scan must have written SaveFileName.
+                // ShouldSendEmail has ruled out a scan that failed, was cancelled or never
+                // started, so the file in SaveFileName has been written.
                 var fileDetails = new FileInfo(ScanOperations.TheDestinationParams.SaveFileName);
                 if ( fileDetails.Length > ScanOperations.GeneralOperations.ThePreferenceParams.LargeFileForEmailLimit.Value )
                 {
@@ -268,6 +272,12 @@ namespace Galretia.BusinessEngine.StateMachine
         private bool ShouldSendEmail()
         {
             if ( CommonOperationsVars._TaskNotStarted )
+                return false;
+
+            if ( string.IsNullOrEmpty( ScanOperations.TheDestinationParams.SaveFileName ) )
+                return false;
+
+            if ( CommonOperationsVars._bUnresolvedError )
                 return false;
 
             if ( ScanOperations.FinalTE.TaskCanceled )
