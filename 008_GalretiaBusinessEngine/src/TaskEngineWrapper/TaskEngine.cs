@@ -439,6 +439,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
         /// </remarks>
         public void Open(Task task)
         {
+            bool initialized = false;
             TaskEngineWorkerDelegate openTaskEngineWorkerDelegate =
                delegate()
                {
@@ -452,6 +453,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                        // Reached only when Initialize did not throw, so _taskCreatedFor keeps its
                        // earlier value when creation fails.
                        _taskCreatedFor = task;
+                       initialized = true;
                    }
                    catch (COMException ex)
                    {
@@ -484,8 +486,11 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
             asyncResult.AsyncWaitHandle.WaitOne(); 
             
             // Properties are read only after the wait, once the worker has assigned taskEngine.
-            properties = (CTXPROPERTYINTERFACESCOMPLib.IGalretiaProperties)taskEngine.Properties;
-            _open = true;
+            if (initialized)
+            {
+                properties = (CTXPROPERTYINTERFACESCOMPLib.IGalretiaProperties)taskEngine.Properties;
+                _open = true;
+            }
             
         }
 
@@ -519,6 +524,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                        Log.WriteLine(Log.Level.ERROR, String.Format(
                        CultureInfo.InvariantCulture, "Exception in OpenAsync: error {0} ", ex.ToString()));
                        io(ex.ErrorCode, ex.Message);
+                       taskEngine = null;
                    }
                    catch (Exception ex)
                    {
@@ -530,6 +536,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                        Log.WriteLine(Log.Level.ERROR, String.Format(
                        CultureInfo.InvariantCulture, "Exception in OpenAsync: error {0} ", ex.ToString()));
                        io(_lastErrorCodeFromTE, ex.Message);
+                       taskEngine = null;
                    }
                };
 
@@ -539,7 +546,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
             // FinishCallbackMethod runs on the pool thread once the worker delegate has returned.
             // It sets properties and _open and raises TaskComplete with Task.Initialized.
             _scannerOpenAsyncResult = openTaskEngineWorkerDelegate.BeginInvoke(
-                new AsyncCallback(FinishCallbackMethod), this);
+                new AsyncCallback(FinishCallbackMethod), AsyncOperationManager.CreateOperation(Task.Initialized));
         }
 
         private void FinishCallbackMethod(IAsyncResult ar)
@@ -552,15 +559,22 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                 System.Threading.Thread.CurrentThread.CurrentUICulture = uiCulture;
             }
 
-            properties = (CTXPROPERTYINTERFACESCOMPLib.IGalretiaProperties)taskEngine.Properties;
+            if (taskEngine != null)
+            {
+                properties = (CTXPROPERTYINTERFACESCOMPLib.IGalretiaProperties)taskEngine.Properties;
+            }
             
             Exception exception = null;
+            if (taskEngine == null)
+            {
+                exception = new GalretiaErrorException(_lastErrorMessageFromTE, _lastErrorCodeFromTE);
+            }
 
             // The scanner error list is checked only when the engine was created for
             // ScanToDataManager or ScanToFile. Other open tasks report Initialized without an
             // error.
-            if (_taskCreatedFor == Task.ScanToDataManager ||
-                _taskCreatedFor == Task.ScanToFile)
+            if (taskEngine != null && (_taskCreatedFor == Task.ScanToDataManager ||
+                _taskCreatedFor == Task.ScanToFile))
             {
                 if (this.IsPropertySupported("galretiaScannerProp_propScannerErrorNumbers") == true)
                 {
@@ -570,7 +584,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                     // Only the first entry of the error number list is compared with S_OK. Any
                     // other value turns the default scanner error message and number into the
                     // exception carried by the Initialized event.
-                    if ((int)errorNumbersArray.GetValue(0) != (int)HRESULT.S_OK)
+                    if (errorNumbersArray != null && (int)errorNumbersArray.GetValue(0) != (int)HRESULT.S_OK)
                     {
                         string message = (string)GetDefaultValue("galretiaScannerProp_propScannerErrors");
                         int errorNumber = (int)GetDefaultValue("galretiaScannerProp_propScannerErrorNumbers");
@@ -579,15 +593,15 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                 }
             }
 
-            _open = true;
+            _open = taskEngine != null;
 
             // Task.Initialized signals that OpenAsync has finished. The exception is non-null only
-            // when the scanner error check above found a reported error.
+            // when the engine could not be created or initialized, or the scanner error check
+            // above found a reported error.
             TaskCompleteEventArgs e = new TaskCompleteEventArgs(Task.Initialized, exception, false, null);
-            // The operation is created on the callback thread. PostOperationCompleted therefore
-            // uses that thread's SynchronizationContext, not the one that was current when
-            // OpenAsync was called.
-            AsyncOperation asyncOp = AsyncOperationManager.CreateOperation(Task.Initialized);
+            // The operation is created in OpenAsync. PostOperationCompleted therefore uses the
+            // SynchronizationContext that was current when OpenAsync was called.
+            AsyncOperation asyncOp = (AsyncOperation)ar.AsyncState;
             asyncOp.PostOperationCompleted(onTaskCompleteDelegate, e);
         }
 
