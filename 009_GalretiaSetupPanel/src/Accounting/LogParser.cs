@@ -128,14 +128,16 @@ namespace Galretia.SetupPanel.Accounting
                     // Gives up after 30 seconds instead of blocking the panel indefinitely.
                     bool hasHandle = mutex.WaitOne(TimeSpan.FromSeconds(30.0));
                     if (!hasHandle) return ExportResult.InternalFailure;
+                    try
+                    {
 
                     XDocument doc = null;
                     var retVal = ExportResult.NothingToExport;
                     string[] fileNames = GetMonthlyFiles(filter);
                     foreach (string fileName in fileNames)
                     {
-                        // Cancellation is checked once per file, so the mutex is released when the
-                        // using block disposes it rather than by ReleaseMutex.
+                        // Cancellation is checked once per file; the finally block releases the
+                        // mutex on this return as well.
                         if (m_isCancelledCallback()) return ExportResult.Cancelled;
                         XDocument xdoc = GetXDocument(fileName);
                         if (xdoc != null)
@@ -166,8 +168,12 @@ namespace Galretia.SetupPanel.Accounting
                         retVal = ExportResult.Success;
                     }
                     doc = null;
-                    mutex.ReleaseMutex();
                     return retVal;
+                    }
+                    finally
+                    {
+                        mutex.ReleaseMutex();
+                    }
                 }
             }
             catch (Exception ex)
@@ -225,6 +231,8 @@ namespace Galretia.SetupPanel.Accounting
                 {
                     bool hasHandle = mutex.WaitOne(TimeSpan.FromSeconds(30.0));
                     if (!hasHandle) return null;
+                    try
+                    {
 
                     LogUtilization retVal = new LogUtilization();
                     var fileNames = GetMonthlyFiles(filter);
@@ -256,8 +264,12 @@ namespace Galretia.SetupPanel.Accounting
                             xdoc = null;
                         }
                     }
-                    mutex.ReleaseMutex();
                     return retVal;
+                    }
+                    finally
+                    {
+                        mutex.ReleaseMutex();
+                    }
                 }
             }
             catch (Exception ex)
