@@ -259,8 +259,8 @@ namespace Galretia.SetupPanel
 
             // An account was selected, find the account and set it as the current one.
             this.ResetComments();
-            this.binding.CurrentAccount = this.accountNameMenu.SelectedString;
-            this.selectedAccountItem = new AccountingItem(this.accountNameMenu.SelectedString) { Account = this.accountNameMenu.SelectedString };
+            this.binding.CurrentAccount = selectedItem;
+            this.selectedAccountItem = new AccountingItem(selectedItem) { Account = selectedItem };
         }
 
         private void ShowDeleteAccount()
