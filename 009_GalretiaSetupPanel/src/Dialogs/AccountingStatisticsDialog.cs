@@ -229,6 +229,10 @@ namespace Galretia.SetupPanel.Dialogs
 
             var filter = GetLogFilter();
             var exportResult = LogParser.ExportResult.NothingToExport;
+            if (backgroundWorkerLogParser.IsBusy)
+            {
+                return;
+            }
             m_worker = new Worker();
             // The parser polls the form's BackgroundWorker for cancellation. Closing the dialog or
             // starting a new update can therefore stop an export that is still running.
@@ -236,7 +240,6 @@ namespace Galretia.SetupPanel.Dialogs
 
             m_worker.DoWork = () =>
                                   {
-                                      StartShowingProgress(Properties.Resources.AccountingStatisticsDialog_Exporting);
                                       exportResult = parser.ExportWithFilter(filter, exportFileName);
                                   };
 
@@ -271,6 +274,7 @@ namespace Galretia.SetupPanel.Dialogs
                                         }
                                     };
 
+            StartShowingProgress(Properties.Resources.AccountingStatisticsDialog_Exporting);
             backgroundWorkerLogParser.RunWorkerAsync();
         }
 
@@ -289,6 +293,10 @@ namespace Galretia.SetupPanel.Dialogs
                 return;
             }
             var filter = GetLogFilter();
+            if (backgroundWorkerLogParser.IsBusy)
+            {
+                return;
+            }
             m_worker = new Worker();
             // The parser shares the same cancellation flag as the export, so one CancelAsync
             // request reaches whichever parse is running.
@@ -299,7 +307,6 @@ namespace Galretia.SetupPanel.Dialogs
 
             m_worker.DoWork = () =>
                                   {
-                                      StartShowingProgress(Properties.Resources.AccountingStatisticsDialog_Updating);
                                       utilization = parser.CountUtilization(filter);
                                   };
 
@@ -329,6 +336,7 @@ namespace Galretia.SetupPanel.Dialogs
                                         this.labelPrintArea.Text = utilization == null ? "-" : WithAreaUnit(utilization.PrintArea);
                                     };
 
+            StartShowingProgress(Properties.Resources.AccountingStatisticsDialog_Updating);
             backgroundWorkerLogParser.RunWorkerAsync();
         }
 
