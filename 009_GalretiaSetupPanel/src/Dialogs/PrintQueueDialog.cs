@@ -167,7 +167,7 @@ namespace Galretia.SetupPanel.Dialogs
 			{
 				// Matching is by job id text; the id is kept in sub-item 4 so it can be found and
 				// passed to CancelPrintJob.
-				var item = QueueListView.FindItemWithText(printerQueueItem.jobId);
+				var item = QueueListView.Items.Cast<ListViewItem>().FirstOrDefault(i => i.SubItems[4].Text == printerQueueItem.jobId);
 				if (item == null)
 					QueueListView.Items.Add(new ListViewItem(new[]
 					{
