@@ -152,9 +152,9 @@ namespace Galretia.SetupPanel.Dialogs
 				// scanner not founnd
 				if (!galretiaScanOperations.ScannerSettings.PhysicalScannerFound)
 				{
-					// The dialog instance is the owner here because the parent form stays disabled
-					// until the search returns.
-					IxroRo.MessageBox.MessageBox.ShowDialog(dialogInstance, NoScannerFoundText, NoScannerFoundTitle, MessageBoxButtons.OK, MessageBoxIcon.None);
+					// The parent form is the owner here because it belongs to the calling thread,
+					// while the dialog instance runs on its own thread.
+					IxroRo.MessageBox.MessageBox.ShowDialog(parent as Form, NoScannerFoundText, NoScannerFoundTitle, MessageBoxButtons.OK, MessageBoxIcon.None);
 				}
 			}
 			finally
