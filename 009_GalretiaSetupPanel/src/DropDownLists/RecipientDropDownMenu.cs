@@ -21,6 +21,7 @@ namespace Galretia.SetupPanel.DropDownLists
     {
         private string path;
         private const string XmlFileName = "Recipients.xml";
+        private bool loadFailed;
         private static RecipientDropDownMenu instance;
 
        private RecipientDropDownMenu(){}
@@ -39,6 +40,8 @@ namespace Galretia.SetupPanel.DropDownLists
 
         private void SaveToXml()
         {
+            if (loadFailed)
+                return;
             var settings = new XmlWriterSettings {Indent = true};
             using (XmlWriter writer = XmlWriter.Create(System.IO.Path.Combine(path, XmlFileName), settings))
             {
@@ -74,8 +77,9 @@ namespace Galretia.SetupPanel.DropDownLists
             catch (Exception)
             {
                 // A missing directory, unreadable or malformed file all end with an empty list
-                // rather than an error, so a broken file is overwritten on the next save.
+                // rather than an error; saving is then skipped so the stored file is kept.
                 Instance.Recipients = new List<Recipient>();
+                instance.loadFailed = true;
             }
         }
 
