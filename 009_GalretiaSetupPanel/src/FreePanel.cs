@@ -162,9 +162,8 @@ namespace Galretia.SetupPanel
 			switch (e.PropertyName)
 			{
 				case "Enabled":
-					// This only ever enables the panel. An already enabled panel is never disabled
-					// from here.
-					if (!Enabled)
+					// The panel follows the view model, both enabling and disabling.
+					if (Enabled != ViewModel.Enabled.Value)
 					{
 						Enabled = ViewModel.Enabled.Value;
 					}
