@@ -505,7 +505,7 @@ namespace Galretia.SetupPanel
             this.FileOutputFileControl.BackColor = System.Drawing.Color.Transparent;
             this.FileOutputFileControl.Cursor = System.Windows.Forms.Cursors.Default;
             this.FileOutputFileControl.FileChangedSinceLoaded = false;
-            this.FileOutputFileControl.FileMode = false;
+            this.FileOutputFileControl.FileMode = true;
             this.FileOutputFileControl.Name = "FileOutputFileControl";
             // 
             // CopyPrintControl
