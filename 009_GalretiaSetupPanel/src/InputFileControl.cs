@@ -43,6 +43,20 @@ namespace Galretia.SetupPanel
         }
 
         /// <summary>
+        /// Shows the file properties that the view model read before the handler was attached.
+        /// </summary>
+        public void InitializeControls()
+        {
+            FolderTextBox.Text = viewModel.FolderName.Value;
+            FileNameTextBox.Text = viewModel.FileName.Value;
+            FileTypeTextBox.Text = viewModel.FileType.Value;
+            ImageTypeTextBox.Text = viewModel.ImageType.Value;
+            ResolutionTextBox.Text = viewModel.Resolution.Value;
+            SizeTextBox.Text = viewModel.Size.Value;
+            UpdateFileNameHeader();
+        }
+
+        /// <summary>
         /// Cases match property names by string, so renaming a view model property silently stops
         /// its text box from updating.
         /// </summary>

@@ -291,6 +291,7 @@ namespace Galretia.SetupPanel
             Application.DoEvents();
             if (!EnableTwain)
             {
+                FileInputFileControl.InitializeControls();
                 Application.DoEvents();
             }
 
