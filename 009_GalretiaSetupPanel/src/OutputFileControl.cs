@@ -718,7 +718,7 @@ namespace Galretia.SetupPanel
         MessageBox.ShowDialog(this, Properties.Resources.InvalidFolderOrFilename,
             Properties.Resources.OutputFileControl_GenerelMissingInformationCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 
-        return BrowseForFileAndFolder() && Validate();
+        return BrowseForFileAndFolder() && ValidateSavePath();
       }
 
       string path = viewModel.FolderPath.Value;
@@ -749,7 +749,15 @@ namespace Galretia.SetupPanel
 
       // Only the text before the first '<' is used to find the drive root, so tags cannot reach
       // Path.GetPathRoot. For example "C:\Scans\<Date>" gives the root "C:\".
-      DriveInfo info = new DriveInfo(Path.GetPathRoot(path.Split('<')[0]));
+      string root = path.Split('<')[0];
+      if (root.Length > 0)
+        root = Path.GetPathRoot(root);
+      if (string.IsNullOrEmpty(root))
+      {
+        MessageBox.ShowDialog(this, Properties.Resources.OutputFileControl_LocalNotAllowedText, Properties.Resources.OutputFileControl_LocalNotAllowedTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+        return false;
+      }
+      DriveInfo info = new DriveInfo(root);
 
       if (DriveNode.IsValidDrive(info, setup) == true)
         return true;
