@@ -836,9 +836,9 @@ namespace Galretia.SetupPanel
         private void PrinterInfoPanelTextBox_SizeChanged(object sender, EventArgs e)
         {
             ViewModel.UpdatePrinterInfo();
-            // This writes the compressed header string into the status box, not into the header
-            // text box that the "InfoHeader" case updates.
-            PrinterStatusTextBox.Text = ControlHelper.GetCompressedString(ViewModel.InfoHeader.Value, PrinterInfoPanelTextBox.Font, PrinterInfoPanelTextBox.Width - PrinterInfoPanelTextBox.Margin.Left);
+            // This writes the compressed header string into the header text box, the same box
+            // that the "InfoHeader" case updates.
+            PrinterInfoPanelTextBox.Text = ControlHelper.GetCompressedString(ViewModel.InfoHeader.Value, PrinterInfoPanelTextBox.Font, PrinterInfoPanelTextBox.Width - PrinterInfoPanelTextBox.Margin.Left);
         }
 
         /// <summary>
