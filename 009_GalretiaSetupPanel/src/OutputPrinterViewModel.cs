@@ -854,7 +854,7 @@ namespace Galretia.SetupPanel
           bidirMediaSourcesPlusMedia.Add(name);
         }
         BidirMediaSource.Entries = bidirMediaSourcesPlusMedia;
-        BidirMediaSource.Selected = BidirMediaSource.Entries[selectedIndex];
+        BidirMediaSource.Selected = BidirMediaSource.Entries[selectedIndex < 0 ? 0 : selectedIndex];
       }
       else
       {
