@@ -426,6 +426,14 @@ namespace Galretia.SetupPanel
             {
                 Helpers.FillMenuEntries(this.LoadPositionMenu, ViewModel.LoadPosition);
             }
+            else if (sender == this.LightSourceComboBox)
+            {
+                Helpers.FillMenuEntries(this.LightSourceComboBox, this.ViewModel.LightSourceMenu);
+            }
+            else if (sender == this.AlignmentMethodComboBox)
+            {
+                Helpers.FillMenuEntries(this.AlignmentMethodComboBox, this.ViewModel.AlignmentMethodMenu);
+            }
         }
 
         private void AddAdvancedOptionsPanelEventHandlers()
