@@ -90,6 +90,7 @@ namespace Galretia.SetupPanel.SubPanels
                 // The view model may not be connected yet when book mode is set, so the value is
                 // only pushed when it is there; the getter always reads the preference, not the
                 // view.
+                generalOperations.PreferenceSettings.BookMode.Value = value;
                 if (ViewModel?.BookMode != null)
                 {
                     ViewModel.BookMode.Value = value;
@@ -218,13 +219,13 @@ namespace Galretia.SetupPanel.SubPanels
                     // Once a scan has been imported, live scan widths and lengths are ignored so
                     // they do not overwrite the size taken from the imported scan; the spine
                     // radius below is still taken.
-                    if (scanOperations.HaveImportedScan == false)
+                    if (scanOperations.HaveImportedScan == false && !FileMode)
                     {
                         Width = scanOperations.OriginalSettingsScan.Width.Value;
                     }
                     break;
                 case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_LENGHT:
-                    if (scanOperations.HaveImportedScan == false)
+                    if (scanOperations.HaveImportedScan == false && !FileMode)
                     {
                         Length = scanOperations.OriginalSettingsScan.Length.Value;
                     }
