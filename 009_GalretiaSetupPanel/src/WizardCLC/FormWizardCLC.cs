@@ -728,8 +728,16 @@ namespace Galretia.SetupPanel.WizardCLC
 
         private void FormWizardProcessing_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is expected only after HandleOnTaskComplete, when backgroundTask has been
-            // assigned and completed. Task.Dispose throws on a task that has not finished.
+            // Closing completes only after HandleOnTaskComplete, when backgroundTask has been
+            // assigned and completed. Task.Dispose throws on a task that has not finished, so an
+            // earlier close request cancels the job and waits for its completion instead.
+            if (backgroundTask != null && !backgroundTask.IsCompleted)
+            {
+                e.Cancel = true;
+                cancel = true;
+                wizard.Cancel();
+                return;
+            }
             backgroundTask.Dispose();
 
             BusinessEngine.Instance.TaskEngine.ErrorHandlerMode = TaskErrorHandlerModeType.Normal;
