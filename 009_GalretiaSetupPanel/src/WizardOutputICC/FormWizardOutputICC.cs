@@ -472,6 +472,11 @@ namespace Galretia.SetupPanel.WizardOutputICC
 
             // Values are copied to the wizard object before CreateProfile so it uses the current
             // page entries.
+            if (!HasAccess(printSheetPage.UserSheet) || !HasAccess(IcmFile))
+            {
+                return false;
+            }
+
             SetWizardVariables();
 
             bool result = _galretiaWizardOutputICC.CreateProfile();
