@@ -89,8 +89,25 @@ namespace JalreTix
                 {
                     Helpers.LogError(e);
                 }
+                if (statisticsSingleton != null)
+                {
+                    statisticsSingleton.DetachListener();
+                }
                 statisticsSingleton = null;
             }
+        }
+
+        private void DetachListener()
+        {
+            if (usageHandlerListener == null)
+            {
+                return;
+            }
+
+            usageHandlerListener.OneTouchPressedEvent -= usageHandlerListener_OneTouchPressedEvent;
+            usageHandlerListener.ErrorOccuredEvent -= usageHandlerListener_ErrorOccuredEvent;
+            usageHandlerListener.ActionPerformedEvent -= usageHandlerListener_ActionPerformedEvent;
+            usageHandlerListener.ActionCancelledEvent -= usageHandlerListener_ActionCancelledEvent;
         }
 
         /// <summary>
