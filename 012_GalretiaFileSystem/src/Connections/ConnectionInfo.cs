@@ -30,14 +30,14 @@ namespace TELSALIA.Logic.IO.FileSystem
         }
 
         /// <summary>
-        /// Encrypts with the machine scope, so any account on this computer can decrypt the stored
-        /// bytes, but another computer cannot. Null stays null.
+        /// Encrypts with the user scope, so only the current account on this computer can decrypt the
+        /// stored bytes, and another computer cannot. Null stays null.
         /// </summary>
         private static byte[] Encrypt(string value)
         {
             if (value == null) { return null; }
             UnicodeEncoding encoding = new UnicodeEncoding();
-            return ProtectedData.Protect(encoding.GetBytes(value), null, DataProtectionScope.LocalMachine);
+            return ProtectedData.Protect(encoding.GetBytes(value), null, DataProtectionScope.CurrentUser);
         }
 
         /// <summary>
@@ -50,7 +50,10 @@ namespace TELSALIA.Logic.IO.FileSystem
             try
             {
                 UnicodeEncoding encoding = new UnicodeEncoding();
-                return encoding.GetString(ProtectedData.Unprotect(value, null, DataProtectionScope.LocalMachine));
+                byte[] plain;
+                try { plain = ProtectedData.Unprotect(value, null, DataProtectionScope.CurrentUser); }
+                catch (CryptographicException) { plain = ProtectedData.Unprotect(value, null, DataProtectionScope.LocalMachine); }
+                return encoding.GetString(plain);
             }
             catch (CryptographicException e)
             {
