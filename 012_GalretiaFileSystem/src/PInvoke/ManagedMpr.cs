@@ -41,7 +41,7 @@ namespace TELSALIA.Logic.IO.FileSystem.PInvoke
                 scope = Mpr.Scope.GlobalNet,
                 type = Mpr.Type.Disk,
                 displayType = Mpr.DisplayType.Share,
-                usage = Mpr.Usage.Connectable,
+                usage = Mpr.Usage.Container,
                 localName = null,
                 remoteName = servername,
                 comment = null,
