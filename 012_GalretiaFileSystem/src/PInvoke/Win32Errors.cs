@@ -39,7 +39,7 @@ namespace TELSALIA.Logic.IO.FileSystem.PInvoke
         /// </summary>
         internal const int ERROR_EXTENDED_ERROR = 0x4B8;
         internal const int ERROR_NO_NETWORK = 0x4C6;
-        internal const int ERROR_CANCELLED = 0x4D7;
+        internal const int ERROR_CANCELLED = 0x4C7;
         internal const int ERROR_LOGON_FAILURE = 0x52E;
         internal const int ERROR_LOGON_TYPE_NOT_GRANTED = 0x569;
 
