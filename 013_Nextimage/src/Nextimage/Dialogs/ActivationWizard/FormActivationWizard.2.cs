@@ -236,8 +236,9 @@ namespace NEXTImage.Dialogs.ActivationWizard
                     // Fills ErrorText and ErrorFile. ErrorFile is the path used later when the
                     // user saves the error file.
                     PInvoke.ManagedGetErrorInfo(ErrorText, ErrorFile);
-                    buttonActivate.Hide();
-                    _controlButtons (true, false);
+                    buttonActivate.Text = Resources.Save;
+                    buttonActivate.Show();
+                    _controlButtons (true, true);
                     _controlFailed.SetInfo(ErrorText.ToString());
                     controlShow = _controlFailed;
                     break;
