@@ -288,8 +288,9 @@ namespace Nextimage.Dialogs.ActivationWizard
             // Fills ErrorText for display and ErrorFile, which the activate button later hands to
             // SaveErrorFile.
             PInvoke.ManagedGetErrorInfo(ErrorText, ErrorFile);
-            buttonActivate.Hide();
-            _controlButtons(true, false);
+            buttonActivate.Text = Nextimage.Properties.Resources.Save;
+            buttonActivate.Visible = true;
+            _controlButtons(true, true);
             _controlFailed.SetInfo(ErrorText.ToString());
 
             controlFront = _controlFailed;
