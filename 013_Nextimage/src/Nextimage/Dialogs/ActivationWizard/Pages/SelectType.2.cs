@@ -90,6 +90,10 @@ namespace NEXTImage.Dialogs.ActivationWizard.Pages
                     SetMessageOut(message.ToString(), Color.Black);
                 }));
             }
+            else
+            {
+                SetMessageOut(message.ToString(), Color.Black);
+            }
         }
         protected void OnEnableButtons(bool cancel, bool ok)
         {
