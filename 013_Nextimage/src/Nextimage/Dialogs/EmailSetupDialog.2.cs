@@ -42,6 +42,7 @@ namespace NEXTImage.Dialogs
 
                     if (result == DialogResult.OK)
                     {
+                        int sizeLimit = Int32.Parse(dlg.SizeLimit);
                         settings.FromAddress.Value = dlg.FromAddress;
                         settings.DisplayName.Value = dlg.DisplayName;
                         settings.SmtpServer.Value = dlg.SmtpServer;
@@ -51,7 +52,7 @@ namespace NEXTImage.Dialogs
                         // receive the encrypted form.
                         settings.Password.Value = dlg.Password;
                         settings.EnableSsl.Value = dlg.EnableSsl;
-                        settings.AttachmentSizeWarnLimit.Value = Int32.Parse(dlg.SizeLimit);
+                        settings.AttachmentSizeWarnLimit.Value = sizeLimit;
 
                         BusinessEngine.Instance.SaveProgramSettings(IxnoRelPaths.ProgramSettingsFile);
                     }
