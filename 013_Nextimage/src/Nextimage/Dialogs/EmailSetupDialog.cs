@@ -92,9 +92,14 @@ namespace Nextimage.Dialogs
                         preferenceSettings.UserName.Value = dialog.UserName;
                         preferenceSettings.Password.Value = dialog.Password;
                         preferenceSettings.EnableSsl.Value = dialog.EnableSsl;
-                        // The limit is shown as text and parsed back to int here. Any exception in
+                        // The limit is shown as text and parsed back to int here; an empty or
+                        // unparsable entry keeps the stored limit. Any exception in
                         // Run is logged and turns the result into Abort.
-                        preferenceSettings.AttachmentSizeWarnLimit.Value = Int32.Parse(dialog.SizeLimit);
+                        int sizeLimit;
+                        if (Int32.TryParse(dialog.SizeLimit, out sizeLimit))
+                        {
+                            preferenceSettings.AttachmentSizeWarnLimit.Value = sizeLimit;
+                        }
                         BusinessEngine.Instance.Settings.SaveProgramSettings();
                     }
 
