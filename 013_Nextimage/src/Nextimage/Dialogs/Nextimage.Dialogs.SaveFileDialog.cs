@@ -258,11 +258,9 @@ namespace Nextimage.Dialogs
         private void FileNameTextBox_Validated(object sender, EventArgs e)
         {
             UpdateFileName multiply = new UpdateFileName();
-            // The lambda captures the form's text box and runs on a new non-background thread, so
-            // the text box is read and written off the UI thread; the check runs after each
+            // The check runs on the UI thread, which owns the text box; it runs after each
             // validation, not before OK.
-            Thread thread1 = new Thread(() => multiply.Updatefilename(FileMode, ref FileNameTextBox));
-            thread1.Start();
+            multiply.Updatefilename(FileMode, ref FileNameTextBox);
         }
 
         private void SaveFileDialog_Load(object sender, EventArgs e)
