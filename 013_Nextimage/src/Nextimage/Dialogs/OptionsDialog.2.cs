@@ -208,7 +208,7 @@ namespace NEXTImage.Dialogs {
 
         private void OptionsDialog_FormClosing(object sender, FormClosingEventArgs e) {
 			// TestCachePath will show a message box on problems. Return false aborts the close operation.
-			if (!TestCachePath(CacheFileLocationTextBox.Text)) {
+			if (DialogResult == DialogResult.OK && !TestCachePath(CacheFileLocationTextBox.Text)) {
 				e.Cancel = true;
 			} 
         }
@@ -280,7 +280,9 @@ namespace NEXTImage.Dialogs {
                 ScanHistoryManager.MaximumEntries =  maxHistEntries;
                 // SelectedIndex doubles as an index into ValidEnums, because InitClearImageOptions
                 // adds the items in the same order.
-                preferences.ImageClearTimeOptions.Value = preferences.ImageClearTimeOptions.ValidEnums[clearImageComboBox.SelectedIndex];
+                if (clearImageComboBox.SelectedIndex >= 0) {
+                    preferences.ImageClearTimeOptions.Value = preferences.ImageClearTimeOptions.ValidEnums[clearImageComboBox.SelectedIndex];
+                }
             }
         }
 
