@@ -258,9 +258,9 @@ namespace Nextimage.Dialogs
 
         private void OptionsDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Runs on every close, Cancel included. If the folder does not exist, the dialog stays
+            // Runs only when OK closes the dialog. If the folder does not exist, the dialog stays
             // open until a valid path is entered.
-            if (!TestCachePath(CacheFileLocationTextBox.Text))
+            if (this.DialogResult == DialogResult.OK && !TestCachePath(CacheFileLocationTextBox.Text))
             {
                 e.Cancel = true;
             } 
