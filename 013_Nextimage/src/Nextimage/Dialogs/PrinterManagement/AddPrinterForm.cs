@@ -100,7 +100,7 @@ namespace NEXTImage.Dialogs.PrinterManagement
             string xmlCmdString = GenericXmlSerializer.SerializeToString<XmlCommand>(command);
             Task<string> task = Task.Factory.StartNew<string>(() => BusinessEngine.Instance.FileOperations.TaskEngine.XmlTask(xmlCmdString));
             // The continuation runs off the UI thread, so BeginInvoke is needed to marshal back. A
-            // faulted task is not filtered out here, and x.Result would rethrow its exception.
+            // faulted task is not filtered out here; AddPrintersToList handles it.
             task.ContinueWith(x => this.BeginInvoke((Action) (() => this.AddPrintersToList(x))));
         }
 
@@ -141,7 +141,17 @@ namespace NEXTImage.Dialogs.PrinterManagement
                     this.ipAddress = this.networkPrinters.Printers.Find(x => x.Name == this.printerName).IpAddress;
                 }
                 Task task = Task.Factory.StartNew(new Action(this.AddPrinter));
-                task.ContinueWith(x => this.BeginInvoke((Action) (() => this.AddPrinterFinished())));
+                task.ContinueWith(x => this.BeginInvoke((Action) (() =>
+                {
+                    if (x.IsFaulted)
+                    {
+                        CtxLog.Log.WriteLine(CtxLog.Log.Level.Error, x.Exception.GetBaseException().Message);
+                        IxroRo.MessageBox.Show(this, Resources.AddPrinterForm_AddingPrinterError_Message, Resources.AddPrinterForm_AddingPrinterError_Caption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        this.EnablePrinterSelection(true);
+                        return;
+                    }
+                    this.AddPrinterFinished();
+                })));
             }
             catch (Exception exception)
             {
@@ -156,6 +166,14 @@ namespace NEXTImage.Dialogs.PrinterManagement
         /// </summary>
         private void AddPrintersToList(Task<string> x)
         {
+            if (x.IsFaulted)
+            {
+                CtxLog.Log.WriteLine(CtxLog.Log.Level.Error, x.Exception.GetBaseException().Message);
+                this.DropDownMenu.MenuItemsClear();
+                this.DropDownMenu.MenuItemsAdd(Resources.AddPrinterForm_MenuItem_EnterIpAddress, true, MenuItemStyle.ClearAfterSelect, null);
+                this.EnablePrinterSelection(true);
+                return;
+            }
             string xml = x.Result;
             this.networkPrinters = GenericXmlSerializer.DeserializeString<ListOfNetworkPrinters>(xml);
             this.DropDownMenu.MenuItemsClear();
