@@ -211,10 +211,8 @@ namespace NEXTImage.Dialogs
         private void FileNameTextBox_Validated(object sender, EventArgs e)
         {
             UpdateFileName updatefilename = new UpdateFileName();
-            // The check runs on its own thread, and this handler returns at once without waiting
-            // for it or its result.
-            System.Threading.Thread t = new System.Threading.Thread(() => updatefilename.Updatefilename(FileMode, ref FileNameTextBox));
-            t.Start();
+            // The check runs on the UI thread and finishes before this handler returns.
+            updatefilename.Updatefilename(FileMode, ref FileNameTextBox);
         }
 
         private class UpdateFileName
