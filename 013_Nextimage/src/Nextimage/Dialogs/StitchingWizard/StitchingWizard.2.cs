@@ -115,7 +115,7 @@ namespace NEXTImage.Dialogs.StitchingWizard
 				case StitchingStateEnum.ProcessingSecondScan:
 				case StitchingStateEnum.ProcessingThirdScan:
 					stitchingWizardStateManager.CancelCurrentTask();
-					DialogResult = DialogResult.Cancel;
+					DialogResult = DialogResult.None;
 					break;
 
 				// Cancel is ignored while stitching or finished, so the stitch runs to completion.
@@ -147,6 +147,7 @@ namespace NEXTImage.Dialogs.StitchingWizard
 				case StitchingStateEnum.ProcessingFirstScan:
 				case StitchingStateEnum.ProcessingSecondScan:
 				case StitchingStateEnum.ProcessingThirdScan:
+				case StitchingStateEnum.ProcessingStitching:
 					ProgressWheel.Start();
 					processing = true;
 					break;
@@ -266,7 +267,7 @@ namespace NEXTImage.Dialogs.StitchingWizard
 			// CancellingButton
 			// 
 			resources.ApplyResources(this.CancellingButton, "CancelButton");
-			this.CancellingButton.DialogResult = DialogResult.Cancel;
+			this.CancellingButton.DialogResult = DialogResult.None;
 			this.CancellingButton.Name = "CancelButton";
 			this.CancellingButton.UseVisualStyleBackColor = true;
 			this.CancellingButton.Click += new EventHandler(this.CancelButton_Click);
