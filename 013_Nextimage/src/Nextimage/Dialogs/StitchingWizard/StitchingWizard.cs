@@ -170,6 +170,7 @@ namespace Nextimage.Dialogs.StitchingWizard
                 case StitchingStateEnum.ProcessingFirstScan:
                 case StitchingStateEnum.ProcessingSecondScan:
                 case StitchingStateEnum.ProcessingThirdScan:
+                case StitchingStateEnum.ProcessingStitching:
                     // do not change text for processing steps
                     this.ProgressWheel.Start();
                     animateWheel = true;
@@ -181,8 +182,7 @@ namespace Nextimage.Dialogs.StitchingWizard
                     break;
 
                 default:
-                    // ProcessingStitching has no case here and would throw if UpdateGui ran in
-                    // that state.
+                    // Any state without a case here would throw if UpdateGui ran in that state.
                     throw new ArgumentOutOfRangeException();
             }
 
