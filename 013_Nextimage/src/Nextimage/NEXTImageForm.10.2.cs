@@ -815,7 +815,7 @@ namespace NEXTImage
             if (props.State.HasFlag(NEXTImage.Helpers.GuiStateType.ActionImporting) ||
                 props.State.HasFlag(NEXTImage.Helpers.GuiStateType.ActionExporting))
             {
-                if (MainProvider.ImageAvailable == false)
+                if (MainProvider.ImageAvailable == false && MainViewer.PaperFrame != null)
                 {
                     // With no image the paper frame tool is switched off, so it cannot act on an
                     // empty viewer during import or export.
