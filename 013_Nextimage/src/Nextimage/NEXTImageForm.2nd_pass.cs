@@ -17,11 +17,11 @@ namespace NEXTImage
     public partial class NEXTImageForm
     {
         /// <summary>
-        /// Stores the item's Enabled state, not its Checked state, as the 2nd-pass preference.
+        /// Stores the item's Checked state as the 2nd-pass preference.
         /// </summary>
         private void Use2ndPassMenuItem_Click(object sender, EventArgs e)
         {
-            BusinessEngine.Instance.GeneralOperations.PreferenceSettings.Use2ndPass = Use2ndPassMenuItem.Enabled;
+            BusinessEngine.Instance.GeneralOperations.PreferenceSettings.Use2ndPass = Use2ndPassMenuItem.Checked;
         }
     }
 }
