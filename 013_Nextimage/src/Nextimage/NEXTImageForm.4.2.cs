@@ -274,7 +274,7 @@ namespace NEXTImage
                             TwainScannerHandle = 0;
                             PresetDropDownMenu.Text = "TwainAutoScanPreset";
                             TwainWorker = new BackgroundWorker();
-                            TwainWorker.DoWork += (_, __) => { ScanButton_Click(null, null); };
+                            TwainWorker.RunWorkerCompleted += (_, __) => { ScanButton_Click(null, null); };
                             TwainWorker.RunWorkerAsync();
                         }
                         break;
@@ -630,6 +630,7 @@ namespace NEXTImage
                     return;
             }
 
+            int? scannerId = oneTouchScannerId;
             workerHandleOneTouch = new BackgroundWorker();
             workerHandleOneTouch.DoWork += (_, __) =>
                                {
@@ -650,9 +651,9 @@ namespace NEXTImage
 
             workerHandleOneTouch.RunWorkerCompleted += (_, __) =>
                                             {
-                                                if (oneTouchScannerId != null)
+                                                if (scannerId != null)
                                                 {
-                                                    BusinessEngine.Instance.ScanOperations.ScannerSettings.CurrentScannerHandle = oneTouchScannerId.Value;
+                                                    BusinessEngine.Instance.ScanOperations.ScannerSettings.CurrentScannerHandle = scannerId.Value;
                                                 }
                                                 // Selecting the preset would mark the parameters as
                                                 // changed. The earlier flag is saved here and
