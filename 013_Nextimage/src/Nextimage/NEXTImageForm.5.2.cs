@@ -614,7 +614,7 @@ namespace NEXTImage
         private void CancelOperation(FormClosingEventArgs e)
         {
 
-            DateTime timestamp = new System.DateTime();
+            DateTime timestamp = System.DateTime.Now;
             long start = timestamp.Ticks;
 
             ViewerTimerStop();
@@ -626,7 +626,7 @@ namespace NEXTImage
             while (MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionImporting) || MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionExporting))
             {
                 Application.DoEvents();
-                if ((timestamp.Ticks - start) > 200000)
+                if ((DateTime.Now.Ticks - start) > 200000)
                 {
                     break;
                 }
