@@ -161,7 +161,7 @@ namespace Nextimage
             else if (Twain.SignaledOnce)
             {
                 // The stopwatch starts on the first tick after the TWAIN signal goes away and is
-                // never reset here, so the 30 second limit counts from that moment.
+                // only reset on exit, so the 30 second limit counts from that moment.
                 if (!Twain.Watch.IsRunning)
                     Twain.Watch.Start();
 
@@ -182,7 +182,7 @@ namespace Nextimage
 
                 if (exit)
                 {
-                    Twain.Watch.Stop();
+                    Twain.Watch.Reset();
                     // Only a window that is not parked in the tray closes; a resident instance
                     // re-arms the timer and waits for the next request.
                     if (!TrayNotifyIcon.Visible)
