@@ -434,9 +434,12 @@ namespace Nextimage
             ExportingMultipageFile = true;
             // The current page is captured before the asynchronous save starts, so the viewer can
             // return to it once the save finishes. The continuation reads x.Result, so a faulted
-            // save task rethrows there. OnMultipageSaveFinished runs on whatever thread the
-            // continuation is scheduled on.
-            BusinessEngine.Instance.MultipageController.StartMultipageSave(MainProvider.Presets).ContinueWith(x => OnMultipageSaveFinished(current, x.Result));
+            // save task rethrows there. OnMultipageSaveFinished is marshalled to the UI thread.
+            BusinessEngine.Instance.MultipageController.StartMultipageSave(MainProvider.Presets).ContinueWith(x =>
+            {
+                MultipageWriteResult result = x.Result;
+                this.BeginInvoke(new Action(() => OnMultipageSaveFinished(current, result)));
+            });
         }
 
         /// <summary>
