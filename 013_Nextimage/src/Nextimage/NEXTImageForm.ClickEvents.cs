@@ -204,9 +204,9 @@ namespace NEXTImage
         }
         private void EnableContinuousScanningMenuItem_Click(object sender, EventArgs e)
         {
-            // A checked item selects batch scanning and an unchecked one selects Rd scanning. The
+            // A checked batch button selects batch scanning and an unchecked one selects Rd scanning. The
             // timer runs only while the item is checked.
-            continouosScanningMethod = EnableContinuousScanningMenuItem.Checked
+            continouosScanningMethod = BatchButton.Checked
                                            ? ContinouosScanningMethodType.BatchScanning
                                            : ContinouosScanningMethodType.RdScanning;
             {
