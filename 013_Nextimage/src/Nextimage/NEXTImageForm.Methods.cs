@@ -434,7 +434,7 @@ namespace NEXTImage {
          BusinessEngine.Instance.StateMachine.NotifyExitEmptyScan += () => Invoke(new Action(OnExitEmptyScan));
          BusinessEngine.Instance.StateMachine.NotifyExitPreviewingScan += () => Invoke(new Action(OnExitPreviewingScan));
          BusinessEngine.Instance.StateMachine.NotifyExitImportingScan += () => Invoke(new Action(OnExitImportingScan));
-         BusinessEngine.Instance.StateMachine.NotifyExitAnalysingFile += () => Invoke(new Action(OnExitAnalysingScan));
+         BusinessEngine.Instance.StateMachine.NotifyExitAnalysingScan += () => Invoke(new Action(OnExitAnalysingScan));
          BusinessEngine.Instance.StateMachine.NotifyExitEditScan += () => Invoke(new Action(OnExitEditScan));
          BusinessEngine.Instance.StateMachine.NotifyExitExportingScan += () => Invoke(new Action(OnExitExportingScan));
 
