@@ -191,8 +191,16 @@ namespace Nextimage
                 Log.WriteLine(Log.Level.Error, "Unable to determine selected language.");
             }
 
-            // An unknown culture code throws here, outside the try block, so it is not caught.
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo(selectedLanguageCode);
+            // An unknown culture code is logged and the default language is used instead.
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(selectedLanguageCode);
+            }
+            catch (ArgumentException)
+            {
+                Log.WriteLine(Log.Level.Error, "Unable to determine selected language.");
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+            }
             Culture.Set();
         }
 
@@ -368,7 +376,7 @@ namespace Nextimage
                     break;
 
                 case ScanEntry.ScanModeEnum.Copy:
-                    this.SetMode(TaskTab.Visible.File);
+                    this.SetMode(TaskTab.Visible.Copy);
                     break;
 
                 case ScanEntry.ScanModeEnum.Fax:
