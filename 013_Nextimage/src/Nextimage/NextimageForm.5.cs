@@ -588,7 +588,7 @@ namespace Nextimage
         private void CancelOperation(FormClosingEventArgs e)
         {
             var i = new DateTime();
-            var lastTime = i.Ticks;
+            var lastTime = DateTime.Now.Ticks;
 
             this.ViewerTimerStop();
             BusinessEngine.Instance.AbortCurrentTransfer();
@@ -598,7 +598,7 @@ namespace Nextimage
             while (( MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionImporting) || MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.ActionExporting)))
             {
                 Application.DoEvents();
-                if (i.Ticks - lastTime > (200 * 1000))
+                if (DateTime.Now.Ticks - lastTime > (200 * 1000))
                 {
                     break;
                 }
