@@ -153,9 +153,9 @@ namespace NEXTImage
 				{
 					if (typeof(bool) == cp.RealType)
 					{
-						// For a bool row, the result is the index of the displayed text in the
-						// choice list (0 for the true label, 1 for false), not the text itself.
-						obj = (cp.Choice as System.Collections.ArrayList).IndexOf(cp.Value);
+						// For a bool row, the result is 1 when the displayed text is the true label
+						// (index 0 in the choice list) and 0 otherwise, not the text itself.
+						obj = ((cp.Choice as System.Collections.ArrayList).IndexOf(cp.Value) == 0) ? 1 : 0;
 					}
 					else
 					{
