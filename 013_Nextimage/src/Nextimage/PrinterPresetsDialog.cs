@@ -442,7 +442,7 @@ namespace Nextimage
           }
           else
           {
-            sValHardCoded = sVal;
+            sValHardCoded = typeof(bool) == p.RealType ? (((ArrayList)p.Choice).IndexOf(p.Value) == 0 ? 1 : 0).ToString() : sVal;
           }
           undoNames.Add(id);
           undoValues.Add(sValHardCoded);
