@@ -99,6 +99,6 @@ namespace NEXTImage.Viewers
         }
 
 
-        public bool IsTimerRunning { get { return viewerTimer.Enabled; } }
+        public bool IsTimerRunning { get { return viewerTimer != null && viewerTimer.Enabled; } }
     }
 }
