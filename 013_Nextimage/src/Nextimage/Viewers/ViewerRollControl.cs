@@ -84,6 +84,7 @@ namespace NEXTImage.Viewers
 
         protected override void OnCreateControl()
         {
+            base.OnCreateControl();
             DetailHeightFactor = 0.75;
         }
 
@@ -105,7 +106,7 @@ namespace NEXTImage.Viewers
                 ViewerRollOverview.SetImageDataProvider(overviewDataProvider);
             }
             ViewerRollOverview.DataManagerRemove();
-            if (overviewDataProvider != null)
+            if (overviewDataManager != null)
             {
                 ViewerRollOverview.DataManagerAdd(overviewDataManager);
             }
@@ -229,6 +230,7 @@ namespace NEXTImage.Viewers
 
         protected override void OnVisibleChanged(EventArgs e)
         {
+            base.OnVisibleChanged(e);
             if (Visible)
             {
                 // Call after parent control was hidden.
