@@ -200,9 +200,12 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 		{
 			lock (syncRoot)
 			{
-				// Calling Start more than once is ignored while a worker exists.
+				// Calling Start while a worker exists only withdraws a pending Stop.
 				if (worker != null)
+				{
+					shouldTerminate = false;
 					return;
+				}
 
 				currentState    = StateType.SelectJob;
 				shouldTerminate = false;
@@ -256,10 +259,12 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 		{
 			Log.WriteLine(Log.Level.Debug, "Started");
 
+			bool failed = false;
+
 			try
 			{
-				// Exceptions end the loop for good. The worker field stays set, so Start will not
-				// restart it.
+				// Exceptions end the loop. The worker field is cleared afterwards, so Start can
+				// run it again.
 				while (!shouldTerminate)
 				{
 					StateMachine();
@@ -268,6 +273,16 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 			catch (Exception ex)
 			{
 				Log.LogException(ex);
+				failed = true;
+			}
+
+			lock (syncRoot)
+			{
+				worker = null;
+
+				// A Start that came in while the loop was ending runs the queue again.
+				if (!failed && !shouldTerminate)
+					Start();
 			}
 
 			Log.WriteLine(Log.Level.Debug, "Stopped");
