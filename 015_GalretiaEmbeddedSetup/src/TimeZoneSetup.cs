@@ -70,7 +70,7 @@ namespace TELSALIA.Logic.OS.Setup
                 string line = txtSrc.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[0];
                 daylightSavingsTimeOff = line.EndsWith(dstOffText);
                 line = line.Replace(dstOffText, "");
-                return new TimeZoneInfo() { DisplayName = timeZones.Where(x => x.TimeZone == line).First().DisplayName, TimeZone = line };
+                return new TimeZoneInfo() { DisplayName = GetList().Where(x => x.TimeZone == line).First().DisplayName, TimeZone = line };
             }
             finally
             {
