@@ -258,8 +258,8 @@ namespace Nextimage.Dialogs
 		}
 
 		/// <summary>
-		/// Closing is cancelled whenever the checked folder does not exist, whichever way the
-		/// dialog closes. On Cancel the stored cache location is checked instead of the typed text,
+		/// Closing with OK is cancelled whenever the checked folder does not exist; other closes
+		/// only report it. On Cancel the stored cache location is checked instead of the typed text,
 		/// so an edited but invalid path never blocks leaving without saving.
 		/// </summary>
 		private void OptionsDialog_FormClosing(object sender, FormClosingEventArgs e)
@@ -271,7 +271,7 @@ namespace Nextimage.Dialogs
 			else
 			{
 				//Reset to system default
-				e.Cancel = !TestCachePath(BusinessEngine.Instance.GeneralOperations.PreferenceSettings.DataCacheLocation);
+				TestCachePath(BusinessEngine.Instance.GeneralOperations.PreferenceSettings.DataCacheLocation);
 			}
 		}
 
@@ -287,8 +287,11 @@ namespace Nextimage.Dialogs
 			var preferences = BusinessEngine.Instance.GeneralOperations.PreferenceSettings;
 			// Units are matched back by their localized string, the same list used to fill the
 			// combo in Load, so a matching string lands on the same index in ValidEnums.
-			int index = preferences.Units.ValidEnumStrings.IndexOf(this.unitsComboBox.SelectedItem.ToString());
-			preferences.Units.Value = preferences.Units.ValidEnums[index];
+			if (this.unitsComboBox.SelectedItem != null)
+			{
+				int index = preferences.Units.ValidEnumStrings.IndexOf(this.unitsComboBox.SelectedItem.ToString());
+				preferences.Units.Value = preferences.Units.ValidEnums[index];
+			}
 			preferences.DataCacheLocation = this.CacheFileLocationTextBox.Text;
 			// The history work folder follows the cache folder, so it is moved whenever history is
 			// enabled, even if the path did not change.
@@ -339,7 +342,8 @@ namespace Nextimage.Dialogs
 			// Each clear-time entry was added at the same index as its ValidEnums entry, so the
 			// combo index maps straight back. A SelectedIndex of -1, left when no localized name
 			// matched at load, has no entry to map to.
-			preferences.ImageClearTimeOptions.Value = preferences.ImageClearTimeOptions.ValidEnums[clearImageComboBox.SelectedIndex];
+			if (clearImageComboBox.SelectedIndex >= 0)
+				preferences.ImageClearTimeOptions.Value = preferences.ImageClearTimeOptions.ValidEnums[clearImageComboBox.SelectedIndex];
 		}
 
 		private void buttonShowKeyboard_Click(object sender, EventArgs e)
