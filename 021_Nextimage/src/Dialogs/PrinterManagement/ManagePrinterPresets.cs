@@ -118,7 +118,7 @@ namespace Nextimage.Dialogs.PrinterManagement
                 IxroRo.MessageBox.MessageBox.ShowDialog(this, "Adding network printers not supported", "NOT SUPPORTED");
                 return;
             }
-            using (var dlg = new PrinterPresetsDialog(_printerSpecs, GetSelectedItem().Text))
+            using (var dlg = new PrinterPresetsDialog(_printerSpecs, GetSelectedItem() != null ? GetSelectedItem().Text : null))
             {
                 dlg.State = PrinterPresetsDialog.DialogState.New;
                 dlg.ScaleFont(null);
