@@ -57,7 +57,7 @@ namespace Nextimage.Dialogs.StitchingWizard {
             resources.ApplyResources(this.CancellingButton, "CancellingButton");
             this.CancellingButton.BackColor = System.Drawing.Color.FromArgb(0, 114, 198);
             this.CancellingButton.BackgroundImage = global::Nextimage.Properties.Resources.cancel1;
-            this.CancellingButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.CancellingButton.DialogResult = System.Windows.Forms.DialogResult.None;
             this.CancellingButton.FlatAppearance.BorderSize = 0;
             this.CancellingButton.Header = false;
             this.CancellingButton.IgnoreSwipe = false;
