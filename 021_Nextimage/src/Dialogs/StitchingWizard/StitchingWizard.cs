@@ -118,6 +118,7 @@ namespace Nextimage.Dialogs.StitchingWizard {
                 case StitchingStateEnum.ProcessingFirstScan:
                 case StitchingStateEnum.ProcessingSecondScan:
                 case StitchingStateEnum.ProcessingThirdScan:
+                case StitchingStateEnum.ProcessingStitching:
                     ProgressWheel.Start();
                     processing = true;
                     break;
