@@ -75,9 +75,10 @@ namespace Nextimage
             var button = e.Item as ToolStripButton;
             var enhancedButton = button as EnhancedToolStripButton;
 
-            // Items that are not ToolStripButton, or have no image, draw no image here.
+            // Items that are not ToolStripButton, or have no image, are drawn by the system renderer.
             if (button?.Image == null)
             {
+                base.OnRenderItemImage(e);
                 return;
             }
 
@@ -152,6 +153,9 @@ namespace Nextimage
 
                         e.Graphics.DrawImage(image, rectangle);
                     }
+                    return;
+                default:
+                    base.OnRenderItemImage(e);
                     return;
             }
         }
