@@ -75,7 +75,7 @@ namespace Nextimage
         private void MainFormOnMediaButtonsChanged(object sender, bool enable)
         {
             // Scanners without a ready light are skipped.
-            if (IsLedAvailable)
+            if (scanOperations != null && IsLedAvailable)
             {
                 LedOn = enable;
             }
