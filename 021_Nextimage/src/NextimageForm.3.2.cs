@@ -115,9 +115,18 @@ namespace Nextimage
                 DriverSetup = driverSetup
             };
 
-            // Initialization runs asynchronously. The continuation runs on a pool thread and reads
-            // x.Result, so an initialization exception surfaces there.
-            BusinessEngine.Instance.Initialize(settings).ContinueWith(x => this.businessLayer_OnBusinessLogicInitialized(x.Result));
+            // Initialization runs asynchronously. The continuation runs on a pool thread and logs
+            // an initialization exception as an error before reading x.Result.
+            BusinessEngine.Instance.Initialize(settings).ContinueWith(x =>
+            {
+                if (x.IsFaulted)
+                {
+                    Log.WriteLine(Log.Level.Error, x.Exception.GetBaseException().ToString());
+                    return;
+                }
+
+                this.businessLayer_OnBusinessLogicInitialized(x.Result);
+            });
         }
 
         private void SaveSettings()
