@@ -9,6 +9,7 @@ namespace Nextimage
     using System.IO;
     using System.Linq;
     using System.Security.Principal;
+    using System.Threading.Tasks;
     using System.Windows.Forms;
     using System.Windows.Interop;
     using IxroRo;
@@ -441,10 +442,10 @@ namespace Nextimage
             // continuation then returns to this page.
             MultipagePageInfo current = BusinessEngine.Instance.MultipageController.GetCurrentPageInfo();
             this.ExportingMultipageFile = true;
-            // The continuation runs on a task-scheduler thread, not on the UI thread. x.Result
-            // throws if the save task faults.
+            // The continuation runs on the UI thread; a save task that does not complete is
+            // reported as Failure.
             BusinessEngine.Instance.MultipageController.StartMultipageSave(MainProvider.Presets)
-                .ContinueWith(x => OnMultipageSaveFinished(current, x.Result));
+                .ContinueWith(x => OnMultipageSaveFinished(current, x.Status == TaskStatus.RanToCompletion ? x.Result : MultipageWriteResult.Failure), TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void OnMultipageSaveFinished(MultipagePageInfo pageInfo, MultipageWriteResult result)
