@@ -514,13 +514,12 @@ namespace Nextimage
 		}
 
 		/// <summary>
-		/// Builds the handler that enters the given mode. The file mode flag is captured when the
-		/// handler is created, not when it runs, so the same delegate works for both do and undo.
+		/// Builds the handler that enters the given mode. The file mode flag is read when the
+		/// handler runs, before the mode changes, so the same delegate works for both do and undo.
 		/// Modes other than the three listed return null.
 		/// </summary>
 		private CallbackBasedHistoryAction.CmdHandler GetActionHandler(TaskTab.Visible mode)
 		{
-            var fileModeBeforeChange = MainProvider.StateMachineProperties.IsFileMode;
 
 			switch (mode)
 			{
@@ -528,6 +527,7 @@ namespace Nextimage
 				case TaskTab.Visible.Copy:
 					return delegate
 					{
+						var fileModeBeforeChange = MainProvider.StateMachineProperties.IsFileMode;
 						SetModeNoHistory(mode, true);
 
 						if (fileModeBeforeChange)
@@ -541,6 +541,7 @@ namespace Nextimage
 				case TaskTab.Visible.File:
 					return delegate
 					{
+						var fileModeBeforeChange = MainProvider.StateMachineProperties.IsFileMode;
 						SetModeNoHistory(mode, true);
 
 						if (!fileModeBeforeChange)
