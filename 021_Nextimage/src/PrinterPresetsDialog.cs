@@ -177,7 +177,7 @@ namespace Nextimage
         /// Used to get the value of the property with the given label
         /// </summary>
         /// <param name="sLabel"> \arg \c category Label of the requested property</param>
-        /// <param name="obj"> \arg \c category Value of the property (choice index for a boolean)</param>
+        /// <param name="obj"> \arg \c category Value of the property (1 for true and 0 for false for a boolean)</param>
         /// \return   \c category True if a value was found
         private bool GetValueObject(string sLabel, out object obj)
         {
@@ -188,10 +188,10 @@ namespace Nextimage
                 {
                     if (item.RealType == typeof(bool))
                     {
-                        // For booleans the stored value is the index within the choice list.
+                        // For booleans the stored value is derived from the index within the choice list.
                         // UpdatePrinterProperties lists true first and false second, so true gives
-                        // 0 and false gives 1.
-                        obj = ((ArrayList)item.Choice).IndexOf(item.Value);
+                        // 1 and false gives 0.
+                        obj = ((ArrayList)item.Choice).IndexOf(item.Value) == 0 ? 1 : 0;
                         break;
                     }
                     else
@@ -201,7 +201,7 @@ namespace Nextimage
                     }
                 }
             }
-            // An index of 0 is boxed, so it is not null and still counts as found. Only a missing
+            // A value of 0 is boxed, so it is not null and still counts as found. Only a missing
             // label or a null RealTypeValue returns false.
             return obj != null;
         }
