@@ -35,9 +35,8 @@ namespace Nextimage.Remote.Commands
             if (CommandStatus != INextimage.Pipes.PipeCommandStatusType.Ok)
             {
 
-                // GetWarningButton never sets CommandStatus, so the dialog lookup still runs after
-                // it. A dialog with tagged buttons then overwrites or appends to the warning text
-                // in Result.
+                // GetWarningButton sets CommandStatus to Ok when a warning is pending, so the dialog
+                // lookup is then skipped.
                 GetWarningButton();
             }
 
@@ -58,6 +57,7 @@ namespace Nextimage.Remote.Commands
             if (AppMode.StatusController.GetStatus().Status == StatusType.Warning)
             {
                 Result = Properties.Resources.ClearWarningButtonText;
+                CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
             }
         }
 
