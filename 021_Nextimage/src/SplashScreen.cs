@@ -74,10 +74,11 @@ namespace Nextimage
 
         public static void Stop()
         {
-            if (Instance != null)
+            SplashScreen instance = Instance;
+            if (instance != null && instance.IsHandleCreated)
             {
-                // Called from whatever thread raises Stop, not the splash thread.
-                Instance.DoClose();
+                // Marshalled to the splash thread, which owns the form and its timer.
+                instance.BeginInvoke(new MethodInvoker(instance.DoClose));
             }
 
             stop = true;
