@@ -86,11 +86,14 @@ namespace Nextimage.Viewer
             viewer.DropOccured += (sender, e) => DragDrop?.Invoke(this, e);
 
             // Any change to the crop offset, size or spine radius redraws the frame.
-            originalSettingsEdit.XOffset.ParamChanged += (_, __) => UpdateFrame();
-            originalSettingsEdit.YOffset.ParamChanged += (_, __) => UpdateFrame();
-            originalSettingsEdit.Width.ParamChanged += (_, __) => UpdateFrame();
-            originalSettingsEdit.Length.ParamChanged += (_, __) => UpdateFrame();
-            originalSettingsEdit.SpineCropRadius.ParamChanged += (_, __) => UpdateFrame();
+            foreach (var settings in new[] { BusinessEngine.Instance.FileOperations.OriginalSettings, BusinessEngine.Instance.ScanOperations.OriginalSettingsEdit })
+            {
+                settings.XOffset.ParamChanged += (_, __) => UpdateFrame();
+                settings.YOffset.ParamChanged += (_, __) => UpdateFrame();
+                settings.Width.ParamChanged += (_, __) => UpdateFrame();
+                settings.Length.ParamChanged += (_, __) => UpdateFrame();
+                settings.SpineCropRadius.ParamChanged += (_, __) => UpdateFrame();
+            }
 
             BusinessEngine.Instance.GeneralOperations.PreferenceSettings.BookMode.ParamChanged += (_, __) => UpdateFrameToolMode();
         }
