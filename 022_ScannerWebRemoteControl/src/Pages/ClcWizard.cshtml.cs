@@ -24,11 +24,14 @@ namespace ScannerWebRemoteControl.Pages
 
 		public string CurrentMedia { get; set; }
 
+		internal static bool StopEnabled_static { get; set; } = false;
+
 		public ClcWizardModel( PipeCommandFactory factory, SettingsContext db ) : base( factory, db )
 		{
 			ShownActions.Add( ActionType.Back2 );
 			ShownActions.Add( ActionType.Stop );
-			DisabledActions.Add( ActionType.Stop );
+			if ( !StopEnabled_static )
+				DisabledActions.Add( ActionType.Stop );
 
 			// Only builds a fresh list when none exists, so a redirect back to this page keeps the
 			// enabled state earned by earlier steps.
@@ -97,6 +100,7 @@ namespace ScannerWebRemoteControl.Pages
 		{
 			// Stop becomes clickable once a colour sheet print has been sent.
 			DisabledActions.Remove( ActionType.Stop );
+			StopEnabled_static = true;
 
 			PipeCommand command = factory.CreateCommand( CommandType.PrintCLCPage, "CLColor", null );
 			command.DoExecute( );
@@ -129,6 +133,7 @@ namespace ScannerWebRemoteControl.Pages
 			// Clearing the static list makes the next wizard visit start again from its initial
 			// state.
 			WizardActions_static = null;
+			StopEnabled_static = false;
 			return RedirectToPage( PageNames.CopyApp );
 		}
 
@@ -159,6 +164,7 @@ namespace ScannerWebRemoteControl.Pages
 			// Leaving the wizard resets its progress and turns CLC off in the stored settings
 			// before navigating back.
 			WizardActions_static = null;
+			StopEnabled_static = false;
 			Db.CurrentSettings( ).CLC = false;
 			Db.SaveChanges( );
 			return base.OnBackClicked( );
