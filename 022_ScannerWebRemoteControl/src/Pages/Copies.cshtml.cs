@@ -49,7 +49,10 @@ namespace ScannerWebRemoteControl.Pages
 			// Leaving the page stores the copy count that SetCopies returns, overwriting the local
 			// value.
 			var command = factory.CreateAndExecuteCommand( CommandType.SetCopies );
-			Db.CurrentSettings( ).Copies = int.Parse( command.Result );
+			if ( command.IsOk && int.TryParse( command.Result, out int storedCopies ) )
+			{
+				Db.CurrentSettings( ).Copies = storedCopies;
+			}
 			Db.SaveChanges( );
 
 			return base.OnBackClicked( );
@@ -96,7 +99,10 @@ namespace ScannerWebRemoteControl.Pages
 				case "Clear":
 					// Clear resets the count to whatever SetCopies returns.
 					var maxCopiesCommand = factory.CreateAndExecuteCommand( CommandType.SetCopies );
-					Db.CurrentSettings( ).Copies = int.Parse( maxCopiesCommand.Result );
+					if ( maxCopiesCommand.IsOk )
+					{
+						Db.CurrentSettings( ).Copies = int.Parse( maxCopiesCommand.Result );
+					}
 					Db.SaveChanges( );
 					break;
 
