@@ -61,9 +61,9 @@ namespace ScannerWebRemoteControl.Pages.Partial
         public string QuestionPath => ImagePath.IconLink("MessageBox_Question.svg");
 
         /// <summary>
-        /// Expects "type:title:text". The loop starts at index 1, so the title is also prepended to
-        /// Text, and colons inside the text are dropped: "Error:Jam:Open:cover" gives Text
-        /// "JamOpencover". A value with no colon throws on reading the title.
+        /// Expects "type:title:text". The loop starts after the title, and colons inside the text
+        /// are kept: "Error:Jam:Open:cover" gives Text
+        /// "Open:cover". A value with no colon throws on reading the title.
         /// </summary>
         private void InterpretRawStatusMessage(string value)
         {
@@ -72,10 +72,13 @@ namespace ScannerWebRemoteControl.Pages.Partial
             Type = parts[count];
             count++;
             Title = parts[count];
+            count++;
             while (count < parts.Length)
             {
                 Text += parts[count];
                 count++;
+                if (count < parts.Length)
+                    Text += ":";
             } 
         }
 
