@@ -36,14 +36,14 @@ namespace ScannerWebRemoteControl {
         static bool StartRunningMutex() {
             // The Global prefix makes the mutex name machine-wide. notRunning is true only when
             // this call created the mutex. The static field keeps it referenced for the life of
-            // the process. On Windows the mutex denies Everyone FullControl (MutexAcl); elsewhere
+            // the process. On Windows the mutex allows Everyone FullControl (MutexAcl); elsewhere
             // no access rules exist.
             bool notRunning;
             if (OperatingSystem.IsWindows()) {
                 var mutexSecurity = new MutexSecurity();
                 var rule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
                                                MutexRights.FullControl,
-                                               AccessControlType.Deny);
+                                               AccessControlType.Allow);
                 mutexSecurity.AddAccessRule(rule);
                 runningMutex = MutexAcl.Create(false, "Global\\ScannerWebServer", out notRunning, mutexSecurity);
             } else {
