@@ -160,14 +160,14 @@ namespace IxnoRel.Settings.Preset
 			if (scaleInPreset != null)
 			{
 				double scaleInPresetValue = (double)scaleInPreset;
-				// Caps the value recorded in presetIdValueDict at the scale maximum. scaleOut
-				// below still takes the uncapped preset value.
+				// Caps the value recorded in presetIdValueDict and the value applied to scaleOut
+				// below at the scale maximum.
 				if (scaleInPresetValue > Setup.DestinationSettings.OutputScale.Max)
                     scaleInPresetValue = Setup.DestinationSettings.OutputScale.Max;
 
 				if (! presetIdValueDict.ContainsKey((int)Setup.DestinationSettings.OutputScale.ParameterID))
 					presetIdValueDict.Add((int)Setup.DestinationSettings.OutputScale.ParameterID, scaleInPresetValue);
-				scaleOut = (double)scaleInPreset;
+				scaleOut = scaleInPresetValue;
 				// A stored scale forces the fixed method, which skips loading the output length,
 				// width and offsets below.
 				smAfterOut = SizeMethodType.AUTOSIZE;
