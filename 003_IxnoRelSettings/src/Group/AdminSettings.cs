@@ -47,11 +47,11 @@ namespace IxnoRel.Settings.Group
         return null;
       }
 
-      StreamReader reader = new StreamReader(GetAdminyConfigFileName);
       XmlSerializer xSzer = new XmlSerializer(typeof(AdminSettings));
-      AdminSettings config = (AdminSettings)xSzer.Deserialize(reader);
-      reader.Close();
-      return config;
+      using (StreamReader reader = new StreamReader(GetAdminyConfigFileName))
+      {
+        return (AdminSettings)xSzer.Deserialize(reader);
+      }
     }
     public static void SaveDefaultAdminConfig(AdminSettings item)
     {
