@@ -50,11 +50,11 @@ namespace IxnoRel.Settings.Group
 
                 return null;
             }
-            StreamReader str = new StreamReader(GetAdminyConfigFileName);
             XmlSerializer xs = new XmlSerializer(typeof(SettingsAdmin));
-            SettingsAdmin item = (SettingsAdmin)xs.Deserialize(str);
-            str.Close();
-            return item;
+            using (StreamReader str = new StreamReader(GetAdminyConfigFileName))
+            {
+                return (SettingsAdmin)xs.Deserialize(str);
+            }
         }
 
         public static void SaveDefaultAdminConfig(SettingsAdmin item)
