@@ -263,5 +263,22 @@ namespace Nextimage.Tests
                 Assert.Contains("Free preset", presets.PresetsAll);
             }
         }
+
+        [Fact]
+        public void Group_ValueThatIsNoNumberInFile_LoadsTheDefault()
+        {
+            HistoryActionManager.Instance.ClearHistory();
+            string folder = NewFolder();
+            string file = Path.Combine(folder, "Settings.xml");
+            using (var scan = new ScanSettings(Path.Combine(folder, "engine")))
+            {
+                var destination = scan.Destination;
+                new Xml(file).SetValue(destination.SectionSettings, PARAMETER_ID.DEST_FILE_JPEG_QUALITY.ToString(), "high");
+                destination.JpegQuality.Value = destination.JpegQuality.Default == 50 ? 60 : 50;
+
+                destination.LoadSettings(new Xml(file), false);
+                Assert.Equal(destination.JpegQuality.Default, destination.JpegQuality.Value);
+            }
+        }
     }
 }
