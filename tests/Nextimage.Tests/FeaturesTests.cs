@@ -262,5 +262,12 @@ namespace Nextimage.Tests
             Assert.True(ProductInformation.Update(scanner));
             Assert.Equal(ProductInformation.EditionEnum.Trial, ProductInformation.Edition);
         }
+
+        [Fact]
+        public void FilePattern_CounterInAFolderNotYetMadeStartsAtTheTagNumber()
+        {
+            string dir = Path.Combine(NewFolder(), "new");
+            Assert.Equal(Path.Combine(dir, "scan100.tif"), FilePatternFormat.FormatString(Path.Combine(dir, "scan<100>.tif")));
+        }
     }
 }
