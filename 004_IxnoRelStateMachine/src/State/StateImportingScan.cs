@@ -190,7 +190,16 @@ namespace IxnoRel.StateMachine.State
                 TaskEngine.SendScannerCommand(ScannerCommandType.Reload).Wait();
 
             // TaskFinished runs on the continuation thread, not on the caller of Enter.
-            TaskEngine.Transfer(options).ContinueWith(x => TaskFinished(x.Result));
+            TaskEngine.Transfer(options).ContinueWith(x =>
+            {
+                if (x.IsFaulted || x.IsCanceled)
+                {
+                    GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, "Transfer did not complete: " + x.Exception);
+                    Cancel();
+                    return;
+                }
+                TaskFinished(x.Result);
+            });
         }
 
         /// <summary>
