@@ -66,7 +66,16 @@ namespace IxnoRel.StateMachine.State
 
             // The transfer runs asynchronously; Enter returns at once and TaskFinished handles the
             // result on the continuation.
-            TaskEngine.Transfer(options).ContinueWith(x => TaskFinished(x.Result));
+            TaskEngine.Transfer(options).ContinueWith(x =>
+            {
+                if (x.IsFaulted || x.IsCanceled)
+                {
+                    GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, "Transfer did not complete: " + x.Exception);
+                    Cancel();
+                    return;
+                }
+                TaskFinished(x.Result);
+            });
         }
 
         /// <summary>
