@@ -128,7 +128,16 @@ namespace IxnoRel.StateMachine.State
 
 			// Start a copy transfer into the working copy.
 			options.transferType = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferType.Copy;
-			TaskEngine.Transfer(options).ContinueWith(x => TaskFinished(x.Result));
+			TaskEngine.Transfer(options).ContinueWith(x =>
+			{
+				if (x.IsFaulted || x.IsCanceled)
+				{
+					GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, "Transfer did not complete: " + x.Exception);
+					Cancel();
+					return;
+				}
+				TaskFinished(x.Result);
+			});
 		}
 
 		/// <summary>
