@@ -134,7 +134,16 @@ namespace IxnoRel.StateMachine.State
 
 			// TaskFinished runs on the task continuation, not on the caller's thread, once the
 			// transfer completes.
-			TaskEngine.Transfer(options).ContinueWith(x => TaskFinished(x.Result));
+			TaskEngine.Transfer(options).ContinueWith(x =>
+			{
+				if (x.IsFaulted || x.IsCanceled)
+				{
+					GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, "Transfer did not complete: " + x.Exception);
+					Cancel();
+					return;
+				}
+				TaskFinished(x.Result);
+			});
 		}
 
 		/// <summary>
