@@ -98,7 +98,16 @@ namespace IxnoRel.StateMachine.State
 
             // TaskFinished receives the error from the continuation. Results are stored only on
             // OK, so a failed detection keeps the earlier values.
-            task.ContinueWith(x => TaskFinished(x.Result));
+            task.ContinueWith(x =>
+            {
+                if (x.IsFaulted || x.IsCanceled)
+                {
+                    GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, string.Format("Detection failed ({0}).", x.Exception));
+                    Cancel();
+                    return;
+                }
+                TaskFinished(x.Result);
+            });
         }
 
         private Task<TaskError> EnterPickBlackPoint(TransferOptions options)
