@@ -808,5 +808,16 @@ namespace Nextimage.Tests
                 Assert.Equal(scanned.ToArgb(), image.GetPixel(100, 75).ToArgb());
             }
         }
+
+        [Fact]
+        public void CloseInstance_EngineNotStarted_Closes()
+        {
+            // The program closes before the engine's start has run, or after it failed.
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            Assert.NotNull(BusinessEngine.Instance);
+            Assert.Null(Record.Exception(() => BusinessEngine.CloseInstance()));
+        }
+
     }
 }
