@@ -819,5 +819,28 @@ namespace Nextimage.Tests
             Assert.Null(Record.Exception(() => BusinessEngine.CloseInstance()));
         }
 
+        [Fact]
+        public void MultipageFile_MovedPageLeft_ThumbnailShowsThatPage()
+        {
+            string file = Path.Combine(folder, "two pages.tif");
+            ProgramTests.WritePages(file, Color.White, Color.Black);
+            // As the main window opens a multipage file and its dialog loads the thumbnails.
+            Engine.FileOperations.FileReaderInterface.CurrentFile = file;
+            var controller = Engine.MultipageController;
+            controller.SetMultipageFile(file);
+            int loaded = 0;
+            controller.StartLoadingThumbnails(x => Interlocked.Increment(ref loaded));
+            WaitFor(() => loaded == 2);
+            // The dialog swaps the two pages, and the first page of the file is opened.
+            var pageInfos = controller.GetPageInfos();
+            pageInfos[0].CurrentPageNumber = 1;
+            pageInfos[1].CurrentPageNumber = 0;
+            controller.LoadPresetForNewPage(Engine.FileOperations.Presets, pageInfos[0]);
+
+            // Leaving the page renews its thumbnail from that page, not from the page now in its place.
+            controller.UpdateActivePageThumbnail(new RectangleF(0, 0, 16, 12));
+            using (var thumbnail = new Bitmap(pageInfos[0].ThumbnailFilePath))
+                Assert.True(thumbnail.GetPixel(thumbnail.Width / 2, thumbnail.Height / 2).GetBrightness() > 0.5f);
+        }
     }
 }

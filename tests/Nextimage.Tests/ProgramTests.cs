@@ -478,7 +478,7 @@ namespace Nextimage.Tests
 
         // A TIFF of one uncompressed RGB page a colour, written by hand: the imaging library here
         // cannot add frames.
-        private static void WritePages(string path, params Color[] colors)
+        internal static void WritePages(string path, params Color[] colors)
         {
             const int width = 16, height = 12, entries = 9;
             using (var o = new BinaryWriter(File.Create(path)))
