@@ -35,8 +35,7 @@ namespace IxnoRel.TaskEngine.ExtensionMethods
         }
 
         /// <summary>
-        /// Matching ignores case. A null or unrecognised string is logged and gives Tiff. "JPX"
-        /// maps to Jpeg2000.
+        /// Matching ignores case. A null or unrecognised string is logged and gives Tiff.
         /// </summary>
         public static FormatType ToFormatType(this string format)
         {
@@ -60,7 +59,7 @@ namespace IxnoRel.TaskEngine.ExtensionMethods
                 }
                 else if (format.Equals("JPX", StringComparison.OrdinalIgnoreCase))
                 {
-                    return FormatType.Jpeg2000;
+                    return FormatType.Jpeg2000Extended;
                 }
                 else if (format.Equals("PDF", StringComparison.OrdinalIgnoreCase))
                 {
