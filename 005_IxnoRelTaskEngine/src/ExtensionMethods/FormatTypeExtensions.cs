@@ -10,7 +10,6 @@ namespace IxnoRel.TaskEngine.ExtensionMethods
     {
         /// <summary>
         /// Produces the upper-case format string that StringExtensions.ToFormatType reads back.
-        /// Note that "JPX" parses back as Jpeg2000, not Jpeg2000Extended.
         /// </summary>
         public static string ToFormatString(this FormatType format)
         {
