@@ -1147,11 +1147,11 @@ namespace IxnoRel.TaskEngine.Property
                 {
                     string lookup = FindBestPredefinedPreset(val);
                     GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.SIMPLE, "FindBestPredefinedPreset(" + val + ")=" + lookup);
-                    // Succeeds only when some predefined preset name is contained in val. The file
-                    // that is applied is built from val itself.
+                    // Succeeds only when some predefined preset name is contained in val. That
+                    // preset is the one kept and applied.
                     if (!string.IsNullOrEmpty(lookup))
                     {
-                        this.presetName = val;
+                        this.presetName = lookup;
                         string presetFile = System.IO.Path.Combine(printerProfilesPath.Predefined, presetName + presetExtension);
                         ApplyPreset(presetFile);
                         return true;
