@@ -1415,7 +1415,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
                     return false;   // not valid preset
 
                 // Set the preset
-                this.presetName = s;
+                this.presetName = sPreset;
 
                 string presetFile = Path.Combine( this.printerProfilesPath.Predefined, this.presetName + presetExtension );
                 this.ApplyPreset( presetFile );
