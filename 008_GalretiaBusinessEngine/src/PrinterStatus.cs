@@ -145,10 +145,11 @@ namespace Galretia.BusinessEngine
         /// <returns>Status message with highest severity level.</returns>
         public StatusGeneric GetFirstMostSevereTonerStatus()
         {
+            // tonerStatus is created together with printerStatus, so GetGenericStatus reads from
+            // the printer first when no update has run.
+            GetGenericStatus();
             foreach (StatusBase.Severity severityLevel in Enum.GetValues(typeof(StatusBase.Severity)))
             {
-                // tonerStatus is created together with printerStatus, so the same rule applies: an
-                // update must run first.
                 foreach (StatusGeneric status in tonerStatus)
                 {
                     if (status.SeverityLevel == severityLevel)
@@ -166,10 +167,10 @@ namespace Galretia.BusinessEngine
         /// <returns>Status message with highest severity level.</returns>
         public StatusGeneric GetFirstMostSevereMediaStatus()
         {
+            // mediaStatus is created together with printerStatus, so the same holds here.
+            GetGenericStatus();
             foreach (StatusBase.Severity severityLevel in Enum.GetValues(typeof(StatusBase.Severity)))
             {
-                // mediaStatus is created together with printerStatus, so an update must run first
-                // here too.
                 foreach (StatusGeneric status in mediaStatus)
                 {
                     if (status.SeverityLevel == severityLevel)
