@@ -295,5 +295,19 @@ namespace Nextimage.Tests
             Assert.False(File.Exists(tiff));
             Assert.False(engine.IsPageOpen);
         }
+
+        [Fact]
+        public void LoadPreset_PrinterNamedInsideAPresetName_SelectsThatPrinter()
+        {
+            var printer = new PrinterPropertyInterface(engine, PathGroup.Create(Path.Combine(folder, "user"), Path.Combine(folder, "admin"), Path.Combine(folder, "predefined")), "", "");
+            Assert.True(printer.SetValue(PrinterPropertyInterface.tagPrinter, "Plotter B"));
+            printer.SavePreset("Plotter B Draft", "");
+            Assert.Contains("Plotter B Draft", printer.PrinterPresets);
+            Assert.True(printer.SetValue(PrinterPropertyInterface.tagPrinter, "Plotter A"));
+
+            printer.LoadPreset("Plotter B", false);
+
+            Assert.Equal("Plotter B", printer.GetValue<string>(PrinterPropertyInterface.tagPrinter));
+        }
     }
 }
