@@ -94,7 +94,9 @@ public class NumericComboBox : ComboBox
     private void CompressDisplayedText()
     {
         // Five extra pixels are reserved for the trailing asterisk when MarkedText is set.
+        var fullText = text;
         TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(Text), Font, TextBox.Width - 10 - (MarkedText ? 5 : 0)) + (MarkedText ? "*" : "");
+        text = fullText;
     }
 
     private void timer_Tick(object? sender, EventArgs e)
