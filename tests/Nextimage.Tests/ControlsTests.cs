@@ -346,5 +346,18 @@ namespace Nextimage.Tests
                 Assert.True(font.GetHeight() > 0);
             }
         }
+
+        [Fact]
+        public void StatusController_ReportsTheOnlyOpenDialogAsBlocking()
+        {
+            var controller = new StatusController();
+            using (var dialog = new Form { Text = "Options" })
+            {
+                dialog.Show();
+                StatusMessage status = controller.GetStatus();
+                Assert.Equal(StatusType.Info, status.Status);
+                Assert.Equal(string.Format(IxroRo.Properties.Resources.DialogShownStatusMessage, "Options"), status.Description);
+            }
+        }
     }
 }
