@@ -242,10 +242,16 @@ namespace Galretia.SetupPanel.SubPanels
             switch (e.ID)
             {
                 case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_WIDTH:
-                    Width = scanOperations.OriginalSettingsEdit.Width.Value;
+                    if (!FileMode)
+                    {
+                        Width = scanOperations.OriginalSettingsEdit.Width.Value;
+                    }
                     break;
                 case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_LENGHT:
-                    Length = scanOperations.OriginalSettingsEdit.Length.Value;
+                    if (!FileMode)
+                    {
+                        Length = scanOperations.OriginalSettingsEdit.Length.Value;
+                    }
                     break;
                 case IxnoRel.Settings.Item.PARAMETER_ID.ORIGINAL_SPINECROPRADIUS:
                     BookSpineRadius = scanOperations.OriginalSettingsEdit.SpineCropRadius.Value;
