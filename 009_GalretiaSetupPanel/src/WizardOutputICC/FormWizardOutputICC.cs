@@ -512,6 +512,11 @@ namespace Galretia.SetupPanel.WizardOutputICC
 
         private void printSheetPage_PrintSheet(object sender, EventArgs e)
         {
+            if (!HasAccess(printSheetPage.UserSheet) || !HasAccess(IcmFile))
+            {
+                return;
+            }
+
             SetWizardVariables();
             using (var dialog = new DialogWizardProcessing(_galretiaWizardOutputICC, DialogWizardProcessing.Task.PRINT_SHEET))
             {
