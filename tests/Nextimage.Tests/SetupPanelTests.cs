@@ -454,5 +454,21 @@ namespace Nextimage.Tests
             Assert.True(Pump(() => !button.IsDropdownShown && destination.FileFormat.Value == FormatType.Jpeg), "the format was not taken");
             Assert.Equal(jpeg, menu.Text);
         }
+
+        [Fact]
+        public void RecipientsFileThatCouldNotBeReadIsNotOverwrittenBySaving()
+        {
+            string file = Path.Combine(folder, "Recipients.xml");
+            // One entry is cut short, so the list cannot be read at start.
+            string stored = "<?xml version=\"1.0\"?><ArrayOfRecipient><Recipient Name=\"Bob\"><Address>bob@example.com</Address></Recipient><Recipient Name=";
+            File.WriteAllText(file, stored);
+            Galretia.SetupPanel.DropDownLists.RecipientDropDownMenu.Initialize(folder);
+            var menu = Galretia.SetupPanel.DropDownLists.RecipientDropDownMenu.Instance;
+
+            var ann = new IxnoRel.Features.Mail.Recipient { Name = "Ann", Address = "ann@example.com" };
+            Assert.Same(ann, menu.MenuItemClicked(Galretia.SetupPanel.DropDownLists.RecipientDropDownMenu.SaveDisplayText, string.Empty, ann));
+
+            Assert.Equal(stored, File.ReadAllText(file));
+        }
     }
 }
