@@ -343,5 +343,21 @@ namespace ScannerWebRemoteControl.Tests
             Assert.Equal(4, app.StoredSettings().Copies);
             Assert.Equal("Line Drawing", app.StoredSettings().Preset);
         }
+
+        [Fact]
+        public async Task CopiesPageKeepsTheCountWhenTheProgramRefusesSetCopies()
+        {
+            var client = app.Client();
+            int copies = app.StoredSettings().Copies;
+            app.Answer(CommandType.SetCopies, "busy", PipeCommandStatusType.Error);
+
+            var clear = await client.GetAsync("/Copies?handler=ButtonClicked&button=Clear");
+            var back = await client.GetAsync("/Copies?handler=ActionClicked&actionType=Back");
+
+            Assert.Equal(HttpStatusCode.Redirect, clear.StatusCode);
+            Assert.Equal(HttpStatusCode.Redirect, back.StatusCode);
+            Assert.Equal("/CopyApp", back.Headers.Location.OriginalString);
+            Assert.Equal(copies, app.StoredSettings().Copies);
+        }
     }
 }
