@@ -359,5 +359,19 @@ namespace ScannerWebRemoteControl.Tests
             Assert.Equal("/CopyApp", back.Headers.Location.OriginalString);
             Assert.Equal(copies, app.StoredSettings().Copies);
         }
+
+        [Fact]
+        public async Task ClcWizardStopBecomesClickableOnceTheColourSheetIsPrinted()
+        {
+            var client = app.Client();
+            Assert.DoesNotContain("actionType=Stop", await client.GetStringAsync("/ClcWizard"));
+
+            await client.GetAsync("/ClcWizard?handler=ActionClicked&actionType=Print");
+            var html = await client.GetStringAsync("/ClcWizard");
+            await client.GetAsync("/ClcWizard?handler=ActionClicked&actionType=Back2");
+
+            Href(html, "handler=ActionClicked", "actionType=Stop");
+            Assert.Contains(CommandType.PrintCLCPage, app.Take().Select(x => x.Command));
+        }
     }
 }
