@@ -104,6 +104,7 @@ namespace Nextimage.Dialogs.ActivationWizard.Pages
                 }));
                 return;
             }
+            this.SetMessageOut(message.ToString(), Color.Black);
         }
         /// <summary>
         /// Both choice buttons follow the cancel flag, and listeners always get false for ok.
