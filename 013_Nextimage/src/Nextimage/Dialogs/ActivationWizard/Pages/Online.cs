@@ -68,6 +68,7 @@ namespace Nextimage.Dialogs.ActivationWizard.Pages
 				this.BeginInvoke(new Action(() => this.SetMessageOut(message.ToString(), Color.Black)));
 				return;
 			}
+			this.SetMessageOut(message.ToString(), Color.Black);
 		}
 
 		protected void OnEnableButtons(bool cancel, bool ok)
