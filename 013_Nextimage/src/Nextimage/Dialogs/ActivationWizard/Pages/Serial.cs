@@ -79,6 +79,10 @@ namespace Nextimage.Dialogs.ActivationWizard.Pages
                     SetMessageOut(message.ToString(), Color.Black);
                 }));
             }
+            else
+            {
+                SetMessageOut(message.ToString(), Color.Black);
+            }
         }
         protected void OnEnableButtons(bool cancel, bool ok)
         {
