@@ -120,6 +120,8 @@ namespace NEXTImage.Dialogs.ActivationWizard.Pages
             // thread wait for it.
             if (InvokeRequired == true)
                 BeginInvoke(new Action(() => SetMessageOut(message.ToString(), Color.Black)));
+            else
+                SetMessageOut(message.ToString(), Color.Black);
         }
 
         /// <summary>
