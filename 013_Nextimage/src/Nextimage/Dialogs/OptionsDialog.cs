@@ -331,8 +331,9 @@ namespace Nextimage.Dialogs
             prefsSettings.ScanHistoryMaxEntries.Value = imageSize;
             IxnoRel.StateMachine.ScanHistoryManagement.ScanHistoryManager.MaximumEntries = imageSize;
 
-            // If nothing is selected, SelectedIndex is -1 and this index is out of range.
-            prefsSettings.ImageClearTimeOptions.Value = prefsSettings.ImageClearTimeOptions.ValidEnums[this.clearImageComboBox.SelectedIndex];
+            // If nothing is selected, SelectedIndex is -1 and the stored value is kept.
+            if (this.clearImageComboBox.SelectedIndex >= 0)
+                prefsSettings.ImageClearTimeOptions.Value = prefsSettings.ImageClearTimeOptions.ValidEnums[this.clearImageComboBox.SelectedIndex];
         }
 
         private void buttonShowKeyboard_Click(object sender, EventArgs e)
