@@ -124,7 +124,7 @@ namespace Nextimage.Dialogs.StitchingWizard
                     {
                         // form was closed, yet while scanning process
                         this.stitchingWizardStateManager.CancelCurrentTask();
-                        this.DialogResult = DialogResult.Cancel;
+                        this.DialogResult = DialogResult.None;
                         break;
                     }
 
