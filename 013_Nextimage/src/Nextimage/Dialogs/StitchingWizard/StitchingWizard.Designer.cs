@@ -68,7 +68,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             // 
             resources.ApplyResources(CancellingButton, "CancellingButton");
             CancellingButton.BackColor = System.Drawing.Color.DimGray;
-            CancellingButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            CancellingButton.DialogResult = System.Windows.Forms.DialogResult.None;
             CancellingButton.FlatAppearance.BorderSize = 0;
             CancellingButton.FlatAppearance.MouseDownBackColor = System.Drawing.Color.DarkGray;
             CancellingButton.FlatAppearance.MouseOverBackColor = System.Drawing.Color.DimGray;
