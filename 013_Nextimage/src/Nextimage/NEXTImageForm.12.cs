@@ -102,9 +102,8 @@ using Ctx.Errors.Enums;
 
         private static void SelectLanguage()
         {
-            // Used when Language.ini is missing, cannot be read or has no Code entry. An invalid
-            // code read from the file is not caught here and makes the CultureInfo constructor
-            // throw.
+            // Used when Language.ini is missing, cannot be read or has no Code entry, or holds an
+            // invalid code.
             string code = "en-US"; //Default is English.
             // read the lang code from languages.ini. the file must be located at installation path
             try
@@ -123,7 +122,15 @@ using Ctx.Errors.Enums;
             }
             // The UI culture has to be set before Culture.Set and before any resources are loaded,
             // so translated texts follow the chosen language.
-            Thread.CurrentThread.CurrentUICulture = new CultureInfo(code);
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(code);
+            }
+            catch (ArgumentException)
+            {
+                CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning, "Unable to determine selected language.");
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
+            }
             Culture.Set();
         }
 
