@@ -228,9 +228,9 @@ namespace Nextimage
         {
           if (typeof(bool) == c.RealType)
           {
-            // Yes/no rows hold the localized text in the grid. The specs expect an index, and the
-            // choice list is built as {true text, false text}, so true maps to 0 and false to 1.
-            obj = ((ArrayList)c.Choice).IndexOf(c.Value);
+            // Yes/no rows hold the localized text in the grid. The choice list is built as
+            // {true text, false text}, so index 0 maps to 1 (true) and index 1 to 0 (false).
+            obj = ((ArrayList)c.Choice).IndexOf(c.Value) == 0 ? 1 : 0;
           }
           else
           {
