@@ -378,7 +378,7 @@ namespace NEXTImage
 							}
 							break;
 						default:
-							strData = strCbValue;
+							strData = typeof(bool) == cp.RealType ? (((cp.Choice as System.Collections.ArrayList).IndexOf(cp.Value) == 0) ? "1" : "0") : strCbValue;
 							break;
 					}
 					
