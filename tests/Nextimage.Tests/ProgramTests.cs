@@ -575,5 +575,34 @@ namespace Nextimage.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
             }
         }
+
+        [Fact]
+        public void EmailSetup_ClearedSizeLimitKeepsTheStoredLimitAndSavesTheRest()
+        {
+            var preferences = StartEngine().GeneralOperations.PreferenceSettings;
+            preferences.AttachmentSizeWarnLimit.Value = 12;
+
+            // The size limit is not a required field: OK with the box cleared still saves the rest.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<EmailSetupDialog>().FirstOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.FromAddress = "scanner@example.org";
+                dialog.SmtpServer = "127.0.0.1";
+                dialog.Port = "2525";
+                dialog.SizeLimit = "";
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            var result = EmailSetupDialog.Run(null);
+            timer.Dispose();
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("scanner@example.org", preferences.FromAddress.Value);
+            Assert.Equal(12, preferences.AttachmentSizeWarnLimit.Value);
+            Assert.True(File.Exists(LogicPaths.ProgramSettingsFile));
+        }
     }
 }
