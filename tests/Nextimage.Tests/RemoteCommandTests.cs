@@ -234,5 +234,35 @@ namespace Nextimage.Tests
 
             Assert.Equal(new[] { "Ok " + IxroRo.Properties.Resources.No, "No", "Ok " + IxroRo.Properties.Resources.Yes, "Yes" }, results);
         }
+
+        [Fact]
+        public void PendingWarningIsTheOnlyButtonWhileTheMediaInsertDialogWaits()
+        {
+            var controller = new IxroRo.Interfaces.StatusController();
+            var previous = IxroRo.AppMode.StatusController;
+            IxroRo.AppMode.StatusController = controller;
+            try
+            {
+                using (var mainForm = new System.Windows.Forms.Form())
+                using (var dialog = new Nextimage.Dialogs.MediaInsertDialog(controller))
+                {
+                    controller.AddTypeThatDoesNotBlockRemoteScanning(mainForm.GetType());
+                    mainForm.Show();
+                    dialog.Show();
+                    // A scanner warning comes while the dialog waits for a sheet.
+                    controller.EnterStatus(new IxroRo.Interfaces.StatusMessage(IxroRo.Interfaces.StatusType.Warning, "Paper jam"));
+
+                    var command = Interpret(CommandType.GetButtonList);
+                    command.Execute();
+
+                    Assert.Equal(PipeCommandStatusType.Ok, command.CommandStatus);
+                    Assert.Equal(Nextimage.Properties.Resources.ClearWarningButtonText, command.Result);
+                }
+            }
+            finally
+            {
+                IxroRo.AppMode.StatusController = previous;
+            }
+        }
     }
 }
