@@ -509,9 +509,12 @@ namespace Nextimage
                                 preferenceSettings.UserName.Value = emailSetupDialog.UserName;
                                 preferenceSettings.Password.Value = emailSetupDialog.Password;
                                 preferenceSettings.EnableSsl.Value = emailSetupDialog.EnableSsl;
-                                // int.Parse throws if the dialog's size limit is not a whole
-                                // number.
-                                preferenceSettings.AttachmentSizeWarnLimit.Value = int.Parse(emailSetupDialog.SizeLimit);
+                                // An empty or unparsable size limit keeps the stored limit.
+                                int sizeLimit;
+                                if (int.TryParse(emailSetupDialog.SizeLimit, out sizeLimit))
+                                {
+                                    preferenceSettings.AttachmentSizeWarnLimit.Value = sizeLimit;
+                                }
                             }
                             else
                             {
