@@ -626,14 +626,14 @@ namespace Nextimage
                             // Any other state gets 30,000 ms on Twain.Watch after the last signal
                             // before the window closes. The stopwatch starts on the first tick
                             // without a signal and keeps running across later ticks until it is
-                            // stopped here.
+                            // reset here.
                             minimizeWhenTimedOut = Twain.Watch.ElapsedMilliseconds > 30000; // 30 seconds
                             break;
                     }
 
                     if (minimizeWhenTimedOut)
                     {
-                        Twain.Watch.Stop();
+                        Twain.Watch.Reset();
                         // Close only when the form is on screen. A form already hidden in the tray
                         // stays resident.
                         if (!this.TrayNotifyIcon.Visible)
