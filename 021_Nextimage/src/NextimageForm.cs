@@ -185,8 +185,14 @@ namespace Nextimage
 				CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning, @"Unable to determine selected language.");
 			}
 
-			// An invalid culture code in the file throws here, outside the try block.
-			Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(defaultLanguage);  // for showing dialogs in short time
+			// An invalid culture code in the file is logged and the default language is used.
+			try {
+				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(defaultLanguage);  // for showing dialogs in short time
+			}
+			catch (ArgumentException) {
+				CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning, @"Unable to determine selected language.");
+				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
+			}
 			TELSALIA.Logic.OS.Culture.Set();
 		}
 
