@@ -436,7 +436,8 @@ namespace Nextimage
                     }
                     else
                     {
-                        realValue = value;
+                        // A yes/no row is restored as the 1 or 0 that GetValueObject writes for it.
+                        realValue = item.RealType == typeof(bool) ? (((ArrayList)item.Choice).IndexOf(item.Value) == 0 ? 1 : 0).ToString() : value;
                     }
                     this.undoNames.Add(id);
                     this.undoValues.Add(realValue);
