@@ -322,7 +322,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             so.SetAccountingScanRecord(scanType, taskEngine.PropertyInterface, true, isLastScan);
             // final destination is a file
             taskEngine.StitchWizardTransfer(options)
-                .ContinueWith(x => TaskEngine_TaskCompleted(this, x.Result));
+                .ContinueWith(x => TaskEngine_TaskCompleted(this, ResultOf(x)));
         }
 
         private Tuple<double, double> GetOffsetAndWidth()
@@ -379,7 +379,20 @@ namespace Nextimage.Dialogs.StitchingWizard
         {
             // Its completion re-enters TaskEngine_TaskCompleted with State at ProcessingStitching,
             // which then moves to Finished.
-            taskEngine.CloseStitchWizard(false).ContinueWith(x => TaskEngine_TaskCompleted(this, x.Result));
+            taskEngine.CloseStitchWizard(false).ContinueWith(x => TaskEngine_TaskCompleted(this, ResultOf(x)));
+        }
+
+        /// <summary>
+        /// A faulted or cancelled task has no result to read, so it is reported as cancelled.
+        /// </summary>
+        private static TaskError ResultOf(Task<TaskError> task)
+        {
+            if (task.IsFaulted || task.IsCanceled)
+            {
+                GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Exception, "Stitching task did not complete: " + task.Exception);
+                return new TaskError { Canceled = true };
+            }
+            return task.Result;
         }
         #endregion
 
