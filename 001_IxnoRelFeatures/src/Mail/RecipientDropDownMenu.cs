@@ -11,6 +11,7 @@ namespace IxnoRel.Features.Mail
     {
         string path;
         const string XmlFileName = "Recipients.xml";
+        bool loadFailed;
 
         public static readonly string SaveDisplayText = Resource.RecipientDropDownMenu_SaveDisplayText;
         public static readonly string DeleteDisplayText = Resource.RecipientDropDownMenu_DeleteDisplayText;
@@ -37,10 +38,12 @@ namespace IxnoRel.Features.Mail
         }
 
         /// <summary>
-        /// Rewrites the whole file from the current list every time.
+        /// Rewrites the whole file from the current list every time, unless the file could not be
+        /// read at start.
         /// </summary>
         void SaveToXml()
         {
+            if (loadFailed) return;
             var settings = new System.Xml.XmlWriterSettings() { Indent = true };
             using (var writer = System.Xml.XmlWriter.Create(System.IO.Path.Combine(path, XmlFileName), settings))
             {
@@ -81,6 +84,7 @@ namespace IxnoRel.Features.Mail
             catch(Exception)
             {
                 Instance.Recipients = new List<Recipient>();
+                instance.loadFailed = true;
             }
             
         }
