@@ -98,6 +98,9 @@ namespace Nextimage.Tests
 
         public void Dispose()
         {
+            // What a test leaves running (an analysis that a setting change starts) ends first: a task of this
+            // engine that ends after the engine is closed queues its Cancel into the next test's engine.
+            WaitForRest(StateMachine.StateType.EmptyScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyFile, StateMachine.StateType.EditFile);
             BusinessEngine.IsInstanceReady = false;
             BusinessEngine.CloseInstance();
             GalretiaUnits.CurrentUnits = units;
@@ -139,6 +142,14 @@ namespace Nextimage.Tests
             int before = States.Count;
             Engine.StateMachine.QueueEvent(eventId);
             WaitFor(() => States.Skip(before).Contains(through));
+            WaitForRest(restIn);
+        }
+
+        /// <summary>
+        /// Waits until the machine rests in one of the given states with no further state change for a moment.
+        /// </summary>
+        private void WaitForRest(params StateMachine.StateType[] restIn)
+        {
             int seen = -1;
             DateTime quietSince = DateTime.Now;
             WaitFor(() =>
@@ -149,7 +160,7 @@ namespace Nextimage.Tests
                     seen = now.Count;
                     quietSince = DateTime.Now;
                 }
-                return restIn.Contains(now.Last()) && restIn.Contains(Engine.StateMachine.CurrentState)
+                return (now.Count == 0 || restIn.Contains(now.Last())) && restIn.Contains(Engine.StateMachine.CurrentState)
                     && (DateTime.Now - quietSince).TotalMilliseconds > 300;
             });
         }
