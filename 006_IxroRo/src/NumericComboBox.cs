@@ -94,7 +94,9 @@ public class NumericComboBox : ComboBox
     private void CompressDisplayedText()
     {
         // Five extra pixels are reserved for the trailing asterisk when MarkedText is set.
+        var fullText = text;
         TextBox.Text = ControlHelper.GetCompressedString(ControlHelper.ConvertToDisplayName(Text), Font, TextBox.Width - 10 - (MarkedText ? 5 : 0)) + (MarkedText ? "*" : "");
+        text = fullText;
     }
 
     private void timer_Tick(object? sender, EventArgs e)
@@ -144,8 +146,8 @@ public class NumericComboBox : ComboBox
         if (AppMode.TouchMode && Visible && Enabled && !textBox.ReadOnly)
         {
             NumericButtons negateButton = NumericButtons.Increment;
-            // The sign key is offered only when every allowed value is negative.
-            if (Maximum < 0)
+            // The sign key is offered only when negative values are allowed.
+            if (Minimum < 0)
             {
                 negateButton |= NumericButtons.Negate;
             }

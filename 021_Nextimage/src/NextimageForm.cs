@@ -185,8 +185,14 @@ namespace Nextimage
 				CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning, @"Unable to determine selected language.");
 			}
 
-			// An invalid culture code in the file throws here, outside the try block.
-			Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(defaultLanguage);  // for showing dialogs in short time
+			// An invalid culture code in the file is logged and the default language is used.
+			try {
+				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(defaultLanguage);  // for showing dialogs in short time
+			}
+			catch (ArgumentException) {
+				CtxLog.Log.WriteLine(CtxLog.Log.Level.Warning, @"Unable to determine selected language.");
+				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
+			}
 			TELSALIA.Logic.OS.Culture.Set();
 		}
 
@@ -514,13 +520,12 @@ namespace Nextimage
 		}
 
 		/// <summary>
-		/// Builds the handler that enters the given mode. The file mode flag is captured when the
-		/// handler is created, not when it runs, so the same delegate works for both do and undo.
+		/// Builds the handler that enters the given mode. The file mode flag is read when the
+		/// handler runs, before the mode changes, so the same delegate works for both do and undo.
 		/// Modes other than the three listed return null.
 		/// </summary>
 		private CallbackBasedHistoryAction.CmdHandler GetActionHandler(TaskTab.Visible mode)
 		{
-            var fileModeBeforeChange = MainProvider.StateMachineProperties.IsFileMode;
 
 			switch (mode)
 			{
@@ -528,6 +533,7 @@ namespace Nextimage
 				case TaskTab.Visible.Copy:
 					return delegate
 					{
+						var fileModeBeforeChange = MainProvider.StateMachineProperties.IsFileMode;
 						SetModeNoHistory(mode, true);
 
 						if (fileModeBeforeChange)
@@ -541,6 +547,7 @@ namespace Nextimage
 				case TaskTab.Visible.File:
 					return delegate
 					{
+						var fileModeBeforeChange = MainProvider.StateMachineProperties.IsFileMode;
 						SetModeNoHistory(mode, true);
 
 						if (!fileModeBeforeChange)

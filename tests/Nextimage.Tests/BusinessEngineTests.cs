@@ -98,6 +98,9 @@ namespace Nextimage.Tests
 
         public void Dispose()
         {
+            // What a test leaves running (an analysis that a setting change starts) ends first: a task of this
+            // engine that ends after the engine is closed queues its Cancel into the next test's engine.
+            WaitForRest(StateMachine.StateType.EmptyScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyFile, StateMachine.StateType.EditFile);
             BusinessEngine.IsInstanceReady = false;
             BusinessEngine.CloseInstance();
             GalretiaUnits.CurrentUnits = units;
@@ -139,6 +142,14 @@ namespace Nextimage.Tests
             int before = States.Count;
             Engine.StateMachine.QueueEvent(eventId);
             WaitFor(() => States.Skip(before).Contains(through));
+            WaitForRest(restIn);
+        }
+
+        /// <summary>
+        /// Waits until the machine rests in one of the given states with no further state change for a moment.
+        /// </summary>
+        private void WaitForRest(params StateMachine.StateType[] restIn)
+        {
             int seen = -1;
             DateTime quietSince = DateTime.Now;
             WaitFor(() =>
@@ -149,7 +160,7 @@ namespace Nextimage.Tests
                     seen = now.Count;
                     quietSince = DateTime.Now;
                 }
-                return restIn.Contains(now.Last()) && restIn.Contains(Engine.StateMachine.CurrentState)
+                return (now.Count == 0 || restIn.Contains(now.Last())) && restIn.Contains(Engine.StateMachine.CurrentState)
                     && (DateTime.Now - quietSince).TotalMilliseconds > 300;
             });
         }
@@ -631,12 +642,14 @@ namespace Nextimage.Tests
             fo.DestinationSettings.FileFormat.Value = FormatType.Png;
             Run(StateMachine.EventIdType.Export, StateMachine.StateType.ExportingFile, StateMachine.StateType.EditFile);
 
-            // Mirrored (red to the right), then turned a quarter clockwise (the right half on the bottom).
+            // Mirroring the turned image mirrors the turn too (90 becomes 270): mirrored (red to the
+            // right), then turned a quarter anticlockwise (the right half on top), as the turned image
+            // mirrored left to right.
             using (var image = new Bitmap(Path.Combine(output, "turned.png")))
             {
                 Assert.Equal(new Size(200, 300), image.Size);
-                Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(100, 50).ToArgb());
-                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(100, 250).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(100, 50).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(100, 250).ToArgb());
             }
         }
 
@@ -805,6 +818,40 @@ namespace Nextimage.Tests
                 Assert.Equal(size, image.Size);
                 Assert.Equal(scanned.ToArgb(), image.GetPixel(100, 75).ToArgb());
             }
+        }
+
+        [Fact]
+        public void CloseInstance_EngineNotStarted_Closes()
+        {
+            // The program closes before the engine's start has run, or after it failed.
+            BusinessEngine.IsInstanceReady = false;
+            BusinessEngine.CloseInstance();
+            Assert.NotNull(BusinessEngine.Instance);
+            Assert.Null(Record.Exception(() => BusinessEngine.CloseInstance()));
+        }
+
+        [Fact]
+        public void MultipageFile_MovedPageLeft_ThumbnailShowsThatPage()
+        {
+            string file = Path.Combine(folder, "two pages.tif");
+            ProgramTests.WritePages(file, Color.White, Color.Black);
+            // As the main window opens a multipage file and its dialog loads the thumbnails.
+            Engine.FileOperations.FileReaderInterface.CurrentFile = file;
+            var controller = Engine.MultipageController;
+            controller.SetMultipageFile(file);
+            int loaded = 0;
+            controller.StartLoadingThumbnails(x => Interlocked.Increment(ref loaded));
+            WaitFor(() => loaded == 2);
+            // The dialog swaps the two pages, and the first page of the file is opened.
+            var pageInfos = controller.GetPageInfos();
+            pageInfos[0].CurrentPageNumber = 1;
+            pageInfos[1].CurrentPageNumber = 0;
+            controller.LoadPresetForNewPage(Engine.FileOperations.Presets, pageInfos[0]);
+
+            // Leaving the page renews its thumbnail from that page, not from the page now in its place.
+            controller.UpdateActivePageThumbnail(new RectangleF(0, 0, 16, 12));
+            using (var thumbnail = new Bitmap(pageInfos[0].ThumbnailFilePath))
+                Assert.True(thumbnail.GetPixel(thumbnail.Width / 2, thumbnail.Height / 2).GetBrightness() > 0.5f);
         }
     }
 }

@@ -478,7 +478,7 @@ namespace Nextimage.Tests
 
         // A TIFF of one uncompressed RGB page a colour, written by hand: the imaging library here
         // cannot add frames.
-        private static void WritePages(string path, params Color[] colors)
+        internal static void WritePages(string path, params Color[] colors)
         {
             const int width = 16, height = 12, entries = 9;
             using (var o = new BinaryWriter(File.Create(path)))
@@ -574,6 +574,35 @@ namespace Nextimage.Tests
                 context.Dispose();
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Galretia\WideSystem", false);
             }
+        }
+
+        [Fact]
+        public void EmailSetup_ClearedSizeLimitKeepsTheStoredLimitAndSavesTheRest()
+        {
+            var preferences = StartEngine().GeneralOperations.PreferenceSettings;
+            preferences.AttachmentSizeWarnLimit.Value = 12;
+
+            // The size limit is not a required field: OK with the box cleared still saves the rest.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<EmailSetupDialog>().FirstOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.FromAddress = "scanner@example.org";
+                dialog.SmtpServer = "127.0.0.1";
+                dialog.Port = "2525";
+                dialog.SizeLimit = "";
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            var result = EmailSetupDialog.Run(null);
+            timer.Dispose();
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("scanner@example.org", preferences.FromAddress.Value);
+            Assert.Equal(12, preferences.AttachmentSizeWarnLimit.Value);
+            Assert.True(File.Exists(LogicPaths.ProgramSettingsFile));
         }
     }
 }

@@ -258,9 +258,9 @@ namespace Nextimage.Dialogs
 
         private void OptionsDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Runs on every close, Cancel included. If the folder does not exist, the dialog stays
+            // Runs only when OK closes the dialog. If the folder does not exist, the dialog stays
             // open until a valid path is entered.
-            if (!TestCachePath(CacheFileLocationTextBox.Text))
+            if (this.DialogResult == DialogResult.OK && !TestCachePath(CacheFileLocationTextBox.Text))
             {
                 e.Cancel = true;
             } 
@@ -331,8 +331,9 @@ namespace Nextimage.Dialogs
             prefsSettings.ScanHistoryMaxEntries.Value = imageSize;
             IxnoRel.StateMachine.ScanHistoryManagement.ScanHistoryManager.MaximumEntries = imageSize;
 
-            // If nothing is selected, SelectedIndex is -1 and this index is out of range.
-            prefsSettings.ImageClearTimeOptions.Value = prefsSettings.ImageClearTimeOptions.ValidEnums[this.clearImageComboBox.SelectedIndex];
+            // If nothing is selected, SelectedIndex is -1 and the stored value is kept.
+            if (this.clearImageComboBox.SelectedIndex >= 0)
+                prefsSettings.ImageClearTimeOptions.Value = prefsSettings.ImageClearTimeOptions.ValidEnums[this.clearImageComboBox.SelectedIndex];
         }
 
         private void buttonShowKeyboard_Click(object sender, EventArgs e)
