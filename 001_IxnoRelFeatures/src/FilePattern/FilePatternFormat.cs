@@ -288,11 +288,11 @@ namespace IxnoRel.Features.FilePattern
 			}
 
 			long maxFound = -1;
-			string filter2 = path.Substring(lastFolderSeparatorIndex + 1);
+			string fileFilter = path.Substring(lastFolderSeparatorIndex + 1);
 			// The tag becomes a wildcard of at least one character, so any file with the same
 			// prefix and suffix is considered.
-			filter2 = Strings.Replace(filter2, info.Tag, "?*", 1, -1, CompareMethod.Text);
-			foreach (string s in Directory.EnumerateFiles(folder, filter2))
+			fileFilter = Strings.Replace(fileFilter, info.Tag, "?*", 1, -1, CompareMethod.Text);
+			foreach (string s in Directory.EnumerateFiles(folder, fileFilter))
 			{
 				long number;
 				// Names whose middle part is not a whole number are skipped.
