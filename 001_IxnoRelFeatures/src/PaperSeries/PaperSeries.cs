@@ -265,8 +265,8 @@ namespace IxnoRel.Features.PaperSeries
     public double GetWidthFromProfileName(string profileName)
     {
       // This match is exact and case-sensitive, and it returns 0 when there is no such preset.
-      var width = allSizeFormats.FirstOrDefault(x => x.Name.Equals(profileName));
-      return width != null ? width.Width : 0.0;
+      var format = allSizeFormats.FirstOrDefault(x => x.Name.Equals(profileName));
+      return format != null ? format.Width : 0.0;
     }
 
     /// <summary>
