@@ -62,17 +62,17 @@ namespace IxnoRel.Features.ScanHistoryManagement
             int UnixTime = (int)UnixTimeSpan.TotalSeconds;
 
             // Example: "2024-05-01 1714550000" becomes the stem for every file of this scan.
-            string guid = CurrentTime.ToString("yyyy-MM-dd ") + UnixTime.ToString("0000000000");
+            string dateTimeAndTimestamp = CurrentTime.ToString("yyyy-MM-dd ") + UnixTime.ToString("0000000000");
             CurrentScanEntry = new ScanEntry
                                    {
                                        TargetFile = scanFile ?? "-",
                                        Destination = destination + @"\" + WorkFolderName + @"\",
                                        ScanMode = scanmode,
-                                       CacheFile = Path.Combine(workFolder, string.Format("{0}.cache", guid)),
-                                       GeneralSettingsFile = Path.Combine(workFolder, string.Format("{0}.general settings.xml", guid)),
-                                       ScannerSpecificSettingsFile = Path.Combine(workFolder, string.Format("{0}.scanner settings.xml", guid)),
-                                       IndexedColorFile = Path.Combine(workFolder, string.Format("{0}.indexed color.xml", guid)),
-                                       ThumbFile = Path.Combine(workFolder, string.Format("{0}.thumb.jpg", guid)),
+                                       CacheFile = Path.Combine(workFolder, string.Format("{0}.cache", dateTimeAndTimestamp)),
+                                       GeneralSettingsFile = Path.Combine(workFolder, string.Format("{0}.general settings.xml", dateTimeAndTimestamp)),
+                                       ScannerSpecificSettingsFile = Path.Combine(workFolder, string.Format("{0}.scanner settings.xml", dateTimeAndTimestamp)),
+                                       IndexedColorFile = Path.Combine(workFolder, string.Format("{0}.indexed color.xml", dateTimeAndTimestamp)),
+                                       ThumbFile = Path.Combine(workFolder, string.Format("{0}.thumb.jpg", dateTimeAndTimestamp)),
                                        TimeStamp = System.DateTime.Now,
                                        IsMultipage = isMultipage,
                                    };
