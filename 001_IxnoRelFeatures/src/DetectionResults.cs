@@ -257,7 +257,7 @@ namespace IxnoRel.Features
             colorMap = new IndexedColorMap();
             foreach (RGBQUAD clr in palette)
             {
-                colorMap.Add(Color.FromArgb((int)clr.rgbRed, (int)clr.rgbGreen, (int)clr.rgbBlue));
+                colorMap.Add(Color.FromArgb(clr.rgbRed, clr.rgbGreen, clr.rgbBlue));
             }
             // Re-sorts the indices into a nearest-colour chain starting from black.
             colorMap.RestoreAndSortColors(Color.Black);
