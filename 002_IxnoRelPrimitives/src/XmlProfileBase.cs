@@ -42,9 +42,9 @@ namespace IxnoRel.Primitives
 		{
 			try
 			{
-				var loc = new AMS.Profile.Xml(file);
-				using (loc.Buffer(true))
-					return loc.HasSection(section);
+				var profile = new AMS.Profile.Xml(file);
+				using (profile.Buffer(true))
+					return profile.HasSection(section);
 			}
 			catch (Exception ex)
 			{	// file exists but not valid XML (may even be another format)
