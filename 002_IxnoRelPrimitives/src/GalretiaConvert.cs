@@ -23,8 +23,7 @@ namespace IxnoRel.Primitives
         /// </summary>
         public static object DoObjectCorrection<T>(object value)
         {
-            Type type = typeof(T);
-            return DoObjectCorrection(value, type);
+            return DoObjectCorrection(value, typeof(T));
         }
 
         /// <summary>

@@ -43,8 +43,7 @@ namespace IxnoRel.Primitives
             var serializer = new XmlSerializer(typeof(T));
             using (TextReader reader = new StringReader(xmlStub))
             {
-                var result = (T)serializer.Deserialize(reader);
-                return result;
+                return (T)serializer.Deserialize(reader);
             }
         }
 
