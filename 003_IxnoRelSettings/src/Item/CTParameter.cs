@@ -54,7 +54,7 @@ namespace IxnoRel.Settings.Item
         /// Returns the value of variable
         /// </summary>
         /// <returns>Variable or a clone of the variable</returns>
-        // See Defect 201917: Copy indexed colors preset -> the modification of the changes the target
+        // Copy indexed colors preset -> the modification of the changes the target
         // preset as well, because only the reference is copied
         // We have to make sure, that we hand out an objekt, which is not referenced directly
         public T Get()
@@ -104,7 +104,7 @@ namespace IxnoRel.Settings.Item
         /// <returns>
         /// True if the value has changed, false if the value has not changed
         /// </returns>
-        // Defect 201917: Copy indexed colors preset -> the modification of the changes the target
+        // Copy indexed colors preset -> the modification of the changes the target
         // preset as well, because only the reference is copied
         // We have to make sure, that we hand out an objekt, which is not referenced directly
         private bool Set(T val)
