@@ -79,10 +79,10 @@ namespace IxnoRel.Settings.Group
         if (arrValues.Length != 2) return false;
 
         // Parse throws on bad digits, and Add throws on a duplicate key.
-        int index = Int32.Parse(arrValues[0], System.Globalization.NumberStyles.HexNumber);
-        int value = Int32.Parse(arrValues[1], System.Globalization.NumberStyles.Integer);
+        int input = Int32.Parse(arrValues[0], System.Globalization.NumberStyles.HexNumber);
+        int index = Int32.Parse(arrValues[1], System.Globalization.NumberStyles.Integer);
 
-        IndexedColorMap.DictInput2Index.Add(index, value);
+        IndexedColorMap.DictInput2Index.Add(input, index);
       }
       return true;
     }
