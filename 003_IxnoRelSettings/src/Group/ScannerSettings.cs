@@ -1070,7 +1070,7 @@ namespace IxnoRel.Settings.Group
             FullLengthAutoSize.SetDefault(false);
 		}
 
-		public static class AddvanceDefaul_Val
+		public static class AdvancedDefaultValues
 		{
 			/// <summary>
 			/// Matches the -1.0 default that CreateProperties gives every speed limit.
