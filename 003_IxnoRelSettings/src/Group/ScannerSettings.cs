@@ -231,7 +231,7 @@ namespace IxnoRel.Settings.Group
 			// -1.0 is the default for every connection; SetScanSpeedDefaults replaces it only for
 			// the scanner's current connection.
 			foreach (var speedLimit in ScanSpeedLimits.Values)
-				speedLimit.SetDefault(-1.0);
+				speedLimit.SetDefault(AdvancedDefaultValues.scan_limit_speed);
 
 			AddToAllParams(StitchThin = SimpleSetting<bool>.CreateNew(
 				PARAMETER_ID.SCAN_STITCHTHIN, PARAMETER_ID.SCAN_OPTION_SETTINGS_IN_PRESET, true));
@@ -1073,7 +1073,7 @@ namespace IxnoRel.Settings.Group
 		public static class AdvancedDefaultValues
 		{
 			/// <summary>
-			/// Matches the -1.0 default that CreateProperties gives every speed limit.
+			/// The -1.0 default that CreateProperties gives every speed limit.
 			/// </summary>
 			public const double scan_limit_speed = -1.0;
 			public const double XOffset = 0;
@@ -1184,7 +1184,7 @@ namespace IxnoRel.Settings.Group
 					this.scannerInterface.ScanSpeedLimitAbs.Range);
 			}
 			else
-				this.ScanSpeedLimits[this.scannerInterface.Connection].SetDefault(-1.0);
+				this.ScanSpeedLimits[this.scannerInterface.Connection].SetDefault(AdvancedDefaultValues.scan_limit_speed);
 		}
 
 		private void SetStitchDefaults()
