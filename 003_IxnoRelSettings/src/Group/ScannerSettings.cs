@@ -441,7 +441,7 @@ namespace IxnoRel.Settings.Group
 
 			// Do and undo both run the full ChangeScannerHelper path, so undoing also saves the
 			// settings of the scanner being left and reloads those of the one returned to.
-			var item = new CallbackBasedHistoryAction(514);
+			var item = new CallbackBasedHistoryAction((int)PARAMETER_ID.SCAN_SCANNER);
 			item.DoCmdHandler += (() => ChangeScannerHelper(newScanner));
 			item.UndoCmdHandler += (() => ChangeScannerHelper(oldScanner));
 			HistoryActionManager.Instance.AddAndExecuteCmd(item);

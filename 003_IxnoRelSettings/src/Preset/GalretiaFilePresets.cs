@@ -206,7 +206,7 @@ namespace IxnoRel.Settings.Preset
                 }
             }
 
-            var lInHistoryAction = new CallbackBasedHistoryAction(770);
+            var lInHistoryAction = new CallbackBasedHistoryAction((int)PARAMETER_ID.ORIGINAL_SIZEMETHOD);
             {
                 var l = LoadAndCorrectL(profile, presetIdValueDict);
                 var y = LoadAndCorrectY(profile, presetIdValueDict);
@@ -299,12 +299,12 @@ namespace IxnoRel.Settings.Preset
 		{
 			switch (hs.ID)
 			{
-                case 1571:
-                case 1573:
-                case 1575:
-                case 1577:
-                case 1579:
-                case 1581:
+                case (int)PARAMETER_ID.DEST_OUTPUTSCALE:
+                case (int)PARAMETER_ID.DEST_OUTPUTSIZEMETHOD:
+                case (int)PARAMETER_ID.DEST_OUTPUTWIDTH:
+                case (int)PARAMETER_ID.DEST_OUTPUTLENGTH:
+                case (int)PARAMETER_ID.DEST_OUTPUTYOFFSET:
+                case (int)PARAMETER_ID.DEST_OUTPUTXOFFSET:
                     return true;
 			default:
                     return false;

@@ -201,7 +201,7 @@ namespace IxnoRel.Settings.Preset
             // The whole size change is one history entry, so a single undo restores input and
             // output sizes together; the handlers below are attached by the before and after input
             // size methods.
-            var smInOut = new CallbackBasedHistoryAction(770);
+            var smInOut = new CallbackBasedHistoryAction((int)PARAMETER_ID.ORIGINAL_SIZEMETHOD);
             switch (smAfterIn)
             {
                 case SizeMethodType.AUTOSIZE:
@@ -476,12 +476,12 @@ namespace IxnoRel.Settings.Preset
         {
             switch (hs.ID)
             {
-                case 1571:
-                case 1573:
-                case 1575:
-                case 1577:
-                case 1579:
-                case 1581:
+                case (int)PARAMETER_ID.DEST_OUTPUTSCALE:
+                case (int)PARAMETER_ID.DEST_OUTPUTSIZEMETHOD:
+                case (int)PARAMETER_ID.DEST_OUTPUTWIDTH:
+                case (int)PARAMETER_ID.DEST_OUTPUTLENGTH:
+                case (int)PARAMETER_ID.DEST_OUTPUTYOFFSET:
+                case (int)PARAMETER_ID.DEST_OUTPUTXOFFSET:
                     return true;
             }
             return false;
