@@ -21,7 +21,7 @@ namespace IxnoRel.Settings.Group
       {
         // Scan mode values below 100 count as 8-bit and all others as 24-bit, so new modes must be
         // numbered to match.
-        return (int)ScanMode.Value < 100 ? ScanBitModeType.SCANMODE_8BIT : ScanBitModeType.SCANMODE_24BIT;
+        return ScanMode.Value < ScanModeType.COLOR24BIT ? ScanBitModeType.SCANMODE_8BIT : ScanBitModeType.SCANMODE_24BIT;
       }
     }
   }
