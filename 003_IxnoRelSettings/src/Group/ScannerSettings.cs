@@ -548,7 +548,7 @@ namespace IxnoRel.Settings.Group
                     this.Scanner.Value.Substring(0, parPos) : this.Scanner.Value;
 
 				// sanitize path pieces that may come in as scannername
-				return SantizePath(name);
+				return SanitizePath(name);
 			}
 		}
 
@@ -556,7 +556,7 @@ namespace IxnoRel.Settings.Group
 		/// Example: "a/b\c" gives "a_b_c", so a scanner name cannot add folders to the settings
 		/// path.
 		/// </summary>
-		private static string SantizePath(string path)
+		private static string SanitizePath(string path)
 		{
 			// sanitize path pieces that may come in as scannername
 			return path.Replace("/", "_").Replace("\\", "_");
