@@ -1519,9 +1519,9 @@ namespace IxnoRel.Settings.Group
             {
                 try
                 {
-                    AMS.Profile.Xml profile2 = new AMS.Profile.Xml(indexedColorFile);
-                    using (profile2.Buffer(true))
-                        profile2.GetSectionNames();
+                    AMS.Profile.Xml indexedColorProfile = new AMS.Profile.Xml(indexedColorFile);
+                    using (indexedColorProfile.Buffer(true))
+                        indexedColorProfile.GetSectionNames();
                 }
                 catch
                 {
