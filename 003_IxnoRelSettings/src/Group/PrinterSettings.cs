@@ -492,8 +492,8 @@ namespace IxnoRel.Settings.Group
 			}
 			// Printer-specific enum settings are kept out of the bulk history load and added one
 			// by one, each only when the preset actually holds a value for it.
-			var alloWithoutSpecial = ParamsWithNullArg.Except(SpecialEnumSettings).ToList();
-			LoadSettingsToHistory(profile, presetsection, historyActions, alloWithoutSpecial);
+			var allWithoutSpecial = ParamsWithNullArg.Except(SpecialEnumSettings).ToList();
+			LoadSettingsToHistory(profile, presetsection, historyActions, allWithoutSpecial);
 
 			foreach (var item in SpecialEnumSettings)
 			{
@@ -559,8 +559,8 @@ namespace IxnoRel.Settings.Group
 
 		public override void LoadSettings(IReadOnlyProfile profile, bool bNotify)
 		{
-			var alloWithoutSpecial = ParamsWithNullArg.Except(SpecialEnumSettings).ToList();
-			LoadSettings(profile, bNotify, alloWithoutSpecial);
+			var allWithoutSpecial = ParamsWithNullArg.Except(SpecialEnumSettings).ToList();
+			LoadSettings(profile, bNotify, allWithoutSpecial);
 
 			// The printer name is filtered against the available presets before its capabilities
 			// are loaded, so the enum lists below come from a printer that exists.
@@ -584,8 +584,8 @@ namespace IxnoRel.Settings.Group
 
 		public override void SaveSettings(IProfile profile)
 		{
-			var alloWithoutSpecial = ParamsWithNullArg.Except(SpecialEnumSettings).ToList();
-			SaveSettings(profile, alloWithoutSpecial);
+			var allWithoutSpecial = ParamsWithNullArg.Except(SpecialEnumSettings).ToList();
+			SaveSettings(profile, allWithoutSpecial);
 
 			// Only options the current printer supports are written, so a printer without, say,
 			// folding styles leaves no folding entry in the profile.
