@@ -823,10 +823,10 @@ namespace IxnoRel.Settings.Preset
 		{
 			// Rewriting an existing preset keeps its file name. A new preset uses the given name
 			// as its file name.
-			string exitingNameToUse = Presetname2FileName(name);
-			if (string.IsNullOrEmpty(exitingNameToUse))
-				exitingNameToUse = name;
-			var file = System.IO.Path.Combine(folder, exitingNameToUse + strExtension);
+			string existingNameToUse = Presetname2FileName(name);
+			if (string.IsNullOrEmpty(existingNameToUse))
+				existingNameToUse = name;
+			var file = System.IO.Path.Combine(folder, existingNameToUse + strExtension);
 			// Any existing file is deleted first, so the new file holds no leftover keys from the
 			// old one.
 			if (System.IO.File.Exists(file)) // overwrite or create new?
@@ -849,7 +849,7 @@ namespace IxnoRel.Settings.Preset
                     // Name" holds the file-name key. GetLocalizedPresetName reads the names back
                     // in that order.
                     prof.SetValue("Preset Info", "Preset Name-" + ISOlocale, name);
-                    prof.SetValue("Preset Info", "Preset Name", exitingNameToUse);
+                    prof.SetValue("Preset Info", "Preset Name", existingNameToUse);
                     prof.SetValue("Preset Info", "Sorting Order", 0);
                     if (groups.PresentComment != null)
                         prof.SetValue("Preset Info", "Comment", groups.PresentComment);
@@ -863,12 +863,12 @@ namespace IxnoRel.Settings.Preset
                     // operands are plain booleans.
                     if (bRet & includeInPresetList)
                     {
-                        if (presetFilename2localizedName.ContainsKey(exitingNameToUse))
-                            presetFilename2localizedName.Remove(exitingNameToUse);
-                        presetFilename2localizedName.Add(exitingNameToUse, name);
+                        if (presetFilename2localizedName.ContainsKey(existingNameToUse))
+                            presetFilename2localizedName.Remove(existingNameToUse);
+                        presetFilename2localizedName.Add(existingNameToUse, name);
                         if (localizedPreset2FileName.ContainsKey(name))
                             localizedPreset2FileName.Remove(name);
-                        localizedPreset2FileName.Add(name, exitingNameToUse);
+                        localizedPreset2FileName.Add(name, existingNameToUse);
                     }
                 });
             }
