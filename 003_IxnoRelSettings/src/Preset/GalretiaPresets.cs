@@ -624,10 +624,10 @@ namespace IxnoRel.Settings.Preset
 
 				// The compound action gets the actions in load order for redo and in reverse order
 				// for undo, so the preset name and guid action added last is the first one undone.
-				List<HistoryAction> presetHistoryActionsRed = ((IEnumerable<HistoryAction>)historyActions).Reverse().ToList();
+				List<HistoryAction> reversedHistoryActions = ((IEnumerable<HistoryAction>)historyActions).Reverse().ToList();
 
 				// Create Preset Load Action and then execute it to load the preset
-				var presetHistoryAction = new CompoundHistoryAction(historyActions, presetHistoryActionsRed, (int)PresetId);
+				var presetHistoryAction = new CompoundHistoryAction(historyActions, reversedHistoryActions, (int)PresetId);
                 
 				ExecuteCmd(presetHistoryAction);
 			}
