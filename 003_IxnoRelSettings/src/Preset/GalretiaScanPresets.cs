@@ -550,85 +550,85 @@ namespace IxnoRel.Settings.Preset
         }
         protected void DoApplyScanParamsPresetGroup(PresetGroups groups)
         {
-            var scanMode = Setup.ScannerSettings;
-            scanMode.ScanMode.InPreset = groups.ImageType;
-            scanMode.Resolution.InPreset = groups.Resolution;
-            scanMode.ResolutionMethod.InPreset = groups.Resolution;
-            scanMode.BalanceR.InPreset = groups.ColorAndPalette;
-            scanMode.BalanceG.InPreset = groups.ColorAndPalette;
-            scanMode.BalanceB.InPreset = groups.ColorAndPalette;
-            scanMode.EnhanceGray.InPreset = groups.ColorAndPalette;
-            scanMode.IndexedColorMap.InPreset = groups.ColorAndPalette;
-            scanMode.AutoIndexedColor.InPreset = groups.ColorAndPalette;
-            scanMode.AutoIndexedWantedNumberOfColor.InPreset = groups.ColorAndPalette;
-            scanMode.Saturation.InPreset = groups.ColorAndPalette;
-            scanMode.BwErrorDiffusion.InPreset = groups.LevelsAndThresholding;
-            scanMode.BwThreshold.InPreset = groups.LevelsAndThresholding;
+            var set = Setup.ScannerSettings;
+            set.ScanMode.InPreset = groups.ImageType;
+            set.Resolution.InPreset = groups.Resolution;
+            set.ResolutionMethod.InPreset = groups.Resolution;
+            set.BalanceR.InPreset = groups.ColorAndPalette;
+            set.BalanceG.InPreset = groups.ColorAndPalette;
+            set.BalanceB.InPreset = groups.ColorAndPalette;
+            set.EnhanceGray.InPreset = groups.ColorAndPalette;
+            set.IndexedColorMap.InPreset = groups.ColorAndPalette;
+            set.AutoIndexedColor.InPreset = groups.ColorAndPalette;
+            set.AutoIndexedWantedNumberOfColor.InPreset = groups.ColorAndPalette;
+            set.Saturation.InPreset = groups.ColorAndPalette;
+            set.BwErrorDiffusion.InPreset = groups.LevelsAndThresholding;
+            set.BwThreshold.InPreset = groups.LevelsAndThresholding;
             // Manual white and black points are stored only when their auto option is off, because
             // an auto value makes them unused.
-            scanMode.WhitePoint.InPreset = scanMode.AutoWhitePoint.Value == false && groups.LevelsAndThresholding;
-            scanMode.BlackPoint.InPreset = scanMode.AutoBlackPoint.Value == false && groups.LevelsAndThresholding;
-            scanMode.AutoWhitePoint.InPreset = groups.LevelsAndThresholding;
-            scanMode.AutoBlackPoint.InPreset = groups.LevelsAndThresholding;
-            scanMode.Brightness.InPreset = groups.LevelsAndThresholding;
-            scanMode.Contrast.InPreset = groups.LevelsAndThresholding;
-            scanMode.Despeckle.InPreset = groups.LevelsAndThresholding;
-            scanMode.EnhanceBlack.InPreset = scanMode.AutoEnhanceBlack.Value == false && groups.LevelsAndThresholding;
-            scanMode.EnhanceWhite.InPreset = scanMode.AutoEnhanceWhite.Value == false && groups.LevelsAndThresholding;
-            scanMode.AutoEnhanceBlack.InPreset = groups.LevelsAndThresholding;
-            scanMode.AutoEnhanceWhite.InPreset = groups.LevelsAndThresholding;
-            scanMode.Gamma.InPreset = groups.LevelsAndThresholding;
-            scanMode.Holefilling.InPreset = groups.LevelsAndThresholding;
-            scanMode.Invert.InPreset = groups.LevelsAndThresholding;
-            scanMode.BwAdaptiveLevel.InPreset = groups.LevelsAndThresholding;
-            scanMode.BwAdaptiveLevel2012.InPreset = groups.LevelsAndThresholding;
-            scanMode.BWAMethod.InPreset = groups.LevelsAndThresholding;
-            scanMode.UnsharpIntensity.InPreset = groups.SharpenAndBlur;
-            scanMode.UnsharpRadius.InPreset = groups.SharpenAndBlur;
-            scanMode.UnsharpThreshold.InPreset = groups.SharpenAndBlur;
-            scanMode.SmoothenRadius.InPreset = groups.SharpenAndBlur;
-            scanMode.SmoothenIntensity.InPreset = groups.SharpenAndBlur;
-            scanMode.Mirror.InPreset = groups.RotationAndMirror;
-            scanMode.AutoAlign.InPreset = groups.RotationAndMirror;
-            scanMode.Align.InPreset = scanMode.AutoAlign.Value == false && groups.RotationAndMirror;
-            scanMode.FixedRotation.InPreset = groups.RotationAndMirror;
+            set.WhitePoint.InPreset = set.AutoWhitePoint.Value == false && groups.LevelsAndThresholding;
+            set.BlackPoint.InPreset = set.AutoBlackPoint.Value == false && groups.LevelsAndThresholding;
+            set.AutoWhitePoint.InPreset = groups.LevelsAndThresholding;
+            set.AutoBlackPoint.InPreset = groups.LevelsAndThresholding;
+            set.Brightness.InPreset = groups.LevelsAndThresholding;
+            set.Contrast.InPreset = groups.LevelsAndThresholding;
+            set.Despeckle.InPreset = groups.LevelsAndThresholding;
+            set.EnhanceBlack.InPreset = set.AutoEnhanceBlack.Value == false && groups.LevelsAndThresholding;
+            set.EnhanceWhite.InPreset = set.AutoEnhanceWhite.Value == false && groups.LevelsAndThresholding;
+            set.AutoEnhanceBlack.InPreset = groups.LevelsAndThresholding;
+            set.AutoEnhanceWhite.InPreset = groups.LevelsAndThresholding;
+            set.Gamma.InPreset = groups.LevelsAndThresholding;
+            set.Holefilling.InPreset = groups.LevelsAndThresholding;
+            set.Invert.InPreset = groups.LevelsAndThresholding;
+            set.BwAdaptiveLevel.InPreset = groups.LevelsAndThresholding;
+            set.BwAdaptiveLevel2012.InPreset = groups.LevelsAndThresholding;
+            set.BWAMethod.InPreset = groups.LevelsAndThresholding;
+            set.UnsharpIntensity.InPreset = groups.SharpenAndBlur;
+            set.UnsharpRadius.InPreset = groups.SharpenAndBlur;
+            set.UnsharpThreshold.InPreset = groups.SharpenAndBlur;
+            set.SmoothenRadius.InPreset = groups.SharpenAndBlur;
+            set.SmoothenIntensity.InPreset = groups.SharpenAndBlur;
+            set.Mirror.InPreset = groups.RotationAndMirror;
+            set.AutoAlign.InPreset = groups.RotationAndMirror;
+            set.Align.InPreset = set.AutoAlign.Value == false && groups.RotationAndMirror;
+            set.FixedRotation.InPreset = groups.RotationAndMirror;
             // FastLoad is stored when either the Option or the FastLoad group is selected.
-            scanMode.FastLoad.InPreset = groups.Option || groups.FastLoad;
-            scanMode.SoftLoad.InPreset = groups.Option;
-            scanMode.EjectMethod.InPreset = groups.Option;
-            scanMode.ALE.InPreset = groups.Option;
-            scanMode.EHA.InPreset = groups.Option;
-            scanMode.AutoPaperLoad.InPreset = groups.Option;
-            scanMode.AutoPaperLoadDelay.InPreset = groups.Option;
+            set.FastLoad.InPreset = groups.Option || groups.FastLoad;
+            set.SoftLoad.InPreset = groups.Option;
+            set.EjectMethod.InPreset = groups.Option;
+            set.ALE.InPreset = groups.Option;
+            set.EHA.InPreset = groups.Option;
+            set.AutoPaperLoad.InPreset = groups.Option;
+            set.AutoPaperLoadDelay.InPreset = groups.Option;
             
-            scanMode.TopOffset.InPreset = groups.Option;
-            scanMode.BottomOffset.InPreset = groups.Option;
-            scanMode.LeftOffset.InPreset = groups.Option;
+            set.TopOffset.InPreset = groups.Option;
+            set.BottomOffset.InPreset = groups.Option;
+            set.LeftOffset.InPreset = groups.Option;
 
-            foreach (var scanSpeedLimit in scanMode.ScanSpeedLimits.Values)
+            foreach (var scanSpeedLimit in set.ScanSpeedLimits.Values)
             {
                 scanSpeedLimit.InPreset = groups.Option;
             }
-            foreach (var stitchCorrection in scanMode.StitchCorrections)
+            foreach (var stitchCorrection in set.StitchCorrections)
             {
                 stitchCorrection.InPreset = groups.Option;
             }
-            scanMode.StitchThick.InPreset = groups.Option;
-            scanMode.StitchThin.InPreset = groups.Option;
+            set.StitchThick.InPreset = groups.Option;
+            set.StitchThin.InPreset = groups.Option;
             // EjectMethod is set twice; both use the Option group.
-            scanMode.EjectMethod.InPreset = groups.Option;
-            scanMode.HighQuality.InPreset = groups.Option;
-            scanMode.VerticalAdjustmentFactor.InPreset = groups.Option;
-            scanMode.HorizontalAdjustmentFactor.InPreset = groups.Option;
-            scanMode.Enable16BitFromScannerToSws.InPreset = groups.Option;
-            scanMode.ExposuresPerLine.InPreset = groups.Option;
-            scanMode.LightSource.InPreset = groups.Option;
-            scanMode.ManualLoad.InPreset = groups.Option;
-            scanMode.AlignmentMethod.InPreset = groups.Option;
+            set.EjectMethod.InPreset = groups.Option;
+            set.HighQuality.InPreset = groups.Option;
+            set.VerticalAdjustmentFactor.InPreset = groups.Option;
+            set.HorizontalAdjustmentFactor.InPreset = groups.Option;
+            set.Enable16BitFromScannerToSws.InPreset = groups.Option;
+            set.ExposuresPerLine.InPreset = groups.Option;
+            set.LightSource.InPreset = groups.Option;
+            set.ManualLoad.InPreset = groups.Option;
+            set.AlignmentMethod.InPreset = groups.Option;
             // The load position settings follow the input size group, not the Option group.
-            scanMode.OffsetLoad.InPreset = groups.InputSize;
-            scanMode.LoadPosition.InPreset = groups.InputSize;
-            scanMode.FullLengthAutoSize.InPreset = groups.InputSize;
+            set.OffsetLoad.InPreset = groups.InputSize;
+            set.LoadPosition.InPreset = groups.InputSize;
+            set.FullLengthAutoSize.InPreset = groups.InputSize;
         }
         protected void DoApplyDestinationParamsPresetGroup(PresetGroups groups)
         {
