@@ -401,9 +401,8 @@ namespace IxnoRel.Settings.Preset
         /// that DoSetInputOutputPresetSettings can replace them with one combined, corrected
         /// action.
         /// </summary>
-        protected override void LoadPresetToHistory(IReadOnlyProfile prof, List<HistoryAction> historyActions, string file, Dictionary<int, object> presetIdValueDict)
+        protected override void LoadPresetToHistory(IReadOnlyProfile profile, List<HistoryAction> historyActions, string file, Dictionary<int, object> presetIdValueDict)
         {
-            var profile = prof;
             #region [ Scan preset ]
             {
                 GalretiaLog.Log.WriteLineIf(!Setup.ScannerSettings.LoadPresetToHistory(profile, "Image adjust settings", historyActions, file), GalretiaLog.Log.Level.debug, "Error during Settings.Scanner.LoadPresetToHistory");
