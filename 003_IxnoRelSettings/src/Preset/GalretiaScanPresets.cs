@@ -91,7 +91,7 @@ namespace IxnoRel.Settings.Preset
             if (wTry != null && (double)wTry > 0)
             {
                 w = GalretiaUnits.Scan.ConvertToCurrent((double)wTry /*mm*/, unitType.mm);
-                if (w > GalretiaUnits.Scan.ConvertToCurrent((double)10000, unitType.inch))
+                if (w > GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.inch))
                 {
                     w = maxW;
                 }
@@ -113,7 +113,7 @@ namespace IxnoRel.Settings.Preset
             {
                 x = GalretiaUnits.Scan.ConvertToCurrent((double)xTry /*mm*/, unitType.mm);
             }
-            if (w + x > GalretiaUnits.Scan.ConvertToCurrent((double)10000, unitType.inch))
+            if (w + x > GalretiaUnits.Scan.ConvertToCurrent(10000, unitType.inch))
             {
                 x = (maxW - w) / 2;
                 // The table gets an X offset only when it was centred; a plain loaded offset is
