@@ -206,7 +206,7 @@ namespace IxnoRel.Settings.Preset
                 }
             }
 
-            var lInHistoryAction = new CallbackBasedHistoryAction((int)PARAMETER_ID.ORIGINAL_SIZEMETHOD);
+            var sizeHistoryAction = new CallbackBasedHistoryAction((int)PARAMETER_ID.ORIGINAL_SIZEMETHOD);
             {
                 var l = LoadAndCorrectL(profile, presetIdValueDict);
                 var y = LoadAndCorrectY(profile, presetIdValueDict);
@@ -216,7 +216,7 @@ namespace IxnoRel.Settings.Preset
                 // The X offset depends on the corrected width, so W must load before X.
                 var x = LoadAndCorrectX(profile, presetIdValueDict, w, maxW);
 
-                lInHistoryAction.DoCmdHandler += () =>
+                sizeHistoryAction.DoCmdHandler += () =>
                     {
                         // History is switched off while the size policy changes values, so these
                         // nested changes are not recorded as separate undo steps. The previous
@@ -238,7 +238,7 @@ namespace IxnoRel.Settings.Preset
                         HistoryActionManager.Instance.HistoryEnabled = backup_enable;
                         return true;
                     };
-                lInHistoryAction.UndoCmdHandler += () =>
+                sizeHistoryAction.UndoCmdHandler += () =>
                     {
                         var backup_enable = HistoryActionManager.Instance.HistoryEnabled;
                         HistoryActionManager.Instance.HistoryEnabled = false;
@@ -257,7 +257,7 @@ namespace IxnoRel.Settings.Preset
                         return true;
                     };
             }
-            historyActions.Add(lInHistoryAction);
+            historyActions.Add(sizeHistoryAction);
 			return true;
 		}
 
