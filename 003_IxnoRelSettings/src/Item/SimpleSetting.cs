@@ -129,7 +129,7 @@ namespace IxnoRel.Settings.Item
         /// </summary>
         protected virtual void DoSetValue(T value)
         {
-            if (value.Equals((object)m_var.Get()))
+            if (value.Equals(m_var.Get()))
             {
                 return;
             }
@@ -243,7 +243,7 @@ namespace IxnoRel.Settings.Item
         public void LoadSettingToHistory(T val, List<HistoryAction> historyActions)
         {
             historyActions.Add(new genericParamSettingsCmd<T>(val, m_var));
-            historyActions.Add(new genericParamSettingsCmd<bool>(true, inPreset) as HistoryAction);
+            historyActions.Add(new genericParamSettingsCmd<bool>(true, inPreset));
         }
 
 
