@@ -187,7 +187,7 @@ namespace IxnoRel.Settings.Preset
             if (!xml.HasEntry(section, entry))
                 return; // nothing to do
 
-            var value = (string)xml.GetValue(section, entry, "");
+            var value = xml.GetValue(section, entry, "");
             // Upper-cased so matching ignores case in old files.
             value = value.ToUpper();
             xml.RemoveEntry(section, entry);
@@ -231,7 +231,7 @@ namespace IxnoRel.Settings.Preset
                 return; // nothing to do
 
             // Only tested for > 0: any old blur is dropped and smoothing is reset.
-            var blur = (int)xml.GetValue(section, entry, 0);
+            var blur = xml.GetValue(section, entry, 0);
             xml.RemoveEntry(section, entry);
 
             if (blur > 0)
@@ -267,7 +267,7 @@ namespace IxnoRel.Settings.Preset
             {
                 if (xml.HasEntry(section, entry))
                 {
-                    var value = (string)xml.GetValue(section, entry, "");
+                    var value = xml.GetValue(section, entry, "");
                     xml.RemoveEntry(section, entry);
 
                     xml.SetValue(section, entries[entry], value);
