@@ -26,8 +26,7 @@ namespace IxnoRel.Settings.Item
 
         public static SimpleSetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            SimpleSetting<T> setting = new SimpleSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
-            return setting;
+            return new SimpleSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
         }
 
         /// <summary>
@@ -271,8 +270,7 @@ namespace IxnoRel.Settings.Item
 
         public static SimpleReadonlySetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            SimpleReadonlySetting<T> setting = new SimpleReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
-            return setting;
+            return new SimpleReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
         }
 
         public override T Value

@@ -31,8 +31,7 @@ namespace IxnoRel.Settings.Item
 
         public static UnitRangeSetting CreateNewSettingUnitRange(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            UnitRangeSetting val = new UnitRangeSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
-            return val;
+            return new UnitRangeSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
         }
 
         public override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)
@@ -193,8 +192,7 @@ namespace IxnoRel.Settings.Item
 
         public static UnitRangeReadonlySetting CreateNewSettingUnitRangeReadonly(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            UnitRangeReadonlySetting val = new UnitRangeReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
-            return val;
+            return new UnitRangeReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
         }
 
         public override double Value

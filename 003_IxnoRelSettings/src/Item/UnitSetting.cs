@@ -26,8 +26,7 @@ namespace IxnoRel.Settings.Item
 
         public static UnitSetting CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            UnitSetting val = new UnitSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
-            return val;
+            return new UnitSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
         }
 
         public override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)
@@ -126,8 +125,7 @@ namespace IxnoRel.Settings.Item
 
         public static new UnitReadonlySetting CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            UnitReadonlySetting setting = new UnitReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
-            return setting;
+            return new UnitReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
         }
 
         /// <summary>
