@@ -13,9 +13,9 @@ namespace IxnoRel.Settings.Item
         {
         }
 
-        public static EnumReadonlySetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static EnumReadonlySetting<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            return new EnumReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
+            return new EnumReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param);
         }
 
         #region PROPERTIES

@@ -40,9 +40,9 @@ namespace IxnoRel.Settings.Item
             m_var.CheckAndCorrectValue += ValidateValue;
         }
 
-        public static EnumSetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static EnumSetting<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            return new EnumSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
+            return new EnumSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param);
         }
 
         #endregion

@@ -27,9 +27,9 @@ namespace IxnoRel.Settings.Item
 
         private bool m_bRangeSet;
 
-        public static RangeSetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static RangeSetting<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            return new RangeSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
+            return new RangeSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param);
         }
 
         internal void SetRange(T min, T max, T inc)
@@ -180,9 +180,9 @@ namespace IxnoRel.Settings.Item
         {
         }
 
-        public static RangeReadonlySetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static RangeReadonlySetting<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            return new RangeReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
+            return new RangeReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param);
         }
 
         /// <summary>

@@ -24,9 +24,9 @@ namespace IxnoRel.Settings.Item
             m_var.ParamChanged += (sender, a) => FireParamChanged(a.ID, a.Forced);
         }
 
-        public static SimpleSetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static SimpleSetting<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            return new SimpleSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
+            return new SimpleSetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param);
         }
 
         /// <summary>
@@ -268,9 +268,9 @@ namespace IxnoRel.Settings.Item
         {
         }
 
-        public static SimpleReadonlySetting<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        public static SimpleReadonlySetting<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
-            return new SimpleReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param1);
+            return new SimpleReadonlySetting<T>(CreateNewInPreset(paramInPreset, bIsInPreset), param);
         }
 
         public override T Value

@@ -29,9 +29,9 @@ namespace IxnoRel.Settings.Item
             m_var.CheckAndCorrectValue += ValidateValue;
         }
 
-        public static UnitRangeSetting CreateNewSettingUnitRange(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static UnitRangeSetting CreateNewSettingUnitRange(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            return new UnitRangeSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
+            return new UnitRangeSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param, galretiaUnits);
         }
 
         public override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)
@@ -190,9 +190,9 @@ namespace IxnoRel.Settings.Item
         {
         }
 
-        public static UnitRangeReadonlySetting CreateNewSettingUnitRangeReadonly(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static UnitRangeReadonlySetting CreateNewSettingUnitRangeReadonly(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            return new UnitRangeReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
+            return new UnitRangeReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param, galretiaUnits);
         }
 
         public override double Value

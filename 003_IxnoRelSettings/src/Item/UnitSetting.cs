@@ -24,9 +24,9 @@ namespace IxnoRel.Settings.Item
 
         }
 
-        public static UnitSetting CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static UnitSetting CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            return new UnitSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
+            return new UnitSetting(CreateNewInPreset(paramInPreset, bIsInPreset), param, galretiaUnits);
         }
 
         public override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)
@@ -123,9 +123,9 @@ namespace IxnoRel.Settings.Item
         {
         }
 
-        public static new UnitReadonlySetting CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static new UnitReadonlySetting CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
-            return new UnitReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param1, galretiaUnits);
+            return new UnitReadonlySetting(CreateNewInPreset(paramInPreset, bIsInPreset), param, galretiaUnits);
         }
 
         /// <summary>
