@@ -138,12 +138,12 @@ namespace IxnoRel.Features
             return true;
         }
 
-        public bool Merge(ICollection<int> colIndeces)
+        public bool Merge(ICollection<int> colIndices)
         {
             // All indices are validated before anything is changed, so a failed merge leaves the
             // map untouched. An empty collection passes this check but then divides by zero in
             // GetMeanColor.
-            foreach (var index in colIndeces)
+            foreach (var index in colIndices)
             {
                 if (!this.DictIndex2Output.ContainsKey(index))
                 {
@@ -152,8 +152,8 @@ namespace IxnoRel.Features
             }
 
             // The mean must be computed before the outputs are removed, since it reads them.
-            var outputColor = GetMeanColor(colIndeces);
-            foreach (var index in colIndeces)
+            var outputColor = GetMeanColor(colIndices);
+            foreach (var index in colIndices)
             {
                 this.DictIndex2Output.Remove(index);
             }
@@ -164,7 +164,7 @@ namespace IxnoRel.Features
             var inputKeys = new List<int>(this.DictInput2Index.Keys);
             foreach (var key in inputKeys)
             {
-                if (colIndeces.Contains(this.DictInput2Index[key]))
+                if (colIndices.Contains(this.DictInput2Index[key]))
                 {
                        this.DictInput2Index[key] = newIndex;
                 }
@@ -369,22 +369,22 @@ namespace IxnoRel.Features
 
         public Tuple<List<Color>,List<Color>> ToArrays()
         {
-            var intputArray = new List<Color>();
+            var inputArray = new List<Color>();
             var outputArray = new List<Color>();
             foreach (var input in DictInput2Index.Keys)
             {
                 var index = DictInput2Index[input];
                 var output = DictIndex2Output[index];
-                intputArray.Add(Color.FromArgb(input));                
+                inputArray.Add(Color.FromArgb(input));                
                 outputArray.Add(Color.FromArgb(output));
             }
             // An empty map yields one white-to-white pair, so callers never get empty lists.
-            if (intputArray.Count == 0)
+            if (inputArray.Count == 0)
             {
-                intputArray.Add(Color.White);
+                inputArray.Add(Color.White);
                 outputArray.Add(Color.White);
             }
-            return Tuple.Create<List<Color>, List<Color>>(intputArray,outputArray);
+            return Tuple.Create<List<Color>, List<Color>>(inputArray,outputArray);
         }
     }
 }
