@@ -27,7 +27,7 @@ namespace IxnoRel.Settings.Group
     /// The file name is the first command-line argument with ".Admin.Config" appended, combined
     /// with the current directory; a rooted first argument makes Path.Combine return it unchanged.
     /// </summary>
-    private static string GetAdminyConfigFileName
+    private static string GetAdminConfigFileName
     {
       get
       {
@@ -42,13 +42,13 @@ namespace IxnoRel.Settings.Group
     /// </summary>
     public static AdminSettings LoadSecurityConfig()
     {
-      if (!File.Exists(GetAdminyConfigFileName))
+      if (!File.Exists(GetAdminConfigFileName))
       {
         return null;
       }
 
       XmlSerializer xSzer = new XmlSerializer(typeof(AdminSettings));
-      using (StreamReader reader = new StreamReader(GetAdminyConfigFileName))
+      using (StreamReader reader = new StreamReader(GetAdminConfigFileName))
       {
         return (AdminSettings)xSzer.Deserialize(reader);
       }
@@ -56,7 +56,7 @@ namespace IxnoRel.Settings.Group
     public static void SaveDefaultAdminConfig(AdminSettings item)
     {
       XmlSerializer xSzer = new XmlSerializer(typeof(AdminSettings));
-      TextWriter writer = new StreamWriter(GetAdminyConfigFileName);
+      TextWriter writer = new StreamWriter(GetAdminConfigFileName);
       xSzer.Serialize(writer, item);
       writer.Close();
     }
