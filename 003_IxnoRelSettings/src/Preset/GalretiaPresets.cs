@@ -549,9 +549,9 @@ namespace IxnoRel.Settings.Preset
             TwainScanner = "";
 		    if (presetName == AutoScanPresetName)
 		    {
-                string tmp = prof.GetValue("Image adjust settings", "TwainScanner", "-");
-                if (tmp != "-")
-                    TwainScanner = tmp;
+                string twainScanner = prof.GetValue("Image adjust settings", "TwainScanner", "-");
+                if (twainScanner != "-")
+                    TwainScanner = twainScanner;
 		    }
 
 			var historyActions = new List<HistoryAction>();
