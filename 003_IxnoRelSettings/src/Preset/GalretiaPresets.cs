@@ -699,8 +699,7 @@ namespace IxnoRel.Settings.Preset
 			{
 				if (_idsInPreset == null)
 				{
-					List<PARAMETER_ID> tmp = new List<PARAMETER_ID>();
-					_idsInPreset = new ReadOnlyCollection<PARAMETER_ID>(tmp);
+					_idsInPreset = new ReadOnlyCollection<PARAMETER_ID>(new List<PARAMETER_ID>());
 				}
 				return _idsInPreset;
 			}
