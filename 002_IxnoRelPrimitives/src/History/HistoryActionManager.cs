@@ -95,7 +95,7 @@ namespace IxnoRel.Primitives.History
             {
                 // The same list is passed twice, then cleared on the next line, so the compound
                 // action must copy the items it needs before ClearHistoryActions runs.
-                var tmpAction = new CompoundHistoryAction(HistoryActions, HistoryActions, HistoryGroupId);
+                var groupAction = new CompoundHistoryAction(HistoryActions, HistoryActions, HistoryGroupId);
 
                 ClearHistoryActions();
 
@@ -104,11 +104,11 @@ namespace IxnoRel.Primitives.History
                 {
                     // With history on, the group goes through AddAndExecuteCmd and can be undone
                     // as one step under HistoryGroupId.
-                    Instance.AddAndExecuteCmd(tmpAction);
+                    Instance.AddAndExecuteCmd(groupAction);
                 }
                 else // or do it without in History
                 {
-                    tmpAction.DoCmd();
+                    groupAction.DoCmd();
                 }
             }
         }
