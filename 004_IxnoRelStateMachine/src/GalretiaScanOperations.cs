@@ -1087,7 +1087,7 @@ namespace IxnoRel.StateMachine
                 yOffset -= lengthAdjust / 2.0;
                 // The top offset is clamped at zero because the scan cannot start before the
                 // leading edge of the media, whereas xOffset is allowed to go negative.
-                yOffset = Math.Max(0.0, yOffset); // yOffset check added due to CS-120464
+                yOffset = Math.Max(0.0, yOffset);
 
                 // Snap lengths get the same oversize factor so that they line up with the enlarged
                 // scan length.
@@ -1101,7 +1101,7 @@ namespace IxnoRel.StateMachine
 
             // Only a negative factor lengthens the scan; a factor of -2 multiplies the length by
             // 1.02. A positive factor leaves the length unchanged here.
-            if (ScannerSettings.VerticalAdjustmentFactor.Value < -1e-9) // allow small rounding errors. See CS-118344
+            if (ScannerSettings.VerticalAdjustmentFactor.Value < -1e-9) // allow small rounding errors
             {
                 length_ *= 1 - ScannerSettings.VerticalAdjustmentFactor.Value/100;
                 possibleLengths = possibleLengths.Select(x => x * (1 - ScannerSettings.VerticalAdjustmentFactor.Value/100)).ToList();

@@ -25,7 +25,6 @@ namespace IxnoRel.StateMachine
             CurrentState = state; 
             CurrentSetMode = setMode;
             
-            // ART-6667
             if (!KeepThumbnails || string.IsNullOrEmpty(SessionPath))
             {
                 // A fresh GUID folder under RootPath each time. Leaving to None sets an empty
@@ -145,7 +144,6 @@ namespace IxnoRel.StateMachine
             options.targetOptions.thumbnail.maxLength = MaxSize;
             options.targetOptions.thumbnail.file.fileFormat = FileFormatType.FILETYPE_JPEG;
 
-            // ART-6667
             string thumbnailFilename;
             if (!KeepThumbnails)
             {
@@ -185,7 +183,7 @@ namespace IxnoRel.StateMachine
         public bool ShouldRescan => KeepThumbnails && !string.IsNullOrEmpty(RescanPath);
         
         /// <summary>
-        /// ART-6667: Keep thumbnails even between copies while in copy set mode
+        /// Keep thumbnails even between copies while in copy set mode
         /// </summary>
         private bool KeepThumbnails
         {

@@ -79,7 +79,7 @@ namespace IxnoRel.StateMachine
                 inSettingsLoad = true;
                 try
                 {
-                    //bug 13649, disable gui update when the analysis results are changed
+                    // disable gui update when the analysis results are changed
                     go.Analysis.EnableAutoUpdate = false;
 
                     // force accounting load first (preload values and do not notify)
@@ -129,9 +129,9 @@ namespace IxnoRel.StateMachine
                     // The error message fires only after every stage has been attempted.
                     if (!bLoadOk) BusinessEngine.Instance.Events.FireNotifyErrorMessage(new TaskError { Result = Galretia.Errors.IxnoRelErrors.CreateGalretiaResult(Galretia.Errors.IxnoRelErrors.IxnoRelErrorValue.FILE_READ_ERROR), Message = Resource.ErrorReadingSetttingsFile });
 
-                    // bug 13649: enable gui update when the analysis results are changed
+                    // enable gui update when the analysis results are changed
                     go.Analysis.EnableAutoUpdate = true;
-                    // bug 14936: The preset "TwainAutoScanPreset" is created after the default settings were loaded. Set it to None to avoid invalid state
+                    // The preset "TwainAutoScanPreset" is created after the default settings were loaded. Set it to None to avoid invalid state
                     if (go.CustomSettings.CurrentPreset.Value == "TwainAutoScanPreset")
                     {
                         // This has to follow the defaults and file load because the preset value
@@ -381,7 +381,7 @@ namespace IxnoRel.StateMachine
             so.SizePolicyScan.ChangeInputSizeMethod(so.OriginalSettingsScan.SizeMethod.Value);
 
             //clear detecting
-            //bug 13649: gui update should be also possible when the autoupdate is disabled
+            //gui update should be also possible when the autoupdate is disabled
             BusinessEngine.Instance.GeneralOperations.Analysis.DetectionResults.ClearAll();
 		}
 
