@@ -236,7 +236,7 @@ namespace IxnoRel.StateMachine
 
             using (var trace = new GalretiaLog.LogRegion("id: " + a.ID))
             {
-                PARAMETER_ID id = (PARAMETER_ID)a.ID;
+                PARAMETER_ID id = a.ID;
 
                 CheckParameterChanged(id, a.Forced);
 
@@ -418,7 +418,7 @@ namespace IxnoRel.StateMachine
 
                     // NOTE: we need to set to current value, not to the value of this event
                     //       in order to be able to exclude parameters which were undone or redo to their original value
-                    object originalPresetValue = Presets.GetPresetValueFromId((PARAMETER_ID)id);
+                    object originalPresetValue = Presets.GetPresetValueFromId(id);
                     if (null != originalPresetValue)
                     {
                         // Each settings group returns -1 when it does not own the parameter, 1
@@ -453,7 +453,7 @@ namespace IxnoRel.StateMachine
                         // Parameters that no group owns leave the preset change state untouched.
                         if (-1 != compareResult)
                         {
-                            Presets.SetPresetIdChangeState((PARAMETER_ID)id, changedState);
+                            Presets.SetPresetIdChangeState(id, changedState);
                         }
                     }
                 }

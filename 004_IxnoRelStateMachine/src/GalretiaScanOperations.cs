@@ -1181,7 +1181,7 @@ namespace IxnoRel.StateMachine
             }
             else
             {
-                options.sourceOptions.memoryOptions.RotateInDegrees = (double)ScannerSettings.FullRotation;
+                options.sourceOptions.memoryOptions.RotateInDegrees = ScannerSettings.FullRotation;
                 options.sourceOptions.memoryOptions.horizontalFlip = ScannerSettings.Mirror.Value;
                 options.sourceOptions.memoryOptions.Area = RotationHelper.ToRotatedCoordinates(
                     options.sourceOptions.memoryOptions.Area,

@@ -138,47 +138,47 @@ namespace IxnoRel.StateMachine
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryEmptyScan);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitEmptyScan);
-            stateEmptyScan = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateEmptyScan = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryImportingScan);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitImportingScan);
-            stateImportingScan = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateImportingScan = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryEditScan);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitEditScan);
-            stateEditScan = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateEditScan = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryAnalysingScan);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitAnalysingScan);
-            stateAnalysingScan = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateAnalysingScan = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryExportingScan);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitExportingScan);
-            stateExportingScan = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateExportingScan = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryEmptyFile);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitEmptyFile);
-            stateEmptyFile = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateEmptyFile = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryImportingFile);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitImportingFile);
-            stateImportingFile = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateImportingFile = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryEditFile);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitEditFile);
-            stateEditFile = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateEditFile = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryAnalysingFile);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitAnalysingFile);
-            stateAnalysingFile = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateAnalysingFile = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryExportingFile);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitExportingFile);
-            stateExportingFile = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            stateExportingFile = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
             entryHandler = new StateMachineToolkit.EntryHandler(this.EntryPreviewingScan);
             exitHandler = new StateMachineToolkit.ExitHandler(this.ExitPreviewingScan);
-            statePreviewingScan = new StateMachineToolkit.State((uint)8, entryHandler, exitHandler);
+            statePreviewingScan = new StateMachineToolkit.State(8, entryHandler, exitHandler);
 
         }
 

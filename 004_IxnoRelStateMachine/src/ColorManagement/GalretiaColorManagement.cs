@@ -245,9 +245,9 @@ namespace IxnoRel.StateMachine.ColorManagement
                 generalOperations.PrinterPropertyInterface.PrinterColorSpace = profileColorManagement.PrinterColorSpace;
 
                 // Set ink level.
-                if ((generalOperations.PrinterPropertyInterface as IxnoRel.TaskEngine.Interfaces.IBasePropertyInterface).IsSupported("IMG_IO_P_INKLEVEL"))
+                if (generalOperations.PrinterPropertyInterface.IsSupported("IMG_IO_P_INKLEVEL"))
                 {
-                    (generalOperations.PrinterPropertyInterface as IxnoRel.TaskEngine.Interfaces.IBasePropertyInterface).SetValue("IMG_IO_P_INKLEVEL", profileColorManagement.InkLevel * 255 / 100);
+                    generalOperations.PrinterPropertyInterface.SetValue("IMG_IO_P_INKLEVEL", profileColorManagement.InkLevel * 255 / 100);
                 }
             }
         }

@@ -172,7 +172,7 @@ namespace IxnoRel.StateMachine.State
                 {
                     if (x.Result.Item1.Result == GalretiaResult.OK)
                     {
-                        go.Analysis.DetectionResults.BwPointSave((int)x.Result.Item2, (int)x.Result.Item3);
+                        go.Analysis.DetectionResults.BwPointSave(x.Result.Item2, x.Result.Item3);
                     }
 
                     return x.Result.Item1;
@@ -189,7 +189,7 @@ namespace IxnoRel.StateMachine.State
                 {
                     if (x.Result.Item1.Result == GalretiaResult.OK)
                     {
-                        go.Analysis.DetectionResults.EnhanceBwSave((int)x.Result.Item2, (int)x.Result.Item3);
+                        go.Analysis.DetectionResults.EnhanceBwSave(x.Result.Item2, x.Result.Item3);
                     }
 
                     return x.Result.Item1;
