@@ -1350,17 +1350,17 @@ namespace IxnoRel.StateMachine
                 switch (DestinationSettings.FileColorSpace.Value)
                 {
                     case ColorSpaceType.sRGB:
-                        colorSpace = 255; // Iso_Lab
+                        colorSpace = (int)CscColorSpaceType.Iso_Lab;
                         filterOptions.iccOptions.sourcePath = DestinationSettings.FileDeviceIccFile.Value;
                         filterOptions.iccOptions.targetPath = GalretiaColorManagementInputIcc.IccSRGB;
                         break;
                     case ColorSpaceType.AdobeRGB:
-                        colorSpace = 255; // Iso_Lab
+                        colorSpace = (int)CscColorSpaceType.Iso_Lab;
                         filterOptions.iccOptions.sourcePath = DestinationSettings.FileDeviceIccFile.Value;
                         filterOptions.iccOptions.targetPath = GalretiaColorManagementInputIcc.IccAdobeRGB;
                         break;
                     case ColorSpaceType.DeviceRGB:
-                        colorSpace = 255; // Iso_Lab
+                        colorSpace = (int)CscColorSpaceType.Iso_Lab;
                         break;
                     default:
                         GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Error, string.Format("Unknown color space ({0})", DestinationSettings.FileColorSpace.Value), "FillColorSpaceOptions");

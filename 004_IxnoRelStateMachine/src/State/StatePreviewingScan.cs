@@ -266,7 +266,7 @@ namespace IxnoRel.StateMachine.State
             // Example: range Min -400 and TopOffset 100 gives max(-600, -500) = -500, so the
             // margin is 500; had the difference been positive, the next line would clamp the
             // margin to 0.
-            int topMediaOffsetRangeMin = checked(0 - System.Math.Max(-600, scanOperations.ScannerPropertyInterface.TopMediaOffsetRange.Min - checked((int)scanOperations.ScannerSettings.TopOffset.RawValue)));
+            int topMediaOffsetRangeMin = checked(0 - System.Math.Max(autoSizeTopOffset, scanOperations.ScannerPropertyInterface.TopMediaOffsetRange.Min - checked((int)scanOperations.ScannerSettings.TopOffset.RawValue)));
             topMediaOffsetRangeMin = System.Math.Max(0, topMediaOffsetRangeMin);
             options.sourceOptions.scannerOptions.mediaOffsetTop -= topMediaOffsetRangeMin;
             // The margin is reported in inches at 600 dpi; for example 300 px150 gives 0.5.
@@ -281,7 +281,7 @@ namespace IxnoRel.StateMachine.State
         {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
 
-            int topMediaOffsetRangeMax = System.Math.Min(600, checked(scanOperations.ScannerPropertyInterface.TopMediaOffsetRange.Max - checked((int)scanOperations.ScannerSettings.BottomOffset.RawValue)));
+            int topMediaOffsetRangeMax = System.Math.Min(autoSizeBottomOffset, checked(scanOperations.ScannerPropertyInterface.TopMediaOffsetRange.Max - checked((int)scanOperations.ScannerSettings.BottomOffset.RawValue)));
             topMediaOffsetRangeMax = System.Math.Max(0, topMediaOffsetRangeMax);
             options.sourceOptions.scannerOptions.mediaOffsetBottom += topMediaOffsetRangeMax;
             options.filterOptions.sizeDetectOptions.bottomBackgroundInches = (float)GalretiaUnits.Convert(topMediaOffsetRangeMax, unitType.pixels, unitType.inch, 600);
