@@ -156,8 +156,7 @@ namespace IxnoRel.StateMachine
                 // When thumbnails are kept, the name follows the output file, so DeleteOrRescan
                 // can map a thumbnail back to that file. Two outputs with the same file name would
                 // share one thumbnail.
-                var outputFilename = System.IO.Path.GetFileName(options.targetOptions.file1.baseOptions.outputPath);
-                thumbnailFilename = outputFilename;
+                thumbnailFilename = System.IO.Path.GetFileName(options.targetOptions.file1.baseOptions.outputPath);
             }
 
             options.targetOptions.thumbnail.file.baseOptions.outputPath = Path.Combine(SessionPath, thumbnailFilename);

@@ -635,8 +635,6 @@ namespace IxnoRel.StateMachine.ColorManagement
         /// <returns>The profile file path. Null if not found.</returns>
         private static string DetermineFileName(string sProfile, ReadOnlyCollection<XmlProfileColorManagement> collection)
         {
-            string path = null;
-
             foreach (XmlProfileColorManagement p in collection)
             {
                 // This match ignores case, unlike GetProfile.
@@ -646,7 +644,7 @@ namespace IxnoRel.StateMachine.ColorManagement
                 }
             }
 
-            return path;
+            return null;
         }
 
         /// <summary>
