@@ -102,7 +102,6 @@ namespace QuaveBex
             GalretiaErrorCategory category;
             SplitGalretiaErrorCode(galretiaErrorCode, out value, out module, out category);
 
-            String formattedErrorMessage = null;
             switch (category)
             {
                 case GalretiaErrorCategory.ERROR_USER_CORRECTABLE:
@@ -120,9 +119,7 @@ namespace QuaveBex
             }
             // For user-correctable errors and warnings the caller's message is shown unchanged,
             // even if null.
-            formattedErrorMessage = string.Format("{0}-{1}\n{2}", module, value, message);
-
-            return formattedErrorMessage;
+            return string.Format("{0}-{1}\n{2}", module, value, message);
         }
 
         /// <summary>
