@@ -720,20 +720,20 @@ namespace IxnoRel.StateMachine
         {
             bool mirror = AdjustmentSettings.Mirror.Value;
 
-            double xOffset = 0;
-            double yOffset = 0;
+            double rotationDegrees = 0;
+            double alignmentDegrees = 0;
 
             options.filterOptions.mirrorOptions.mirror = mirror;
 
-            // Here the offsets passed as the rotation and alignment arguments are zero, so only
-            // the mirror flag changes the crop position.
+            // Here the rotation and alignment passed are zero, so only the mirror flag changes
+            // the crop position.
             System.Drawing.RectangleF rotatedBounds = RotationHelper.ToRotatedCoordinates(new System.Drawing.RectangleF()
             {
                 X = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.XOffset.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
                 Y = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.YOffset.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
                 Width = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Width.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution)),
                 Height = Convert.ToInt32(GalretiaUnits.Convert(OriginalSettings.Length.Value, GalretiaUnits.CurrentUnits, unitType.pixels, FileReaderInterface.Resolution))
-            }, xOffset, yOffset, mirror, DataSize);
+            }, rotationDegrees, alignmentDegrees, mirror, DataSize);
 
             // The fit rectangle is the rotated crop scaled per axis; with factorX 0.5 a crop at X
             // 400 and width 1000 becomes an offset of 200 and a width of 500.
