@@ -256,10 +256,10 @@ namespace IxnoRel.StateMachine
                             // is restored afterwards.
                             if (DestinationSettings.ScanMode.Value != AdjustmentSettings.ScanMode.Value)
                             {
-                                bool v = IxnoRel.Primitives.History.HistoryActionManager.Instance.HistoryEnabled;
+                                bool historyEnabled = IxnoRel.Primitives.History.HistoryActionManager.Instance.HistoryEnabled;
                                 IxnoRel.Primitives.History.HistoryActionManager.Instance.HistoryEnabled = false;
                                 DestinationSettings.ScanMode.Value = AdjustmentSettings.ScanMode.Value;
-                                IxnoRel.Primitives.History.HistoryActionManager.Instance.HistoryEnabled = v;
+                                IxnoRel.Primitives.History.HistoryActionManager.Instance.HistoryEnabled = historyEnabled;
                             }
                             // The histogram mode follows the destination mode after the sync so
                             // that histogram queries match the mode being output.
