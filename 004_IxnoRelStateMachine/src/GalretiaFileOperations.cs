@@ -699,14 +699,14 @@ namespace IxnoRel.StateMachine
                     break;
 
                 case ScanModeType.COLORINDEXED:
-                    double[] c = { 1, 1, 1 };
+                    double[] indexedFactors = { 1, 1, 1 };
                     // The colour map is always applied while exporting, but in the viewer only
                     // when it is shown and already holds at least one entry.
                     bool isColorMapApplied = Exporting || (AdjustmentSettings.IndexedColorShowInViewer.Value
                     && (AdjustmentSettings.IndexedColorMap.Value.DictInput2Index.Count > 0));
                     UpdateSettings.IndexedColor(ref options,
                                                 AdjustmentSettings,
-                                                c,
+                                                indexedFactors,
                                                 isColorMapApplied,
                                                 output16Bit);
                     break;
