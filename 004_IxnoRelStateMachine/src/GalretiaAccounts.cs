@@ -235,9 +235,9 @@ namespace IxnoRel.StateMachine
                 while (i < key.Length)
                 {
                     // Copies at most one salt length per pass and shortens the last copy to fit.
-                    var cparm = Math.Min(src.Length, key.Length - i);
-                    Buffer.BlockCopy(src, 0, key, i, cparm);
-                    i += cparm;
+                    var copyLength = Math.Min(src.Length, key.Length - i);
+                    Buffer.BlockCopy(src, 0, key, i, copyLength);
+                    i += copyLength;
                 }
                 hmac.Key = key;
             }
