@@ -21,15 +21,15 @@ namespace IxnoRel.StateMachine
         /// </summary>
         public void ResetScanCopyParameters(bool bNotify)
         {
-            var i = BusinessEngine.Instance.ScanOperations;
+            var scanOperations = BusinessEngine.Instance.ScanOperations;
 
-            i.Presets.CurrentPresetClear();
+            scanOperations.Presets.CurrentPresetClear();
             HistoryActionManager.Instance.ClearHistory();
 
             // Puts the scan input size policy back to the size method held in the original scan
             // settings.
-            i.SizePolicyScan.ChangeInputSizeMethod(
-                i.OriginalSettingsScan.SizeMethod.Value);
+            scanOperations.SizePolicyScan.ChangeInputSizeMethod(
+                scanOperations.OriginalSettingsScan.SizeMethod.Value);
 
             // Detection results are dropped last, after the preset and size method have been
             // reset.
