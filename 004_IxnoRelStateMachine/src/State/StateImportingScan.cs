@@ -79,19 +79,19 @@ namespace IxnoRel.StateMachine.State
             options.memoryWriterOptions.cachePath = go.History.CurrentScanEntry.CacheFile;
             options.memoryWriterOptions.removeOnClose = false;
 
-            var ce = go.History.CurrentScanEntry;
-            SaveScanHistorySettings(ce);
+            var entry = go.History.CurrentScanEntry;
+            SaveScanHistorySettings(entry);
 
             go.History.CleanupCancelledScans();
             go.History.CleanupPreviewScans();
             // Only transfers into memory, that is the image viewer or export, are marked as
             // previews.
-            ce.Preview = options.targetOptions.target == TransferTargetType.Memory;
+            entry.Preview = options.targetOptions.target == TransferTargetType.Memory;
         }
 
-        private static void SaveScanHistorySettings(ScanEntry ce)
+        private static void SaveScanHistorySettings(ScanEntry entry)
         {
-            BusinessEngine.Instance.Settings.SaveTaskSettings(SettingsLevelFlags.Scan, ce.GeneralSettingsFile, ce.ScannerSpecificSettingsFile, ce.IndexedColorFile);
+            BusinessEngine.Instance.Settings.SaveTaskSettings(SettingsLevelFlags.Scan, entry.GeneralSettingsFile, entry.ScannerSpecificSettingsFile, entry.IndexedColorFile);
         }
 
         protected override void Enter()
@@ -267,40 +267,40 @@ namespace IxnoRel.StateMachine.State
         /// </summary>
         private void EnterScanHistoryMode()
         {
-            var ce = go.History.SelectedScanEntry;
+            var entry = go.History.SelectedScanEntry;
             var memoryWriterOptions = new MemoryWriterOptions()
             {
-                cachePath = ce.CacheFile,
+                cachePath = entry.CacheFile,
                 memoryLimitPercent = (float)go.PreferenceSettings.DataManagerMemoryLimitPercent.Value
             };
             BusinessEngine.Instance.TaskEngine.LoadMemory(memoryWriterOptions).Wait();
             so.HaveImportedScan = true;
 
             BusinessEngine.Instance.Settings.LoadTaskSettings(true, SettingsLevelFlags.Scan,
-                ce.GeneralSettingsFile, ce.ScannerSpecificSettingsFile, ce.IndexedColorFile);
+                entry.GeneralSettingsFile, entry.ScannerSpecificSettingsFile, entry.IndexedColorFile);
 
             GalretiaUnits.ScanEdit.CurrentDpi = so.ScannerSettings.Resolution.Value;
 
             string saveFileName = "";
-            switch (ce.ScanMode)
+            switch (entry.ScanMode)
             {
                 case ScanEntry.ScanModeEnum.ScanToFile:
-                    saveFileName = Path.Combine(ce.Destination, ce.TargetFile);
+                    saveFileName = Path.Combine(entry.Destination, entry.TargetFile);
                     break;
                 case ScanEntry.ScanModeEnum.ScanToEmail:
                 case ScanEntry.ScanModeEnum.ScanToPrinter:
-                    saveFileName = ce.TargetFile;
+                    saveFileName = entry.TargetFile;
                     break;
             }
             so.DestinationSettings.SaveFileNames = new System.Collections.Generic.List<string> { saveFileName };
             // Multipage entries do not reopen a single file name; a page pattern takes its place.
-            if (ce.IsMultipage)
+            if (entry.IsMultipage)
             {
                 so.DestinationSettings.SaveFileNames.Clear();
                 so.DestinationSettings.FileNameWithoutExtension.Value = "Page <001>";
             }
 
-            BusinessEngine.Instance.Events.FireNotifySetGuiMode(ce.ScanMode);
+            BusinessEngine.Instance.Events.FireNotifySetGuiMode(entry.ScanMode);
             BusinessEngine.Instance.StateMachine.QueueEvent(StateMachine.EventIdType.Done);
         }
 
