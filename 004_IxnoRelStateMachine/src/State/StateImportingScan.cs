@@ -636,7 +636,7 @@ namespace IxnoRel.StateMachine.State
             options.targetOptions.target = so.ExportNeeded ? TransferTargetType.Memory : TransferTargetType.File1File;
 
             // Book pages are written as two files unless multipage or set output gathers them.
-            var batchCount = (so.ShouldOutputBook && !so.ShouldOutputMultipageOrSet ? 2 : 1);
+            var outputFiles = (so.ShouldOutputBook && !so.ShouldOutputMultipageOrSet ? 2 : 1);
 
             System.Collections.Generic.List<string> filenames;
             // A pending remote rescan writes to its given path once, and the path is cleared so
@@ -649,7 +649,7 @@ namespace IxnoRel.StateMachine.State
             }
             else
             {
-                filenames = FilenameHandler.CreateFinalFilenames(so.DestinationSettings, go.PreferenceSettings.BatchMode.Value, batchCount);
+                filenames = FilenameHandler.CreateFinalFilenames(so.DestinationSettings, go.PreferenceSettings.BatchMode.Value, outputFiles);
             }
 
             // A null name list cancels the scan.
