@@ -592,8 +592,8 @@ namespace IxnoRel.StateMachine.State
 
             FillMemoryOptions(ref options);
 
-            var setType = so.DestinationSettings.Destination.IsPrinter() ? ScanType.Copy : ScanType.Scan;
-            so.SetAccountingScanRecord(setType, TaskEngine.PropertyInterface);
+            var scanType = so.DestinationSettings.Destination.IsPrinter() ? ScanType.Copy : ScanType.Scan;
+            so.SetAccountingScanRecord(scanType, TaskEngine.PropertyInterface);
 
             return true;
         }
