@@ -473,9 +473,9 @@ namespace IxnoRel.StateMachine.State
             // width of 36 with an oversize of 10 adds 3.6, moving Left back by 1.8.
             if (so.OriginalSettingsScan.OverSize.Value > 0.000001)
             {
-                var width = selectedArea.Width * so.OriginalSettingsScan.OverSize.Value / 100.0;
-                selectedArea.Left -= width / 2;
-                selectedArea.Width += width;
+                var widthAdjust = selectedArea.Width * so.OriginalSettingsScan.OverSize.Value / 100.0;
+                selectedArea.Left -= widthAdjust / 2;
+                selectedArea.Width += widthAdjust;
             }
         }
 
