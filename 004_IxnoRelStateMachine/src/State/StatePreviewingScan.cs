@@ -148,27 +148,27 @@ namespace IxnoRel.StateMachine.State
         private void DetermineScanArea()
         {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
-            var maxInpch = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(scanOperations.ScannerPropertyInterface.MaxWidth, unitType.pixels));
+            var maxWidth = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(scanOperations.ScannerPropertyInterface.MaxWidth, unitType.pixels));
             PaperSensorData paperSensorData = scanOperations.ScannerPropertyInterface.PaperSensorData;
 
             if (paperSensorData.IsEmpty)
             {
                 xOffset = 0;
-                width = maxInpch;
+                width = maxWidth;
             }
             else
             {
                 xOffset = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(paperSensorData.MinimumLeft, unitType.pixels));
                 width = checked((int)GalretiaUnits.Scan.ConvertFromCurrent(paperSensorData.MaximumRight - paperSensorData.MinimumLeft, unitType.pixels));
 
-                // A sensed span wider than the bed is cut to maxInpch; when the left edge is not
+                // A sensed span wider than the bed is cut to maxWidth; when the left edge is not
                 // at zero, the offset becomes half the excess, never negative.
-                if (width > maxInpch)
+                if (width > maxWidth)
                 {
                     // The tolerance treats tiny floating values as a left edge of exactly zero.
                     if (paperSensorData.MinimumLeft > 0.000001)
-                        xOffset = System.Math.Max(0, checked(width - maxInpch) / 2);
-                    width = maxInpch;
+                        xOffset = System.Math.Max(0, checked(width - maxWidth) / 2);
+                    width = maxWidth;
                 }
             }
         }
