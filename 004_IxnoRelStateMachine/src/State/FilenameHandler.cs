@@ -275,7 +275,7 @@ namespace IxnoRel.StateMachine.State
                 string inputName = Path.GetFileNameWithoutExtension(
                     ComposeFullFileNames(settings.FilePath.Value, settings.FileNameWithoutExtension.Value, settings.FileFormat.Value, 1)?[0]);
 
-                string newname = inputName + IncreaseCounter(++count);
+                string newname = inputName + FormatCounter(++count);
 
                 oldname = ComposeFullFileNames(settings.FilePath.Value, newname, settings.FileFormat.Value, 1)?[0];
             }
@@ -286,18 +286,18 @@ namespace IxnoRel.StateMachine.State
         /// <summary>
         /// Pads with leading zeros to three characters. 7 becomes "007" and 1234 stays "1234".
         /// </summary>
-        private static string IncreaseCounter(int currentCount)
+        private static string FormatCounter(int currentCount)
         {
             const int length = 3;
 
-            string newName = currentCount.ToString();
+            string counterText = currentCount.ToString();
 
-            while (newName.Length < length)
+            while (counterText.Length < length)
             {
-                newName = "0" + newName;
+                counterText = "0" + counterText;
             }
 
-            return newName;
+            return counterText;
         }
 
         private static List<string> ComposeFullFileNames(string path, string filename, FormatType format, int wantedFilenames)
