@@ -73,19 +73,19 @@ namespace IxnoRel.StateMachine.Multipage
         /// </summary>
         public void Stop()
         {
-            Task fireAndForget = null;
+            Task cancelTask = null;
             lock (thisLock)
             {
                 if (this.WorkStatus != WorkStatusType.Stopped)
                 {
                     this.WorkStatus = WorkStatusType.Stop;
-                    fireAndForget = BusinessEngine.Instance.TaskEngine.CancelTransfer();
+                    cancelTask = BusinessEngine.Instance.TaskEngine.CancelTransfer();
                 }
             }
 
-            if (fireAndForget != null)
+            if (cancelTask != null)
             {
-                fireAndForget.Wait();
+                cancelTask.Wait();
             }
         }
 

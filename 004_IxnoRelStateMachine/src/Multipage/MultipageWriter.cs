@@ -142,10 +142,10 @@ namespace IxnoRel.StateMachine.Multipage
 
             // The document is closed even after failure or cancel; the failure flag is passed so
             // the close can handle a partial file.
-            var fireAndForget = BusinessEngine.Instance.TaskEngine.CloseDocument(this.isFailed);
-            fireAndForget.Wait();
+            var closeTask = BusinessEngine.Instance.TaskEngine.CloseDocument(this.isFailed);
+            closeTask.Wait();
 
-            this.isFailed |= (fireAndForget.Result.Result != GalretiaResult.OK);
+            this.isFailed |= (closeTask.Result.Result != GalretiaResult.OK);
 
             if (!this.isFailed)
             {
