@@ -620,11 +620,11 @@ namespace IxnoRel.StateMachine.ColorManagement
             // A non-administrator with no matching user profile gets here with a null filename.
             // File.Exists(null) is false, so the result is false. Listeners are notified even
             // then.
-            bool b = DeleteProfileHelper(filename, bDeleteAttachedFiles);
+            bool deleted = DeleteProfileHelper(filename, bDeleteAttachedFiles);
 
             OnProfileListChanged();
 
-            return b;
+            return deleted;
         }
 
         /// <summary>
