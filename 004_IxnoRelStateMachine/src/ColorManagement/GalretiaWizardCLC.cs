@@ -85,19 +85,19 @@ namespace IxnoRel.StateMachine.ColorManagement
             }
 
             EnumerationResult<string> validQualities = printerInterface.ValidQualities;
-            string[] array = new string[]
+            string[] preferredQualities = new string[]
             {
                 "Best",
                 "Enhanced",
                 validQualities.Hardcoded[0]
             };
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < preferredQualities.Length; i++)
             {
-                string match = array[i];
-                int num = validQualities.Hardcoded.FindIndex((string x) => x.Equals(match, StringComparison.OrdinalIgnoreCase));
-                if (num >= 0)
+                string match = preferredQualities[i];
+                int index = validQualities.Hardcoded.FindIndex((string x) => x.Equals(match, StringComparison.OrdinalIgnoreCase));
+                if (index >= 0)
                 {
-                    printerInterface.Quality = validQualities.Localized[num];
+                    printerInterface.Quality = validQualities.Localized[index];
                     return;
                 }
             }

@@ -124,8 +124,8 @@ namespace IxnoRel.StateMachine.ColorManagement
             {
                 EnumerationResult<string> qualities = printerInterface.ValidQualities;
                 // Same preference order as in the CLC wizard. An empty Hardcoded list throws.
-                string[] strArray = new string[] { "Best", "Enhanced", qualities.Hardcoded[0] };
-                foreach (string match in strArray)
+                string[] preferredQualities = new string[] { "Best", "Enhanced", qualities.Hardcoded[0] };
+                foreach (string match in preferredQualities)
                 {
                     int index = qualities.Hardcoded.FindIndex((string x) => x.Equals(match, StringComparison.OrdinalIgnoreCase));
                     if (index >= 0)
