@@ -220,10 +220,10 @@ namespace IxnoRel.StateMachine.ColorManagement
         public void GetRegisteredIcm(out List<string> colFiles, out List<string> colDescriptions)
         {
             LoadPrinter(PrinterName);
-            string str = "IMG_IO_P_PrinterIccFiles";
-            if (printerInterface.IsSupported(str))
+            string iccFilesProperty = "IMG_IO_P_PrinterIccFiles";
+            if (printerInterface.IsSupported(iccFilesProperty))
             {
-                EnumerationResult<string> result = printerInterface.GetEnumeration<string>(str);
+                EnumerationResult<string> result = printerInterface.GetEnumeration<string>(iccFilesProperty);
                 colFiles = result.Hardcoded;
                 colDescriptions = result.Localized;
             }
