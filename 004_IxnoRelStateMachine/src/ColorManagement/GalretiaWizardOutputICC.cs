@@ -101,9 +101,9 @@ namespace IxnoRel.StateMachine.ColorManagement
 
         public PrinterColorSpaceType PrinterColorSpace { get; set; }
 
-        private void LoadPrinter(string PrinterName)
+        private void LoadPrinter(string printerName)
         {
-            printerInterface.LoadPreset(PrinterName, true);
+            printerInterface.LoadPreset(printerName, true);
             if (printerInterface.IsPaperSourceSupported)
             {
                 printerInterface.PaperSource = printerSettings.PaperSource.Value;
