@@ -223,19 +223,19 @@ namespace IxnoRel.StateMachine
         {
             using (new LogRegion())
             {
-                BasePropertyInterface i = setup.Engine.Properties;
+                BasePropertyInterface properties = setup.Engine.Properties;
 
-                i.SetValue("TE_DetectorOffsetX", setup.ViewerArea.Left);
-                i.SetValue("TE_DetectorOffsetY", setup.ViewerArea.Top);
+                properties.SetValue("TE_DetectorOffsetX", setup.ViewerArea.Left);
+                properties.SetValue("TE_DetectorOffsetY", setup.ViewerArea.Top);
 
                 // The rectangle height is written as the detector length, so width and length
                 // follow the viewer's X and Y axes.
-                i.SetValue("TE_DetectorWidth", setup.ViewerArea.Width);
-                i.SetValue("TE_DetectorLength", setup.ViewerArea.Height);
+                properties.SetValue("TE_DetectorWidth", setup.ViewerArea.Width);
+                properties.SetValue("TE_DetectorLength", setup.ViewerArea.Height);
 
-                i.SetValue("TE_DetectorZoom", setup.ViewerZoom);
-                i.SetValue("TE_DetectorRotate", setup.ViewerRotate);
-                i.SetValue("TE_DetectorMirror", setup.ViewerMirror);
+                properties.SetValue("TE_DetectorZoom", setup.ViewerZoom);
+                properties.SetValue("TE_DetectorRotate", setup.ViewerRotate);
+                properties.SetValue("TE_DetectorMirror", setup.ViewerMirror);
             }
         }
 
