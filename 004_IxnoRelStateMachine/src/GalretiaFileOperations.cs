@@ -42,7 +42,7 @@ namespace IxnoRel.StateMachine
             // policy and presets each take objects created before them.
             AdjustmentSettings = new FileAdjustSettings(FileReaderInterface, go.Analysis.DetectionResults);
             {
-                DestinationSettings.Setup d = new DestinationSettings.Setup()
+                DestinationSettings.Setup destinationSetup = new DestinationSettings.Setup()
                 {
                     Engine = engine,
                     Printer = go.PrinterPropertyInterface,
@@ -51,14 +51,14 @@ namespace IxnoRel.StateMachine
                     SectionName = DestinationSectionName,
                     IsScanDestination = false
                 };
-                DestinationSettings = new DestinationSettings(d);
+                DestinationSettings = new DestinationSettings(destinationSetup);
                 
                 {
                     ColorManagement = new GalretiaColorManagement(DestinationSettings, AdjustmentSettings, go.PrinterSettings);
                 }
 
                 {
-                    OriginalSettings.SettingsOriginalSetup o = new OriginalSettings.SettingsOriginalSetup()
+                    OriginalSettings.SettingsOriginalSetup originalSetup = new OriginalSettings.SettingsOriginalSetup()
                     {
                         Mode = OriginalSettings.ModeType.File,
 
@@ -68,10 +68,10 @@ namespace IxnoRel.StateMachine
                         PreferenceSettings = go.PreferenceSettings,
                         FileReaderInterface = this.FileReaderInterface
                     };
-                    OriginalSettings = new OriginalSettings("FILE-ORIGINAL", o);
+                    OriginalSettings = new OriginalSettings("FILE-ORIGINAL", originalSetup);
                           
                     {
-                        IxnoRel.Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup s = new IxnoRel.Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup()
+                        IxnoRel.Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup sizePolicySetup = new IxnoRel.Settings.SizePolicy.InputOutputSizePolicy.SizePolicySetup()
                         {
                             FileMode = true,
 
@@ -91,10 +91,10 @@ namespace IxnoRel.StateMachine
                             Units = GalretiaUnits.File,
                             AlwaysOverwriteOriginalSettings = false
                         };
-                        SizePolicy = new IxnoRel.Settings.SizePolicy.TIInputOutputSizePolicy(s);
+                        SizePolicy = new IxnoRel.Settings.SizePolicy.TIInputOutputSizePolicy(sizePolicySetup);
 
                         {
-                            IxnoRel.Settings.Preset.GalretiaPresets.PresetSetup p = new IxnoRel.Settings.Preset.GalretiaPresets.PresetSetup()
+                            IxnoRel.Settings.Preset.GalretiaPresets.PresetSetup presetSetup = new IxnoRel.Settings.Preset.GalretiaPresets.PresetSetup()
                             {
                                 FileMode = true,
 
@@ -117,7 +117,7 @@ namespace IxnoRel.StateMachine
 
                                 SizePolicy = SizePolicy
                             };
-                            Presets = new IxnoRel.Settings.Preset.GalretiaFilePresets(p);
+                            Presets = new IxnoRel.Settings.Preset.GalretiaFilePresets(presetSetup);
                         }
                     }
                 }
