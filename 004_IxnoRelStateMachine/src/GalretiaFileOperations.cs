@@ -405,8 +405,8 @@ namespace IxnoRel.StateMachine
 
                     if (updateViewer)
                     {
-                        TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions o = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions.Default;
-                        UpdateFileEditSettings(ref o);
+                        TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions options = TELSALIA.Logic.TaskWrapper.TaskEngine.TransferOptions.Default;
+                        UpdateFileEditSettings(ref options);
                     }
                 }
 
