@@ -641,68 +641,68 @@ namespace IxnoRel.StateMachine
         {
             using (new LogRegion("BuildAnalysisStack"))
             {
-                var f = BusinessEngine.Instance.FileOperations;
-                var s = BusinessEngine.Instance.ScanOperations;
-                var g = BusinessEngine.Instance.GeneralOperations;
-                AdjustBaseSettings settings = fileMode ? f.AdjustmentSettings : (AdjustBaseSettings) s.ScannerSettings;
+                var fileOperations = BusinessEngine.Instance.FileOperations;
+                var scanOperations = BusinessEngine.Instance.ScanOperations;
+                var generalOperations = BusinessEngine.Instance.GeneralOperations;
+                AdjustBaseSettings settings = fileMode ? fileOperations.AdjustmentSettings : (AdjustBaseSettings) scanOperations.ScannerSettings;
                 // The stack is rebuilt from scratch on each call. Anything pushed earlier by
                 // UpdateDetection is discarded.
-                g.Analysis.DetectionResults.DetectorStack.Clear();
+                generalOperations.Analysis.DetectionResults.DetectorStack.Clear();
 
                 // Each detector is considered only when its auto update is enabled and its result
                 // is not already detected. Its old result is cleared before deciding, so a
                 // detector that is not pushed leaves an empty result rather than a stale one.
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.Alignment) && !g.Analysis.DetectionResults.AlignmentDetected)
+                if (generalOperations.Analysis.IsAutoUpdateEnabled(DetectionType.Alignment) && !generalOperations.Analysis.DetectionResults.AlignmentDetected)
                 {
-                    g.Analysis.DetectionResults.AlignmentClear();
+                    generalOperations.Analysis.DetectionResults.AlignmentClear();
                     // Alignment is not run when book output is on, even with AutoAlign set.
-                    if (settings.AutoAlign.Value && !s.ShouldOutputBook)
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Alignment);
+                    if (settings.AutoAlign.Value && !scanOperations.ShouldOutputBook)
+                        generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Alignment);
                 }
 
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.BWPoint) && !g.Analysis.DetectionResults.AutoBwPointDetected)
+                if (generalOperations.Analysis.IsAutoUpdateEnabled(DetectionType.BWPoint) && !generalOperations.Analysis.DetectionResults.AutoBwPointDetected)
                 {
-                    g.Analysis.DetectionResults.BwPointClear();
-                    if (g.Analysis.DoAutoBwPoint(settings))
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.BWPoint);
+                    generalOperations.Analysis.DetectionResults.BwPointClear();
+                    if (generalOperations.Analysis.DoAutoBwPoint(settings))
+                        generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.BWPoint);
                 }
 
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.BWLevel) && !g.Analysis.DetectionResults.AutoEnhanceBwDetected)
+                if (generalOperations.Analysis.IsAutoUpdateEnabled(DetectionType.BWLevel) && !generalOperations.Analysis.DetectionResults.AutoEnhanceBwDetected)
                 {
-                    g.Analysis.DetectionResults.EnhanceBwClear();
-                    if (g.Analysis.DoAutoEnhanceBw(settings))
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.BWLevel);
+                    generalOperations.Analysis.DetectionResults.EnhanceBwClear();
+                    if (generalOperations.Analysis.DoAutoEnhanceBw(settings))
+                        generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.BWLevel);
                 }
 
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.Palette) && !g.Analysis.DetectionResults.ColorMapDetected)
+                if (generalOperations.Analysis.IsAutoUpdateEnabled(DetectionType.Palette) && !generalOperations.Analysis.DetectionResults.ColorMapDetected)
                 {
-                    g.Analysis.DetectionResults.ColorMapClear();
-                    if (g.Analysis.DoAutoIndexColorOnScan())
-                        g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Palette);
+                    generalOperations.Analysis.DetectionResults.ColorMapClear();
+                    if (generalOperations.Analysis.DoAutoIndexColorOnScan())
+                        generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Palette);
                 }
 
                 // Histogram results are not guarded by a detected flag. The histogram is
                 // recomputed on every build where the mode allows it.
-                if (g.Analysis.IsAutoUpdateEnabled(DetectionType.Histogram))
+                if (generalOperations.Analysis.IsAutoUpdateEnabled(DetectionType.Histogram))
                 {
                     if (fileMode)
                     {
                         // In file mode no histogram is computed for files whose native mode is Bw
                         // or Color.
-                        if (f.FileReaderInterface.NativeScanMode != ScanModeType.BWTHRESHOLD && f.FileReaderInterface.NativeScanMode != ScanModeType.COLOR24BIT) 
+                        if (fileOperations.FileReaderInterface.NativeScanMode != ScanModeType.BWTHRESHOLD && fileOperations.FileReaderInterface.NativeScanMode != ScanModeType.COLOR24BIT) 
                         {
-                            g.Analysis.DetectionResults.HistogramClear();
-                            g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Histogram);
+                            generalOperations.Analysis.DetectionResults.HistogramClear();
+                            generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Histogram);
                         }
                     }
                     else
                     {
                         // In scan mode the histogram is skipped for a TWAIN destination and in
                         // batch mode.
-                        if (!s.DestinationSettings.Destination.IsTwain() && !g.PreferenceSettings.BatchMode.Value)
+                        if (!scanOperations.DestinationSettings.Destination.IsTwain() && !generalOperations.PreferenceSettings.BatchMode.Value)
                         {
-                            g.Analysis.DetectionResults.HistogramClear();
-                            g.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Histogram);
+                            generalOperations.Analysis.DetectionResults.HistogramClear();
+                            generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Histogram);
                         }
                     }
                 }
