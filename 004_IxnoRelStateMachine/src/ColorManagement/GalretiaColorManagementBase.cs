@@ -323,17 +323,17 @@ namespace IxnoRel.StateMachine.ColorManagement
             // Only path-invalid characters are replaced. Separators such as '\' in the middle of
             // the name stay, so the name can give nested folders. Leading and trailing spaces and
             // slashes are then trimmed. A null printerName throws.
-            string s = printerName;
+            string folder = printerName;
             var invalids = Path.GetInvalidPathChars();
 
             foreach (char invalid in invalids)
             {
-                s = s.Replace(invalid, '_');
+                folder = folder.Replace(invalid, '_');
             }
 
-            s = s.Trim(" /\\".ToCharArray());
+            folder = folder.Trim(" /\\".ToCharArray());
 
-            return s;
+            return folder;
         }
 
         /// <summary>
