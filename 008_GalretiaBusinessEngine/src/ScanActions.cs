@@ -631,12 +631,11 @@ namespace Galretia.BusinessEngine
 			// current units.
 			scanOperations.TheScannerParams.LeftOffset.Value = GalretiaUnits.Convert((double)scannerMediaOffsetLeft, GalretiaUnits.unitType.inchDiv1200, GalretiaUnits.CurrentUnits);
 
-			/// this is related to P#2908
 			/// set autosizecroptoplines HERE
 			scanOperations.PrescanTE.SetProperty("galretiaScannerProp_propAutoSizeCropTopLines", 0);
 			scanOperations.PrescanTE.SetProperty("galretiaScannerProp_propAutoSizeProcessNumberOfLines", -1);
 
-			/// #170226a: use already detected size if available and if there is no change in the loads since last prescan in this session
+			/// use already detected size if available and if there is no change in the loads since last prescan in this session
 			if ((scanOperations._bFinalScan == false) || (scanOperations.m_detection.SizeDetected == false) || (scanOperations.TheScannerSpecs.NumberOfLoads != scanOperations._loadNumberOfLastPrescan))
 			{
 				scanOperations.m_detection.SizeClear();
@@ -652,7 +651,7 @@ namespace Galretia.BusinessEngine
 				{
 					scanOperations.PrescanTE.SetProperty("galretiaScannerProp_propAutoSizeMethod", "AutoSizeDataSideBackground");
 					scanOperations.PrescanTE.SetProperty("galretiaScannerProp_propAutoSizeCropTopLines", 0);
-					// #171011a: CIS Sheetfeeder
+					// CIS Sheetfeeder
 					if (!scanOperations._bFinalScan)
 					{
 						scanOperations.PrescanTE.SetProperty("galretiaScannerProp_propAutoSizeProcessNumberOfLines", 0);
@@ -671,7 +670,7 @@ namespace Galretia.BusinessEngine
 				}
 				else if (scanOperations.TheScannerSpecs.SupportNoFlashPaperAdjust == true)
 				{
-					// P#2155: if there is a media then adjust vertical media position manually since it is unknown.
+					// if there is a media then adjust vertical media position manually since it is unknown.
 					int scannerMediaOffsetTop = (int)scanOperations.TheScannerSpecs.GetProperty("galretiaScannerProp_propMediaOffsetTop");
 					// If the scanner rejects the new top offset, the media offset is taken as
 					// equal to the auto-size offset. This makes the crop below zero lines.
@@ -742,7 +741,7 @@ namespace Galretia.BusinessEngine
 			{
 				if (!scanOperations._finalTE.TaskCanceled)
 				{
-					//P#1883: checked here so if the validity fails, the scanner may still eject.
+					// checked here so if the validity fails, the scanner may still eject.
 					scanOperations.CheckThatScannedFileExists();
 				}
 			}
