@@ -111,14 +111,14 @@ namespace StateMachineToolkit
 				List<State> targetChain = new List<State>();
 				for (State s = target; s != null; s = s.superstate)
 					targetChain.Insert(0, s);
-				State s2 = this;
-				while (s2 != null && (s2 == source && s2 == target || !targetChain.Contains(s2)))
+				State active = this;
+				while (active != null && (active == source && active == target || !targetChain.Contains(active)))
 				{
-					s2.Exit();
-					s2 = s2.superstate;
+					active.Exit();
+					active = active.superstate;
 				}
 				transition.RunAction(args);
-				int start = s2 == null ? 0 : targetChain.IndexOf(s2) + 1;
+				int start = active == null ? 0 : targetChain.IndexOf(active) + 1;
 				for (int i = start; i < targetChain.Count; i++)
 					targetChain[i].Entry();
 				next = target.EnterByHistory();
