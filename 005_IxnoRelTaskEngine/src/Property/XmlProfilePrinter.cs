@@ -70,14 +70,14 @@ namespace IxnoRel.TaskEngine.Property
                 {
                     return "";
                 }
-                object objTemp = profile.GetValue(section, "IMG_IO_P_PrinterName");
-                if (objTemp == null)
+                object printerName = profile.GetValue(section, "IMG_IO_P_PrinterName");
+                if (printerName == null)
                 {
                     return "";
                 }
                 // The cast throws InvalidCastException if the stored value is not a string, and
                 // the catch below turns that into an empty name.
-                return (string)objTemp;
+                return (string)printerName;
             }
             catch (Exception)
             {
