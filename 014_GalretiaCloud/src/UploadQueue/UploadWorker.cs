@@ -153,7 +153,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 
 		public event EventHandler InputNeededEvent;
 
-		private void SignalnputNeeded()
+		private void SignalInputNeeded()
 		{
 			if (InputNeededEvent != null)
 				InputNeededEvent(this, EventArgs.Empty);
@@ -161,7 +161,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 
 		public event EventHandler JobCountChanged;
 
-		private void SignaJobCountChanged()
+		private void SignalJobCountChanged()
 		{
 			if (JobCountChanged != null)
 				JobCountChanged(this, EventArgs.Empty);
@@ -189,7 +189,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 				jobList.Filename = value;
 				JobCount         = jobList.Jobs.Count;
 
-				SignaJobCountChanged();
+				SignalJobCountChanged();
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 				JobCount = jobList.Jobs.Count;
 			}
 
-			SignaJobCountChanged();
+			SignalJobCountChanged();
 		}
 
 		private void worker_DoWork(object sender, DoWorkEventArgs e)
@@ -403,7 +403,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 				JobCount = jobList.Jobs.Count;
 			}
 
-			SignaJobCountChanged();
+			SignalJobCountChanged();
 		}
 
 		private void WaitForUserInput()
@@ -411,7 +411,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 			// Resets the choice before signalling, so a value left over from an earlier prompt
 			// cannot satisfy this wait.
 			UserSolution = UserSolutionType.None;
-			SignalnputNeeded();
+			SignalInputNeeded();
 
 			while (UserSolution == UserSolutionType.None)
 			{
