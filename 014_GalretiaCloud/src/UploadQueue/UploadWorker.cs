@@ -181,8 +181,7 @@ namespace TELSALIA.Logic.IO.Cloud.UploadQueue
 				{
 					try
 					{
-						JobList _jobList = JobList.Create(value);
-						jobList = _jobList;
+						jobList = JobList.Create(value);
 					} catch (Exception) { }
 				}
 
