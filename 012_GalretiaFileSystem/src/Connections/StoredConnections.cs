@@ -65,8 +65,7 @@ namespace TELSALIA.Logic.IO.FileSystem
                 {
                     try
                     {
-                        StoredConnectionInfo newInfo = StoredConnectionInfo.Create(value);
-                        info = newInfo;
+                        info = StoredConnectionInfo.Create(value);
                     }
                     catch (Exception)
                     {
