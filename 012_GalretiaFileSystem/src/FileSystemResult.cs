@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Security;
+using TELSALIA.Logic.IO.FileSystem.PInvoke;
 
 namespace TELSALIA.Logic.IO.FileSystem
 {
@@ -59,7 +60,7 @@ namespace TELSALIA.Logic.IO.FileSystem
             // Windows error code can be found in low word
             switch (HResult & 0xffff)
             {
-                case 5: case 86: case 1326: case 1385:
+                case Win32Errors.ERROR_ACCESS_DENIED: case Win32Errors.ERROR_INVALID_PASSWORD: case Win32Errors.ERROR_LOGON_FAILURE: case Win32Errors.ERROR_LOGON_TYPE_NOT_GRANTED:
                     this.ErrorCode = FileSystemErrorType.AccessDenied;
                     break;
                 default:
