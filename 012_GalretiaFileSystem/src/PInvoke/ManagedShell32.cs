@@ -19,7 +19,7 @@ namespace TELSALIA.Logic.IO.FileSystem.PInvoke
                     // filled in.
                     // Outside Windows there is no shell to ask; no flag is set then.
                     if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
-                        Shell32.SHGetSettings(out state, 1);
+                        Shell32.SHGetSettings(out state, Shell32.SSF_SHOWALLOBJECTS);
                     else
                         state = 0;
                     shellState = state;
