@@ -87,16 +87,16 @@ namespace TELSALIA.Logic.IO.FileSystem.Browse {
         }
 
         private static void updateWorker_DoWorkWrapper(object sender, System.ComponentModel.DoWorkEventArgs e) {
-            var context = GetWorkstations((int)e.Argument);
+            var workstations = GetWorkstations((int)e.Argument);
             lock (staticLock) {
-                updateChildren = context;
+                updateChildren = workstations;
                 // The counter tells nodes that a newer workstation list exists.
                 updateChildrenId++;
             }
         }
 
         private static List<WorkstationNode> GetWorkstations(int timeout) {
-            List<WorkstationNode> info101 = new List<WorkstationNode>();
+            List<WorkstationNode> workstations = new List<WorkstationNode>();
 
             List<Netapi32.SERVER_INFO_101> domainInfo = new List<Netapi32.SERVER_INFO_101>();
             // Domains are enumerated first, then the workstations in each one; a failing domain is
@@ -108,21 +108,21 @@ namespace TELSALIA.Logic.IO.FileSystem.Browse {
                 GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Debug, "Results: " + String.Join(";", domainInfo.Select(x => x.sv101_name)));
                 foreach (var domain in domainInfo) {
                     GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Debug, "Domain: " + domain.sv101_name);
-                    var thisInfo101 = new List<Netapi32.SERVER_INFO_101>();
-                    fsr = ManagedNetapi32.NetServerEnum(thisInfo101, Netapi32.ServerType.SV_TYPE_WORKSTATION, domain.sv101_name, timeout);
+                    var workstationInfo = new List<Netapi32.SERVER_INFO_101>();
+                    fsr = ManagedNetapi32.NetServerEnum(workstationInfo, Netapi32.ServerType.SV_TYPE_WORKSTATION, domain.sv101_name, timeout);
                     if (fsr != FileSystemResult.OK) {
                         GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Warn, domain.sv101_name + ": " + fsr.ToString());
                     } else {
-                        GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Debug, "Results: " + String.Join(";", thisInfo101.Select(x => x.sv101_name)));
+                        GalretiaLog.Log.WriteLine(GalretiaLog.Log.Level.Debug, "Results: " + String.Join(";", workstationInfo.Select(x => x.sv101_name)));
                         // Nodes are built without a parent here and re-created under the network
                         // node when copied into children.
-                        info101.AddRange(thisInfo101.Select(x => new WorkstationNode(null, x)));
+                        workstations.AddRange(workstationInfo.Select(x => new WorkstationNode(null, x)));
                     }
                 }
             }
 
             // An empty list is returned when domain enumeration fails.
-            return info101.OrderBy(x => x.Name).ToList();
+            return workstations.OrderBy(x => x.Name).ToList();
         }
     }
 }
