@@ -135,11 +135,11 @@ namespace TELSALIA.Logic.OS.Setup
             if (Environment.OSVersion.Platform != PlatformID.Win32NT)
                 return GetAdaptersWithoutWmi();
 
-            var adaptmerList =
+            var adapterList =
                 Win32_NetworkAdapterSetting.GetList().
                     Where(x => x.Element.IsEthernetAdapter && !x.Element.IsVirtualAdapter && !x.Element.IsBluetooth).
                     Select(x => new AdapterInfo(x));
-            return adaptmerList.ToList();
+            return adapterList.ToList();
         }
 
         private static List<AdapterInfo> GetAdaptersWithoutWmi()
@@ -180,10 +180,10 @@ namespace TELSALIA.Logic.OS.Setup
 
             // With logAll every adapter WMI reports is written, not only those GetAdapters
             // returns.
-            var adaptmerList = Win32_NetworkAdapterSetting.GetList().Where(x => logAll || (x.Element.IsEthernetAdapter && !x.Element.IsVirtualAdapter && !x.Element.IsBluetooth)).ToList();
+            var adapterList = Win32_NetworkAdapterSetting.GetList().Where(x => logAll || (x.Element.IsEthernetAdapter && !x.Element.IsVirtualAdapter && !x.Element.IsBluetooth)).ToList();
             var logMessage = new StringBuilder();
             logMessage.AppendLine(NetworkAdapterSetting.GetHeader());
-            foreach (var adapterSettings in adaptmerList)
+            foreach (var adapterSettings in adapterList)
             {
                 logMessage.AppendLine(adapterSettings.ToString());
             }
