@@ -300,20 +300,20 @@ namespace TELSALIA.Logic.OS.Setup.Network
         {
             string ipSetCommand = "netsh interface ip set address name=" + interfaceIndex;
             string dnsSetCommand = "netsh interface ip set dns name=" + interfaceIndex;
-            int Return;
+            int exitCode;
             if (dhcp)
             {
-                Return = CommandLine.Run(ipSetCommand + " dhcp");
-                Log.WriteLine(Log.Level.finer, "Return: " + Return);
-                Return = CommandLine.Run(dnsSetCommand + " dhcp");
-                Log.WriteLine(Log.Level.finer, "Return: " + Return);
+                exitCode = CommandLine.Run(ipSetCommand + " dhcp");
+                Log.WriteLine(Log.Level.finer, "Return: " + exitCode);
+                exitCode = CommandLine.Run(dnsSetCommand + " dhcp");
+                Log.WriteLine(Log.Level.finer, "Return: " + exitCode);
             }
             else
             {
-                Return = CommandLine.Run(string.Format("{0} static {1} {2} {3} 1", ipSetCommand, SanitizeAddress(ipAddress), SanitizeAddress(subnetMask), SanitizeAddress(gateway)));
-                Log.WriteLine(Log.Level.finer, "Return: " + Return);
-                Return = CommandLine.Run(string.Format("{0} static {1}", dnsSetCommand, SanitizeAddress(dns)));
-                Log.WriteLine(Log.Level.finer, "Return: " + Return);
+                exitCode = CommandLine.Run(string.Format("{0} static {1} {2} {3} 1", ipSetCommand, SanitizeAddress(ipAddress), SanitizeAddress(subnetMask), SanitizeAddress(gateway)));
+                Log.WriteLine(Log.Level.finer, "Return: " + exitCode);
+                exitCode = CommandLine.Run(string.Format("{0} static {1}", dnsSetCommand, SanitizeAddress(dns)));
+                Log.WriteLine(Log.Level.finer, "Return: " + exitCode);
             }
         }
 
