@@ -286,9 +286,8 @@ namespace TELSALIA.Logic.OS.Setup.Network
         public static List<NetworkAdapterConfiguration> GetList()
         {
             ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            var result = mc.GetInstances().AsParallel().Cast<ManagementObject>()
+            return mc.GetInstances().AsParallel().Cast<ManagementObject>()
                .Select(x => new NetworkAdapterConfiguration(x)).ToList();
-            return result;
         }
 
         public static void Set(uint interfaceIndex, bool dhcp, string ipAddress, string subnetMask, string gateway, string dns)
@@ -326,9 +325,8 @@ namespace TELSALIA.Logic.OS.Setup.Network
         private static List<ManagementObject> GetInterfaces(uint interfaceIndex)
         {
             ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            var result = mc.GetInstances().AsParallel().Cast<ManagementObject>()
+            return mc.GetInstances().AsParallel().Cast<ManagementObject>()
                 .Where(mo => mo["InterfaceIndex"] != null && (uint)mo["InterfaceIndex"] == interfaceIndex).ToList();
-            return result;
         }
 
     }
@@ -368,9 +366,8 @@ namespace TELSALIA.Logic.OS.Setup.Network
         public static List<NetworkAdapterSetting> GetList()
         {
             ManagementClass mc = new ManagementClass("Win32_NetworkAdapterSetting");
-            var result = mc.GetInstances().AsParallel().Cast<ManagementObject>()
+            return mc.GetInstances().AsParallel().Cast<ManagementObject>()
                .Select(x => new NetworkAdapterSetting(x)).ToList();
-            return result;
         }
 
     }
