@@ -62,12 +62,12 @@ namespace IxroRo
         [DefaultValue(null)]
         public Image DropDownButtonImageDisable { get; set; }
 
-        private bool dropDownenable = true;
+        private bool dropDownEnable = true;
 
         public bool DropDownEnable
         {
-            get { return dropDownenable; }
-            set { dropDownenable = value; SetDropDownImage(dropDownenable); }
+            get { return dropDownEnable; }
+            set { dropDownEnable = value; SetDropDownImage(dropDownEnable); }
         }
 
         [DefaultValue(false)]

@@ -24,7 +24,7 @@ namespace IxroRo
         /// The number text with its sign flipped: "12" gives "-12" and "-1.5" gives "1.5". Empty
         /// text stays empty.
         /// </summary>
-        public static string GetNegatedvalue(string value)
+        public static string GetNegatedValue(string value)
         {
             value = (value ?? "").Trim();
             if (value.Length == 0)

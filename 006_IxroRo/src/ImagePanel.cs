@@ -188,7 +188,7 @@ namespace IxroRo
 
         public ImagePanel()
         {
-            InitailizeImagePanel();
+            InitializeImagePanel();
         }
 
         public ImagePanel(IContainer container)
@@ -196,10 +196,10 @@ namespace IxroRo
             // Registers with the container so the control is disposed along with it.
             container.Add(this);
 
-            InitailizeImagePanel();
+            InitializeImagePanel();
         }
 
-        private void InitailizeImagePanel()
+        private void InitializeImagePanel()
         {
             //
             //  Required for WinForms Designer support

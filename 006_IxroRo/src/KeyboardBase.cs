@@ -220,7 +220,7 @@ namespace IxroRo
             {
               try
               {
-                KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.NumericDropDownMenu, Convert.ToInt32(Helper.GetNegatedvalue(numericComboBox.Text)));
+                KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.NumericDropDownMenu, Convert.ToInt32(Helper.GetNegatedValue(numericComboBox.Text)));
               }
               catch
               {
@@ -239,7 +239,7 @@ namespace IxroRo
             {
               try
               {
-                KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.SliderControl, Convert.ToDouble(Helper.GetNegatedvalue(sliderControl.ValueText)));
+                KeyboardSingleton.NotifyBackgroundWorker(AsyncEnum.SliderControl, Convert.ToDouble(Helper.GetNegatedValue(sliderControl.ValueText)));
               }
               catch
               {

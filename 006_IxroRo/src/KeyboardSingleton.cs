@@ -168,20 +168,20 @@ namespace IxroRo
                     // flipped.
                     case AsyncEnum.ComboBox:
                         if (destination is ComboBox comboBox)
-                            comboBox.Text = Helper.GetNegatedvalue((string)userState);
+                            comboBox.Text = Helper.GetNegatedValue((string)userState);
                         break;
 
                     case AsyncEnum.TextBox:
                         if (destination is TextBox textBox)
                         {
-                            textBox.Text = Helper.GetNegatedvalue((string)userState);
+                            textBox.Text = Helper.GetNegatedValue((string)userState);
                             textBox.SelectionStart = textBox.TextLength;
                         }
                         break;
 
                     case AsyncEnum.PropertyGrid:
                         if (destination is PropertyGridEx.PropertyGridEx grid && grid.TextBox != null)
-                            grid.TextBox.Text = Helper.GetNegatedvalue((string)userState);
+                            grid.TextBox.Text = Helper.GetNegatedValue((string)userState);
                         break;
                 }
             }

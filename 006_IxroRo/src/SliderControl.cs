@@ -619,9 +619,9 @@ namespace IxroRo
             if (keyboard != null)
             {
                 // A second tap while the numeric keyboard is open only closes it.
-                var isActiv = KeyboardSingleton.TypeOf(KeyboardType.Numeric);
+                var isActive = KeyboardSingleton.TypeOf(KeyboardType.Numeric);
                 KeyboardSingleton.CloseKeyboard();
-                if (isActiv) return;
+                if (isActive) return;
             }
             if (AppMode.TouchMode && SliderEnabled)
             {

@@ -15,7 +15,7 @@ namespace IxroRo
         private bool splitterMoving;
         private int splitterMovingOffset;
         private bool collapsed;
-        private int collpasedPanel2Width;
+        private int collapsedPanel2Width;
 
         private System.ComponentModel.IContainer components;
         private ButtonSimple CollapseButton;
@@ -119,7 +119,7 @@ namespace IxroRo
                 CollapseButton.BackgroundImage = Properties.Resources.SplitterLeft;
                 // Remembers the width right of the bar so expanding restores it: parent 800, bar
                 // at 500 keeps 300.
-                collpasedPanel2Width = Parent.Width - Left;
+                collapsedPanel2Width = Parent.Width - Left;
                 // Pins the bar to the parent's right edge, never left of 0 when the parent is
                 // narrower.
                 Left = Math.Max(0, Parent.Width - Width);
@@ -130,12 +130,12 @@ namespace IxroRo
                 CollapseButton.BackgroundImage = Properties.Resources.SplitterRight;
                 // Restores the stored width; if the parent has shrunk below it, the bar stops at
                 // 0.
-                Left = Math.Max(0, Parent.Width - collpasedPanel2Width);
+                Left = Math.Max(0, Parent.Width - collapsedPanel2Width);
             }
 
             // Both collapse and expand report the stored right-side width as SplitX; the pointer
             // coordinates are zero.
-            if (handler != null) handler(new SplitterEventArgs(0, 0, collpasedPanel2Width, 0));
+            if (handler != null) handler(new SplitterEventArgs(0, 0, collapsedPanel2Width, 0));
         }
 
         protected override void Dispose(bool disposing)

@@ -48,7 +48,7 @@ namespace IxroRo
         private Padding imageMargin = new Padding(10, 10, 10, 10);
         // Background color the thumbnail panel
         private Color imageBackColor = SystemColors.ControlLight;
-        private DashStyle highligthLineStyle;
+        private DashStyle highlightLineStyle;
         // The selected thumbnail index
         private int selectedIndex = -1;
         // Thumbnail index that is being highlighted by a mouse hover
@@ -108,13 +108,13 @@ namespace IxroRo
         /// <value>A DashStyle</value>
         public DashStyle HighlightLineStyle
         {
-            get { return highligthLineStyle; }
+            get { return highlightLineStyle; }
             set
             {
                 // Custom needs a DashPattern, which the pen never gets.
                 if (value == DashStyle.Custom)
                     throw new ArgumentException("Custom is not a valid setting", "HighlightLineStyle");
-                highligthLineStyle = value;
+                highlightLineStyle = value;
             }
         }
 
@@ -380,7 +380,7 @@ namespace IxroRo
             {
                 highLightPenDirty = false;
                 highLightPen = new Pen(highlightColor, highlightLineWidth);
-                highLightPen.DashStyle = highligthLineStyle;
+                highLightPen.DashStyle = highlightLineStyle;
             }
 
             base.OnPaint(e);

@@ -10,7 +10,7 @@ namespace IxroRo.TouchSupport
         private readonly IntPtr hHook;
         private readonly NativeMethods.HookProc mouseHook;
         private bool activeTouch;
-        private int latestYouchYPosition;
+        private int latestTouchYPosition;
         private readonly ITouchScroll touchScroller;
 
         private const int WhMouse = 7; // Mouse hook
@@ -78,13 +78,13 @@ namespace IxroRo.TouchSupport
                     if (activeTouch)
                     {
                         ScrollingNow = true;
-                        var diff = latestYouchYPosition - pos.Y;
+                        var diff = latestTouchYPosition - pos.Y;
                         // Moves under 3 pixels are ignored. The last position is kept until a
                         // scroll happens, so small moves add up: 2 then 2 scrolls by 4.
                         if (!(diff < 3 && diff > -3))
                         {
                             touchScroller.PixelScroll(diff);
-                            latestYouchYPosition = pos.Y;
+                            latestTouchYPosition = pos.Y;
                         }
                     }
 
@@ -101,7 +101,7 @@ namespace IxroRo.TouchSupport
                     activeTouch = local.X >= 0 && local.Y >= 0 && invLocal.X >= 0 && invLocal.Y >= 0;
                     if (activeTouch)
                     {
-                        latestYouchYPosition = pos.Y;
+                        latestTouchYPosition = pos.Y;
                         ScrollingNow = false;
                     }
 
