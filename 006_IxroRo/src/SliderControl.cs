@@ -27,8 +27,8 @@ namespace IxroRo
         private readonly TextBox sliderTextBox;
         private readonly DropDownButton sliderDropDownButton;
         private readonly ContextMenuStrip sliderContextMenu = new ContextMenuStrip();
-        private readonly Timer timer1 = new Timer();
-        private readonly Timer timer2 = new Timer();
+        private readonly Timer validationTimer = new Timer();
+        private readonly Timer delayTimer = new Timer();
 
         private Rectangle titleRectangle;
         private Rectangle sliderRectangle = new Rectangle();
@@ -46,9 +46,9 @@ namespace IxroRo
         private int titleWidth = 90;
         private int validationDelay = 2000;
         private int sliderPos;
-        private int timer2Duration;
+        private int delayTimerElapsed;
         private bool sliderEnabled = true;
-        private bool timer2Running;
+        private bool delayTimerRunning;
         private bool sliderMoved;
         private bool highLight;
         private bool mouseDownOnHighLight;
@@ -66,7 +66,7 @@ namespace IxroRo
             set
             {
                 validationDelay = value;
-                timer1.Interval = validationDelay;
+                validationTimer.Interval = validationDelay;
             }
         }
 
@@ -308,13 +308,13 @@ namespace IxroRo
             sliderTextBox.LostFocus += SliderTextBox_LostFocus;
             sliderDropDownButton.Click += SliderDropDownButton_Click;
 
-            timer1.Tick += timer1_Tick;
+            validationTimer.Tick += ValidationTimer_Tick;
             // Matches the default of validationDelay; ValidationDelay keeps the two in step
             // afterwards.
-            timer1.Interval = 2000;
-            timer2.Tick += timer2_Tick;
+            validationTimer.Interval = 2000;
+            delayTimer.Tick += DelayTimer_Tick;
             // Granularity of the delayed ValueChanged countdown.
-            timer2.Interval = 100;
+            delayTimer.Interval = 100;
             Validated += SliderControl_Validated;
         }
 
@@ -325,8 +325,8 @@ namespace IxroRo
                 sliderTextBox?.Dispose();
                 sliderDropDownButton?.Dispose();
                 sliderContextMenu?.Dispose();
-                timer1?.Dispose();
-                timer2?.Dispose();
+                validationTimer?.Dispose();
+                delayTimer?.Dispose();
                 keyboard?.Dispose();
             }
             base.Dispose(disposing);
@@ -344,22 +344,22 @@ namespace IxroRo
             OnFontChanged(new EventArgs());
             Invalidate();
         }
-        private void timer1_Tick(object sender, EventArgs e)
+        private void ValidationTimer_Tick(object sender, EventArgs e)
         {
             ValidateText();
 
             // One-shot: the timer runs again only when a key press restarts it.
-            timer1.Stop();
+            validationTimer.Stop();
         }
 
-        private void timer2_Tick(object sender, EventArgs e)
+        private void DelayTimer_Tick(object sender, EventArgs e)
         {
-            timer2Duration += timer2.Interval;
-            timer2Running = true;
+            delayTimerElapsed += delayTimer.Interval;
+            delayTimerRunning = true;
 
             // At a 100 ms interval and the default delay of 800, the event fires on the ninth tick
             // (900 > 800). OnValueChanged stops the timer.
-            if (timer2Duration > DelayedValueChangedEventDelay)
+            if (delayTimerElapsed > DelayedValueChangedEventDelay)
             {
                 OnValueChanged();
             }
@@ -370,7 +370,7 @@ namespace IxroRo
             if (AutoValidation)
             {
                 // Validating now supersedes the pending keystroke timer.
-                timer1.Stop();
+                validationTimer.Stop();
             }
             ValidateText();
         }
@@ -385,28 +385,28 @@ namespace IxroRo
         {
             // Convert.ToInt32 rounds half to even, so a range of 10.5 counts as 10 and gets tick
             // frequency 1. A range of 75 gets 10, and a range of 1000 gets 100.
-            int num = Convert.ToInt32(maximumValue - minimumValue);
-            if (num <= 1)
+            int range = Convert.ToInt32(maximumValue - minimumValue);
+            if (range <= 1)
             {
                 tickFrequency = 0.1;
             }
-            else if (num <= 10)
+            else if (range <= 10)
             {
                 tickFrequency = 1;
             }
-            else if (num <= 50)
+            else if (range <= 50)
             {
                 tickFrequency = 5;
             }
-            else if (num <= 100)
+            else if (range <= 100)
             {
                 tickFrequency = 10;
             }
-            else if (num <= 256)
+            else if (range <= 256)
             {
                 tickFrequency = 25;
             }
-            else if (num <= 500)
+            else if (range <= 500)
             {
                 tickFrequency = 50;
             }
@@ -666,8 +666,8 @@ namespace IxroRo
             // validated ValidationDelay ms after typing pauses.
             if (AutoValidation)
             {
-                timer1.Stop();
-                timer1.Start();
+                validationTimer.Stop();
+                validationTimer.Start();
             }
 
             // Accepts digits, control characters such as Backspace, and the OS culture's sign
@@ -900,11 +900,11 @@ namespace IxroRo
             {
                 // Each call restarts the countdown, so continued adjustment keeps postponing
                 // ValueChanged until input pauses for DelayedValueChangedEventDelay.
-                timer2Duration = 0;
+                delayTimerElapsed = 0;
 
-                if (!timer2Running)
+                if (!delayTimerRunning)
                 {
-                    timer2.Start();
+                    delayTimer.Start();
                 }
             }
             else
@@ -915,9 +915,9 @@ namespace IxroRo
 
         private void StopDelayedOnValueChanged()
         {
-            timer2.Stop();
-            timer2Duration = 0;
-            timer2Running = false;
+            delayTimer.Stop();
+            delayTimerElapsed = 0;
+            delayTimerRunning = false;
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)
