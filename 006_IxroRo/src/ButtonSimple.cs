@@ -10,7 +10,7 @@ namespace IxroRo
     public class ButtonSimple : Button
     {
         private string text = "";
-        private bool hide4base = false;
+        private bool hideTextForBasePaint = false;
         private IContainer components;
 
         public event EventHandler IconClicked;
@@ -97,7 +97,7 @@ namespace IxroRo
         {
             // Returns empty only while OnPaint borrows the base painter, so columned text is not
             // drawn twice.
-            get => hide4base ? "" : text;
+            get => hideTextForBasePaint ? "" : text;
             set => text = value ?? "";
         }
 
@@ -128,9 +128,9 @@ namespace IxroRo
             {
                 // The base painter draws background, border and image but must not draw the
                 // tab-separated text, so Text reads empty while it runs and is restored after.
-                hide4base = true;
+                hideTextForBasePaint = true;
                 base.OnPaint(e);
-                hide4base = false;
+                hideTextForBasePaint = false;
             }
 
             char[] Separator = { '\t' };
