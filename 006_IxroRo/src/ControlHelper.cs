@@ -363,10 +363,10 @@ namespace IxroRo
                     return orgString;
                 }
 
-                var tib = "...";
+                var ellipsis = "...";
                 var newString = string.Empty;
 
-                sf = TextRenderer.MeasureText(tib, font);
+                sf = TextRenderer.MeasureText(ellipsis, font);
 
                 var orgArray = orgString.ToCharArray();
                 var char_i = 0;
@@ -376,10 +376,10 @@ namespace IxroRo
                 while (maxWidth > (sf.Width + 10) && (char_i < orgArray.GetUpperBound(0)))
                 {
                     newString = newString + orgArray[char_i++];
-                    sf = TextRenderer.MeasureText(newString + tib, font);
+                    sf = TextRenderer.MeasureText(newString + ellipsis, font);
                 }
 
-                return (newString + tib);
+                return (newString + ellipsis);
             }
             catch (Exception)
             {
