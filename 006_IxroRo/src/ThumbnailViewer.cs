@@ -586,9 +586,9 @@ namespace IxroRo
         /// </summary>
         private void ThumbnailViewer_MouseHover(object sender, EventArgs e)
         {
-            int regnum = Controls.IndexOf((Control)sender);
+            int index = Controls.IndexOf((Control)sender);
             EventHandler<ThumbnailEventArgs> s = ThumbnailMouseHover;
-            if (s != null) s(this, new ThumbnailEventArgs(regnum + startIndex));
+            if (s != null) s(this, new ThumbnailEventArgs(index + startIndex));
         }
 
         /// <summary>
@@ -596,11 +596,11 @@ namespace IxroRo
         /// </summary>
         private void ThumbnailViewer_MouseEnter(object sender, EventArgs e)
         {
-            int regnum = Controls.IndexOf((Control)sender);
+            int index = Controls.IndexOf((Control)sender);
             // Stored as a control index, matching how OnPaint reads it.
-            highLightIndex = regnum;
+            highLightIndex = index;
             EventHandler<ThumbnailEventArgs> s = ThumbnailMouseEnter;
-            if (s != null) s(this, new ThumbnailEventArgs(regnum + startIndex));
+            if (s != null) s(this, new ThumbnailEventArgs(index + startIndex));
             Invalidate();
         }
     }
