@@ -279,20 +279,20 @@ namespace IxroRo.FileBrowser
             bool isNetwork = currentDir.StartsWith(@"\\");
             // UNC paths are searched under the network entry, and local paths under the computer
             // entry.
-            string nwString = 
+            string rootFolderTitle = 
                 isNetwork ? shell.NameSpace(Win32API.ShellFolder.NetworkNeighborhood).Title : shell.NameSpace(Win32API.ShellFolder.MyComputer).Title;
 
             // find Desktop folder
             foreach (FolderItem folderItem in desktop.Items())
             {
-                if (folderItem.Name.Equals(nwString))
+                if (folderItem.Name.Equals(rootFolderTitle))
                 {
                     // Expects the desktop root node to be the first node in the tree, as
                     // PopulateTreeViewDesktopItems creates it.
-                    int mcIndex = treeView.Nodes[0].Nodes.IndexOfKey(folderItem.Name);
-                    if (mcIndex < 0) return;
+                    int nodeIndex = treeView.Nodes[0].Nodes.IndexOfKey(folderItem.Name);
+                    if (nodeIndex < 0) return;
 
-                    TreeNode treeNode = treeView.Nodes[0].Nodes[mcIndex];
+                    TreeNode treeNode = treeView.Nodes[0].Nodes[nodeIndex];
                     if (isNetwork)
                     {
                         // select server
