@@ -314,11 +314,11 @@ namespace IxroRo
         this.ScrollButtonDown.Enabled = this.ScrollBar.Value < this.ScrollBar.Maximum - this.ScrollBar.LargeChange;
       }
 
-      ScrollEventHandler handler2 = this.ScrollEvent;
+      ScrollEventHandler handler = this.ScrollEvent;
 
-      if (handler2 != null)
+      if (handler != null)
       {
-        handler2(this, new ScrollEventArgs(ScrollEventType.EndScroll, this.ScrollBar.Value));
+        handler(this, new ScrollEventArgs(ScrollEventType.EndScroll, this.ScrollBar.Value));
       }
     }
 
