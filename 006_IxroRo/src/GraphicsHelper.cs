@@ -15,21 +15,21 @@ namespace IxroRo
         /// </summary>
         public static Image GetImage(Rectangle r)
         {
-            var hdcBmp1 = 0;
-            var hdcBmp2 = 0;
+            var hdcScreen = 0;
+            var hdcMemory = 0;
             var hBmp = 0;
 
             try
             {
-                hdcBmp1 = User32.NativeMethods.GetWindowDC(User32.NativeMethods.GetDesktopWindow());
-                hdcBmp2 = Gui32.NativeMethods.CreateCompatibleDC(hdcBmp1);
-                hBmp = Gui32.NativeMethods.CreateCompatibleBitmap(hdcBmp1, r.Width, r.Height);
+                hdcScreen = User32.NativeMethods.GetWindowDC(User32.NativeMethods.GetDesktopWindow());
+                hdcMemory = Gui32.NativeMethods.CreateCompatibleDC(hdcScreen);
+                hBmp = Gui32.NativeMethods.CreateCompatibleBitmap(hdcScreen, r.Width, r.Height);
 
                 // The bitmap must be selected into the memory DC before BitBlt so the copy lands
                 // in it.
-                Gui32.NativeMethods.SelectObject(hdcBmp2, hBmp);
+                Gui32.NativeMethods.SelectObject(hdcMemory, hBmp);
                 // SRCCOPY
-                Gui32.NativeMethods.BitBlt(hdcBmp2, 0, 0, r.Width, r.Height, hdcBmp1, r.X, r.Y, 0x00CC0020);
+                Gui32.NativeMethods.BitBlt(hdcMemory, 0, 0, r.Width, r.Height, hdcScreen, r.X, r.Y, 0x00CC0020);
 
                 var tempBmp = Image.FromHbitmap(new IntPtr(hBmp));
 
@@ -46,14 +46,14 @@ namespace IxroRo
             {
                 // Each handle is released only if it was obtained, so a failure part-way still
                 // frees what was created.
-                if (hdcBmp1 != 0)
+                if (hdcScreen != 0)
                 {
-                    User32.NativeMethods.ReleaseDC(User32.NativeMethods.GetDesktopWindow(), hdcBmp1);
+                    User32.NativeMethods.ReleaseDC(User32.NativeMethods.GetDesktopWindow(), hdcScreen);
                 }
 
-                if (hdcBmp2 != 0)
+                if (hdcMemory != 0)
                 {
-                    Gui32.NativeMethods.DeleteDC(hdcBmp2);
+                    Gui32.NativeMethods.DeleteDC(hdcMemory);
                 }
 
                 if (hBmp != 0)
