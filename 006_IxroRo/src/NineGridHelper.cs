@@ -22,27 +22,27 @@ namespace IxroRo {
                 // into a null result.
                 Bitmap image = new Bitmap(newSize.Width, newSize.Height);
                 Graphics g = Graphics.FromImage(image);
-                SizeF sizeF = new SizeF((float)newSize.Width, (float)newSize.Height);
+                SizeF targetSize = new SizeF((float)newSize.Width, (float)newSize.Height);
                 // The slice is one third of the source size. For example, a 30x30 source gives
                 // 10x10 slices.
-                SizeF sizeF2 = new SizeF(nineGridImage.PhysicalDimension.Width / 3f, nineGridImage.PhysicalDimension.Height / 3f);
+                SizeF sliceSize = new SizeF(nineGridImage.PhysicalDimension.Width / 3f, nineGridImage.PhysicalDimension.Height / 3f);
                 
                 // The corners are drawn at slice size and the edge bands are stretched between
                 // them. With 10x10 slices and a 100x50 target, the top edge is drawn 80 wide and
                 // the middle row is 30 tall.
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, 0f), new SizeF(sizeF2.Width, sizeF2.Height)), new RectangleF(new PointF(0f, 0f), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(sizeF2.Width, 0f), new SizeF(sizeF.Width - sizeF2.Width * 2f, sizeF2.Height)), new RectangleF(new PointF(sizeF2.Width, 0f), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(sizeF.Width - sizeF2.Width, 0f), new SizeF(sizeF2.Width, sizeF2.Height)), new RectangleF(new PointF(sizeF2.Width * 2f, 0f), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, 0f), new SizeF(sliceSize.Width, sliceSize.Height)), new RectangleF(new PointF(0f, 0f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(sliceSize.Width, 0f), new SizeF(targetSize.Width - sliceSize.Width * 2f, sliceSize.Height)), new RectangleF(new PointF(sliceSize.Width, 0f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(targetSize.Width - sliceSize.Width, 0f), new SizeF(sliceSize.Width, sliceSize.Height)), new RectangleF(new PointF(sliceSize.Width * 2f, 0f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
 
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, sizeF2.Height), new SizeF(sizeF2.Width, sizeF.Height - sizeF2.Height * 2f)), new RectangleF(new PointF(0f, sizeF2.Height), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, sliceSize.Height), new SizeF(sliceSize.Width, targetSize.Height - sliceSize.Height * 2f)), new RectangleF(new PointF(0f, sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
                 // The centre slice stretches in both directions to fill whatever the corners and
                 // edges leave.
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(sizeF2.Width, sizeF2.Height), new SizeF(sizeF.Width - sizeF2.Width * 2f, sizeF.Height - sizeF2.Height * 2f)), new RectangleF(new PointF(sizeF2.Width, sizeF2.Height), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(sizeF.Width - sizeF2.Width, sizeF2.Height), new SizeF(sizeF2.Width, sizeF.Height - sizeF2.Height * 2f)), new RectangleF(new PointF(sizeF2.Width * 2f, sizeF2.Height), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(sliceSize.Width, sliceSize.Height), new SizeF(targetSize.Width - sliceSize.Width * 2f, targetSize.Height - sliceSize.Height * 2f)), new RectangleF(new PointF(sliceSize.Width, sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(targetSize.Width - sliceSize.Width, sliceSize.Height), new SizeF(sliceSize.Width, targetSize.Height - sliceSize.Height * 2f)), new RectangleF(new PointF(sliceSize.Width * 2f, sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
 
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, sizeF.Height - sizeF2.Height), new SizeF(sizeF2.Width, sizeF2.Height)), new RectangleF(new PointF(0f, sizeF2.Height * 2f), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(sizeF2.Width, sizeF.Height - sizeF2.Height), new SizeF(sizeF.Width - sizeF2.Width * 2f, sizeF2.Height)), new RectangleF(new PointF(sizeF2.Width, sizeF2.Height * 2f), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
-                g.DrawImage(nineGridImage, new RectangleF(new PointF(sizeF.Width - sizeF2.Width, sizeF.Height - sizeF2.Height), new SizeF(sizeF2.Width, sizeF2.Height)), new RectangleF(new PointF(sizeF2.Width * 2f, sizeF2.Height * 2f), new SizeF(sizeF2.Width, sizeF2.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, targetSize.Height - sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), new RectangleF(new PointF(0f, sliceSize.Height * 2f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(sliceSize.Width, targetSize.Height - sliceSize.Height), new SizeF(targetSize.Width - sliceSize.Width * 2f, sliceSize.Height)), new RectangleF(new PointF(sliceSize.Width, sliceSize.Height * 2f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
+                g.DrawImage(nineGridImage, new RectangleF(new PointF(targetSize.Width - sliceSize.Width, targetSize.Height - sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), new RectangleF(new PointF(sliceSize.Width * 2f, sliceSize.Height * 2f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
 
                 return image;
             }
