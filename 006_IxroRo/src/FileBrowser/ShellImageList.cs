@@ -74,9 +74,9 @@ namespace IxroRo.FileBrowser
 			if(fileName.StartsWith("::"))
 			{
 				// Special ShellObject (e.g. My Computer)
-				IntPtr pIdl;
-				Win32API.SHGetDesktopFolder(out pIdl);
-				IxroRo.FileBrowser.IShellFolder iShellF = (IxroRo.FileBrowser.IShellFolder)Marshal.GetTypedObjectForIUnknown(pIdl,typeof(IxroRo.FileBrowser.IShellFolder));
+				IntPtr pDesktopFolder;
+				Win32API.SHGetDesktopFolder(out pDesktopFolder);
+				IxroRo.FileBrowser.IShellFolder iShellF = (IxroRo.FileBrowser.IShellFolder)Marshal.GetTypedObjectForIUnknown(pDesktopFolder,typeof(IxroRo.FileBrowser.IShellFolder));
 				IntPtr lpPIDLEAT = IntPtr.Zero;
 				uint pchEaten = 0; // number of characters processed
 				uint pdwAttributes = 0; // attributes result
