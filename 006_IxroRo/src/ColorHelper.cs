@@ -7,7 +7,7 @@ namespace IxroRo
     {
         public static Color Lighten(this Color color, int percent)
         {
-            var max = (byte)color.G;
+            var max = color.G;
             if (color.B > max)
                 max = color.B;
 
@@ -40,7 +40,7 @@ namespace IxroRo
 
         public static Color Darken(Color color, int percent)
         {
-            var max = (byte)color.G;
+            var max = color.G;
             if (color.B > max)
                 max = color.B;
 

@@ -22,7 +22,7 @@ namespace IxroRo {
                 // into a null result.
                 Bitmap image = new Bitmap(newSize.Width, newSize.Height);
                 Graphics g = Graphics.FromImage(image);
-                SizeF targetSize = new SizeF((float)newSize.Width, (float)newSize.Height);
+                SizeF targetSize = new SizeF(newSize.Width, newSize.Height);
                 // The slice is one third of the source size. For example, a 30x30 source gives
                 // 10x10 slices.
                 SizeF sliceSize = new SizeF(nineGridImage.PhysicalDimension.Width / 3f, nineGridImage.PhysicalDimension.Height / 3f);

@@ -70,7 +70,7 @@ namespace IxroRo.TouchSupport
                 return NativeMethods.CallNextHookEx(hHook, code, wparam, lparam);
             }
 
-            var pos = new System.Drawing.Point((int)h.point.x, (int)h.point.y);
+            var pos = new System.Drawing.Point(h.point.x, h.point.y);
 
             switch (wparam.ToInt64())
             {
