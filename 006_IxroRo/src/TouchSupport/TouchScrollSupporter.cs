@@ -29,7 +29,7 @@ namespace IxroRo.TouchSupport
             // it.
             mouseHook = MouseHandler;
             hHook = NativeMethods.SetWindowsHookEx(
-                WhMouse, mouseHook, new IntPtr(0), threadId);
+                WhMouse, mouseHook, IntPtr.Zero, threadId);
         }
 
         ~TouchScrollSupporter() => Dispose(false);
