@@ -33,8 +33,7 @@ namespace IxroRo
                 b = 255;
 
             // The result is always fully opaque; the alpha of the input is dropped.
-            var newColor = Color.FromArgb(r, g, b);
-            return newColor;
+            return Color.FromArgb(r, g, b);
         }
 
 
@@ -62,8 +61,7 @@ namespace IxroRo
             if (b < 0)
                 b = 0;
 
-            Color newColor = Color.FromArgb(r, g, b);
-            return newColor;
+            return Color.FromArgb(r, g, b);
         }
 
 

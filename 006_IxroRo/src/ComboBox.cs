@@ -404,8 +404,7 @@ namespace IxroRo
             p.X += Width;
             var s = new Size();
             s.Width = Parent.Width;
-            var rec = new Rectangle(p, s);
-            return rec;
+            return new Rectangle(p, s);
         }
 
         protected virtual void textBox_Click(object sender, EventArgs e)

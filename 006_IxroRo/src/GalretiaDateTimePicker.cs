@@ -103,8 +103,7 @@ public partial class GalretiaDateTimePicker : UserControl
             int year = Convert.ToInt32(numericUpDownYear.Value);
             // Throws for impossible combinations such as day 31 with month 2, which the catch
             // turns into false.
-            DateTime dateTime = new(year, month, day);
-            Value = dateTime;
+            Value = new DateTime(year, month, day);
             return true;
         }
         catch

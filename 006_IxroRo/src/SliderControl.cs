@@ -523,8 +523,7 @@ namespace IxroRo
 
             // Gives the pixel offset from sliderRectangle.X. With range 0..10, a track 200 px wide
             // and a value of 2.5, the offset is 50. A zero range always maps to 0.
-            int r = (int)Math.Round((value - minimumValue) * sliderRectangle.Width / (maximumValue - minimumValue));
-            return r;
+            return (int)Math.Round((value - minimumValue) * sliderRectangle.Width / (maximumValue - minimumValue));
         }
 
         private double SliderPositionToValue(int sliderPos)
@@ -534,8 +533,7 @@ namespace IxroRo
 
             // Inverse of ValueToSliderPosition: offset 50 on a 200 px track with range 0..10 gives
             // 2.5. The result is not rounded here; the Value setter rounds it.
-            var r = minimumValue + (sliderPos * (maximumValue - minimumValue) / sliderRectangle.Width);
-            return r;
+            return minimumValue + (sliderPos * (maximumValue - minimumValue) / sliderRectangle.Width);
         }
 
         private string ValueToText(double val)
