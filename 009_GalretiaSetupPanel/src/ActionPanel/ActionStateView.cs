@@ -71,33 +71,33 @@ namespace Galretia.SetupPanel.ActionPanel
                     batchButton.FlatAppearance.MouseOverBackColor = batchColor;
                     break;
                 case nameof(ViewModel.BookMode) + "." + nameof(NotifyingProperty<bool>.Visible):
-                    bool setVisible = ViewModel.BookMode.IsVisible;
-                    bookButton.Visible = setVisible;
-                    bookLabel.Visible = setVisible;
+                    bool bookVisible = ViewModel.BookMode.IsVisible;
+                    bookButton.Visible = bookVisible;
+                    bookLabel.Visible = bookVisible;
                     if (batchButton.Visible)
                     {
-                        batchButton.Visible = !setVisible;
-                        batchLabel.Visible = !setVisible;
+                        batchButton.Visible = !bookVisible;
+                        batchLabel.Visible = !bookVisible;
                     }
-                    if (setVisible)
+                    if (bookVisible)
                         ResizeTable();
                     // Book and batch sit in rows 1 and 2 of the table, so the row that is not in
                     // use must be collapsed whenever book visibility changes.
                     UpdateBookOrBatchRow();
                     break;
                 case nameof(ViewModel.BookMode) + "." + nameof(NotifyingProperty<bool>.Enabled):
-                    bool setEnabled = ViewModel.BookMode.IsEnabled;
-                    bookButton.Enabled = setEnabled;
-                    bookLabel.Enabled = setEnabled;
+                    bool bookEnabled = ViewModel.BookMode.IsEnabled;
+                    bookButton.Enabled = bookEnabled;
+                    bookLabel.Enabled = bookEnabled;
                     break;
                 case nameof(ViewModel.BookMode):
-                    bool isSet = ViewModel.BookMode.Value;
-                    bookButton.IsActiveState = isSet;
-                    Color setColor = GalretiaColors.GetBackColor(isSet);
+                    bool isBook = ViewModel.BookMode.Value;
+                    bookButton.IsActiveState = isBook;
+                    Color bookColor = GalretiaColors.GetBackColor(isBook);
 
-                    bookButton.BackColor = setColor;
-                    bookButton.FlatAppearance.MouseDownBackColor = setColor;
-                    bookButton.FlatAppearance.MouseOverBackColor = setColor;
+                    bookButton.BackColor = bookColor;
+                    bookButton.FlatAppearance.MouseDownBackColor = bookColor;
+                    bookButton.FlatAppearance.MouseOverBackColor = bookColor;
                     break;
 
                 case nameof(ViewModel.PreviewMode) + "." + nameof(NotifyingProperty<bool>.Visible):
@@ -124,21 +124,21 @@ namespace Galretia.SetupPanel.ActionPanel
                     previewButton.FlatAppearance.MouseOverBackColor = previewColor;
                     break;
                 case nameof(ViewModel.SetMode) + "." + nameof(NotifyingProperty<bool>.Visible):
-                    bool batchingVisible = ViewModel.SetMode.IsVisible;
-                    setButton.Visible = batchingVisible;
-                    setLabel.Visible = batchingVisible;
-                    if (batchingVisible)
+                    bool setVisible = ViewModel.SetMode.IsVisible;
+                    setButton.Visible = setVisible;
+                    setLabel.Visible = setVisible;
+                    if (setVisible)
                         ResizeTable();
                     break;
                 case nameof(ViewModel.SetMode) + "." + nameof(NotifyingProperty<bool>.Enabled):
-                    bool batchingEnabled = ViewModel.SetMode.IsEnabled;
-                    setButton.Enabled = batchingEnabled;
-                    setLabel.Enabled = batchingEnabled;
+                    bool setEnabled = ViewModel.SetMode.IsEnabled;
+                    setButton.Enabled = setEnabled;
+                    setLabel.Enabled = setEnabled;
                     break;
                 case nameof(ViewModel.SetMode):
-                    bool isBatching = ViewModel.SetMode.Value;
-                    setButton.IsActiveState = isBatching;
-                    Color backColor = GalretiaColors.GetBackColor(isBatching);
+                    bool isSet = ViewModel.SetMode.Value;
+                    setButton.IsActiveState = isSet;
+                    Color backColor = GalretiaColors.GetBackColor(isSet);
                     setButton.BackColor = backColor;
                     setButton.FlatAppearance.MouseOverBackColor = backColor;
                     // In Scan2Printer and Scan2Mail, the preview button's background shows the
@@ -147,7 +147,7 @@ namespace Galretia.SetupPanel.ActionPanel
                     if (ViewModel.ActionPanelHandler.ActionMode.Value == ActionModes.Scan2Printer || 
                         ViewModel.ActionPanelHandler.ActionMode.Value == ActionModes.Scan2Mail)
                     {
-                        backColor = GalretiaColors.GetBackColor(isBatching || ViewModel.PreviewMode.Value);
+                        backColor = GalretiaColors.GetBackColor(isSet || ViewModel.PreviewMode.Value);
                         previewButton.BackColor = backColor;
                         previewButton.FlatAppearance.MouseDownBackColor = backColor;
                         previewButton.FlatAppearance.MouseOverBackColor = backColor;
@@ -194,10 +194,10 @@ namespace Galretia.SetupPanel.ActionPanel
         /// </summary>
         private void UpdateActionMode()
         {
-            ActionModes actionmMode = ViewModel.ActionPanelHandler.ActionMode.Value;
+            ActionModes actionMode = ViewModel.ActionPanelHandler.ActionMode.Value;
             // Rows and the book or batch image are set before the per-button states below.
             UpdateBookOrBatchRow();
-            if (actionmMode == ActionModes.Scan2Printer)
+            if (actionMode == ActionModes.Scan2Printer)
             {
                 // The same button shows the set icon for Scan2Printer and the multipage icon for
                 // every other target.
@@ -220,23 +220,23 @@ namespace Galretia.SetupPanel.ActionPanel
             toolTip.SetToolTip(batchButton, Resources.ActionStateBatchToolTip);
             toolTip.SetToolTip(batchLabel, Resources.ActionStateBatchToolTip);
 
-            NotifyingProperty<bool> setMode = ViewModel.BookMode;
-            bookButton.Visible = setMode.IsVisible;
-            bookLabel.Visible = setMode.IsVisible && bookLabel.Right < Width;
-            bookButton.Enabled = setMode.IsEnabled;
-            bookLabel.Enabled = setMode.IsEnabled;
-            bookButton.IsActiveState = setMode.Value;
+            NotifyingProperty<bool> bookMode = ViewModel.BookMode;
+            bookButton.Visible = bookMode.IsVisible;
+            bookLabel.Visible = bookMode.IsVisible && bookLabel.Right < Width;
+            bookButton.Enabled = bookMode.IsEnabled;
+            bookLabel.Enabled = bookMode.IsEnabled;
+            bookButton.IsActiveState = bookMode.Value;
             toolTip.SetToolTip(bookButton, Resources.ActionStateBookToolTip);
             toolTip.SetToolTip(bookLabel, Resources.ActionStateBookToolTip);
 
             NotifyingProperty<bool> multipageMode = ViewModel.SetMode;
             // The set button is never shown for Scan2Twain, even when SetMode is visible.
-            setButton.Visible = multipageMode.IsVisible && actionmMode != ActionModes.Scan2Twain;
+            setButton.Visible = multipageMode.IsVisible && actionMode != ActionModes.Scan2Twain;
             setLabel.Visible = multipageMode.IsVisible && setLabel.Right < Width;
             setButton.Enabled = multipageMode.IsEnabled;
             setLabel.Enabled = multipageMode.IsEnabled;
             setButton.IsActiveState = multipageMode.Value;
-            if (actionmMode == ActionModes.Scan2Printer)
+            if (actionMode == ActionModes.Scan2Printer)
             {
                 toolTip.SetToolTip(setLabel, Resources.ActionStateSetToolTip);
                 toolTip.SetToolTip(setButton, Resources.ActionStateSetToolTip);
@@ -335,10 +335,10 @@ namespace Galretia.SetupPanel.ActionPanel
         /// </summary>
         private void ShowControlText()
         {
-            int[] components = tableLayoutPanelSimple.GetColumnWidths();
+            int[] columnWidths = tableLayoutPanelSimple.GetColumnWidths();
             // The layout expects two columns: icons in column 0 and text in column 1. Any other
             // column count hides all labels.
-            if (components.Length != 2)
+            if (columnWidths.Length != 2)
             {
                 batchLabel.Visible = false;
                 bookLabel.Visible = false;
@@ -346,7 +346,7 @@ namespace Galretia.SetupPanel.ActionPanel
                 setLabel.Visible = false;
                 return;
             }
-            int width = components[1];
+            int width = columnWidths[1];
             // The measured text must be strictly narrower than column 1. A text exactly as wide as
             // the column is hidden.
             batchLabel.Visible = batchButton.Visible && TextRenderer.MeasureText(batchLabel.Text, batchLabel.Font).Width < width;
