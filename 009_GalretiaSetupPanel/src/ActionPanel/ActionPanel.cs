@@ -201,11 +201,11 @@ namespace Galretia.SetupPanel.ActionPanel
         }
 
         /// Easier to use, then error prone constructors, sometimes the MediaSupport can not yet be set.
-        public void InitializeGui(IScannerPropertyInterface isScannerProperty)
+        public void InitializeGui(IScannerPropertyInterface scannerProperty)
         {
             // The media handler is initialised first, so that UpdateControls reads media support
             // after it has been set up.
-            MediaButtonHandler.Initialize(isScannerProperty);
+            MediaButtonHandler.Initialize(scannerProperty);
 
             UpdateControls();
         }
