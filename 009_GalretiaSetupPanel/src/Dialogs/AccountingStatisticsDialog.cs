@@ -434,27 +434,27 @@ namespace Galretia.SetupPanel.Dialogs
 
         private void ShowTouchBrowser()
         {
-            using (var fontBrowser = new FolderBrowser(true, true, !SystemOptions.IsEmbeddedEdition))
+            using (var folderBrowser = new FolderBrowser(true, true, !SystemOptions.IsEmbeddedEdition))
             {
-                fontBrowser.SelectionMode = FolderBrowser.SelectionModeType.Both;
-                fontBrowser.Filter = "*.xml";
-                fontBrowser.InitialDirectory = FolderTextBox.Text;
+                folderBrowser.SelectionMode = FolderBrowser.SelectionModeType.Both;
+                folderBrowser.Filter = "*.xml";
+                folderBrowser.InitialDirectory = FolderTextBox.Text;
 
-                if (fontBrowser.ShowDialog() != DialogResult.OK)
+                if (folderBrowser.ShowDialog() != DialogResult.OK)
                     return;
 
                 // Choosing a folder only replaces the folder and keeps the typed file name.
-                if (!fontBrowser.IsSelectedFile)
+                if (!folderBrowser.IsSelectedFile)
                 {
                     //the selected path is a directory path
-                    FolderTextBox.Text = fontBrowser.SelectedPath;
+                    FolderTextBox.Text = folderBrowser.SelectedPath;
                     return;
                 }
 
                 // The chosen file is split so that the folder and the name fill their separate
                 // boxes.
-                textboxFileName.Text = Path.GetFileName(fontBrowser.SelectedPath);
-                FolderTextBox.Text = Path.GetDirectoryName(fontBrowser.SelectedPath);
+                textboxFileName.Text = Path.GetFileName(folderBrowser.SelectedPath);
+                FolderTextBox.Text = Path.GetDirectoryName(folderBrowser.SelectedPath);
             }
         }
 
