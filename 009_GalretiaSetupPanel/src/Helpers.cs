@@ -122,11 +122,11 @@ namespace Galretia.SetupPanel
                 {
                     // This finds the backslash after the server name. The next search finds the
                     // one ending the share name.
-                    int ii = folderOrg.IndexOf("\\", 2);
-                    if (ii > 0)
+                    int slashIndex = folderOrg.IndexOf("\\", 2);
+                    if (slashIndex > 0)
                     {
-                        ii = folderOrg.IndexOf("\\", ii + 1);
-                        if (ii > 0)
+                        slashIndex = folderOrg.IndexOf("\\", slashIndex + 1);
+                        if (slashIndex > 0)
                         {
                             // With no file name, the whole UNC folder becomes the head and nothing
                             // is left for the tail.
@@ -137,8 +137,8 @@ namespace Galretia.SetupPanel
                             }
                             else
                             {
-                                LeftPart = folderOrg.Substring(0, ii + 1);
-                                RightPart = folderOrg.Substring(ii + 1);
+                                LeftPart = folderOrg.Substring(0, slashIndex + 1);
+                                RightPart = folderOrg.Substring(slashIndex + 1);
                             }
                         }
                     }
@@ -164,14 +164,14 @@ namespace Galretia.SetupPanel
 
                 char[] chFileNameParts = fileNameOrg.ToCharArray();
 
-                int ii1 = chFileNameParts.GetUpperBound(0);
+                int charIndex = chFileNameParts.GetUpperBound(0);
 
                 // This builds the file name from its last character backwards and stops once text
                 // plus prefix no longer fits within the width minus a 10 pixel margin. A long name
                 // is kept as its tail.
-                while (hostControl.Width > FileNameSize.Width + LeftSize.Width + 10 && ii1 >= 0)
+                while (hostControl.Width > FileNameSize.Width + LeftSize.Width + 10 && charIndex >= 0)
                 {
-                    sResult = chFileNameParts[ii1--].ToString() + sResult;
+                    sResult = chFileNameParts[charIndex--].ToString() + sResult;
 
                     FileNameSize = TextRenderer.MeasureText(sResult, hostControl.Font);
                 }
@@ -183,23 +183,23 @@ namespace Galretia.SetupPanel
                 {
                     char[] chLeftParts = LeftPart.ToCharArray();
 
-                    ii1 = 0;
-                    while (hostControl.Width > FileNameSize.Width + LeftSize.Width + 10 && ii1 <= chLeftParts.GetUpperBound(0))
+                    charIndex = 0;
+                    while (hostControl.Width > FileNameSize.Width + LeftSize.Width + 10 && charIndex <= chLeftParts.GetUpperBound(0))
                     {
-                        sHead = sHead + chLeftParts[ii1++].ToString();
+                        sHead = sHead + chLeftParts[charIndex++].ToString();
                         FileNameSize = TextRenderer.MeasureText(sHead + sResult, hostControl.Font);
                     }
                 }
 
                 char[] chRightParts = RightPart.ToCharArray();
 
-                ii1 = chRightParts.GetUpperBound(0);
+                charIndex = chRightParts.GetUpperBound(0);
 
                 // The space left after the file name and head is filled from the end of RightPart,
                 // so the folder levels nearest the file are kept.
-                while (hostControl.Width > FileNameSize.Width + LeftSize.Width + 10 && ii1 >= 0)
+                while (hostControl.Width > FileNameSize.Width + LeftSize.Width + 10 && charIndex >= 0)
                 {
-                    sResult = chRightParts[ii1--].ToString() + sResult;
+                    sResult = chRightParts[charIndex--].ToString() + sResult;
 
                     FileNameSize = TextRenderer.MeasureText(sHead + sResult, hostControl.Font);
                 }
@@ -320,34 +320,34 @@ namespace Galretia.SetupPanel
         public static Size GetPaperSize(PaperSizesEnums aSize)
         {
             // This value is returned for any size not listed below, including A0 portrait.
-            Size a4Sz = new Size(841, 1189);
+            Size paperSize = new Size(841, 1189);
 
             switch (aSize)
             {
                 //ISO-A3 
                 case PaperSizesEnums.A3:
-                    a4Sz = new Size(1189, 841);
+                    paperSize = new Size(1189, 841);
                     break;
                 case PaperSizesEnums.A3L:
-                    a4Sz = new Size(1189, 841);
+                    paperSize = new Size(1189, 841);
                     break;
                 //ISO-A0
                 case PaperSizesEnums.A0L:
-                    a4Sz = new Size(1189, 841);
+                    paperSize = new Size(1189, 841);
                     break;
                 //ISO-A4 
                 case PaperSizesEnums.A4:
                     // A4 is the only size here with its own dimensions. Landscape swaps width and
                     // height.
-                    a4Sz = new Size(210, 297);
+                    paperSize = new Size(210, 297);
                     break;
                 case PaperSizesEnums.A4L:
-                    a4Sz = new Size(297, 210);
+                    paperSize = new Size(297, 210);
                     break;
                 case PaperSizesEnums.A0:
                     break;
             }
-            return a4Sz;
+            return paperSize;
         }
     }
 }
