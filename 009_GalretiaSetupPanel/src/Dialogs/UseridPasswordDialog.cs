@@ -124,12 +124,12 @@ namespace Galretia.SetupPanel.Dialogs
 
             // The probe passes null user and password, so stored credentials, when present, are
             // what get tried and earn the longer timeout.
-            int t = StoredConnections.Instance.HasCredentials(path) ? timeoutLogin : timeoutAnonymous;
-            Task<FileSystemResult> x = StoredConnections.Instance.Add(path, null, null, t, false);
+            int timeout = StoredConnections.Instance.HasCredentials(path) ? timeoutLogin : timeoutAnonymous;
+            Task<FileSystemResult> connectTask = StoredConnections.Instance.Add(path, null, null, timeout, false);
             // The task is created unstarted, so it must be run here; running it on this thread
             // blocks the caller until the probe finishes or times out.
-            x.RunSynchronously();
-            switch (x.Result.ErrorCode)
+            connectTask.RunSynchronously();
+            switch (connectTask.Result.ErrorCode)
             {
                 case FileSystemErrorType.OK:
                     return DialogResult.OK;
@@ -143,7 +143,7 @@ namespace Galretia.SetupPanel.Dialogs
                     return dlg.ShowDialog(owner);
 
                 default:
-                    ShowNetworkError(owner, x.Result);
+                    ShowNetworkError(owner, connectTask.Result);
                     return DialogResult.Abort;
             }
         }
@@ -254,11 +254,11 @@ namespace Galretia.SetupPanel.Dialogs
             this.Busy = true;
             // The task is started only after the continuation is attached, so the continuation is
             // always set before the task can finish.
-            Task<FileSystemResult> data = StoredConnections.Instance.Add(this.path, user, password, timeout, permanent);
+            Task<FileSystemResult> loginTask = StoredConnections.Instance.Add(this.path, user, password, timeout, permanent);
             // The continuation runs on a pool thread; BeginInvoke moves LoginDone back to the UI
             // thread that owns the controls.
-            data.ContinueWith(x => this.BeginInvoke(new Action(() => LoginDone(x.Result))));
-            data.Start();
+            loginTask.ContinueWith(x => this.BeginInvoke(new Action(() => LoginDone(x.Result))));
+            loginTask.Start();
         }
 
         private void LoginDone(FileSystemResult result)
