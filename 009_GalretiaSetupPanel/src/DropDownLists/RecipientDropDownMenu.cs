@@ -110,9 +110,9 @@ namespace Galretia.SetupPanel.DropDownLists
         {
            // Only the first entry with that display text is removed; the file is rewritten even
            // when nothing matched.
-           var q = Recipients.Find(x => x.DisplayAs == previouslySelectedText);
-            if (q != null)
-                Recipients.Remove(q);
+           var recipient = Recipients.Find(x => x.DisplayAs == previouslySelectedText);
+            if (recipient != null)
+                Recipients.Remove(recipient);
             SaveToXml();
             // An empty Recipient is returned so the caller clears its selection after a delete.
             return new Recipient();
