@@ -756,13 +756,13 @@ namespace Galretia.SetupPanel
         {
             // The menu text is mapped back to its type through ColorManagementTuples. If the text
             // matches no tuple, nothing changes, including control visibility.
-            var contentLBack = ViewModel.ColorManagementTuples.Find(x => x.Item2 == colorManagementMenu.Text);
-            if (contentLBack == null)
+            var colorManagementTuple = ViewModel.ColorManagementTuples.Find(x => x.Item2 == colorManagementMenu.Text);
+            if (colorManagementTuple == null)
             {
                 return;
             }
 
-            var mediaType = contentLBack.Item1;
+            var mediaType = colorManagementTuple.Item1;
             foreach (var controlGroup in colorManagementControlGroups)
             {
                 controlGroup.Item1.Visible = controlGroup.Item2 == mediaType;
@@ -772,7 +772,7 @@ namespace Galretia.SetupPanel
             // while the control is detached from notifications whenever it is called from the
             // property handler.
             ViewModel.ColorManager.Value = mediaType;
-            UpdateMediaNameVisibility(contentLBack.Item1);
+            UpdateMediaNameVisibility(colorManagementTuple.Item1);
         }
 
         private void UpdateMediaNameVisibility(ColorManagementType mediaType)
