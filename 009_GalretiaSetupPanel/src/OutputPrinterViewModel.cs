@@ -832,17 +832,17 @@ namespace Galretia.SetupPanel
         var bidirMediaSourcesWidth = PrinterParams.BidirMediaSourcesWidth;
         var selected = PrinterParams.BidirMediaSourceName.ValueLocalized;
         var selectedIndex = bidirMediaSourceEntries.IndexOf(selected);
-        var num = bidirMediaSourceEntries.Count;
+        var numberOfSources = bidirMediaSourceEntries.Count;
         var extraEnabledMediaSources = bidirMediaSourcesMedia.Count;
         // The media lists match the last entries of the source names, and the leading entries have
         // no media. For example, 5 names and 3 media give 2 plain entries, then entries 2..4
         // paired with media 0..2. If there are more media than names, the method returns early and
         // the previous entries and selection stay.
-        var numberOfDisabledSources = num - extraEnabledMediaSources;
+        var numberOfDisabledSources = numberOfSources - extraEnabledMediaSources;
         if (numberOfDisabledSources < 0)
           return;
         var bidirMediaSourcesPlusMedia = new List<string>();
-        for (var index = 0; index < num; index++)
+        for (var index = 0; index < numberOfSources; index++)
         {
           var mediaSourceIndex = index - numberOfDisabledSources;
           var name = bidirMediaSourceEntries[index];
@@ -869,12 +869,12 @@ namespace Galretia.SetupPanel
     {
       var converted = UnderlyingUnits.ConvertToCurrent(width, unitType.mm);
       var number = converted.ToString("F" + UnitDefines.DecimalPlaces(generalOperations.PreferenceSettings.Units.Value));
-      var wid = number + " " + generalOperations.PreferenceSettings.Units.ValueLocalized;
+      var widthText = number + " " + generalOperations.PreferenceSettings.Units.ValueLocalized;
       // The bare source name is used when media is null or empty, or when width is not above 1.
       // Because of the negated comparison, this also covers 0, negatives and NaN. A null source
       // becomes "". Otherwise the entry reads "source: media (number units)", with decimals taken
       // from the preference units.
-      return string.IsNullOrEmpty(media) || !(width > 1) ? source ?? "" : source + ": " + media + " (" + wid + ")";
+      return string.IsNullOrEmpty(media) || !(width > 1) ? source ?? "" : source + ": " + media + " (" + widthText + ")";
     }
 
     void UpdateMediaDestination()
