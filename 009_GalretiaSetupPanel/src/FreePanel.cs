@@ -367,20 +367,20 @@ namespace Galretia.SetupPanel
 			// JPG cannot hold a black-and-white image, so the JPG entry
 			// is disabled while a black-and-white scan mode is selected.
 
-			var selectingJpg = viewModel.FileFormatPairs.Find(x => x.Item1 == FreePanelViewModel.FileFormatsEnum.Jpg).Item2;
+			var jpgText = viewModel.FileFormatPairs.Find(x => x.Item1 == FreePanelViewModel.FileFormatsEnum.Jpg).Item2;
 			foreach (var item in fileTypeDropDownMenu.DropDownMenuItems)
 			{
-				if (item.Text == selectingJpg)
+				if (item.Text == jpgText)
 				{
 					var scanModePair = viewModel.ScanModePairs.Find(x => x.Item2 == viewModel.ScanMode.Value);
 					// If the current scan mode has no pair, JPG stays disabled.
-					var val = false;
+					var jpgEnabled = false;
 					if (scanModePair != null)
 					{
 						var selectedMode = scanModePair.Item1;
-						val = selectedMode != ScanModeType.BWTHRESHOLD && selectedMode != ScanModeType.BWADAPTIVE;
+						jpgEnabled = selectedMode != ScanModeType.BWTHRESHOLD && selectedMode != ScanModeType.BWADAPTIVE;
 					}
-					item.Enabled = val; // Set to false when the selected mode is black and white.
+					item.Enabled = jpgEnabled; // Set to false when the selected mode is black and white.
 				}
 			}
 		}
