@@ -473,7 +473,7 @@ namespace Galretia.SetupPanel.WizardCLC
             {
                 ControlHelper.ScaleFont( f );
 
-                DialogResult dialogResult = f.ShowDialog();
+                f.ShowDialog();
             }
         }
 
@@ -487,7 +487,7 @@ namespace Galretia.SetupPanel.WizardCLC
             {
                 ControlHelper.ScaleFont( f );
 
-                DialogResult dialogResult = f.ShowDialog();
+                f.ShowDialog();
             }
 
         }
@@ -499,7 +499,7 @@ namespace Galretia.SetupPanel.WizardCLC
             {
                 ControlHelper.ScaleFont( f );
 
-                var dialogResult = f.ShowDialog();
+                f.ShowDialog();
             }
         }
         #endregion Delegates
