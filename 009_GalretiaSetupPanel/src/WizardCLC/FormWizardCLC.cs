@@ -414,8 +414,8 @@ namespace Galretia.SetupPanel.WizardCLC
                 var foundIndex = sTitle.IndexOfAny( invalidCharArray );
                 if ( foundIndex != -1 )
                 {
-                    var sErrorMsg2 = string.Format( Resources.ErrorTitleInvalidCharacter, sTitle[foundIndex] );
-                    MessageBox.ShowDialog( this, sErrorMsg2, Resources.ErrorTitleInvalidCharacterTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
+                    var sErrorMsg = string.Format( Resources.ErrorTitleInvalidCharacter, sTitle[foundIndex] );
+                    MessageBox.ShowDialog( this, sErrorMsg, Resources.ErrorTitleInvalidCharacterTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
                     return false;
                 }
             }
