@@ -230,9 +230,8 @@ namespace Galretia.SetupPanel
         {
         }
 
-        protected void OnParamChanged(object sender, IxnoRel.Settings.Item.EventArgsSetting a)
+        protected void OnParamChanged(object sender, IxnoRel.Settings.Item.EventArgsSetting e)
         {
-            IxnoRel.Settings.Item.PARAMETER_ID id = a.ID;
         }
 
         private void LogCheckBox_CheckedChanged(object sender, EventArgs e)
