@@ -159,11 +159,9 @@ namespace Galretia.SetupPanel.Dialogs
 			// for that long.
 			task.Wait();
 			PrinterQueueList list = task.Result;
-			var arr = list.items;
-			var count = list.count;
 			// Only the first count entries of items are used; the array may hold more slots than
 			// live jobs.
-			foreach (var printerQueueItem in arr.Take(count))
+			foreach (var printerQueueItem in list.items.Take(list.count))
 			{
 				// Matching is by job id text; the id is kept in sub-item 4 so it can be found and
 				// passed to CancelPrintJob.
