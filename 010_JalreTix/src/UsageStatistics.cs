@@ -227,7 +227,7 @@ namespace JalreTix
 
                     // An export is only classified when no further export is pending. Otherwise,
                     // or for a destination not listed, Action keeps the default of
-                    // UsageActionData.
+                    // UsageDataAction.
                     if (!scanOperations.ExportNeeded)
                     {
                         var dest = scanOperations.DestinationSettings.Destination;
@@ -253,7 +253,7 @@ namespace JalreTix
                 case UsageActionSimple.ExportingFile:
                     {
                         var dest = fileOperations.DestinationSettings.Destination;
-                        // Only printer and port destinations are mapped for file exports; any
+                        // Only printer and file destinations are mapped for file exports; any
                         // other destination leaves Action at its default.
                         if (dest == DestinationType.Printer)
                         {
@@ -272,7 +272,7 @@ namespace JalreTix
                         switch (dest)
                         {
                             case DestinationType.File:
-                                // When history is active, port, email and printer scans count as a
+                                // When history is active, file, email and printer scans count as a
                                 // history load instead of a new scan. Twain and preview scans do
                                 // not check this.
                                 actionData.Action = generalOperations.History.Active ?
