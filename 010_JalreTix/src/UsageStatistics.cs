@@ -652,21 +652,21 @@ namespace JalreTix
         {
             // The delegate is copied first, so a handler removed on another thread between the
             // check and the call cannot cause a null invocation.
-            var tmp = ActionPerformedEvent;
+            var handler = ActionPerformedEvent;
 
-            if (tmp != null)
+            if (handler != null)
             {
-                tmp(new ActionEventArgs(action));
+                handler(new ActionEventArgs(action));
             }
         }
 
         private void FireActionCancelled(UsageActionSimple action)
         {
-            var tmp = ActionCancelledEvent;
+            var handler = ActionCancelledEvent;
 
-            if (tmp != null)
+            if (handler != null)
             {
-                tmp(new ActionEventArgs(action));
+                handler(new ActionEventArgs(action));
             }
         }
 
@@ -674,11 +674,11 @@ namespace JalreTix
         {
             try
             {
-                var tmp = ErrorOccuredEvent;
+                var handler = ErrorOccuredEvent;
 
-                if (tmp != null)
+                if (handler != null)
                 {
-                    tmp(new ErrorEventArgs(error.Result.Code));
+                    handler(new ErrorEventArgs(error.Result.Code));
                 }
 
             }
@@ -694,11 +694,11 @@ namespace JalreTix
         /// </summary>
         void Events_NotifyOneTouchPressed(object sender, EventArgs e)
         {
-            var tmp = OneTouchPressedEvent;
+            var handler = OneTouchPressedEvent;
 
-            if (tmp != null)
+            if (handler != null)
             {
-                tmp();
+                handler();
             }
         }
     }
