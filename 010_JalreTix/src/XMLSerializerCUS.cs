@@ -91,8 +91,8 @@ namespace JalreTix
                     {
                         if (fi.GetCustomAttributes(typeof(XmlElementAttribute), false).Length == 1)
                         {
-                            var tmp = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
-                            writer.WriteStartElement(tmp.ElementName);
+                            var elementAttribute = (XmlElementAttribute)fi.GetCustomAttributes(typeof(XmlElementAttribute), false)[0];
+                            writer.WriteStartElement(elementAttribute.ElementName);
                         }
                         else
                         {
