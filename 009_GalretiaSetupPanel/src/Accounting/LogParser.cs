@@ -49,8 +49,8 @@ namespace Galretia.SetupPanel.Accounting
         private static string MonthlyJobLogsFolderPath()
         {
             string monthlyJobLogFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            monthlyJobLogFolder = Path.Combine(monthlyJobLogFolder, ((VelnoTiaProduct)VelnoTiaModule.WideSystem).Oem.ToString());
-            monthlyJobLogFolder = Path.Combine(monthlyJobLogFolder, ((VelnoTiaProduct)VelnoTiaModule.WideSystem).Product);
+            monthlyJobLogFolder = Path.Combine(monthlyJobLogFolder, VelnoTiaModule.WideSystem.Oem.ToString());
+            monthlyJobLogFolder = Path.Combine(monthlyJobLogFolder, VelnoTiaModule.WideSystem.Product);
             monthlyJobLogFolder = Path.Combine(monthlyJobLogFolder, "Account");
             return monthlyJobLogFolder;
         }
