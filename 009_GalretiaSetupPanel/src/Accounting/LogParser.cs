@@ -85,9 +85,9 @@ namespace Galretia.SetupPanel.Accounting
                              )
                              .ToArray();
 
-                foreach (var uFile in files)
+                foreach (var logFile in files)
                 {
-                    string monthJobLogFile = Path.GetFileNameWithoutExtension(uFile);
+                    string monthJobLogFile = Path.GetFileNameWithoutExtension(logFile);
                     var parts = monthJobLogFile.Split('-');
                     int year;
                     int month;
@@ -107,7 +107,7 @@ namespace Galretia.SetupPanel.Accounting
                             if (year != filter.EndDate.Year) continue;
                             if (month > filter.EndDate.Month) continue;
                         }
-                        infos.Add(uFile);
+                        infos.Add(logFile);
                     }
                 }
             }
