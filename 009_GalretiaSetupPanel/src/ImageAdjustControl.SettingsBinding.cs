@@ -316,43 +316,43 @@ namespace Galretia.SetupPanel
 
         private void OnResetLevels()
         {
-            var a = AdjustParams;
-            ResetSettings(a.Brightness, a.Contrast, a.WhitePoint, a.BlackPoint, a.EnhanceWhite, a.EnhanceBlack);
-            a.Gamma.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
+            var adjust = AdjustParams;
+            ResetSettings(adjust.Brightness, adjust.Contrast, adjust.WhitePoint, adjust.BlackPoint, adjust.EnhanceWhite, adjust.EnhanceBlack);
+            adjust.Gamma.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
         }
 
         private void OnResetColorPanel()
         {
-            var a = AdjustParams;
-            ResetSettings(a.BalanceR, a.BalanceG, a.BalanceB, a.Saturation);
+            var adjust = AdjustParams;
+            ResetSettings(adjust.BalanceR, adjust.BalanceG, adjust.BalanceB, adjust.Saturation);
         }
 
         private void OnResetFilters()
         {
-            var a = AdjustParams;
-            ResetSettings(a.UnsharpIntensity, a.UnsharpThreshold, a.SmoothenRadius, a.SmoothenIntensity);
-            a.UnsharpRadius.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
+            var adjust = AdjustParams;
+            ResetSettings(adjust.UnsharpIntensity, adjust.UnsharpThreshold, adjust.SmoothenRadius, adjust.SmoothenIntensity);
+            adjust.UnsharpRadius.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
         }
 
         private void OnResetRotation()
         {
-            var a = AdjustParams;
-            a.Align.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
-            a.FixedRotation.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
-            a.Mirror.ValueInternal = false;
-            a.AutoAlign.ValueInternal = false;
+            var adjust = AdjustParams;
+            adjust.Align.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
+            adjust.FixedRotation.Reset(IxnoRel.Settings.Group.ParameterNotifyType.Always);
+            adjust.Mirror.ValueInternal = false;
+            adjust.AutoAlign.ValueInternal = false;
         }
 
         private void OnResetBWAThresholds()
         {
-            var a = AdjustParams;
-            ResetSettings(a.BwAdaptiveLevel, a.Despeckle, a.Holefilling);
+            var adjust = AdjustParams;
+            ResetSettings(adjust.BwAdaptiveLevel, adjust.Despeckle, adjust.Holefilling);
         }
 
         private void OnResetBWThresholds()
         {
-            var a = AdjustParams;
-            ResetSettings(a.BwThreshold, a.Despeckle, a.Holefilling);
+            var adjust = AdjustParams;
+            ResetSettings(adjust.BwThreshold, adjust.Despeckle, adjust.Holefilling);
         }
 
         private void OnCropImageSelected()
@@ -485,8 +485,8 @@ namespace Galretia.SetupPanel
                 PaletteRGBLabel.Text = "-";
                 return;
             }
-            var c = IndexedColorPaletteControl.Colors[index].Color;
-            PaletteRGBLabel.Text = $"{c.R}, {c.G}, {c.B}";
+            var color = IndexedColorPaletteControl.Colors[index].Color;
+            PaletteRGBLabel.Text = $"{color.R}, {color.G}, {color.B}";
         }
 
         private void IndexedColorPaletteControl_ColorSelected(object sender, int index)
