@@ -19,9 +19,8 @@ namespace Galretia.SetupPanel
         }
         private void ScaleNumericUpDown_Enter(object sender, EventArgs e)
         {
-            string boxtext = ViewModel.Scale.Value.ToString("F1",
+            ScaleNumericUpDown.Text = ViewModel.Scale.Value.ToString("F1",
                 System.Globalization.CultureInfo.CurrentCulture);
-            ScaleNumericUpDown.Text = boxtext;
             ScaleNumericUpDown.Invalidate();
         }
         private void WidthNumericUpDown_ValueChanged(object sender, EventArgs e)
