@@ -640,20 +640,20 @@ namespace Galretia.SetupPanel
             const int sneakMargin = 50;
             switch (AdvancedOptionsTabControl.SelectedIndex)
             {
-                case 0: //Quality
+                case (int)eAdvancedOptionsTabs.eQualityTab:
                     AdvancedOptionsTabControl.Height = 
                         QualityTableLayoutPanel.Height + 
                         AppMode.FontScaledValue(sneakMargin);
                     break;
-                case 1: //Paper Handling
+                case (int)eAdvancedOptionsTabs.ePaperHandlingTab:
                     AdvancedOptionsTabControl.Height = 
                         PaperHandlingTableLayoutPanel.Height + 
                         AppMode.FontScaledValue(sneakMargin);
                     break;
                 // Only one of the two pages is expected to be present. If both or neither are
                 // present, the height is left unchanged.
-                case 2: //Stitching & Live Alignment share case, and are mutually exclusive.
-                case 3:
+                case (int)eAdvancedOptionsTabs.eLiveAlignmentTab: //Stitching & Live Alignment share case, and are mutually exclusive.
+                case (int)eAdvancedOptionsTabs.eStitchingTab:
                     if (AdvancedOptionsTabControl.TabPages.Contains(LiveAlignmentTabPage) 
                         && !AdvancedOptionsTabControl.TabPages.Contains(StitchingTabPage))
                     {

@@ -60,8 +60,8 @@ namespace Galretia.SetupPanel
             AdvancedOptionsTabControl.Visible = ViewModel.AdvancedTabVisible;
 
             // This makes the advancedoptionstabcontrol BringToFront
-            AdvancedOptionsTabControl.SelectedIndex = 1;
-            AdvancedOptionsTabControl.SelectedIndex = 0;
+            AdvancedOptionsTabControl.SelectedIndex = (int)eAdvancedOptionsTabs.ePaperHandlingTab;
+            AdvancedOptionsTabControl.SelectedIndex = (int)eAdvancedOptionsTabs.eQualityTab;
         }
 
         private void UpdateQualityTabPage()
@@ -81,7 +81,7 @@ namespace Galretia.SetupPanel
             {
                 if (!AdvancedOptionsTabControl.TabPages.Contains(LiveAlignmentTabPage))
                 {
-                    AdvancedOptionsTabControl.TabPages.Insert(2, LiveAlignmentTabPage);
+                    AdvancedOptionsTabControl.TabPages.Insert((int)eAdvancedOptionsTabs.eLiveAlignmentTab, LiveAlignmentTabPage);
                 }
             }
             else if (AdvancedOptionsTabControl.TabPages.Contains(LiveAlignmentTabPage))
