@@ -549,7 +549,7 @@ namespace JalreTix
         {
             // Integer division drops the remainder, assuming an integer size in bytes: 5,767,168
             // bytes gives 5 MB, and files under 1,048,576 bytes give 0.
-            var fileSizeMB = data.FileSizeUnpakced / (1024 * 1024);
+            var fileSizeMB = data.FileSizeUnpacked / (1024 * 1024);
 
             if (fileSizeMB > this.summaryData.SystemData.LargestFileOpenedUnpackedMB)
             {

@@ -30,7 +30,7 @@ namespace JalreTix
 		/// <summary>
 		/// Size in bytes before packing, which feeds the largest-file-opened figure.
 		/// </summary>
-		public long FileSizeUnpakced = 0;
+		public long FileSizeUnpacked = 0;
 		public bool Mirror = false;
 		public double OverSize = 0.0;
 		public double Rotation = 0.0;

@@ -344,7 +344,7 @@ namespace JalreTix
                 // The multiplication is checked, so an overflow throws instead of wrapping; the
                 // division by 8 happens afterwards. For example, 1000000 pixels at 24 bits per
                 // pixel gives 24000000 bits, which is 3000000 bytes.
-                actionData.FileSizeUnpakced = checked(fileOperations.FileReaderInterface.Pixels * Helpers.GetBitsPerPixel(fileOperations.AdjustmentSettings.ScanMode.Value)) / 8;
+                actionData.FileSizeUnpacked = checked(fileOperations.FileReaderInterface.Pixels * Helpers.GetBitsPerPixel(fileOperations.AdjustmentSettings.ScanMode.Value)) / 8;
                 actionData.ImageType = fileOperations.AdjustmentSettings.ScanMode.Value;
                 actionData.Mirror = BusinessEngine.Instance.FileOperations.AdjustmentSettings.Mirror.Value;
                 actionData.NoOfPrints = BusinessEngine.Instance.GeneralOperations.PrinterSettings.Copies.Value;
