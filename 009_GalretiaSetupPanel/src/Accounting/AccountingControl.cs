@@ -242,10 +242,8 @@ namespace Galretia.SetupPanel.Accounting
                 accountNameComboBox.MenuItemsAdd(delete, true, MenuItemStyle.TopMenu, null);
             }
 
-            // noneSelect is true when an account is set. The name is misleading, because in that
-            // case the account, not None, gets selected.
-            var noneSelect = !string.IsNullOrEmpty(ViewModel.AccountName.Value);
-            var selectedItem = noneSelect ? ViewModel.AccountName.Value : none;
+            var accountSelected = !string.IsNullOrEmpty(ViewModel.AccountName.Value);
+            var selectedItem = accountSelected ? ViewModel.AccountName.Value : none;
 
             var selectedIndex = accountNameComboBox.DropDownMenuItems.FindIndex(x => x.Text == selectedItem);
             // The last item is Delete whenever accounts exist, and it is disabled when None is
