@@ -767,10 +767,10 @@ namespace Galretia.SetupPanel
     {
       // The control is hidden and disabled when the printer has no such setting, and the value is
       // copied only when it does.
-      var folding = PrinterParams.Nesting != null;
-      Nesting.IsVisible = folding;
-      Nesting.IsEnabled = folding;
-      if (folding)
+      var nestingSupported = PrinterParams.Nesting != null;
+      Nesting.IsVisible = nestingSupported;
+      Nesting.IsEnabled = nestingSupported;
+      if (nestingSupported)
       {
         Nesting.Value = PrinterParams.Nesting.Value;
       }
@@ -778,10 +778,10 @@ namespace Galretia.SetupPanel
 
     void UpdateReverseOrder()
     {
-      var orientation = PrinterParams.ReverseOrder != null;
-      ReverseOrder.IsVisible = orientation;
-      ReverseOrder.IsEnabled = orientation;
-      if (orientation)
+      var reverseOrderSupported = PrinterParams.ReverseOrder != null;
+      ReverseOrder.IsVisible = reverseOrderSupported;
+      ReverseOrder.IsEnabled = reverseOrderSupported;
+      if (reverseOrderSupported)
       {
         ReverseOrder.Value = PrinterParams.ReverseOrder.Value;
       }
