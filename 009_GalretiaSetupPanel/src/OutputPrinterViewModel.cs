@@ -626,8 +626,7 @@ namespace Galretia.SetupPanel
       }
       for (var i = min; i <= max; i++)
       {
-        var s = $"{i}";
-        entries.Add(new Tuple<int, string>(i, s));
+        entries.Add(new Tuple<int, string>(i, $"{i}"));
       }
       NoOfCopies.Entries = entries;
       // If the stored count is outside the offered range, for example 25, the menu value is left
