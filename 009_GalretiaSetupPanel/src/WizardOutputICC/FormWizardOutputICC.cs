@@ -424,9 +424,9 @@ namespace Galretia.SetupPanel.WizardOutputICC
 
                 // The title must be usable as a file name, so any character invalid in a file name
                 // is rejected and the first one found is shown in the message.
-                char[] array = Path.GetInvalidFileNameChars();
+                char[] invalidCharArray = Path.GetInvalidFileNameChars();
 
-                int iIndex = titleName.IndexOfAny(array);
+                int iIndex = titleName.IndexOfAny(invalidCharArray);
 
                 if (iIndex != -1)
                 {
