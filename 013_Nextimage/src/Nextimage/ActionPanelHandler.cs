@@ -75,7 +75,7 @@ namespace Nextimage
                 activeTab = value;
 
                 // The tab alone does not fix the mode. An enabled TWAIN source overrides it, and
-                // on Task1 the file destination does too.
+                // on the Scan tab the file destination does too.
                 ActionMode.Value = GetActionMode(activeTab);
             }
         }
@@ -243,7 +243,7 @@ namespace Nextimage
             BookMode = new NotifyingProperty<bool>(nameof(BookMode));
             PreviewMode = new NotifyingProperty<bool>(nameof(PreviewMode));
             SetMode = new NotifyingProperty<bool>(nameof(SetMode));
-            // The mode starts as NoAction until a tab or an engine sets it. In NoAction every
+            // The mode starts as UnknownMode until a tab or an engine sets it. In UnknownMode every
             // Enable* method leaves its button disabled.
             ActionMode = new ManualNotifyingProperty<ActionModes>(nameof(ActionMode)) { Value = ActionModes.UnknownMode };
             MultiPageFile = new NotifyingProperty<bool>(nameof(MultiPageFile));
@@ -274,7 +274,8 @@ namespace Nextimage
             {
                 case Visible.Scan:
                     // DestinationSettings dereferences these operations objects. Before
-                    // InitializeEngine has run, Task1 falls through to Scan instead of failing.
+                    // InitializeEngine has run, the Scan tab falls through to Scan2File
+                    // instead of failing.
                     if (scanOperations != null && fileOperations != null)
                     {
                         switch (DestinationSettings.FileDestination.Value)
@@ -295,7 +296,7 @@ namespace Nextimage
                     return ActionModes.Scan2File;
             }
 
-            // This line is reached only from Task1 before the engine is initialised.
+            // This line is reached only from the Scan tab before the engine is initialised.
             return ActionModes.Scan2File;
         }
 
@@ -491,7 +492,7 @@ namespace Nextimage
         {
             get
             {
-                // Task3 reads the file-side destination settings. Every other tab reads the
+                // The File tab reads the file-side destination settings. Every other tab reads the
                 // scan-side ones.
                 if (ActiveTab == Visible.File)
                 {
@@ -602,7 +603,7 @@ namespace Nextimage
             switch (e.ID)
             {
                 case PARAMETER_ID.DEST_FILEDESTINATION:
-                    // Task1 follows the destination only when TWAIN has not taken over.
+                    // The Scan tab follows the destination only when TWAIN has not taken over.
                     // Destinations other than File and Email leave the mode unchanged.
                     if (ActiveTab == Visible.Scan && ActionMode.Value != ActionModes.Scan2Twain
                         && BusinessEngine.Instance.ScanOperations != null)
