@@ -514,24 +514,12 @@ namespace Nextimage
             scanOperations = engine.ScanOperations;
             generalOperations = engine.GeneralOperations;
 
-            {
-                var observable = generalOperations.PreferenceSettings;
-                // Both destination settings share one handler. Which one is read afterwards is
-                // decided by ActiveTab, not by the sender.
-                observable.ParamChanged += OnPreferenceSettingsParamChanged;
-            }
-            {
-                var observable = scanOperations.ScannerSettings;
-                observable.ParamChanged += OnScannerSettingsParamChanged;
-            }
-            {
-                var observable = scanOperations.DestinationSettings;
-                observable.ParamChanged += OnDestinationParamChanged;
-            }
-            {
-                var observable = fileOperations.DestinationSettings;
-                observable.ParamChanged += OnDestinationParamChanged;
-            }
+            generalOperations.PreferenceSettings.ParamChanged += OnPreferenceSettingsParamChanged;
+            scanOperations.ScannerSettings.ParamChanged += OnScannerSettingsParamChanged;
+            // Both destination settings share one handler. Which one is read afterwards is
+            // decided by ActiveTab, not by the sender.
+            scanOperations.DestinationSettings.ParamChanged += OnDestinationParamChanged;
+            fileOperations.DestinationSettings.ParamChanged += OnDestinationParamChanged;
 
             // ActionStateViewModel and MainForm must be assigned before this call, because
             // InitializeActionStates uses both.
