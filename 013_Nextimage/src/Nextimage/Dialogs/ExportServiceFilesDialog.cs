@@ -41,7 +41,7 @@ namespace Nextimage.Dialogs
 		{
 			get
 			{
-				return Path.Combine(((VelnoTiaProduct)VelnoTiaModule.WideSystem).Path, "SCANdump.exe");
+				return Path.Combine(VelnoTiaModule.WideSystem.Path, "SCANdump.exe");
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace Nextimage.Dialogs
 		{
 			get
 			{
-				return Path.Combine(((VelnoTiaProduct)VelnoTiaModule.WideSystem).Path, "SupportPackage.exe");
+				return Path.Combine(VelnoTiaModule.WideSystem.Path, "SupportPackage.exe");
 			}
 		}
 
@@ -65,7 +65,7 @@ namespace Nextimage.Dialogs
 		{
 			get
 			{
-				return Path.Combine(((VelnoTiaProduct)VelnoTiaModule.WideSystem).Path, "SupportPackage.xml");
+				return Path.Combine(VelnoTiaModule.WideSystem.Path, "SupportPackage.xml");
 			}
 		}
 
