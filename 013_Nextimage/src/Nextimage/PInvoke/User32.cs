@@ -48,19 +48,16 @@ namespace NEXTImage.PInvoke
         internal static extern int BroadcastSystemMessage(MessageBroadcastFlags flags, ref MessageBroadcastRecipients lpInfo, uint Msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
-        /// Sends WM_SYSCOMMAND with SC_RESTORE synchronously, using the same values as the fields
-        /// above.
+        /// Sends WM_SYSCOMMAND with SC_RESTORE synchronously.
         /// </summary>
         public static IntPtr RestoreWindow(IntPtr window)
         {
-            IntPtr result = (IntPtr)0xF120;
-            return SendMessage(window, 0x0112, result, IntPtr.Zero);
+            return SendMessage(window, WM_SYSCOMMAND, SC_RESTORE, IntPtr.Zero);
         }
         public static IntPtr MinimizeWindow(IntPtr window)
         {
             // SC_MINIMIZE, sent synchronously as a WM_SYSCOMMAND message.
-            IntPtr result = (IntPtr)0xF020;
-            return SendMessage(window, 0x0112, result, IntPtr.Zero);
+            return SendMessage(window, WM_SYSCOMMAND, (IntPtr)0xF020, IntPtr.Zero);
         }
     }
 }
