@@ -30,7 +30,7 @@ namespace Nextimage.Dialogs {
             historyItems = scanHistory.Items.Where(x => !x.Preview).ToList();
             // Rounds up, so 17 items at 8 per page give 3 pages. An empty list gives 0 pages,
             // which shows the empty label.
-            totalPages = (int)System.Math.Ceiling((double)this.historyItems.Count / (int)MaxItemsPerPage);
+            totalPages = (int)System.Math.Ceiling((double)this.historyItems.Count / MaxItemsPerPage);
             LoadPage(currentPage = 0);
         }
 
