@@ -448,7 +448,7 @@ namespace Nextimage {
             SelectLanguage();
             HandleCorruptUserConfig();
 
-            // must be set before starting the form #42904
+            // must be set before starting the form
             if (startIconized)
                 RunResident = true;
 
