@@ -189,7 +189,7 @@ namespace Nextimage
                 // The data file is written by the statistics module under a fixed name; it is
                 // renamed to a unique per-run name so a later run cannot overwrite a file still
                 // waiting to be sent.
-                var temporaryFieParmentent = Path.Combine(usageStatisticsOutputPath, "CUS.xml");
+                var cusDefaultPath = Path.Combine(usageStatisticsOutputPath, "CUS.xml");
                 // The target name is product, UTC timestamp and participant GUID, e.g.
                 // "<product>_2024-01-31_17.05.09_<guid>_CUS.xml"; dots replace colons because
                 // colons are not allowed in Windows file names.
@@ -202,9 +202,9 @@ namespace Nextimage
                 // File.Move throws if the destination exists, so any leftover file with the same
                 // name is removed first.
                 if (File.Exists(fileToSend)) File.Delete(fileToSend);
-                if (!File.Exists(temporaryFieParmentent)) return;
+                if (!File.Exists(cusDefaultPath)) return;
 
-                File.Move(temporaryFieParmentent, fileToSend);
+                File.Move(cusDefaultPath, fileToSend);
                 // The submitter is started only when the renamed file is actually present.
                 if (!File.Exists(fileToSend)) return;
 
