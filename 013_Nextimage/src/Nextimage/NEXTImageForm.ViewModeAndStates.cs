@@ -501,12 +501,12 @@ namespace Nextimage
 
         private void OnEntryEditScan()
         {
-            var bem = BusinessEngine.Instance;
+            var engine = BusinessEngine.Instance;
             // When history is being saved, only the task settings are reloaded and the edit state
             // is not entered.
-            bem.GeneralOperations.History.Save();
+            engine.GeneralOperations.History.Save();
 
-            if (bem.GeneralOperations.History.Saving)
+            if (engine.GeneralOperations.History.Saving)
             {
                 Im.TaskSettings.Load(MainProvider.StateMachineProperties.Mode,
                     Twain.Enabled);
@@ -521,7 +521,7 @@ namespace Nextimage
             Viewer.SamplingFactorQuality = 3f;
             Viewer.UpdateData(TELSALIA.GUI.Viewer.MemoryViewer.UpdateMethodFlags.SourceInformation);
 
-            if (bem.GeneralOperations.History.Active)
+            if (engine.GeneralOperations.History.Active)
                 return;
 
             // Continuous scanning follows the batch option only outside history mode.
