@@ -28,22 +28,22 @@ namespace NEXTImage
             String statusText = " ";
 
             // Update app indicators
-            String textZoomLvsl = CurrentInputStatus;
+            String currentStatus = CurrentInputStatus;
 
             // if image available
-            if (!string.IsNullOrEmpty(textZoomLvsl))
+            if (!string.IsNullOrEmpty(currentStatus))
             {
                 // according to source mode
-                titleText += "  -  " + textZoomLvsl.Trim();
-                statusText += textZoomLvsl.Trim();
+                titleText += "  -  " + currentStatus.Trim();
+                statusText += currentStatus.Trim();
 
                 // The output part is appended only when an input status exists, so the title never
                 // shows an arrow without a source in front of it.
-                textZoomLvsl = CurrentOutputStatus;
-                if (!string.IsNullOrEmpty(textZoomLvsl))
+                currentStatus = CurrentOutputStatus;
+                if (!string.IsNullOrEmpty(currentStatus))
                 {
-                    titleText += "  -->  " + textZoomLvsl.Trim();
-                    statusText += "  -->  " + textZoomLvsl.Trim();
+                    titleText += "  -->  " + currentStatus.Trim();
+                    statusText += "  -->  " + currentStatus.Trim();
                 }
             }
 
