@@ -39,34 +39,34 @@ namespace NEXTImage
     {
         /// <summary>
         /// Lock-free accessors: each retry rebuilds the combined delegate from the latest snapshot
-        /// of di. The loop ends only once CompareExchange confirms no other thread swapped di in
-        /// between, so a concurrent add or remove is never lost.
+        /// of processingDone. The loop ends only once CompareExchange confirms no other thread
+        /// swapped processingDone in between, so a concurrent add or remove is never lost.
         /// </summary>
         private event EventHandler<EventArgs> ProcessingDone
         {
             add
             {
-                EventHandler<EventArgs> seen = di;
+                EventHandler<EventArgs> seen = processingDone;
                 EventHandler<EventArgs> expected;
                 do
                 {
                     expected = seen;
                     var updated = (EventHandler<EventArgs>)Delegate.Combine(expected, value);
-                    seen = Interlocked.CompareExchange(ref di, updated, expected);
+                    seen = Interlocked.CompareExchange(ref processingDone, updated, expected);
                 }
                 while (!ReferenceEquals(seen, expected));
             }
             // Mirrors the add accessor. Delegate.Remove returns null when the last handler goes,
-            // which leaves di null rather than an empty delegate.
+            // which leaves processingDone null rather than an empty delegate.
             remove
             {
-                EventHandler<EventArgs> seen = di;
+                EventHandler<EventArgs> seen = processingDone;
                 EventHandler<EventArgs> expected;
                 do
                 {
                     expected = seen;
                     var updated = (EventHandler<EventArgs>)Delegate.Remove(expected, value);
-                    seen = Interlocked.CompareExchange(ref di, updated, expected);
+                    seen = Interlocked.CompareExchange(ref processingDone, updated, expected);
                 }
                 while (!ReferenceEquals(seen, expected));
             }

@@ -624,8 +624,8 @@ namespace NEXTImage
             set
             {
                 busy = value;
-                // Clearing Busy raises di, which is what closes a waiting BusyDialog.
-                if (!busy && di != null) di(this, null);
+                // Clearing Busy raises processingDone, which is what closes a waiting BusyDialog.
+                if (!busy && processingDone != null) processingDone(this, null);
 
                 // The keyboard singleton is kept in step with the form's busy state.
                 KeyboardSingleton.Busy = busy;
