@@ -414,16 +414,16 @@ namespace NEXTImage
 
             if (MainProvider.Presets.PresetsAll.Count > 0)
             {
-                List<string> idxs = new List<string>();
-                idxs.AddRange(MainProvider.Presets.PresetsAll);
+                List<string> presetNames = new List<string>();
+                presetNames.AddRange(MainProvider.Presets.PresetsAll);
                 // The list is sorted into a copy so the menu is alphabetical without reordering
                 // the provider's own list.
-                idxs.Sort();
+                presetNames.Sort();
 
                 // Add presets
                 PresetDropDownMenu.MenuItemsClear();
 
-                foreach (var presetName in idxs)
+                foreach (var presetName in presetNames)
                 {
                     // if show predefined preset
                     if (!MainProvider.Presets.HasNonDeletable(presetName) || BusinessEngine.Instance.GeneralOperations.PreferenceSettings.ShowPredefinedPresets.Value)
