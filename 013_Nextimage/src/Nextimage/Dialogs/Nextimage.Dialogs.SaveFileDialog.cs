@@ -257,10 +257,10 @@ namespace Nextimage.Dialogs
 
         private void FileNameTextBox_Validated(object sender, EventArgs e)
         {
-            UpdateFileName multiply = new UpdateFileName();
+            UpdateFileName updateFileName = new UpdateFileName();
             // The check runs on the UI thread, which owns the text box; it runs after each
             // validation, not before OK.
-            multiply.Updatefilename(FileMode, ref FileNameTextBox);
+            updateFileName.Updatefilename(FileMode, ref FileNameTextBox);
         }
 
         private void SaveFileDialog_Load(object sender, EventArgs e)
