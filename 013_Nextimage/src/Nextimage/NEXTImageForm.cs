@@ -339,16 +339,10 @@ namespace Nextimage
             {
                 case ActionModes.Multipage:
                 case ActionModes.Copy:
-                    {
-                        var session = BusinessEngine.Instance;
-                        return session.TaskEngine.IsDocumentOpen;
-                    }
+                    return BusinessEngine.Instance.TaskEngine.IsDocumentOpen;
 
                 case ActionModes.Set:
-                    {
-                        var session = BusinessEngine.Instance;
-                        return session.SetHandler.IsOpen;
-                    }
+                    return BusinessEngine.Instance.SetHandler.IsOpen;
 
                 default:
                     return false;
