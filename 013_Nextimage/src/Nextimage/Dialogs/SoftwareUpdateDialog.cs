@@ -225,11 +225,10 @@ namespace NEXTImage.Dialogs
             {
                 Xml xml = new Xml(GetStatusFile());
                 xml.RootName = "Software";
-                IProfile soft = xml;
                 String[] sections = xml.GetSectionNames();
                 foreach (String section in sections)
                 {
-                    Software s = new Software(section, soft);
+                    Software s = new Software(section, xml);
                     // The section named SSU is left out of the table and out of the overall state.
                     if (s.Name != "SSU")
                     {
