@@ -20,7 +20,7 @@ using System.IO;
 using System.Drawing;
 using CtxLog;
 using System.Linq;
-using NextimageShare = Nextimage.Properties.Settings;
+using AppSettings = Nextimage.Properties.Settings;
 
 namespace Nextimage
 {
@@ -558,15 +558,15 @@ namespace Nextimage
 
         private void FullScreenToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            NextimageShare.Default.FullScreen = FullScreenToolStripMenuItem.Checked;
-            NextimageShare.Default.Save();
+            AppSettings.Default.FullScreen = FullScreenToolStripMenuItem.Checked;
+            AppSettings.Default.Save();
 
             ApplyFullScreenMode();
         }
 
         private void ApplyFullScreenMode()
         {
-            if (NextimageShare.Default.FullScreen)
+            if (AppSettings.Default.FullScreen)
             {
                 this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
                 this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
@@ -577,14 +577,14 @@ namespace Nextimage
             }
 
             // The bottom status strip is shown only in full-screen mode.
-            this.BottomStatusStrip.Visible = NextimageShare.Default.FullScreen;
+            this.BottomStatusStrip.Visible = AppSettings.Default.FullScreen;
 
-            if (this.FullScreenToolStripMenuItem.Checked != NextimageShare.Default.FullScreen)
+            if (this.FullScreenToolStripMenuItem.Checked != AppSettings.Default.FullScreen)
             {
-                this.FullScreenToolStripMenuItem.Checked = NextimageShare.Default.FullScreen;
+                this.FullScreenToolStripMenuItem.Checked = AppSettings.Default.FullScreen;
             }
             // The close button is shown only when there is no window border, or in touch mode.
-            bool visible = NextimageShare.Default.FullScreen || AppMode.TouchMode;
+            bool visible = AppSettings.Default.FullScreen || AppMode.TouchMode;
             this.CloseButton.Visible = visible;
 
             // The embedded edition always shows full screen as checked and disabled.
