@@ -1,6 +1,6 @@
 using JalreTix;
 using IxroRo.Setup;
-using Im = Nextimage.Helpers;
+using Helpers = Nextimage.Helpers;
 using System.Drawing;
 using System.Windows.Forms;
 using IxroRo;
@@ -15,7 +15,7 @@ namespace Nextimage
 {
     public partial class NEXTImageForm : Form
     {
-        private void EnableVerticalToolbar(Im.PropertyCollection props)
+        private void EnableVerticalToolbar(Helpers.PropertyCollection props)
         {
             // Null props means the state machine is not available yet; the toolbar is then left
             // untouched.
@@ -89,14 +89,14 @@ namespace Nextimage
             ZoomMeasureButton.Alignment = ToolStripItemAlignment.Right;
         }
 
-        private void EnableZoomButtons(Im.PropertyCollection props, bool uncheckAll)
+        private void EnableZoomButtons(Helpers.PropertyCollection props, bool uncheckAll)
         {
             // Zoom is available only while an image is being imported or loaded from file, editing
             // is active, and the viewer is shown; every button below is derived from this one
             // flag.
-            bool enabled = (props.State.HasFlag(Im.GuiStateType.ViewerImport) ||
-                            props.State.HasFlag(Im.GuiStateType.File)) &&
-                            props.State.HasFlag(Im.GuiStateType.ActionEditing) &&
+            bool enabled = (props.State.HasFlag(Helpers.GuiStateType.ViewerImport) ||
+                            props.State.HasFlag(Helpers.GuiStateType.File)) &&
+                            props.State.HasFlag(Helpers.GuiStateType.ActionEditing) &&
                             Viewer.IsVisible;
 
             ZoomText.Enabled = enabled;
@@ -143,12 +143,12 @@ namespace Nextimage
             SetCursor(overStopButton ? null : MainProvider.StateMachineProperties);
         }
 
-        public void SetCursor(Im.PropertyCollection props)
+        public void SetCursor(Helpers.PropertyCollection props)
         {
             // Export takes precedence over import when both flags are set.
             if (props != null && (
-                props.State.HasFlag(Im.GuiStateType.ViewerExport) ||
-                props.State.HasFlag(Im.GuiStateType.ActionExporting)))
+                props.State.HasFlag(Helpers.GuiStateType.ViewerExport) ||
+                props.State.HasFlag(Helpers.GuiStateType.ActionExporting)))
             {
                 Cursor = Cursors.WaitCursor;
                 // A forced viewer cursor overrides whatever the active viewer tool would show; it
@@ -157,7 +157,7 @@ namespace Nextimage
                 return;
             }
 
-            if (props != null && props.State.HasFlag(Im.GuiStateType.ActionImporting))
+            if (props != null && props.State.HasFlag(Helpers.GuiStateType.ActionImporting))
             {
                 Cursor = Cursors.AppStarting;
                 Viewer.Tools.Cursors.ForcedCursor = TELSALIA.GUI.Viewer.CursorType.Arrow;
@@ -454,7 +454,7 @@ namespace Nextimage
             var gen = BusinessEngine.Instance.GeneralOperations;
             if (gen.History.Active)
             {
-                Im.TaskSettings.Load(
+                Helpers.TaskSettings.Load(
                     MainProvider.StateMachineProperties.Mode,
                     Twain.Enabled);
                 gen.History.Active = false;
@@ -462,13 +462,13 @@ namespace Nextimage
             }
 
             Viewer.Tools.ResetToolModes();
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.ScanEmpty;
-            UpdateViewerState(Im.GuiStateType.ScanEmpty);
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.ScanEmpty;
+            UpdateViewerState(Helpers.GuiStateType.ScanEmpty);
         }
 
         private void OnExitEmptyScan()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         private void OnEntryPreviewingScan()
@@ -481,22 +481,22 @@ namespace Nextimage
 
             Viewer.Tools.ResetToolModes();
             Viewer.SamplingFactorQuality = 1F;
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.ScanImporting;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.ScanImporting;
         }
 
         private void OnExitPreviewingScan()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         private void OnEntryAnalysingScan()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.ScanAnalyzing;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.ScanAnalyzing;
         }
 
         private void OnExitAnalysingScan()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         private void OnEntryEditScan()
@@ -508,13 +508,13 @@ namespace Nextimage
 
             if (engine.GeneralOperations.History.Saving)
             {
-                Im.TaskSettings.Load(MainProvider.StateMachineProperties.Mode,
+                Helpers.TaskSettings.Load(MainProvider.StateMachineProperties.Mode,
                     Twain.Enabled);
                 return;
             }
 
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.ScanEdit;
-            UpdateViewerState(Im.GuiStateType.ScanEdit);
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.ScanEdit;
+            UpdateViewerState(Helpers.GuiStateType.ScanEdit);
 
             // Sampling quality is raised to 3 for editing and reset to 1 while importing or
             // exporting.
@@ -527,12 +527,12 @@ namespace Nextimage
             // Continuous scanning follows the batch option only outside history mode.
             switch (ContinuousScanning.Method)
             {
-                case Im.ContinuousScanning.MethodType.Batch:
+                case Helpers.ContinuousScanning.MethodType.Batch:
                     ContinuousScanning.Enabled = ActionPanelHandler.BatchMode.Value &&
                         ActionPanelHandler.BatchMode.IsVisible;
                     break;
 
-                case Im.ContinuousScanning.MethodType.RD:
+                case Helpers.ContinuousScanning.MethodType.RD:
                     ContinuousScanning.Enabled = ActionPanelHandler.BatchMode.IsVisible;
                     break;
             }
@@ -548,7 +548,7 @@ namespace Nextimage
             }
 
             Viewer.Tools.SetToolMode(Viewer.Tools.ColorPicker, TELSALIA.GUI.Viewer.Tools.ToolModeType.None);
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         private void OnEntryImportingScan()
@@ -560,7 +560,7 @@ namespace Nextimage
             Viewer.Tools.ResetToolModes();
             Twain.SignalImport();
             Viewer.SamplingFactorQuality = 1F;
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.ScanImporting;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.ScanImporting;
             ViewerTimerStart();
         }
 
@@ -568,7 +568,7 @@ namespace Nextimage
         {
             ViewerTimerStop();
             Twain.AutoScanDone = true;
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
             UpdatePaperFrame();
             ZoomToFrame();
             UpdateCloseMultipageButton();
@@ -581,27 +581,27 @@ namespace Nextimage
                 return;
 
             Viewer.SamplingFactorQuality = 1F;
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.ScanExporting;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.ScanExporting;
             SetViewersRotationAndMirror();
         }
 
         private void OnExitExportingScan()
         {
             ViewerTimerStop();
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
             UpdateCloseMultipageButton();
         }
 
         private void OnEntryEmptyFile()
         {
             Viewer.Tools.ResetToolModes();
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.FileEmpty;
-            UpdateViewerState(Im.GuiStateType.FileEmpty);
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.FileEmpty;
+            UpdateViewerState(Helpers.GuiStateType.FileEmpty);
         }
 
         private void OnExitEmptyFile()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         private void OnEntryImportingFile()
@@ -614,7 +614,7 @@ namespace Nextimage
             Viewer.SamplingFactorQuality = 1F;
             // The zoom text is reset to 0 percent until the new file is displayed.
             ZoomText.Text = string.Format("0 {0}", Nextimage.Properties.Resources.Percent);
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.FileImporting;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.FileImporting;
             ViewerTimerStart();
         }
 
@@ -622,27 +622,27 @@ namespace Nextimage
         {
             ViewerTimerStop();
             SetupPanel.FileChangedSinceLoaded = false;
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
             UpdatePaperFrame();
             ZoomToFrame();
         }
 
         private void OnEntryAnalysingFile()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.FileAnalyzing;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.FileAnalyzing;
             Busy = true;
         }
 
         private void OnExitAnalysingFile()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
             Busy = false;
         }
 
         private void OnEntryEditFile()
         {
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.FileEdit;
-            UpdateViewerState(Im.GuiStateType.FileEdit);
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.FileEdit;
+            UpdateViewerState(Helpers.GuiStateType.FileEdit);
 
             Viewer.SamplingFactorQuality = 3f;
             Viewer.UpdateData(TELSALIA.GUI.Viewer.MemoryViewer.UpdateMethodFlags.SourceInformation);
@@ -651,7 +651,7 @@ namespace Nextimage
         private void OnExitEditFile()
         {
             Viewer.Tools.SetToolMode(Viewer.Tools.ColorPicker, TELSALIA.GUI.Viewer.Tools.ToolModeType.None);
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         private void OnEntryExportingFile()
@@ -661,24 +661,24 @@ namespace Nextimage
                 return;
 
             Viewer.SamplingFactorQuality = 1F;
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.FileExporting;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.FileExporting;
             SetViewersRotationAndMirror();
         }
 
         private void OnExitExportingFile()
         {
             ViewerTimerStop();
-            MainProvider.StateMachineProperties.State = Im.GuiStateType.None;
+            MainProvider.StateMachineProperties.State = Helpers.GuiStateType.None;
         }
 
         /// <summary>
         /// These helpers read the shared state flags and assume StateMachineProperties is not null.
         /// </summary>
         private bool fileState
-        { get { return MainProvider.StateMachineProperties.State.HasFlag(Im.GuiStateType.File); } }
+        { get { return MainProvider.StateMachineProperties.State.HasFlag(Helpers.GuiStateType.File); } }
 
         private bool importState
-        { get { return MainProvider.StateMachineProperties.State.HasFlag(Im.GuiStateType.ViewerImport); } }
+        { get { return MainProvider.StateMachineProperties.State.HasFlag(Helpers.GuiStateType.ViewerImport); } }
 
         private Size dataSize
         {
