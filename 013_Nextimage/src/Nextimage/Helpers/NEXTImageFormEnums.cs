@@ -30,34 +30,34 @@ namespace NEXTImage.Helpers {
         /// <summary>
         /// Source bit plus viewer bit, e.g. 1 + 0x0008 = 0x0009.
         /// </summary>
-        ScanEmpty = 1 + (int)StateSimple.ViewerEmpty,
-        FileEmpty = 2 + (int)StateSimple.ViewerEmpty,
-        SetEmpty = 4 + (int)StateSimple.ViewerEmpty,
+        ScanEmpty = (int)StateSimple.Scan + (int)StateSimple.ViewerEmpty,
+        FileEmpty = (int)StateSimple.File + (int)StateSimple.ViewerEmpty,
+        SetEmpty = (int)StateSimple.Set + (int)StateSimple.ViewerEmpty,
 
         /// <summary>
         /// Source, viewer and action bits, e.g. 1 + 0x0010 + 0x0080 = 0x0091; each value stays
         /// unique and decomposable while bits don't overlap.
         /// </summary>
-        Prescanning = 1 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionGettingData,
-        PrescanAnalyzing = 1 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionAnalyzing,
-        PrescanEdit = 1 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionEditing,
+        Prescanning = (int)StateSimple.Scan + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionGettingData,
+        PrescanAnalyzing = (int)StateSimple.Scan + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionAnalyzing,
+        PrescanEdit = (int)StateSimple.Scan + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionEditing,
 
-        ScanningDetail = 1 + (int)StateSimple.ViewerDetail + (int)StateSimple.ActionGettingData,
-        ScanDetailEdit = 1 + (int)StateSimple.ViewerDetail + (int)StateSimple.ActionEditing,
+        ScanningDetail = (int)StateSimple.Scan + (int)StateSimple.ViewerDetail + (int)StateSimple.ActionGettingData,
+        ScanDetailEdit = (int)StateSimple.Scan + (int)StateSimple.ViewerDetail + (int)StateSimple.ActionEditing,
 
-        ScanningFinal = 1 + (int)StateSimple.ViewerFinal + (int)StateSimple.ActionFinalizing,
+        ScanningFinal = (int)StateSimple.Scan + (int)StateSimple.ViewerFinal + (int)StateSimple.ActionFinalizing,
 
-        FileLoading = 2 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionGettingData,
-        FileAnalyzing = 2 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionAnalyzing,
-        FileEdit = 2 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionEditing,
+        FileLoading = (int)StateSimple.File + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionGettingData,
+        FileAnalyzing = (int)StateSimple.File + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionAnalyzing,
+        FileEdit = (int)StateSimple.File + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionEditing,
 
-        FileDetailLoading = 2 + (int)StateSimple.ViewerDetail + (int)StateSimple.ActionGettingData,
+        FileDetailLoading = (int)StateSimple.File + (int)StateSimple.ViewerDetail + (int)StateSimple.ActionGettingData,
 
-        FileFinalSave = 2 + (int)StateSimple.ViewerFinal + (int)StateSimple.ActionFinalizing,
+        FileFinalSave = (int)StateSimple.File + (int)StateSimple.ViewerFinal + (int)StateSimple.ActionFinalizing,
 
-        SetEdit = 4 + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionEditing,
+        SetEdit = (int)StateSimple.Set + (int)StateSimple.ViewerPreview + (int)StateSimple.ActionEditing,
 
-        SetFinal = 4 + (int)StateSimple.ViewerFinal + (int)StateSimple.ActionFinalizing,
+        SetFinal = (int)StateSimple.Set + (int)StateSimple.ViewerFinal + (int)StateSimple.ActionFinalizing,
 
         /// <summary>
         /// Has no source or viewer bit.
