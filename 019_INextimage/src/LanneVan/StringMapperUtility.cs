@@ -15,9 +15,9 @@ namespace LanneVan
         public List<string> LocalizeText(ICollection<string> globalTexts)
         {
             // Keeps input order and count.
-            List<string> RStr = new List<string>(globalTexts.Count);
-            RStr.AddRange(globalTexts.Select(LocalizeText));
-            return RStr;
+            List<string> localTexts = new List<string>(globalTexts.Count);
+            localTexts.AddRange(globalTexts.Select(LocalizeText));
+            return localTexts;
         }
 
         /// <summary>

@@ -73,18 +73,18 @@ namespace INextimage.Pipes
         /// </summary>
         public Task ListenForCommandsAsync(CancellationToken cancellationToken = default(CancellationToken)) => Task.Run(async () =>
         {
-            var t1 = statusPipePair.ListenForCommandsAsync(cancellationToken);
-            var t2 = workPipePair.ListenForCommandsAsync(cancellationToken);
+            var statusListening = statusPipePair.ListenForCommandsAsync(cancellationToken);
+            var workListening = workPipePair.ListenForCommandsAsync(cancellationToken);
 
             try
             {
-                await t1;
+                await statusListening;
             }
             catch {}
 
             try
             {
-                await t2;
+                await workListening;
             }
             catch { }
         });

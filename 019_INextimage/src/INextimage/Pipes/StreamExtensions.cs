@@ -27,15 +27,15 @@ namespace INextimage.Pipes {
         /// </summary>
         public static async Task<byte[]> ReadBufferAsync(this Stream stream, CancellationToken cancellationToken = default)
         {
-            var read = await stream.ReadIntAsync(cancellationToken);
-            if (read < 0) {
+            var length = await stream.ReadIntAsync(cancellationToken);
+            if (length < 0) {
                 return null;
             }
             using (var buffer = new MemoryStream()) {
                 // Reads in chunks of at most 81920 bytes, e.g. a 200000-byte frame takes at least
                 // three reads.
-                var chunk = new byte[Math.Min(read, 81920)];
-                var remaining = read;
+                var chunk = new byte[Math.Min(length, 81920)];
+                var remaining = length;
                 while (remaining > 0) {
                     var count = await stream.ReadAsync(chunk, 0, Math.Min(remaining, chunk.Length), cancellationToken);
                     // A zero-byte read ends the loop early, so the result can be shorter than the

@@ -5,10 +5,10 @@ namespace INextimage.Pipes.Extensions {
         /// <summary>
         /// Produces text like "Ok: RemoteScan( data ) =&gt; result".
         /// </summary>
-        public static string Log(this CommandEventArgs type) {
-            var log  = $@"{type.CommandStatus.ToString()}: ";
-            log += $@"{type.Command.ToString()}";
-            log += $@"( {type.Data} ) => {type.Result}";
+        public static string Log(this CommandEventArgs args) {
+            var log  = $@"{args.CommandStatus.ToString()}: ";
+            log += $@"{args.Command.ToString()}";
+            log += $@"( {args.Data} ) => {args.Result}";
             return log;
         }
         /// <summary>
