@@ -63,9 +63,8 @@ namespace INextimage.Pipes
             using (var client = new NamedPipeClientStream(commandPipeName))
             {
                 await client.ConnectAsync(cancellationToken);
-                var temp = await client.ReadStringAsync(cancellationToken);
                 // Enum.Parse throws on an unknown name, ending this receive without an answer.
-                command = (CommandType)Enum.Parse(typeof(CommandType), temp);
+                command = (CommandType)Enum.Parse(typeof(CommandType), await client.ReadStringAsync(cancellationToken));
                 data = await client.ReadStringAsync(cancellationToken);
             }
 
