@@ -33,8 +33,7 @@ namespace InstallNet
 
         public static int Run(string[] args)
         {
-            var worker = new Worker();
-            return worker.DoWork(args);
+            return new Worker().DoWork(args);
         }
 
         public int DoWork(string[] args)
