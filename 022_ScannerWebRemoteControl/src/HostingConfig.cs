@@ -24,11 +24,11 @@ namespace ScannerWebRemoteControl {
         public string WebSiteUrl => HttpAddress + Port.ToString();
         public bool IsValidConfig {
             get {
-                bool valid1 = System.Net.IPAddress.TryParse(IPAddress, out _);
+                bool isValidAddress = System.Net.IPAddress.TryParse(IPAddress, out _);
                 // Accepts ports 1024 through 65534. An IPAddress that is null or unparsable makes
                 // the config invalid.
-                bool valid2 = Port > 1023 && Port < 65535;
-                return valid1 && valid2;
+                bool isValidPort = Port > 1023 && Port < 65535;
+                return isValidAddress && isValidPort;
             }
         }
     }

@@ -18,7 +18,7 @@ namespace ScannerWebRemoteControl.ExtensionMethods
         /// status 400, so a new SettingType needs an entry.
         /// </summary>
         static readonly Dictionary<SettingType, Action<SettingOptions, PipeCommandFactory, Settings>>
-            dict = new Dictionary<SettingType, Action<SettingOptions, PipeCommandFactory, Settings>>
+            fillers = new Dictionary<SettingType, Action<SettingOptions, PipeCommandFactory, Settings>>
             {
                 {SettingType.Original, FillOriginal},
                 {SettingType.Preset, FillPreset},
@@ -45,12 +45,12 @@ namespace ScannerWebRemoteControl.ExtensionMethods
         {
             // An unknown setting type is a client error, so it is reported as 400 rather than as a
             // server failure.
-            if (!dict.ContainsKey(settingType))
+            if (!fillers.ContainsKey(settingType))
             {
                 throw new HttpStatusCodeException(400, new ArgumentException($"({settingType}) not handled"));
             }
 
-            dict[settingType](model, factory, settings);
+            fillers[settingType](model, factory, settings);
 
             model.Image = ImagePath.IconLink(settingType);
 

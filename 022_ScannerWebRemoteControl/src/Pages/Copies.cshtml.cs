@@ -98,18 +98,18 @@ namespace ScannerWebRemoteControl.Pages
 
 				case "Clear":
 					// Clear resets the count to whatever SetCopies returns.
-					var maxCopiesCommand = factory.CreateAndExecuteCommand( CommandType.SetCopies );
-					if ( maxCopiesCommand.IsOk )
+					var setCopiesCommand = factory.CreateAndExecuteCommand( CommandType.SetCopies );
+					if ( setCopiesCommand.IsOk )
 					{
-						Db.CurrentSettings( ).Copies = int.Parse( maxCopiesCommand.Result );
+						Db.CurrentSettings( ).Copies = int.Parse( setCopiesCommand.Result );
 					}
 					Db.SaveChanges( );
 					break;
 
 				case "Accept":
 					// Stays on the copies page when the preview print fails.
-					var PreviewCupies = factory.CreateAndExecuteCommand( CommandType.PrintPreviewCopies, null, settings );
-					if ( PreviewCupies.IsOk )
+					var previewCommand = factory.CreateAndExecuteCommand( CommandType.PrintPreviewCopies, null, settings );
+					if ( previewCommand.IsOk )
 						return RedirectToPage( PageNames.CopyApp );
 					else
 						return RedirectToPage( PageNames.Copies );

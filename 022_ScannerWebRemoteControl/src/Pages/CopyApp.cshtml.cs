@@ -55,39 +55,39 @@ namespace ScannerWebRemoteControl.Pages
 		}
 		internal void OrganizeSettings( _SettingListModel settingsModel )
 		{
-			var tempInputItems = new List<_SettingModel>( );
-			var tempOutputItems = new List<_SettingModel>( );
+			var normalInputItems = new List<_SettingModel>( );
+			var normalOutputItems = new List<_SettingModel>( );
 
-			var inputItems = new List<_SettingModel>( );
-			var outputItems = new List<_SettingModel>( );
+			var smallInputItems = new List<_SettingModel>( );
+			var smallOutputItems = new List<_SettingModel>( );
 
 			foreach ( var item in settingsModel.Items )
 			{
 				// Two separate lists are kept: the normal screen gets the original items and the
 				// small screen gets copies, so width and offset changes for one layout do not leak
 				// into the other.
-				var tempItem = new _SettingModel( item );
+				var smallItem = new _SettingModel( item );
 				if ( item.IsInput )
 				{
-					tempInputItems.Add( item );
-					inputItems.Add( tempItem );
+					normalInputItems.Add( item );
+					smallInputItems.Add( smallItem );
 				}
 				else
 				{
-					tempOutputItems.Add( item );
-					outputItems.Add( tempItem );
+					normalOutputItems.Add( item );
+					smallOutputItems.Add( smallItem );
 				}
 			}
 
 			// A single output item is padded with a dummy so that output[1] exists in the normal
 			// layout. The padded list is only used for the normal screen.
-			if ( tempOutputItems.Count == 1 )
+			if ( normalOutputItems.Count == 1 )
 			{
-				tempOutputItems.Add( new _SettingModel( ) { IsDummy = true } );
+				normalOutputItems.Add( new _SettingModel( ) { IsDummy = true } );
 			}
 
-			OrganizeNormalScreen( tempInputItems, tempOutputItems );
-			OrganizeSmallScreen( inputItems, outputItems );
+			OrganizeNormalScreen( normalInputItems, normalOutputItems );
+			OrganizeSmallScreen( smallInputItems, smallOutputItems );
 		}
 		private void OrganizeSmallScreen( List<_SettingModel> inputItems, List<_SettingModel> outputItems )
 		{
@@ -295,15 +295,15 @@ namespace ScannerWebRemoteControl.Pages
 			// Colour calibration is only checked with bidirectional communication and CLC enabled.
 			if ( settings.BiDirCom && settings.CLC )
 			{
-				var cLCCommand = factory.CreateAndExecuteCommand( CommandType.ApplyCLC, "", settings );
-				if ( !cLCCommand.IsOk )
+				var clcCommand = factory.CreateAndExecuteCommand( CommandType.ApplyCLC, "", settings );
+				if ( !clcCommand.IsOk )
 				{
 					return RedirectToPage( PageNames.CopyApp );
 				}
 
 				// Takes the text after the first comma as the flag, e.g. "x,True" gives true. With
 				// no comma IndexOf returns -1 and the whole result is parsed.
-				string clcRequiredText = cLCCommand.Result.Substring( cLCCommand.Result.IndexOf( ',' ) + 1 );
+				string clcRequiredText = clcCommand.Result.Substring( clcCommand.Result.IndexOf( ',' ) + 1 );
 				bool clcRequired;
 				bool.TryParse( clcRequiredText, out clcRequired );
 				// When calibration is needed the wizard replaces the scan.

@@ -9,14 +9,14 @@ namespace ScannerWebRemoteControl.Utilities {
         /// The thumbnail list is rebuilt from disk on each call, using the session folder that the
         /// scanning application reports.
         /// </summary>
-        public static RemoteStatus Receive(PipeCommandFactory Factory) {
-            RemoteStatus status = GetStatus(Factory);
+        public static RemoteStatus Receive(PipeCommandFactory factory) {
+            RemoteStatus status = GetStatus(factory);
             status.Thumbnails.Items = ThumbnailHelper.EnumerateThumbnails(status.Thumbnails.Session).ToList();
             return status;
         }
 
-        static RemoteStatus GetStatus(PipeCommandFactory Factory) {
-            PipeCommand cmd = Factory.CreateAndExecuteRemoteCommand(CommandType.RemoteGetInfo);
+        static RemoteStatus GetStatus(PipeCommandFactory factory) {
+            PipeCommand cmd = factory.CreateAndExecuteRemoteCommand(CommandType.RemoteGetInfo);
             if (cmd.IsOk) {
                 return SerializeHelper.Deserialize<RemoteStatus>(cmd.Result);
             }

@@ -68,16 +68,16 @@ namespace ScannerWebRemoteControl.Pages.Partial
         private void InterpretRawStatusMessage(string value)
         {
             string[] parts = value.Split(':');
-            int count = 0;
-            Type = parts[count];
-            count++;
-            Title = parts[count];
-            count++;
-            while (count < parts.Length)
+            int index = 0;
+            Type = parts[index];
+            index++;
+            Title = parts[index];
+            index++;
+            while (index < parts.Length)
             {
-                Text += parts[count];
-                count++;
-                if (count < parts.Length)
+                Text += parts[index];
+                index++;
+                if (index < parts.Length)
                     Text += ":";
             } 
         }
