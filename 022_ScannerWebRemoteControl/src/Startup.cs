@@ -94,7 +94,7 @@ namespace ScannerWebRemoteControl {
             app.Use(async (context, next) => {
                 if (context.Request.Path.StartsWithSegments(new Microsoft.AspNetCore.Http.PathString(ThumbnailHelper.RequestPath))) {
                     string name = Path.GetFileName(context.Request.Path.Value ?? string.Empty);
-                    if (name.IndexOf(ThumbnailHelper.extension, StringComparison.OrdinalIgnoreCase) < 0) {
+                    if (name.IndexOf(ThumbnailHelper.NameMarker, StringComparison.OrdinalIgnoreCase) < 0) {
                         context.Response.StatusCode = StatusCodes.Status404NotFound;
                         return;
                     }

@@ -7,7 +7,7 @@ using ScannerWebRemoteControl.ExtensionMethods;
 
 namespace ScannerWebRemoteControl.Utilities {
     public static class ThumbnailHelper {
-        public const string extension = ".thumb.";
+        public const string NameMarker = ".thumb.";
 
         /// <summary>
         /// Example: FilePath\a\b.thumb.jpg becomes /images/scans/a/b.thumb.jpg.
@@ -29,7 +29,7 @@ namespace ScannerWebRemoteControl.Utilities {
                 return new List<ThumbnailInfo>();
             }
 
-            return Directory.EnumerateFiles(path, "*" + extension + "*", option)
+            return Directory.EnumerateFiles(path, "*" + NameMarker + "*", option)
                             .Select(x => new FileInfo(x))
                             .Select(x => x.GetThumbnailInfo())
                             .OrderByDescending(x => x.Filename);
