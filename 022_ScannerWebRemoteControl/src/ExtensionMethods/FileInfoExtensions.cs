@@ -13,7 +13,7 @@ namespace ScannerWebRemoteControl.ExtensionMethods
         /// </summary>
         public static ThumbnailInfo GetThumbnailInfo(this FileInfo info)
         {
-            int index = info.Name.IndexOf(".thumb.");
+            int index = info.Name.IndexOf(ThumbnailHelper.NameMarker);
             //
             // Check whether the file is locked and its size is greater than zero.
             //
