@@ -22,10 +22,9 @@ namespace ScannerWebRemoteControl {
         PipeCommandFactory commandFactory;
 
         public Startup(IConfiguration configuration) {
-            // This is the same folder as Defines.NextimageDataPath. The file rolls at 1 MB and two
-            // files are kept. The Warning minimum level drops lower events before the file sink
-            // sees them.
-            string fname = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Belmetor", "Nextimage", "RemoteServer.log");
+            // The file rolls at 1 MB and two files are kept. The Warning minimum level drops lower
+            // events before the file sink sees them.
+            string fname = Path.Combine(Defines.NextimageDataPath, "RemoteServer.log");
             Log.Logger = new LoggerConfiguration()
                 .MinimumLevel.Warning()
                 .WriteTo.File(fname, restrictedToMinimumLevel: LogEventLevel.Verbose,
