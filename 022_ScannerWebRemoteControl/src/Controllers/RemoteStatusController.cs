@@ -27,8 +27,7 @@ namespace ScannerWebRemoteControl.Controllers
         /// </summary>
         public static string Serialize<T>(T data)
         {
-            string serialized = SerializeHelper.Serialize(data);
-            return Sanitize(serialized);
+            return Sanitize(SerializeHelper.Serialize(data));
         }
 
         public static string GetRemoteStatusRoute

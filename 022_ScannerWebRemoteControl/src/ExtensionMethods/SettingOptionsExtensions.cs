@@ -203,9 +203,7 @@ namespace ScannerWebRemoteControl.ExtensionMethods
 
             List<string> text = new List<string>();
 
-            string mediaSourceDefault = Resource.MediaSourceDefault;
-
-            text.Add(!string.IsNullOrEmpty(settings.MediaSource) ? settings.MediaSource : mediaSourceDefault);
+            text.Add(!string.IsNullOrEmpty(settings.MediaSource) ? settings.MediaSource : Resource.MediaSourceDefault);
 
             if (!currentMediaSource.Auto)
             {
@@ -242,11 +240,7 @@ namespace ScannerWebRemoteControl.ExtensionMethods
             }
             else
             {
-
-                string mediaDefault = Resource.MediaDefault;
-                string media = string.IsNullOrEmpty(settings.Media) ? mediaDefault : settings.Media;
-
-                text.Add(media);
+                text.Add(string.IsNullOrEmpty(settings.Media) ? Resource.MediaDefault : settings.Media);
             }
 
             // Width is shown for both automatic and manual sources whenever one is reported.

@@ -30,8 +30,7 @@ namespace ScannerWebRemoteControl.ExtensionMethods
         /// </summary>
         public static bool IsItemPinned(this SettingType setting, Settings settings)
         {
-            List<SettingType> pinned = settings.PinnedAsList;
-            return pinned.Contains(setting);
+            return settings.PinnedAsList.Contains(setting);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace ScannerWebRemoteControl.Pages
 		{
 			// Order matters: the handlers index this list by position, 0 print, 1 scan, 2 accept.
 			// Accept starts disabled until a scan succeeds.
-			var actions = new List<RemoteAction>
+			WizardActions = new List<RemoteAction>
 			{
 				new RemoteAction
 				{
@@ -68,7 +68,6 @@ namespace ScannerWebRemoteControl.Pages
 					ImageName = "Accept"
 				},
 			};
-			WizardActions = actions;
 		}
 
 		public void OnGet( )

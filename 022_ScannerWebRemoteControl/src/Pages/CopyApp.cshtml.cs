@@ -319,7 +319,7 @@ namespace ScannerWebRemoteControl.Pages
 
 		public IActionResult OnStopClicked( )
 		{
-			var command = factory.CreateAndExecuteCommand( CommandType.RemoteCancel );
+			factory.CreateAndExecuteCommand( CommandType.RemoteCancel );
 			return RedirectToPage( PageNames.CopyApp );
 		}
 

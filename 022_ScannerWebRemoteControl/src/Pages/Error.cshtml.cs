@@ -23,7 +23,7 @@ namespace ScannerWebRemoteControl.Pages
 		public void OnGet( )
 		{
 			// Opening the error page stops any running job.
-			var command = factory.CreateAndExecuteCommand( CommandType.RemoteCancel );
+			factory.CreateAndExecuteCommand( CommandType.RemoteCancel );
 		}
 	}
 }

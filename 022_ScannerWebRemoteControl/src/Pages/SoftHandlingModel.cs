@@ -57,8 +57,7 @@ namespace ScannerWebRemoteControl.Pages
             // it acts as if Back was pressed.
             if(command.CommandStatus != PipeCommandStatusType.Ok)
             {
-                IActionResult newPage = RedirectToPage(PageNames.SoftHandling);
-                     return newPage;
+                return RedirectToPage(PageNames.SoftHandling);
             }
             return OnGetActionClicked(ActionType.Back);
         }
