@@ -19,7 +19,7 @@ namespace ScannerWebRemoteControl.Controllers
         /// </summary>
         private static string Sanitize(string text)
         {
-            // Rplace single quotes in text strings with grave accent characters.
+            // Replace single quotes in text strings with grave accent characters.
             return text.Replace("'", "`");
         }
         /// <summary>

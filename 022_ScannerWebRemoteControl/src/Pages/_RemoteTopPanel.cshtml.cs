@@ -22,7 +22,7 @@ namespace ScannerWebRemoteControl.Pages
             switch (Status.Control.Task)
             {
                 case ControlStatus.TaskType.Scan:
-                    // In scan mode any state other than Idle can be cancelled as a scan.
+                    // In scan mode any state other than Passive can be cancelled as a scan.
                     switch (Status.Control.State)
                     {
                         case ControlStatus.StateType.Passive:
