@@ -230,8 +230,7 @@ namespace Nextimage.Tests
         {
             PutPage("a.png", 6, 5, Color.Green);
             SetupScanToFile(FormatType.Tiff, "unused");
-            var so = Engine.ScanOperations;
-            so.DestinationSettings.Destination = DestinationType.Printer;
+            Engine.ScanOperations.DestinationSettings.Destination = DestinationType.Printer;
             Engine.GeneralOperations.PrinterSettings.Printer.Value = "Nextimage Image Printer";
 
             Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingScan, StateMachine.StateType.EditScan, StateMachine.StateType.EmptyScan);
