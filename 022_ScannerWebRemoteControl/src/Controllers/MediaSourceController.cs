@@ -99,9 +99,9 @@ namespace ScannerWebRemoteControl.Controllers
 
             // Takes the text after the first comma; with no comma, IndexOf gives -1, so the whole
             // result is parsed.
-            var isNewClcProfileReadyStr = cmdResult.Substring(cmdResult.IndexOf(',') + 1);
+            var isNewClcProfileNeededText = cmdResult.Substring(cmdResult.IndexOf(',') + 1);
             // An unparsable value leaves the flag false.
-            bool.TryParse(isNewClcProfileReadyStr, out bool isNewClcProfileNeeded);
+            bool.TryParse(isNewClcProfileNeededText, out bool isNewClcProfileNeeded);
 
             return isNewClcProfileNeeded;
         }

@@ -22,7 +22,7 @@ namespace ScannerWebRemoteControl.Pages
 		}
 
 		public string Controller = SettingType.CopyApp.GetController( );
-		internal DirectoryInfo directoryInfo { get; set; } = new DirectoryInfo( Defines.AppDataPath );
+		internal DirectoryInfo PreviewFolder { get; set; } = new DirectoryInfo( Defines.AppDataPath );
 
 		public _SettingListModel SettingsNormalScreen { get; set; } = new _SettingListModel( ) { UseModelCommon = false };
 		public _SettingListModel SettingsSmallScreen { get; set; } = new _SettingListModel( ) { IsNarrowScreenList = true, UseModelCommon = false };
@@ -216,8 +216,8 @@ namespace ScannerWebRemoteControl.Pages
 			var pinnedSettings = settings.PinnedAsList;
 			// Original and Destination are always shown first, ahead of the pinned settings; pin
 			// indices are offset by 2 because of this.
-			var enableSettings = new List<SettingType>( ) { SettingType.Original, SettingType.Destination };
-			return enableSettings.Concat( pinnedSettings ).ToList( );
+			var fixedSettings = new List<SettingType>( ) { SettingType.Original, SettingType.Destination };
+			return fixedSettings.Concat( pinnedSettings ).ToList( );
 		}
 		public void OnGet( )
 		{
@@ -289,7 +289,7 @@ namespace ScannerWebRemoteControl.Pages
 		public IActionResult OnScanClicked( )
 		{
 			// Removes earlier preview files before a new scan.
-			DeleteTemporaryFiles( directoryInfo );
+			DeleteTemporaryFiles( PreviewFolder );
 			var settings = Db.CurrentSettings( );
 
 			// Colour calibration is only checked with bidirectional communication and CLC enabled.
