@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using Gui32 = IxroRo.PInvoke.Gui32;
+using Gdi32 = IxroRo.PInvoke.Gdi32;
 using User32 = IxroRo.PInvoke.User32;
 using GalretiaLog;
 
@@ -22,14 +22,14 @@ namespace IxroRo
             try
             {
                 hdcScreen = User32.NativeMethods.GetWindowDC(User32.NativeMethods.GetDesktopWindow());
-                hdcMemory = Gui32.NativeMethods.CreateCompatibleDC(hdcScreen);
-                hBmp = Gui32.NativeMethods.CreateCompatibleBitmap(hdcScreen, r.Width, r.Height);
+                hdcMemory = Gdi32.NativeMethods.CreateCompatibleDC(hdcScreen);
+                hBmp = Gdi32.NativeMethods.CreateCompatibleBitmap(hdcScreen, r.Width, r.Height);
 
                 // The bitmap must be selected into the memory DC before BitBlt so the copy lands
                 // in it.
-                Gui32.NativeMethods.SelectObject(hdcMemory, hBmp);
+                Gdi32.NativeMethods.SelectObject(hdcMemory, hBmp);
                 // SRCCOPY
-                Gui32.NativeMethods.BitBlt(hdcMemory, 0, 0, r.Width, r.Height, hdcScreen, r.X, r.Y, 0x00CC0020);
+                Gdi32.NativeMethods.BitBlt(hdcMemory, 0, 0, r.Width, r.Height, hdcScreen, r.X, r.Y, 0x00CC0020);
 
                 var tempBmp = Image.FromHbitmap(new IntPtr(hBmp));
 
@@ -53,12 +53,12 @@ namespace IxroRo
 
                 if (hdcMemory != 0)
                 {
-                    Gui32.NativeMethods.DeleteDC(hdcMemory);
+                    Gdi32.NativeMethods.DeleteDC(hdcMemory);
                 }
 
                 if (hBmp != 0)
                 {
-                    Gui32.NativeMethods.DeleteObject(hBmp);
+                    Gdi32.NativeMethods.DeleteObject(hBmp);
                 }
             }
         }

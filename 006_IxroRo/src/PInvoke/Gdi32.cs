@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace IxroRo.PInvoke.Gui32
+namespace IxroRo.PInvoke.Gdi32
 {
     /// <summary>
     /// gdi32.dll functions used to copy a screen area into a bitmap.
