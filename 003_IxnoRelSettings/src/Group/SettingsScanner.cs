@@ -36,7 +36,7 @@ namespace IxnoRel.Settings.Group
         private const string _sIndexColorPresetEnding = ".IndexColors.xml";
         private const string indexColorSettingsFileEnding = ".ScanIndexColors.xml";
 
-        public static class AddvanceDefaul_Val
+        public static class AdvancedDefaultValues
         {
             public const int Top = 0; 
             public const int Side = 0; 
