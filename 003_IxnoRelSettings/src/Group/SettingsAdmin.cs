@@ -29,7 +29,7 @@ namespace IxnoRel.Settings.Group
         /// under the current working directory, so it moves if the process starts from another
         /// folder.
         /// </summary>
-        private static string GetAdminyConfigFileName
+        private static string GetAdminConfigFileName
         {
             get
             {
@@ -45,13 +45,13 @@ namespace IxnoRel.Settings.Group
         /// </summary>
         public static SettingsAdmin LoadSecurityConfig()
         {
-            if (!File.Exists(GetAdminyConfigFileName))
+            if (!File.Exists(GetAdminConfigFileName))
             {
 
                 return null;
             }
             XmlSerializer xs = new XmlSerializer(typeof(SettingsAdmin));
-            using (StreamReader str = new StreamReader(GetAdminyConfigFileName))
+            using (StreamReader str = new StreamReader(GetAdminConfigFileName))
             {
                 return (SettingsAdmin)xs.Deserialize(str);
             }
@@ -60,7 +60,7 @@ namespace IxnoRel.Settings.Group
         public static void SaveDefaultAdminConfig(SettingsAdmin item)
         {
             XmlSerializer xs = new XmlSerializer(typeof(SettingsAdmin));
-            TextWriter wStr = new StreamWriter(GetAdminyConfigFileName);
+            TextWriter wStr = new StreamWriter(GetAdminConfigFileName);
             xs.Serialize(wStr, item);
             wStr.Close();
         }
