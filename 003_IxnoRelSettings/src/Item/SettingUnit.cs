@@ -22,10 +22,10 @@ namespace IxnoRel.Settings.Item
             galretiaUnits.UnitsChanged += () => FireParamChanged(param, false);
         }
 
-        public static SettingUnit CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static SettingUnit CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
             var inPresetParam = SettingSimple<double>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingUnit(ref inPresetParam, param1, galretiaUnits);
+            return new SettingUnit(ref inPresetParam, param, galretiaUnits);
         }
 
         // To check if the value you are trying to send to GUI is the value you are currently holding

@@ -9,10 +9,10 @@ namespace IxnoRel.Settings.Item
             : base(ref inPreset, param, galretiaUnits)
         {
         }
-        public static SettingUnitReadonly CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
+        public static SettingUnitReadonly CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset, GalretiaUnits galretiaUnits)
         {
             var inPresetParam = SettingSimple<double>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new SettingUnitReadonly(ref inPresetParam, param1, galretiaUnits);
+            return new SettingUnitReadonly(ref inPresetParam, param, galretiaUnits);
         }
 
 
