@@ -20,10 +20,10 @@ namespace Galretia.BusinessEngine
             m_var.CheckAndCorrectValue += this.ValidateValue;
         }
 
-        internal static ParamItemEnumSimple<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        internal static ParamItemEnumSimple<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             var paramInPreset1 = ParamItemSimple<T>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new ParamItemEnumSimple<T>(ref paramInPreset1, param1);
+            return new ParamItemEnumSimple<T>(ref paramInPreset1, param);
 
         }
 

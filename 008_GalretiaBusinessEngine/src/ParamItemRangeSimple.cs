@@ -19,11 +19,11 @@ namespace Galretia.BusinessEngine
             m_var.CheckAndCorrectValue += ValidateValue;
         }
 
-        internal static ParamItemRangeSimple<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset,
+        internal static ParamItemRangeSimple<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset,
                                                           bool bIsInPreset)
         {
             CtrlLibrary.CTParameter<bool> presetflag = ParamItemSimple<T>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new ParamItemRangeSimple<T>(ref presetflag, param1);
+            return new ParamItemRangeSimple<T>(ref presetflag, param);
         }
 
         internal void SetRange(T min, T max, T inc)
@@ -174,11 +174,11 @@ namespace Galretia.BusinessEngine
         {
         }
 
-        internal static ParamItemRangeSimpleReadOnly<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset,
+        internal static ParamItemRangeSimpleReadOnly<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset,
                                                           bool bIsInPreset)
         {
             CtrlLibrary.CTParameter<bool> presetflag = ParamItemSimple<T>.CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new ParamItemRangeSimpleReadOnly<T>(ref presetflag, param1);
+            return new ParamItemRangeSimpleReadOnly<T>(ref presetflag, param);
         }
 
         public new T Value { get { return base.Value; } internal set { base.Value = value; } }

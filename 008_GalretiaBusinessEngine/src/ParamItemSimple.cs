@@ -47,10 +47,10 @@ namespace Galretia.BusinessEngine
 
         
 
-        internal static ParamItemSimple<T> CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        internal static ParamItemSimple<T> CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             CTParameter<bool> inprst = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new ParamItemSimple<T>(ref inprst, param1);
+            return new ParamItemSimple<T>(ref inprst, param);
         }
 
          
@@ -216,10 +216,10 @@ namespace Galretia.BusinessEngine
             GalretiaUnits.UnitsChanged += ev;
         }
 
-        internal static new ParamItemUnitSimple CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        internal static new ParamItemUnitSimple CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             CTParameter<bool> inprst = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new ParamItemUnitSimple(ref inprst, param1);
+            return new ParamItemUnitSimple(ref inprst, param);
         }
 
         internal override int IsThisAChangedValueYouKnow(object obj, PARAMETER_ID id)
@@ -310,10 +310,10 @@ namespace Galretia.BusinessEngine
         {
         }
 
-        internal static new ParamItemUnitSimpleReadOnly CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        internal static new ParamItemUnitSimpleReadOnly CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             CTParameter<bool> inprst = CreateNewInPreset(paramInPreset, bIsInPreset);
-            return new ParamItemUnitSimpleReadOnly(ref inprst, param1);
+            return new ParamItemUnitSimpleReadOnly(ref inprst, param);
         }
 
         // get only , set is internal

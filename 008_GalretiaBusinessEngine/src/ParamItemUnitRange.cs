@@ -21,11 +21,11 @@ namespace Galretia.BusinessEngine
 
             m_var.CheckAndCorrectValue += ValidateValue;
         }
-        internal static ParamItemUnitRange CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        internal static ParamItemUnitRange CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             CTParameter<bool> inPreset = ParamItemSimple<double>.CreateNewInPreset(paramInPreset, bIsInPreset);
 
-            return new ParamItemUnitRange(ref inPreset, param1);
+            return new ParamItemUnitRange(ref inPreset, param);
         }
 
         /// <summary>
@@ -170,11 +170,11 @@ namespace Galretia.BusinessEngine
         {
         }
 
-        internal static ParamItemUnitRangeReadOnly CreateNew(PARAMETER_ID param1, PARAMETER_ID paramInPreset, bool bIsInPreset)
+        internal static ParamItemUnitRangeReadOnly CreateNew(PARAMETER_ID param, PARAMETER_ID paramInPreset, bool bIsInPreset)
         {
             CTParameter<bool> inPreset = ParamItemSimple<double>.CreateNewInPreset(paramInPreset, bIsInPreset);
 
-            return new ParamItemUnitRangeReadOnly(ref inPreset, param1);
+            return new ParamItemUnitRangeReadOnly(ref inPreset, param);
         }
 
         public new double Value
