@@ -494,9 +494,9 @@ namespace Galretia.BusinessEngine
         /// every input of those indices at it. Returns false without changes if any index is
         /// unknown.
         /// </summary>
-        public bool Merge(ICollection<int> colIndeces)
+        public bool Merge(ICollection<int> colIndices)
         {
-            foreach (var index in colIndeces)
+            foreach (var index in colIndices)
             {
                 if (!_dictIndex2Output.ContainsKey(index))
                 {
@@ -505,9 +505,9 @@ namespace Galretia.BusinessEngine
             }
 
             // The mean must be taken before the indices are removed from the output map.
-            var color = GetMeanColor(colIndeces);
+            var color = GetMeanColor(colIndices);
 
-            foreach (var index in colIndeces)
+            foreach (var index in colIndices)
             {
                 _dictIndex2Output.Remove(index);
             }
@@ -518,7 +518,7 @@ namespace Galretia.BusinessEngine
             var lInputKeys = new List<int>(_dictInput2Index.Keys);
             foreach (var i in lInputKeys)
             {
-                if (colIndeces.Contains(_dictInput2Index[i]))
+                if (colIndices.Contains(_dictInput2Index[i]))
                 {
                     _dictInput2Index[i] = newIndex;
                 }
