@@ -300,7 +300,7 @@ namespace Galretia.BusinessEngine
         // The name is composed again with the suffix so pattern formatting and the extension rule
         // apply to it too.
         newFilename = ComposeFullFileName(operations.TheDestinationParams.FilePath.Value,
-                                          name + IncreaseCounter(++i) + ext,
+                                          name + FormatCounter(++i) + ext,
                                           operations.TheDestinationParams.FileFormat.Value,
                                           operations.TheOutputFileSpecs.Formats,
                                           operations.TheOutputFileSpecs.Extensions);
@@ -310,11 +310,11 @@ namespace Galretia.BusinessEngine
     } // SetupFinalFilename_AutoRename
 
     /// <summary>
-    /// Increase given counter by 1.
+    /// Pads the given counter with leading zeros; the caller increases it.
     /// </summary>
-    /// <param name="currentCount">The counter to increase.</param>
-    /// <returns>The next number added by (3 - string length) number of zero's.</returns>
-    protected static string IncreaseCounter(int currentCount)
+    /// <param name="currentCount">The counter to pad.</param>
+    /// <returns>The counter led by (3 - string length) number of zero's.</returns>
+    protected static string FormatCounter(int currentCount)
     {
       // Should contain (3 - currentCount.ToString().Length) number of zero's
       int length = 3;
