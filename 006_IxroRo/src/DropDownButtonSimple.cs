@@ -29,7 +29,7 @@ namespace IxroRo
         protected Image dropDownButtonImage;
         protected Image dropDownButtonImagePressed;
         protected Image dropDownMenuBackgroundImage;
-        private bool dropDownenable = true;
+        private bool dropDownEnable = true;
         protected bool mouseOver;
 
         public DropDownButtonSimple()
@@ -100,8 +100,8 @@ namespace IxroRo
 
         public bool DropDownEnable
         {
-            get { return dropDownenable; }
-            set { dropDownenable = value; SetDropDownImage(dropDownenable); }
+            get { return dropDownEnable; }
+            set { dropDownEnable = value; SetDropDownImage(dropDownEnable); }
         }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
