@@ -46,7 +46,7 @@ namespace Nextimage
         /// The splash screen must be stopped before any modal dialog or the scanner search is
         /// shown.
         /// </summary>
-        private void InitializedMethod()
+        private void OnEngineReady()
         {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
             GalretiaFileOperations fileOperations = BusinessEngine.Instance.FileOperations;

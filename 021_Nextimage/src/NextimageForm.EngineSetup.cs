@@ -433,7 +433,7 @@ namespace Nextimage {
       GeneralOperations = be.GeneralOperations;
 
       // This must run on main thread
-      BeginInvoke(new InitializeDelegate(InitializedMethod));
+      BeginInvoke(new InitializeDelegate(OnEngineReady));
     }
 
     private void AttachViewer() {

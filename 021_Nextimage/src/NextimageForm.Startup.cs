@@ -21,7 +21,7 @@ namespace Nextimage
 {
     public partial class NextimageForm : Form
     {
-        private void InitializedMethod()
+        private void OnEngineReady()
         {
             NextimageForm form = this;
             ProductInformation.Update(ScanOperations.ScannerPropertyInterface);

@@ -66,7 +66,7 @@ namespace Nextimage.Tests
 
         private void StartEngine()
         {
-            // Engine start as StartInitializeEngine and InitializedMethod do it.
+            // Engine start as StartInitializeEngine and OnEngineReady do it.
             var error = BusinessEngine.Instance.Initialize(new BusinessEngineSettings { DriverSetup = new DriverSetup() }).Result;
             Assert.False(error.HasError, error.Message);
             BusinessEngine.IsInstanceReady = true;
