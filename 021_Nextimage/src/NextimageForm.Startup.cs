@@ -23,7 +23,6 @@ namespace Nextimage
     {
         private void OnEngineReady()
         {
-            NextimageForm form = this;
             ProductInformation.Update(ScanOperations.ScannerPropertyInterface);
             scanParamsNotToUpdate = new List<PARAMETER_ID>();
             // These parameters are collected into scanParamsNotToUpdate. The array is sized for
@@ -65,7 +64,7 @@ namespace Nextimage
             {
                 scanParamsNotToUpdate.Add(item);
             }
-            BusinessEngine.Instance.Events.NotifySetGuiMode += new EventHandler<IxnoRel.StateMachine.ScanHistoryManagement.ScanEntry.ScanModeEnum>(form.SetHistoryMode);
+            BusinessEngine.Instance.Events.NotifySetGuiMode += new EventHandler<IxnoRel.StateMachine.ScanHistoryManagement.ScanEntry.ScanModeEnum>(SetHistoryMode);
             StateMachine stateMachine = BusinessEngine.Instance.StateMachine;
             // The first state-machine event depends on whether the program was started in file
             // mode. The same test picks the GUI state further down, so both must stay in
@@ -74,7 +73,7 @@ namespace Nextimage
             stateMachine.QueueEvent(value);
             ((Observable)ScanOperations.DestinationSettings.FileDestination).ParamChanged += delegate
             {
-                form.SetActionButtonsVisible(MainProvider.StateMachineProperties);
+                SetActionButtonsVisible(MainProvider.StateMachineProperties);
             };
             InitializeContinuousScanningSleepEntries();
             InitializeZoomButtons();
@@ -119,7 +118,7 @@ namespace Nextimage
             if (!ScanOperations.ScannerSettings.PhysicalScannerFound && HasWideSystem && !StartIconized && !TrayNotifyIcon.Visible)
             {
                 SplashScreen.Stop();
-                Galretia.SetupPanel.Dialogs.RefreshScannerDialog.SearchScanner(form, false);
+                Galretia.SetupPanel.Dialogs.RefreshScannerDialog.SearchScanner(this, false);
             }
             InitializeHistoryHandling(BusinessEngine.Instance.GeneralOperations.PreferenceSettings);
             if (!SystemOptions.IsEmbeddedEdition)
@@ -169,7 +168,7 @@ namespace Nextimage
             {
                 ShowFirstStartupPreferencesDialogIfNeeded();
                 ShowProductRegistrationDialogIfNeeded(true, true);
-                DependencyCheck.Run(form);
+                DependencyCheck.Run(this);
                 if (!Twain.Enabled)
                 {
                     SetupUsageStatistics();
@@ -184,7 +183,7 @@ namespace Nextimage
                 ScanOperations = ScanOperations,
                 ActionPanelViewModel = ActionPanelHandler.ActionPanelViewModel,
                 SetHandler = BusinessEngine.Instance.SetHandler,
-                Owner = form
+                Owner = this
             });
             Refresh();
             if (ScanOperations != null)
@@ -228,7 +227,6 @@ namespace Nextimage
 
         private void InitializeViewer()
         {
-            NextimageForm form = this;
             ViewerHost.VisibleChanged += ViewerHost_VisibleChanged;
             viewerWrapper = new ViewerWrapper(Viewer);
             measureLabelHandler = new MeasureLabelHandler(viewerWrapper, MeasureToolLabel, MeasureToolLabel2);
@@ -236,37 +234,37 @@ namespace Nextimage
             // Invoke before touching WinForms controls. Invoke blocks the raising thread until the
             // handler finishes, and it throws if the form handle does not exist yet or has been
             // destroyed.
-            viewerWrapper.ZoomChanged += ((object sender, float zoom) => form.Invoke(new Action(delegate
+            viewerWrapper.ZoomChanged += ((object sender, float zoom) => Invoke(new Action(delegate
             {
-                form.ViewerWrapper_ZoomChanged(sender, zoom);
+                ViewerWrapper_ZoomChanged(sender, zoom);
             })));
-            viewerWrapper.MeasureLineShown += ((object sender, EventArgs e) => form.Invoke(new Action(delegate
+            viewerWrapper.MeasureLineShown += ((object sender, EventArgs e) => Invoke(new Action(delegate
             {
-                form.ViewerWrapper_MeasureLineShown(sender, e);
+                ViewerWrapper_MeasureLineShown(sender, e);
             })));
-            viewerWrapper.MeasureLineHidden += ((object sender, EventArgs e) => form.Invoke(new Action(delegate
+            viewerWrapper.MeasureLineHidden += ((object sender, EventArgs e) => Invoke(new Action(delegate
             {
-                form.ViewerWrapper_MeasureLineHidden(sender, e);
+                ViewerWrapper_MeasureLineHidden(sender, e);
             })));
-            viewerWrapper.MeasureLineUpdate += ((object sender, EventArgs e) => form.Invoke(new Action(delegate
+            viewerWrapper.MeasureLineUpdate += ((object sender, EventArgs e) => Invoke(new Action(delegate
             {
-                form.ViewerWrapper_MeasureLineUpdate(sender, e);
+                ViewerWrapper_MeasureLineUpdate(sender, e);
             })));
-            viewerWrapper.ColorPickerDone += ((object sender, ColorPickerResult result) => form.Invoke(new Action(delegate
+            viewerWrapper.ColorPickerDone += ((object sender, ColorPickerResult result) => Invoke(new Action(delegate
             {
-                form.ViewerWrapper_ColorPickerDone(sender, result);
+                ViewerWrapper_ColorPickerDone(sender, result);
             })));
-            viewerWrapper.ZoomSelectionDone += ((object sender, EventArgs e) => form.Invoke(new Action(delegate
+            viewerWrapper.ZoomSelectionDone += ((object sender, EventArgs e) => Invoke(new Action(delegate
             {
-                form.ViewerWrapper_ZoomSelectionDone(sender, e);
+                ViewerWrapper_ZoomSelectionDone(sender, e);
             })));
-            viewerWrapper.DragEnter += ((object sender, System.Windows.DragEventArgs e) => form.Invoke(new Action(delegate
+            viewerWrapper.DragEnter += ((object sender, System.Windows.DragEventArgs e) => Invoke(new Action(delegate
             {
-                form.MainForm_DragEnter(sender, e);
+                MainForm_DragEnter(sender, e);
             })));
-            viewerWrapper.DragDrop += ((object sender, System.Windows.DragEventArgs e) => form.Invoke(new Action(delegate
+            viewerWrapper.DragDrop += ((object sender, System.Windows.DragEventArgs e) => Invoke(new Action(delegate
             {
-                form.MainForm_DragDrop(sender, e);
+                MainForm_DragDrop(sender, e);
             })));
         }
 
