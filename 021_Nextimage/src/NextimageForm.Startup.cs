@@ -65,12 +65,10 @@ namespace Nextimage
                 scanParamsNotToUpdate.Add(item);
             }
             BusinessEngine.Instance.Events.NotifySetGuiMode += new EventHandler<IxnoRel.StateMachine.ScanHistoryManagement.ScanEntry.ScanModeEnum>(SetHistoryMode);
-            StateMachine stateMachine = BusinessEngine.Instance.StateMachine;
             // The first state-machine event depends on whether the program was started in file
             // mode. The same test picks the GUI state further down, so both must stay in
             // agreement.
-            StateMachine.EventIdType value = (MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.ToFile : StateMachine.EventIdType.ToScan);
-            stateMachine.QueueEvent(value);
+            BusinessEngine.Instance.StateMachine.QueueEvent(MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.ToFile : StateMachine.EventIdType.ToScan);
             ((Observable)ScanOperations.DestinationSettings.FileDestination).ParamChanged += delegate
             {
                 SetActionButtonsVisible(MainProvider.StateMachineProperties);
