@@ -915,7 +915,7 @@ namespace Nextimage
 			this.WideSystemToolStripMenuItem.Visible = WideSystemSupported;
 			if (WideSystemSupported)
 			{
-				this.WideSystemToolStripMenuItem.Text = string.Format(Resources.LaunchProgram, ((VelnoTiaProduct)VelnoTiaModule.WideSystem).Product);
+				this.WideSystemToolStripMenuItem.Text = string.Format(Resources.LaunchProgram, VelnoTiaModule.WideSystem.Product);
 			}
 
 			if (embedded)

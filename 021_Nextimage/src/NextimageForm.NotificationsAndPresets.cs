@@ -168,12 +168,12 @@ namespace Nextimage
             if (MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.File))
             {
                 var fileOps = BusinessEngine.Instance.FileOperations;
-                extension = ((SimpleSetting<FormatType>)fileOps.DestinationSettings.FileFormat).Value.GetExtension();
+                extension = fileOps.DestinationSettings.FileFormat.Value.GetExtension();
                 extDescription = fileOps.DestinationSettings.FileFormat.ValueLocalized;
             }
             else
             {
-                extension = ((SimpleSetting<FormatType>)ScanOperations.DestinationSettings.FileFormat).Value.GetExtension();
+                extension = ScanOperations.DestinationSettings.FileFormat.Value.GetExtension();
                 extDescription = ScanOperations.DestinationSettings.FileFormat.ValueLocalized;
             }
 

@@ -69,7 +69,7 @@ namespace Nextimage
             // mode. The same test picks the GUI state further down, so both must stay in
             // agreement.
             BusinessEngine.Instance.StateMachine.QueueEvent(MainProvider.StateMachineProperties.IsFileMode ? StateMachine.EventIdType.ToFile : StateMachine.EventIdType.ToScan);
-            ((Observable)ScanOperations.DestinationSettings.FileDestination).ParamChanged += delegate
+            ScanOperations.DestinationSettings.FileDestination.ParamChanged += delegate
             {
                 SetActionButtonsVisible(MainProvider.StateMachineProperties);
             };
@@ -190,7 +190,7 @@ namespace Nextimage
                 // scanning at once, skipping the one-touch action and opening a file.
                 if (Twain.Argument == TwainArgumentType.Autoscan)
                 {
-                    ((GalretiaPresets)ScanOperations.Presets).CurrentPreset = "TwainAutoScanPreset";
+                    ScanOperations.Presets.CurrentPreset = "TwainAutoScanPreset";
                     PresetDropDownMenu.Text = "TwainAutoScanPreset";
                     StartScan();
                 }
@@ -198,9 +198,9 @@ namespace Nextimage
                 {
                     // The saved preset is restored only if it still exists among all presets.
                     // Otherwise the current preset stays as it is.
-                    if (BusinessEngine.IsInstanceReady && ((GalretiaPresets)ScanOperations.Presets).PresetsAll.Contains(BusinessEngine.Instance.GeneralOperations.CustomSettings.CurrentPreset.Value))
+                    if (BusinessEngine.IsInstanceReady && ScanOperations.Presets.PresetsAll.Contains(BusinessEngine.Instance.GeneralOperations.CustomSettings.CurrentPreset.Value))
                     {
-                        ((GalretiaPresets)ScanOperations.Presets).CurrentPreset = BusinessEngine.Instance.GeneralOperations.CustomSettings.CurrentPreset.Value;
+                        ScanOperations.Presets.CurrentPreset = BusinessEngine.Instance.GeneralOperations.CustomSettings.CurrentPreset.Value;
                     }
                     StartOneTouchAction();
                     // A file passed at launch is loaded after the one-touch action has started.

@@ -734,7 +734,7 @@ namespace Nextimage
             // multipage, and a multipage file is loaded. It then saves directly, without the state
             // machine Export event.
             fileOperations.MultipageExport =
-                ((GuiStateType) MainProvider.StateMachineProperties.State).HasFlag(GuiStateType.File) &&
+                MainProvider.StateMachineProperties.State.HasFlag(GuiStateType.File) &&
                 MainProvider.ParamsDestinationCurrent.FileFormat.Value.SupportsMultipage() &&
                 BusinessEngine.Instance.MultipageController.MultipageFileIsLoaded;
             if (fileOperations.MultipageExport)
@@ -802,7 +802,7 @@ namespace Nextimage
             if (WideSystemSupported)
             {
                 WideSystemToolStripMenuItem.Text = String.Format(Nextimage.Properties.Resources.LaunchProgram,
-                    ((VelnoTiaProduct)VelnoTiaModule.WideSystem).Product);
+                    VelnoTiaModule.WideSystem.Product);
             }
             if (embeddedOS)
             {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Collections;
 using System.Collections.Generic;
 using IxroRo.PropertyGridEx;
 using IxroRo.MessageBox;
@@ -191,7 +190,7 @@ namespace Nextimage
                         // For booleans the stored value is derived from the index within the choice list.
                         // UpdatePrinterProperties lists true first and false second, so true gives
                         // 1 and false gives 0.
-                        obj = ((ArrayList)item.Choice).IndexOf(item.Value) == 0 ? 1 : 0;
+                        obj = item.Choice.IndexOf(item.Value) == 0 ? 1 : 0;
                         break;
                     }
                     else
@@ -437,7 +436,7 @@ namespace Nextimage
                     else
                     {
                         // A yes/no row is restored as the 1 or 0 that GetValueObject writes for it.
-                        realValue = item.RealType == typeof(bool) ? (((ArrayList)item.Choice).IndexOf(item.Value) == 0 ? 1 : 0).ToString() : value;
+                        realValue = item.RealType == typeof(bool) ? (item.Choice.IndexOf(item.Value) == 0 ? 1 : 0).ToString() : value;
                     }
                     this.undoNames.Add(id);
                     this.undoValues.Add(realValue);

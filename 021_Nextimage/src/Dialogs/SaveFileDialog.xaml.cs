@@ -187,7 +187,7 @@ namespace Nextimage.Dialogs
                 dialog.Filter           = ExtensionFilter.Substring(ExtensionFilter.IndexOf('|') + 1);
                 dialog.SelectionMode    = Galretia.SetupPanel.Dialogs.FolderBrowser.SelectionModeType.FileOnly;
 
-                if (((System.Windows.Forms.Form)dialog).ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 {
                     return;
                 }

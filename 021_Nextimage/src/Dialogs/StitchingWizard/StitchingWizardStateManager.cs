@@ -286,7 +286,7 @@ namespace Nextimage.Dialogs.StitchingWizard
             options.sourceOptions.scannerOptions.width = checked((int)(GalretiaUnits.Scan.ConvertFromCurrent(offset.Item2, unitType.inch) * 1000));
             options.sourceOptions.scannerOptions.yOffset = 0;
             options.sourceOptions.scannerOptions.length = checked((int)(GalretiaUnits.Scan.ConvertFromCurrent(length, unitType.inch) * 1000));
-            options.sourceOptions.scannerOptions.colorSpace = ((WithModeBaseSettings)so.ScannerSettings).ScanBitMode == ScanBitModeType.SCANMODE_8BIT
+            options.sourceOptions.scannerOptions.colorSpace = so.ScannerSettings.ScanBitMode == ScanBitModeType.SCANMODE_8BIT
                 ? 0
                 : 255;
 

@@ -382,11 +382,11 @@ namespace Nextimage.Remote.Commands
         private ControlStatus.StateType GetCurrentState()
         {
             // Importing or analyzing counts as Scanning and takes precedence over Exporting.
-            if (((System.Enum)StateMachine.State).HasFlag(GuiStateType.ActionImporting) || ((System.Enum)StateMachine.State).HasFlag(GuiStateType.ActionAnalyzing))
+            if (StateMachine.State.HasFlag(GuiStateType.ActionImporting) || StateMachine.State.HasFlag(GuiStateType.ActionAnalyzing))
             {
                 return ControlStatus.StateType.Importing;
             }
-            if (((System.Enum)StateMachine.State).HasFlag(GuiStateType.ActionExporting))
+            if (StateMachine.State.HasFlag(GuiStateType.ActionExporting))
             {
                 return ControlStatus.StateType.Exporting;
             }
