@@ -48,10 +48,10 @@ namespace Nextimage.Remote.Commands
         public override void Execute()
         {
             // The literal "None" means delete the current media's profile instead of creating one.
-            bool oprionNone = Data == "None";
+            bool optionNone = Data == "None";
             // The profile is always named after the printer's current media.
             string profileName = PrinterProperties.MediaName;
-            if (oprionNone)
+            if (optionNone)
             {
                 ColorManagement.Clc.DeleteProfile(profileName, true);
                 CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;

@@ -30,11 +30,11 @@ namespace Nextimage.Remote.Commands
         {
             // The localized "Auto" entry always comes first, so the list matches what
             // SetInputSizeCommand accepts. The named sizes of the paper series follow it.
-            var tempList = new List<string>(){Galretia.SetupPanel.Properties.Resources.Auto};
+            var sizeNames = new List<string>(){Galretia.SetupPanel.Properties.Resources.Auto};
 
             // Sizes are listed by name only, in the order of the series.
-            tempList.AddRange(PaperSeries.ValidSizeFormats.Select(x => x.Name).ToList());
-            Result = tempList;
+            sizeNames.AddRange(PaperSeries.ValidSizeFormats.Select(x => x.Name).ToList());
+            Result = sizeNames;
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         }
     }

@@ -248,9 +248,9 @@ namespace Nextimage.Remote.Commands
             }
             // Buttons are matched by Tag so the list order is button1, button2, button3 regardless
             // of control order; buttons with empty text are left out.
-            string value = "";
-            string value2 = "";
-            string value3 = "";
+            string button1Text = "";
+            string button2Text = "";
+            string button3Text = "";
             foreach (System.Windows.Forms.Button button in lastForm.GetAllChildControlsOfType<System.Windows.Forms.Button>())
             {
                 if (button.Tag == null) continue;
@@ -258,28 +258,28 @@ namespace Nextimage.Remote.Commands
 
                 if (string.CompareOrdinal(tag, "button1") == 0)
                 {
-                    value = button.Text;
+                    button1Text = button.Text;
                 }
                 if (string.CompareOrdinal(tag, "button2") == 0)
                 {
-                    value2 = button.Text;
+                    button2Text = button.Text;
                 }
                 if (string.CompareOrdinal(tag, "button3") == 0)
                 {
-                    value3 = button.Text;
+                    button3Text = button.Text;
                 }
             }
-            if (!string.IsNullOrEmpty(value))
+            if (!string.IsNullOrEmpty(button1Text))
             {
-                list.Add(value);
+                list.Add(button1Text);
             }
-            if (!string.IsNullOrEmpty(value2))
+            if (!string.IsNullOrEmpty(button2Text))
             {
-                list.Add(value2);
+                list.Add(button2Text);
             }
-            if (!string.IsNullOrEmpty(value3))
+            if (!string.IsNullOrEmpty(button3Text))
             {
-                list.Add(value3);
+                list.Add(button3Text);
             }
             return true;
         }

@@ -14,10 +14,10 @@ namespace Nextimage.Remote.Commands
 
         public override void Execute()
         {
-            bool flag = SerializeHelper.Deserialize<bool>(Data);
-            ActionPanelHandler.BatchMode.Value = flag;
+            bool batchMode = SerializeHelper.Deserialize<bool>(Data);
+            ActionPanelHandler.BatchMode.Value = batchMode;
             // The setter may refuse the value; reading it back turns a refusal into WrongState.
-            CommandStatus = ((ActionPanelHandler.BatchMode.Value == flag) ? PipeCommandStatusType.Ok : PipeCommandStatusType.WrongState);
+            CommandStatus = ((ActionPanelHandler.BatchMode.Value == batchMode) ? PipeCommandStatusType.Ok : PipeCommandStatusType.WrongState);
         }
     }
 }

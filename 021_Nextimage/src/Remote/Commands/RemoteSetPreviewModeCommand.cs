@@ -14,11 +14,11 @@ namespace Nextimage.Remote.Commands
 
         public override void Execute()
         {
-            bool flag = SerializeHelper.Deserialize<bool>(Data);
-            ActionPanelHandler.PreviewMode.Value = flag;
+            bool previewMode = SerializeHelper.Deserialize<bool>(Data);
+            ActionPanelHandler.PreviewMode.Value = previewMode;
             // The value is read back after setting, so a value that did not apply reports
             // WrongState.
-            CommandStatus = ((ActionPanelHandler.PreviewMode.Value != flag) ? PipeCommandStatusType.WrongState : PipeCommandStatusType.Ok);
+            CommandStatus = ((ActionPanelHandler.PreviewMode.Value != previewMode) ? PipeCommandStatusType.WrongState : PipeCommandStatusType.Ok);
         }
     }
 }

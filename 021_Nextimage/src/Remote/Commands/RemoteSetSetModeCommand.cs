@@ -28,12 +28,12 @@ namespace Nextimage.Remote.Commands
                 CommandStatus = PipeCommandStatusType.WrongState;
                 return;
             }
-            bool flag = SerializeHelper.Deserialize<bool>(Data);
-            ActionPanelHandler.SetMode.Value = flag;
+            bool setMode = SerializeHelper.Deserialize<bool>(Data);
+            ActionPanelHandler.SetMode.Value = setMode;
             // Switching set mode clears the session path, so thumbnails from the previous session
             // are no longer reported.
             Remote.SessionPath = "";
-            CommandStatus = ((ActionPanelHandler.SetMode.Value == flag) ? PipeCommandStatusType.Ok : PipeCommandStatusType.WrongState);
+            CommandStatus = ((ActionPanelHandler.SetMode.Value == setMode) ? PipeCommandStatusType.Ok : PipeCommandStatusType.WrongState);
         }
     }
 }

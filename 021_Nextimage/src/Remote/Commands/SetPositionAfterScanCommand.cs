@@ -34,10 +34,10 @@ namespace Nextimage.Remote.Commands
             MainForm.SetMode(Visible.Scan);
             // Enum.Parse throws on an unknown name and also accepts a plain number string, which
             // can produce a value outside the named members.
-            object orignalMoveType = Enum.Parse(typeof(OriginalMoveType), Data);
-            if (orignalMoveType != null && orignalMoveType is OriginalMoveType)
+            object originalMoveType = Enum.Parse(typeof(OriginalMoveType), Data);
+            if (originalMoveType != null && originalMoveType is OriginalMoveType)
             {
-                OriginalMoveType moveType = (OriginalMoveType) orignalMoveType;
+                OriginalMoveType moveType = (OriginalMoveType) originalMoveType;
                 // EJECTFRONT maps to the book-scan or duplex eject and EJECTBACK to the first-side or
                 // standard simplex eject.
                 switch (moveType)

@@ -44,9 +44,9 @@ namespace Nextimage.Remote.Commands
                     MainForm.ActionPanelHandler.ActionMode.Value = ActionModes.Scan2Printer;
                     bool featureBidirCom = PrinterProperty.IsBiDirectionalCommunicationSupported;
                     bool featureBidirMediaSource = PrinterProperty.IsBidirMediaSourcesSupported;
-                    bool isBiDirCommionActive = PrinterProperty.IsBiDirectionalCommunicationUp;
+                    bool isBidirComUp = PrinterProperty.IsBiDirectionalCommunicationUp;
                     //handle color management for CopyStart
-                    if (!featureBidirCom || !isBiDirCommionActive || !featureBidirMediaSource)
+                    if (!featureBidirCom || !isBidirComUp || !featureBidirMediaSource)
                     {
                         ScanOperations.DestinationSettings.PrintColorManagementMode.Value = ColorManagementType.CLC;
                     }
