@@ -49,8 +49,7 @@ namespace Nextimage.Remote.Commands
             // kept, for example "C:\out\img001.tif" becomes "img001.tif".
             int index = filename.LastIndexOfAny(new[] { '/', '\\' });
 
-            string cut = filename.Substring(index + 1);
-            Result = cut;
+            Result = filename.Substring(index + 1);
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         }
     }

@@ -44,9 +44,7 @@ namespace Nextimage.Remote.Commands
             }
 
             // Only the first of the generated names is returned.
-            string filename = files[0];
-
-            Result = filename;
+            Result = files[0];
             CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
         }
     }
