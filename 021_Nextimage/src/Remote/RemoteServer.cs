@@ -29,7 +29,7 @@ namespace Nextimage.Remote
 		private static void StartHelper()
 		{
 			string path = Path.Combine(Application.StartupPath, "RemoteServer");
-			string filename = "ScannerWebRemoteControl.exe";
+			string filename = processName + ".exe";
 			// Takes the first match anywhere under the RemoteServer folder; no match leaves file
 			// null and starting fails.
 			var file = Directory.EnumerateFiles(path, filename, SearchOption.AllDirectories).FirstOrDefault();
@@ -45,7 +45,7 @@ namespace Nextimage.Remote
 			// Any running copy is killed first so only one helper holds the port.
 			Stop();
 			bool hosted = file.EndsWith(".dll", StringComparison.OrdinalIgnoreCase);
-			ProcessStartInfo p = new ProcessStartInfo()
+			ProcessStartInfo startInfo = new ProcessStartInfo()
 			{
 				FileName = hosted ? "dotnet" : file,
 				Arguments = hosted ? "\"" + file + "\"" : "",
@@ -55,7 +55,7 @@ namespace Nextimage.Remote
 				RedirectStandardOutput = true,
 				RedirectStandardError = true
 			};
-			helper = Process.Start(p);
+			helper = Process.Start(startInfo);
 		}
 
 		/// <summary>
