@@ -249,7 +249,7 @@ namespace Nextimage
 					}
 				}
 			}
-			else if (messageReceived.Msg == 32869) //OneTouch message
+			else if (messageReceived.Msg == Program.OneTouchMessage)
 			{
 				// Must be null before the call, because OneTouchHandleWndProc checks or creates
 				// messageDelayTimer itself.
@@ -264,7 +264,7 @@ namespace Nextimage
 		protected override void WndProc(ref Message m)
 		{
 			// Only allow one message at the time to be handled.
-			if (m.Msg == Program.nextimageBroadcastMessage || m.Msg == Program.activationBroadcastMessage || m.Msg == Program.keepScannerAliveQuery || m.Msg == 32869) //OneTouch message
+			if (m.Msg == Program.nextimageBroadcastMessage || m.Msg == Program.activationBroadcastMessage || m.Msg == Program.keepScannerAliveQuery || m.Msg == Program.OneTouchMessage)
 			{
 				if (m.Msg == Program.keepScannerAliveQuery)
 				{

@@ -29,7 +29,7 @@ namespace Nextimage
         /// Private window message posted straight to other instances' main windows; it carries
         /// scanner handle and start mode.
         /// </summary>
-        private const int OneTouchMessage = 0x8065;
+        internal const int OneTouchMessage = 0x8065;
 
         private static readonly CmdArguments cmdArguments = new CmdArguments();
 
