@@ -487,7 +487,6 @@ namespace Nextimage
 			// the tray or shut down fully.
 			GalretiaScanOperations so = BusinessEngine.Instance.ScanOperations;
 			GalretiaFileOperations fo = BusinessEngine.Instance.FileOperations;
-			GalretiaGeneralOperations go = BusinessEngine.Instance.GeneralOperations;
 
 			AttachTouchScrollToSetupPanel(false);
 
@@ -618,8 +617,7 @@ namespace Nextimage
 			}
 			catch (Exception ex)
 			{
-				string message = ex.Message;
-				Log.WriteLine(Log.Level.ERROR, string.Format("FormClosing exception: {0}", message));
+				Log.WriteLine(Log.Level.ERROR, string.Format("FormClosing exception: {0}", ex.Message));
 			}
 
 		}
