@@ -238,12 +238,12 @@ namespace Nextimage
 		private int GetZoomButtonToolBarMaxWidth()
 		{
 			var maxWidth = 0;
-			foreach(var item in LeftToolbar.Items)
+			foreach(ToolStripItem item in LeftToolbar.Items)
 			{
 				// Items shown only as an image have no visible text and are skipped.
-				if (((ToolStripItem)item).DisplayStyle != ToolStripItemDisplayStyle.Image)
+				if (item.DisplayStyle != ToolStripItemDisplayStyle.Image)
 				{
-					var textSize = TextRenderer.MeasureText(((ToolStripItem)item).Text, ((ToolStripItem)item).Font);
+					var textSize = TextRenderer.MeasureText(item.Text, item.Font);
 					if (textSize.Width > maxWidth) {
 						maxWidth = Math.Min(40 + AppMode.FontScaledValue(30), textSize.Width);
 					}
