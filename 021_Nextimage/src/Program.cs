@@ -283,7 +283,7 @@ namespace Nextimage
             try
             {
                 // Only checks the event exists; the handle is closed at once.
-                EventWaitHandle ewh = EventWaitHandle.OpenExisting("CtxTwainDrvEventReady");
+                EventWaitHandle ewh = EventWaitHandle.OpenExisting(TwainHelper.ReadyEvent);
                 ewh.Dispose();
                 AlreadyTwainActive = true;
             }
