@@ -581,13 +581,13 @@ namespace Nextimage
 
         private void OnEntryEditScan()
         {
-            BusinessEngine BusinessEngine = BusinessEngine.Instance;
+            BusinessEngine engine = BusinessEngine.Instance;
 
             // Update the ScanHistory
             ScanHistoryManager.Update();
             // While history is being saved only the task settings are reloaded; the GUI state and
             // viewer are left unchanged.
-            if (BusinessEngine.GeneralOperations.History.Saving)
+            if (engine.GeneralOperations.History.Saving)
             {
                 Nextimage.Helpers.TaskSettings.Load(MainProvider.StateMachineProperties.Mode, this.Twain.Enabled);
                 return;
@@ -602,7 +602,7 @@ namespace Nextimage
             this.Viewer.UpdateData(false, false);
 
             // Continuous scanning is not re-armed while browsing history.
-            if (BusinessEngine.GeneralOperations.History.Active)
+            if (engine.GeneralOperations.History.Active)
                 return;
 
             // Re-initialize continuous scanning
