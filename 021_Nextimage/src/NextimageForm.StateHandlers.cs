@@ -143,9 +143,6 @@ namespace Nextimage
             {
                 return;
             }
-            // Touches the FileOperations instance only for its side effect of being created; the
-            // value is thrown away.
-            _ = BusinessEngine.Instance.FileOperations;
             Viewer.Tools.ResetToolModes();
             Viewer.SamplingFactorQuality = 1f;
             ZoomText.Text = $"0 {Nextimage.Properties.Resources.Percent}";
@@ -155,7 +152,6 @@ namespace Nextimage
 
         private void OnExitImportingFile()
         {
-            _ = BusinessEngine.Instance.FileOperations;
             EnableViewerAutoUpdate(enable: false);
             // A freshly loaded file counts as unchanged, so later edits are measured from this
             // point.
