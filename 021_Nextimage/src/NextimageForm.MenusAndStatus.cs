@@ -29,14 +29,14 @@ namespace Nextimage
 
         protected override Boolean ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            var keyEventEvent = new KeyEventArgs(keyData);
+            var keyEventArgs = new KeyEventArgs(keyData);
 
-            NextimageForm_KeyDown(this, keyEventEvent);
+            NextimageForm_KeyDown(this, keyEventArgs);
 
             // Feeds every command key through the form's KeyDown handler first, so shortcuts work
             // even when a child control has focus. If that handler sets Handled, the base
             // processing is skipped and the key goes no further.
-            return keyEventEvent.Handled || base.ProcessCmdKey(ref msg, keyData);
+            return keyEventArgs.Handled || base.ProcessCmdKey(ref msg, keyData);
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Code Readability")]
@@ -415,13 +415,12 @@ namespace Nextimage
         /// <param name="eventArgs">The <see cref="EventArgs" /> instance containing the event data.</param>
         private void ToolsMenuOnDropDownOpening(object sender, EventArgs eventArgs)
         {
-            // This flag is true when admin settings are not in use. The remote option is enabled
-            // only when the scanner family allows remote control and admin settings are not in
-            // use.
-            var usingAdminSetting = !this.GeneralOperations.PreferenceSettings.AdminSettings.UseAdminSettings;
+            // The remote option is enabled only when the scanner family allows remote control and
+            // admin settings are not in use.
+            var notUsingAdminSettings = !this.GeneralOperations.PreferenceSettings.AdminSettings.UseAdminSettings;
             var isAllowed = this.ScanOperations.ScannerPropertyInterface.Family.AllowRemoteControl;
 
-            this.RemoteControlOptionsToolStripMenuItem.Enabled = isAllowed && usingAdminSetting;
+            this.RemoteControlOptionsToolStripMenuItem.Enabled = isAllowed && notUsingAdminSettings;
             // The remote control item is shown only in a 64-bit process.
             this.RemoteControlOptionsToolStripMenuItem.Visible = Environment.Is64BitProcess;
         }
