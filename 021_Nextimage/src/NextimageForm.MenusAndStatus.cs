@@ -650,9 +650,7 @@ namespace Nextimage
                 }
                 else
                 {
-                    var text = info.Product.Trim();
-
-                    this.TrayNotifyIcon.Text = text;
+                    this.TrayNotifyIcon.Text = info.Product.Trim();
                 }
             }
 
@@ -807,18 +805,18 @@ namespace Nextimage
             Logic.StateMachine.BusinessEngine.Instance.FileOperations.DestinationSettings.SetParametersLoadFile(isNewMultipageFile);
 
             // Event handler that gets fired when the page is loaded, need to set the combo box and requery the operation.
-            Logic.StateMachine.StateMachine.StateChangeHandler eventInstance = null;
+            Logic.StateMachine.StateMachine.StateChangeHandler loadPagePreset = null;
             // This one-shot handler detaches itself first and then applies the page's preset once
             // the import finishes. Applying it earlier would be overwritten by the load.
-            eventInstance = () =>
+            loadPagePreset = () =>
             {
-                Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyExitImportingFile -= eventInstance;
+                Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyExitImportingFile -= loadPagePreset;
                 Logic.StateMachine.BusinessEngine.Instance.MultipageController.LoadPresetForNewPage(MainProvider.Presets, pageInfo);
             };
 
             // The handler must be attached before PageCurrent is set and BeginScan is queued, or a
             // fast import could finish before it is listening.
-            Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyExitImportingFile += eventInstance;
+            Logic.StateMachine.BusinessEngine.Instance.StateMachine.NotifyExitImportingFile += loadPagePreset;
             Logic.StateMachine.BusinessEngine.Instance.FileOperations.FileReaderInterface.PageCurrent = pageInfo.OriginalPageNumber;
             Logic.StateMachine.BusinessEngine.Instance.StateMachine.QueueEvent(Logic.StateMachine.StateMachine.EventIdType.Import);
         }
@@ -1052,17 +1050,17 @@ namespace Nextimage
         /// </summary>
         private void PresetDownEnabled()
         {
-            var isParamModified = false;
+            var multipageDocumentOpen = false;
 
             if (Logic.StateMachine.BusinessEngine.IsInstanceReady)
             {
                 // The preset drop-down is disabled while multipage output is active and a set or
                 // task document is open, so the preset cannot change in the middle of a document.
-                isParamModified = this.ActionPanelHandler.MultiPageFile.Value;
-                isParamModified &= (Logic.StateMachine.BusinessEngine.Instance.SetHandler.IsOpen || Logic.StateMachine.BusinessEngine.Instance.TaskEngine.IsDocumentOpen);
+                multipageDocumentOpen = this.ActionPanelHandler.MultiPageFile.Value;
+                multipageDocumentOpen &= (Logic.StateMachine.BusinessEngine.Instance.SetHandler.IsOpen || Logic.StateMachine.BusinessEngine.Instance.TaskEngine.IsDocumentOpen);
             }
 
-            this.PresetDropDownMenu.Enabled = isParamModified == false;
+            this.PresetDropDownMenu.Enabled = multipageDocumentOpen == false;
         }
 
         public void StateChanged()
