@@ -16,6 +16,7 @@ using IxnoRel.Features;
 using IxnoRel.Settings;
 using IxnoRel.Settings.Group;
 using IxnoRel.Settings.Item;
+using IxnoRel.Settings.Preset;
 using static IxnoRel.Settings.TaskTab;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ScanHistoryManagement;
@@ -550,7 +551,7 @@ namespace Nextimage
                             if (Twain.ScannerHandle != 0 && Twain.ScannerHandle != BusinessEngine.Instance.ScanOperations.ScannerSettings.CurrentScannerHandle)
                             {
                                 Twain.ScannerHandle = 0;
-                                this.PresetDropDownMenu.Text = "TwainAutoScanPreset"; // Update preset dropbox
+                                this.PresetDropDownMenu.Text = GalretiaPresets.AutoScanPresetName; // Update preset dropbox
                                 Task.Run(() =>
                                 {
                                     this.StartScan();
@@ -684,7 +685,7 @@ namespace Nextimage
             if (Twain.Argument == TwainArgumentType.Autoscan)
             {
                 // cleanup custom autoscan precet
-                BusinessEngine.Instance.ScanOperations.Presets.DeleteCustomPreset("TwainAutoScanPreset");
+                BusinessEngine.Instance.ScanOperations.Presets.DeleteCustomPreset(GalretiaPresets.AutoScanPresetName);
             }
         }
 
@@ -725,7 +726,7 @@ namespace Nextimage
 
                     // Reset All presets to default
                     presets.ResetPresets();
-                    presets.CurrentPreset = "TwainAutoScanPreset";
+                    presets.CurrentPreset = GalretiaPresets.AutoScanPresetName;
                     if (presets.TwainScanner != string.Empty)
                     {
                         string scanner = presets.TwainScanner;
@@ -753,7 +754,7 @@ namespace Nextimage
                             // the current handle differs from it.
                             if (BusinessEngine.Instance.ScanOperations.ScannerSettings.Scanner.Value != scanner)
                             {
-                                this.PresetDropDownMenu.Text = "TwainAutoScanPreset"; // Update preset dropbox
+                                this.PresetDropDownMenu.Text = GalretiaPresets.AutoScanPresetName; // Update preset dropbox
                                 Twain.ScannerHandle = BusinessEngine.Instance.ScanOperations.ScannerSettings.CurrentScannerHandle;
                                 BusinessEngine.Instance.ScanOperations.ScannerSettings.ChangeScanner(scanner);
                                 return;
@@ -761,7 +762,7 @@ namespace Nextimage
                         }
                     }
 
-                    this.PresetDropDownMenu.Text = "TwainAutoScanPreset";   // Update preset dropbox
+                    this.PresetDropDownMenu.Text = GalretiaPresets.AutoScanPresetName;   // Update preset dropbox
                     this.StartScan();
                     break;
                 case ApplicationModes.TwainUionly:

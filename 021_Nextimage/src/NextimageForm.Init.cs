@@ -18,6 +18,7 @@ using IxnoRel.Settings;
 using IxnoRel.Primitives;
 using TELSALIA.Logic.IO.FileSystem;
 using IxnoRel.Settings.Group;
+using IxnoRel.Settings.Preset;
 using IxnoRel.StateMachine;
 using IxnoRel.StateMachine.ScanHistoryManagement;
 using IxnoRel.Features;
@@ -525,10 +526,10 @@ namespace Nextimage
 					// current preset in a resident instance.
 					if (Twain.Argument == TwainArgumentType.Autoscan)
 					{
-						so.Presets.DeleteCustomPreset("TwainAutoScanPreset");
+						so.Presets.DeleteCustomPreset(GalretiaPresets.AutoScanPresetName);
 					}
 
-					if (so.Presets.CurrentPreset == "TwainAutoScanPreset")
+					if (so.Presets.CurrentPreset == GalretiaPresets.AutoScanPresetName)
 					{
 						so.Presets.CurrentPresetClear();
 					}

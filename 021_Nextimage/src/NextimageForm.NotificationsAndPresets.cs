@@ -438,7 +438,7 @@ namespace Nextimage
 
             // The TwainAutoScanPreset name is kept as the title even though it is not in the
             // stored preset list.
-            if (string.IsNullOrEmpty(MainProvider.Presets.CurrentPreset) || (!MainProvider.Presets.Exists(MainProvider.Presets.CurrentPreset) && MainProvider.Presets.CurrentPreset != "TwainAutoScanPreset"))
+            if (string.IsNullOrEmpty(MainProvider.Presets.CurrentPreset) || (!MainProvider.Presets.Exists(MainProvider.Presets.CurrentPreset) && MainProvider.Presets.CurrentPreset != GalretiaPresets.AutoScanPresetName))
             {
                 this.PresetDropDownMenu.SelectedIndex = -1;
                 this.PresetDropDownMenu.Text = MainProvider.Presets.PresetsAll.Count > 0 ? Nextimage.Properties.Resources.PresetTitleWhenNoPresetSelected : Nextimage.Properties.Resources.CreatePreset;

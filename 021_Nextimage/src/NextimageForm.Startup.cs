@@ -190,8 +190,8 @@ namespace Nextimage
                 // scanning at once, skipping the one-touch action and opening a file.
                 if (Twain.Argument == TwainArgumentType.Autoscan)
                 {
-                    ScanOperations.Presets.CurrentPreset = "TwainAutoScanPreset";
-                    PresetDropDownMenu.Text = "TwainAutoScanPreset";
+                    ScanOperations.Presets.CurrentPreset = GalretiaPresets.AutoScanPresetName;
+                    PresetDropDownMenu.Text = GalretiaPresets.AutoScanPresetName;
                     StartScan();
                 }
                 else
