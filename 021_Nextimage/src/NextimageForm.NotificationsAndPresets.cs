@@ -33,7 +33,7 @@ namespace Nextimage
         /// <returns>true to continue, false otherwise</returns>
         private bool BusinessLogic_AskUserToSupportThickOriginal()
         {
-            bool rv;
+            bool scanConfirmed;
             if (BusinessEngine.Instance.ScanOperations.ScannerPropertyInterface.HasScanButton)
             {
                 // The warning is shown only once; after that, thick-original scans go ahead
@@ -56,7 +56,7 @@ namespace Nextimage
                     this.redirectScanEvent = (_, __) => thickOriginalDialogScan.CloseDialog(true);
                     // A null dialog result, for example when the dialog is closed some other way,
                     // counts as a cancel.
-                    rv = thickOriginalDialogScan.ShowDialog(this.Handle) ?? false;
+                    scanConfirmed = thickOriginalDialogScan.ShowDialog(this.Handle) ?? false;
                 }
                 finally
                 {
@@ -77,7 +77,7 @@ namespace Nextimage
                 return true;
             }
 
-            return rv;
+            return scanConfirmed;
         }
 
         private bool businessLayer_NotifyScannerNotReadyToScanHandler(string message)
@@ -126,7 +126,7 @@ namespace Nextimage
         private bool businessLayer_NotifyInformUserThatFileIsReadOnlyHandler(string filename)
         {
             this.GainFocus();
-            bool ret;
+            bool attributesCleared;
             // Returns true only when the user agrees and the read-only attribute could be cleared.
             // A failure to clear it is reported and counts as a refusal.
             if (MessageBox.ShowDialog(this, string.Format(Nextimage.Properties.Resources.OverwriteReadOnlyFile, filename), Nextimage.Properties.Resources.FileIsReadOnly, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
@@ -137,12 +137,12 @@ namespace Nextimage
                     // file, not just read-only.
                     File.SetAttributes(filename, FileAttributes.Normal);
 
-                    ret = true;
+                    attributesCleared = true;
                 }
                 catch (Exception)
                 {
                     MessageBox.ShowDialog(this, Nextimage.Properties.Resources.ReadOnlyAttributeError, Nextimage.Properties.Resources.FileIsReadOnly, MessageBoxButtons.OK, MessageBoxIcon.Stop);
-                    ret = false;
+                    attributesCleared = false;
                 }
             }
             else
@@ -150,7 +150,7 @@ namespace Nextimage
                 return false;
             }
 
-            return ret;
+            return attributesCleared;
         }
 
         private void businessLayer_NotifyInformUserThatPathIsNotWritable(object sender, string filename)
