@@ -293,11 +293,10 @@ namespace Nextimage
 
                 Settings.Default.Save();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Failures while saving window settings are swallowed so closing never stops on
                 // them.
-                var x = ex.Message;
             }
         }
 
