@@ -442,7 +442,7 @@ namespace Nextimage
             Message msg = default(Message);
             msg.Msg = (int)Program.nextimageBroadcastMessage;
             msg.HWnd = this.Handle;
-            msg.LParam = new IntPtr(6);
+            msg.LParam = new IntPtr((int)ApplicationModes.Terminate);
             msg.WParam = IntPtr.Zero;
             this.WndProc(ref msg);
         }
