@@ -851,17 +851,17 @@ namespace Nextimage
         private void StartOneTouchAction()
         {
             // Keys 1 to 3 map to print, scan and email. The start key always scans with no preset.
-            var timeout = BusinessEngine.Instance.ScanOperations.OneTouchSettings;
+            var oneTouchSettings = BusinessEngine.Instance.ScanOperations.OneTouchSettings;
             switch (this.startingMode)
             {
                 case ApplicationModes.OneTouchPrint:
-                    this.HandleOneTouch(timeout.AppKey1Mode.Value, timeout.AppKey1PresetName.Value, this.oneTouchScannerId);
+                    this.HandleOneTouch(oneTouchSettings.AppKey1Mode.Value, oneTouchSettings.AppKey1PresetName.Value, this.oneTouchScannerId);
                     break;
                 case ApplicationModes.OneTouchScan:
-                    this.HandleOneTouch(timeout.AppKey2Mode.Value, timeout.AppKey2PresetName.Value, this.oneTouchScannerId);
+                    this.HandleOneTouch(oneTouchSettings.AppKey2Mode.Value, oneTouchSettings.AppKey2PresetName.Value, this.oneTouchScannerId);
                     break;
                 case ApplicationModes.OneTouchEmail:
-                    this.HandleOneTouch(timeout.AppKey3Mode.Value, timeout.AppKey3PresetName.Value, this.oneTouchScannerId);
+                    this.HandleOneTouch(oneTouchSettings.AppKey3Mode.Value, oneTouchSettings.AppKey3PresetName.Value, this.oneTouchScannerId);
                     break;
                 case ApplicationModes.OneTouchStart:
                     this.HandleOneTouch(OneTouchModeType.Scan, string.Empty, this.oneTouchScannerId);
