@@ -474,11 +474,11 @@ namespace Nextimage
                 case DestinationType.Printer:
                     // This is always false in practice, because GetScanDestination returns Printer
                     // only for the Copy tab.
-                    var isBook = MainProvider.StateMachineProperties.Mode == TaskTab.Visible.File; // If mode is FileOperations else it is Copy (for the time being)
+                    var isFileMode = MainProvider.StateMachineProperties.Mode == TaskTab.Visible.File; // If mode is FileOperations else it is Copy (for the time being)
 
                     // Printing is refused when the printer's CLC and media do not match; the
                     // printer control reports the mismatch to the user itself.
-                    if (false == SetupPanel.GetPrinterControl(isBook).CheckClcAndMediaMatching(this))
+                    if (false == SetupPanel.GetPrinterControl(isFileMode).CheckClcAndMediaMatching(this))
                     {
                         return false;
                     }
@@ -556,11 +556,11 @@ namespace Nextimage
             if (ActionPanelHandler.BatchMode.Value)
             {
                 ContinuousScanning.Method = ContinuousScanning.MethodType.Batch;
-                bool multimutlipage = MainProvider.StateMachineProperties.Mode == TaskTab.Visible.Scan && GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value;
+                bool multipageOrSetScan = MainProvider.StateMachineProperties.Mode == TaskTab.Visible.Scan && GeneralOperations.PreferenceSettings.MultipageOrSetMode.Value;
                 // A batch counter only carries on when continuous scanning is running into the
                 // same destination, without a remote rescan, and outside multipage or set mode.
                 // Otherwise the count starts again and the accounting prompt is shown again.
-                if (ContinuousScanning.Enabled && !sops.HasFileDestinationChanged && !gops.RemoteHandler.ShouldRescan && !multimutlipage)
+                if (ContinuousScanning.Enabled && !sops.HasFileDestinationChanged && !gops.RemoteHandler.ShouldRescan && !multipageOrSetScan)
                 {
                     // Example: if the previous scan wrote 3 files, BatchCount grows by 3, so the
                     // next file names keep counting from there.
