@@ -36,8 +36,8 @@ namespace Nextimage
 		{
 			// Path.Combine throws when the WideSystem path is null, and this happens before the
 			// File.Exists check.
-			string text = Path.Combine(VelnoTia.VelnoTiaModule.WideSystem.Path, "ScannerSoftwareUpdater.exe");
-			if (!File.Exists(text))
+			string updaterPath = Path.Combine(VelnoTia.VelnoTiaModule.WideSystem.Path, "ScannerSoftwareUpdater.exe");
+			if (!File.Exists(updaterPath))
 			{
 				return;
 			}
@@ -66,7 +66,7 @@ namespace Nextimage
 			}
 			// The call returns as soon as the updater has started and does not wait for it to
 			// finish.
-			RunProcessAndWait(text, arguments, hide: false, noWait: true);
+			RunProcessAndWait(updaterPath, arguments, hide: false, noWait: true);
 		}
 
 		public static void RunProcessAndWait(string Path, string Arguments, bool hide = false, bool noWait = false)
