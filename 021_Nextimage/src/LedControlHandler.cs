@@ -53,9 +53,9 @@ namespace Nextimage
 
         public bool IsLedAvailable => scanOperations.ScannerPropertyInterface.IsReadyLedAvailable;
 
-        public void Initialize(NextimageForm newMainForm, GalretiaScanOperations iscanner) // NOSONAR
+        public void Initialize(NextimageForm newMainForm, GalretiaScanOperations newScanOperations) // NOSONAR
         {
-            scanOperations = iscanner;
+            scanOperations = newScanOperations;
 
             // Unsubscribe from the previous form first, so calling Initialize again never leaves
             // this handler attached to two windows or attached twice.
