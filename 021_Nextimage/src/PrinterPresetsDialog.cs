@@ -267,7 +267,7 @@ namespace Nextimage
                             break;
                         }
 
-                        object TempValue = value;
+                        object displayValue = value;
 
                         // Handle corner case Boolean value > need to set value according to choice values
                         if (value is bool)
@@ -275,19 +275,19 @@ namespace Nextimage
                             string[] choice = {Properties.Resources.Bool_true, Properties.Resources.Bool_false};
                             if ((bool)value)
                             {
-                                TempValue = choice[0];
+                                displayValue = choice[0];
                             }
                             else
                             {
-                                TempValue = choice[1];
+                                displayValue = choice[1];
                             }
                             // Boolean items are added through a separate overload and are given
                             // choices whatever their write access.
-                            this.propertyGridEx1.Items.Add(localizedName, TempValue, true, "Preset", name, name);
+                            this.propertyGridEx1.Items.Add(localizedName, displayValue, true, "Preset", name, name);
                             this.propertyGridEx1.Items[this.propertyGridEx1.Items.Count - 1].Choice = new CustomPropertyTypeChoice(choice, true);
                         }
                         else
-                            this.propertyGridEx1.Items.Add(localizedName, TempValue, "Preset", name, name, !write);
+                            this.propertyGridEx1.Items.Add(localizedName, displayValue, "Preset", name, name, !write);
                         break;
                 }
             }
@@ -307,7 +307,7 @@ namespace Nextimage
             if (GetValueObject(sLabel, out var objValue))
             {
                 string newValue = objValue.ToString();
-                string newValueTemp = "";
+                string valueToSet = "";
 
                 // Not done for enumeration because we need to set the Hardcoded value.
                 // Not done for boolean because it is already Hardcoded
@@ -318,15 +318,15 @@ namespace Nextimage
                     {
                         if (newValue.Equals(allowedValues.Localized[i], StringComparison.OrdinalIgnoreCase))
                         {
-                            newValueTemp = (string)allowedValues.Hardcoded[i];
+                            valueToSet = (string)allowedValues.Hardcoded[i];
                         }
                     }
                 }
                 else
                 {
-                    newValueTemp = newValue;
+                    valueToSet = newValue;
                 }
-                _printerSpecs.SetValue<string>(id, newValueTemp);
+                _printerSpecs.SetValue<string>(id, valueToSet);
             }
 
             //To update the list of parameters
