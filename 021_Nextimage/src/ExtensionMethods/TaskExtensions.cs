@@ -20,11 +20,9 @@ namespace Nextimage.ExtensionMethods
             // this completion source.
             using (cancellationToken.Register(state => ((TaskCompletionSource<bool>)state).TrySetResult(true), tcs))
             {
-                object lifetime = task;
-
                 // Only waiting stops on cancellation; the task itself keeps running and its result
                 // or fault is ignored.
-                if (lifetime != await Task.WhenAny(task, tcs.Task))
+                if (task != await Task.WhenAny(task, tcs.Task))
                 {
                     throw new OperationCanceledException(cancellationToken);
                 }
