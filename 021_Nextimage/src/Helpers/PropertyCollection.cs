@@ -52,8 +52,8 @@ namespace Nextimage.Helpers
 
                 // The snapshot shows File mode in FileEdit and every other mode in ScanEmpty, whatever the
                 // current state is.
-                var state = value == TaskTab.Visible.File ? GuiStateType.FileEdit : GuiStateType.ScanEmpty;
-                var propertyCollection = new PropertyCollection(value, state);
+                var snapshotState = value == TaskTab.Visible.File ? GuiStateType.FileEdit : GuiStateType.ScanEmpty;
+                var propertyCollection = new PropertyCollection(value, snapshotState);
 
                 // Set buttons appropriately to selected mode
                 form.SetModeButtons(propertyCollection);
