@@ -9,7 +9,7 @@ namespace Nextimage.Dialogs
 {
   public partial class MediaInsertDialog : Form
   {
-    private GalretiaScanOperations So { get; set; } = BusinessEngine.Instance.ScanOperations;
+    private GalretiaScanOperations ScanOperations { get; set; } = BusinessEngine.Instance.ScanOperations;
     private readonly StatusMessage statusMessage;
     private readonly IStatusController statusController;
 
@@ -37,7 +37,7 @@ namespace Nextimage.Dialogs
     /// </summary>
     private void Timer_Tick(object sender, EventArgs e)
     {
-      if (this.So.ScannerPropertyInterface.GetOriginalReadyStatus(true) == OriginalReadyStatusType.Ready && !this.So.ScannerPropertyInterface.HasPaperJam)
+      if (this.ScanOperations.ScannerPropertyInterface.GetOriginalReadyStatus(true) == OriginalReadyStatusType.Ready && !this.ScanOperations.ScannerPropertyInterface.HasPaperJam)
       {
         this.DialogResult = DialogResult.OK;
         this.Close();
