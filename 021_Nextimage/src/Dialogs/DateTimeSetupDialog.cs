@@ -94,7 +94,7 @@ namespace Nextimage.Dialogs
       updateTimeTimer.Stop();
 
       // The box and the flag have opposite senses, so the flag passed is the inverse of Checked.
-      // Line 138 inverts it the same way when loading, and the two must change together. The index
+      // UpdateTimezone inverts it the same way when loading, and the two must change together. The index
       // is valid only while timeZones stays in the same order as the menu items added from it.
       TimeZoneSetup.Set(timeZones[dropDownTextBoxMenuTimezone.SelectedIndex], checkBoxAutomaticAdjustment.Checked == false);
 
