@@ -52,7 +52,7 @@ namespace Nextimage.Dialogs
         /// The mapping must be built before the controls are filled, because
         /// ConfigureFromModelSetup reads m_setup.
         /// </summary>
-        private void OptionsDialog_Load(object sender, EventArgs e)
+        private void OneTouchConfigurationDialog_Load(object sender, EventArgs e)
         {
             LoadOneTouchModelSetup();
             ConfigureFromModelSetup();
@@ -171,7 +171,7 @@ namespace Nextimage.Dialogs
             Close();
         }
 
-        private void OptionsDialog_FormClosed(object sender, FormClosedEventArgs e)
+        private void OneTouchConfigurationDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
             // Settings are written only when the dialog ends with OK. Closing through Cancel,
             // Escape or the title bar leaves them untouched.
@@ -447,8 +447,8 @@ namespace Nextimage.Dialogs
             Name = "OneTouchConfigurationDialog";
             ShowInTaskbar = false;
             HelpButtonClicked += OneTouchConfigurationDialog_HelpButtonClicked;
-            FormClosed += OptionsDialog_FormClosed;
-            Load += OptionsDialog_Load;
+            FormClosed += OneTouchConfigurationDialog_FormClosed;
+            Load += OneTouchConfigurationDialog_Load;
             HelpRequested += OneTouchConfigurationDialog_HelpRequested;
             tableLayoutPanel4.ResumeLayout(false);
             tableLayoutPanel4.PerformLayout();
