@@ -328,7 +328,7 @@ namespace Nextimage.Dialogs
 			}
 			// The property is written back only after the switch has set it, so the saved value is
 			// always one of 1.5, 2 or 2.5.
-			Settings.Default.TouchFontScaleFactor = (float)AppMode.TouchFontScaleFactor;
+			Settings.Default.TouchFontScaleFactor = AppMode.TouchFontScaleFactor;
 			// The input language is switched after saving so the new keyboard culture takes effect
 			// at once in touch mode.
 			Settings.Default.Save();
