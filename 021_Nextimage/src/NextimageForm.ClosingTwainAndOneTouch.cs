@@ -780,7 +780,7 @@ namespace Nextimage
                     break;
                 case ApplicationModes.Terminate:
                     Message msg = default(Message);
-                    msg.Msg = unchecked((int)(0x0010)); // WM_CLOSE
+                    msg.Msg = 0x0010; // WM_CLOSE
                     msg.HWnd = this.Handle;
                     msg.LParam = IntPtr.Zero;
                     msg.WParam = IntPtr.Zero;

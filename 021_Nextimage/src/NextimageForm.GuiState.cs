@@ -383,7 +383,7 @@ namespace Nextimage
 
             // The point size grows with the scale factor: at 1 it is 6 + 3 = 9 points, at a factor
             // of 2 it is 12.
-            Font fontStatusStrip = new Font("Tahoma", 6 + 3 * AppMode.CurrentFontScaleFactor, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            Font fontStatusStrip = new Font("Tahoma", 6 + 3 * AppMode.CurrentFontScaleFactor, FontStyle.Regular, GraphicsUnit.Point, 0);
             BottomStatusStrip.Font = fontStatusStrip;
 
             SetupPanelLayoutPanel.SuspendLayout();
@@ -414,7 +414,7 @@ namespace Nextimage
             // Update MainToolbar and menus with the right font size
             Padding topMargin = new Padding(AppMode.TouchMode ? 4 : 0);
             // Same size formula as the status strip font, but bold.
-            Font fontToolbar = new Font("Tahoma", 6 + 3 * AppMode.CurrentFontScaleFactor, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            Font fontToolbar = new Font("Tahoma", 6 + 3 * AppMode.CurrentFontScaleFactor, FontStyle.Bold, GraphicsUnit.Point, 0);
             SetFont(MainToolbar.Items, fontToolbar);
             SetFont(ViewMenu.DropDownItems, fontStatusStrip, topMargin);
             SetFont(ToolsMenu.DropDownItems, fontStatusStrip, topMargin);
@@ -435,7 +435,7 @@ namespace Nextimage
             }
 
             // Update LefToolbar with the right font size
-            Font fontLeftToolbar = new Font("Tahoma", 7 + 2 * AppMode.CurrentFontScaleFactor, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            Font fontLeftToolbar = new Font("Tahoma", 7 + 2 * AppMode.CurrentFontScaleFactor, FontStyle.Regular, GraphicsUnit.Point, 0);
             SetFont(LeftToolbar.Items, fontLeftToolbar);
 
             ViewerSplitBar.Visible = AppMode.TouchMode;
