@@ -29,8 +29,7 @@ namespace Nextimage.Remote
 				{
 					return this.allowRemote;
 				}
-				IPAddress iPAddress;
-				return IPAddress.TryParse(this.SelectedIpAddress, out iPAddress);
+				return IPAddress.TryParse(this.SelectedIpAddress, out _);
 			}
 			set
 			{
