@@ -60,8 +60,8 @@ namespace Nextimage
 
         public bool Enabled
         {
-            // True whenever Argument's numeric value is non-zero.
-            get { return ((int)Argument) != 0; }
+            // True for every argument other than Off.
+            get { return Argument != TwainArgumentType.Off; }
         }
 
         public bool SignaledOnce { get; set; } = false;
