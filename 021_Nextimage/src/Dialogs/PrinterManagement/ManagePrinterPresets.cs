@@ -64,7 +64,7 @@ namespace Nextimage.Dialogs.PrinterManagement
 
             // The buttons are recomputed explicitly after the rebuild rather than left to
             // SelectedIndexChanged.
-            this.UpdateButtonSimple();
+            this.UpdateButtonState();
         }
         private ListViewItem GetSelectedItem()
         {
@@ -91,7 +91,7 @@ namespace Nextimage.Dialogs.PrinterManagement
                 }
             }
         }
-        private void UpdateButtonSimple()
+        private void UpdateButtonState()
         {
             bool itemSelected = null != GetSelectedItem();
             // On the embedded OS, Add stays enabled even with no selection.
@@ -175,7 +175,7 @@ namespace Nextimage.Dialogs.PrinterManagement
 
         private void listViewProfiles_SelectedIndexChanged(object sender, EventArgs e)
         {
-            UpdateButtonSimple();
+            UpdateButtonState();
         }
         #endregion
 
