@@ -408,7 +408,6 @@ namespace Nextimage
 		/// </summary>
 		private bool HandleScanButtonClick()
         {
-            GalretiaScanOperations sops = ScanOperations;
             if (false == ValidateImportOperation())
             {
                 return false;
@@ -433,8 +432,8 @@ namespace Nextimage
 
             // This is stored on the scan operations, so later scan steps can read whether this
             // scan is stitched.
-            sops.StitchingRequired = IsStitchingRequired(sops);
-            if (true == sops.StitchingRequired)
+            ScanOperations.StitchingRequired = IsStitchingRequired(ScanOperations);
+            if (true == ScanOperations.StitchingRequired)
             {
                 // Stitching and book mode cannot be combined, so the scan is refused before the
                 // wizard opens.
@@ -545,8 +544,6 @@ namespace Nextimage
                 return false;
             }
 
-            GalretiaScanOperations sops = ScanOperations;
-            GalretiaGeneralOperations gops = GeneralOperations;
             // Automatic updates are off while the destination is switched, and history recording
             // is suspended, so the change of destination is not recorded as a user edit.
             SetAutoUpdateState(false);
@@ -560,11 +557,11 @@ namespace Nextimage
                 // A batch counter only carries on when continuous scanning is running into the
                 // same destination, without a remote rescan, and outside multipage or set mode.
                 // Otherwise the count starts again and the accounting prompt is shown again.
-                if (ContinuousScanning.Enabled && !sops.HasFileDestinationChanged && !gops.RemoteHandler.ShouldRescan && !multipageOrSetScan)
+                if (ContinuousScanning.Enabled && !ScanOperations.HasFileDestinationChanged && !GeneralOperations.RemoteHandler.ShouldRescan && !multipageOrSetScan)
                 {
                     // Example: if the previous scan wrote 3 files, BatchCount grows by 3, so the
                     // next file names keep counting from there.
-                    PathCounterTag.BatchCount += sops.DestinationSettings.SaveFileNames.Count;
+                    PathCounterTag.BatchCount += ScanOperations.DestinationSettings.SaveFileNames.Count;
                 }
                 else
                 {
