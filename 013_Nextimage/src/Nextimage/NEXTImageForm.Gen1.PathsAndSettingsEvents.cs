@@ -622,7 +622,7 @@ namespace NEXTImage
 
         /// <summary>
         /// Runs off the UI thread: it polls bFormLoaded every 100 ms and then marshals
-        /// InitializedMethod back with BeginInvoke. Calling it on the UI thread before the form has
+        /// OnEngineReady back with BeginInvoke. Calling it on the UI thread before the form has
         /// loaded would block that thread forever.
         /// </summary>
         private void businessLayer_NotifyBusinessLogicInitializedMessageHandler()
@@ -691,7 +691,7 @@ namespace NEXTImage
             // IsInstanceReady finds them in place.
             BusinessEngine.IsInstanceReady = true;
 
-            this.BeginInvoke(new InitializeDelegate(InitializedMethod));
+            this.BeginInvoke(new InitializeDelegate(OnEngineReady));
         }
 
         #endregion Private Methods

@@ -11,7 +11,7 @@ using ParameterId = IxnoRel.Settings.Item.PARAMETER_ID;
 namespace NEXTImage {
   public partial class NEXTImageForm : Form {
     #region NEXTImageForm Constructor
-    private void InitializedMethod() {
+    private void OnEngineReady() {
       var scanOperations = IxnoRel.StateMachine.BusinessEngine.Instance.ScanOperations;
       var fileOperations = IxnoRel.StateMachine.BusinessEngine.Instance.FileOperations;
       _scanParamsNotToUpdate = new List<IxnoRel.Settings.Item.PARAMETER_ID>();

@@ -417,7 +417,7 @@ namespace Nextimage
 
             // The rest of initialization is posted back to the UI thread, because this handler may
             // run on another thread.
-            BeginInvoke(new InitializeDelegate(InitializedMethod));
+            BeginInvoke(new InitializeDelegate(OnEngineReady));
         }
 
         private void AttachViewer()

@@ -56,7 +56,7 @@ namespace Nextimage
         /// and presets, shows any startup dialogs, and then either starts a TWAIN autoscan or
         /// restores the saved preset. Several steps depend on earlier ones, so keep the order.
         /// </summary>
-        private void InitializedMethod()
+        private void OnEngineReady()
         {
             GalretiaScanOperations scanOperations = BusinessEngine.Instance.ScanOperations;
             GalretiaFileOperations fileOperations = BusinessEngine.Instance.FileOperations;
