@@ -50,9 +50,9 @@ namespace Nextimage
         /// Unhooks any earlier form first, so calling this again never leaves two subscriptions
         /// that would both drive the light.
         /// </summary>
-        public void Initialize(NEXTImageForm newMainForm, CtxScanOperations iscanner)
+        public void Initialize(NEXTImageForm newMainForm, CtxScanOperations newScanOperations)
         {
-            scanOperations = iscanner;
+            scanOperations = newScanOperations;
             if (mainForm != null)
             {
                 mainForm.MediaButtonsChanged -= MainFormOnMediaButtonsChanged;
