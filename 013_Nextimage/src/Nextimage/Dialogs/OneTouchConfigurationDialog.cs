@@ -91,7 +91,7 @@ namespace Nextimage.Dialogs
         /// m_setup must be built before the combos are filled, because ConfigureFromModelSetup
         /// reads it.
         /// </summary>
-        private void OptionsDialog_Load(object sender, EventArgs e)
+        private void OneTouchConfigurationDialog_Load(object sender, EventArgs e)
         {
             LoadOneTouchModelSetup();
 
@@ -267,7 +267,7 @@ namespace Nextimage.Dialogs
             Close();
         }
 
-        private void OptionsDialog_FormClosed(object sender, FormClosedEventArgs e)
+        private void OneTouchConfigurationDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
             // Any other close, including Escape, the close box and Cancel, discards all edits.
             if ((DialogResult == DialogResult.OK) && (m_setup != null))
@@ -496,8 +496,8 @@ namespace Nextimage.Dialogs
             Name = "OneTouchConfigurationDialog";
             ShowInTaskbar = false;
             HelpButtonClicked += new CancelEventHandler(OneTouchConfigurationDialog_HelpButtonClicked);
-            FormClosed += new FormClosedEventHandler(OptionsDialog_FormClosed);
-            Load += new EventHandler(OptionsDialog_Load);
+            FormClosed += new FormClosedEventHandler(OneTouchConfigurationDialog_FormClosed);
+            Load += new EventHandler(OneTouchConfigurationDialog_Load);
             HelpRequested += new HelpEventHandler(OneTouchConfigurationDialog_HelpRequested);
             tableLayoutPanel4.ResumeLayout(false);
             tableLayoutPanel4.PerformLayout();
