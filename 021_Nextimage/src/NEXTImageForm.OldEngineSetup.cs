@@ -437,7 +437,7 @@ namespace Nextimage
                 case PARAMETER_ID.DEST_PRINTICCFILESOURCE:
                     if (MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value != MainProvider.ParamsDestinationCurrent.FileIccFile.Value)
                     {
-                        MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
+                        MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
                     }
 
                     // The viewer's ICC source is only updated in file mode.
@@ -450,7 +450,7 @@ namespace Nextimage
                 case PARAMETER_ID.DEST_FILE_DEVICE_ICC_FILE:
                     if (MainProvider.ParamsDestinationCurrent.FileIccFile.Value != MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value)
                     {
-                        MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
+                        MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
                     }
                     break;
             }

@@ -362,16 +362,16 @@ namespace NEXTImage
                     // checks stop the two handlers from re-triggering each other endlessly.
                     if (MainProvider.ParamsDestinationCurrent.FileIccFile.Value != MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value)
                     {
-                        MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
+                        MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
                     }
                     break;
 
-                // This direction copies the file ICC value into the print source and, in file
+                // This direction copies the print source into the file ICC value and, in file
                 // mode, also updates the viewer's input profile.
                 case PARAMETER_ID.PRINT_ICC_FILE_SOURCE:
                     if (MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value != MainProvider.ParamsDestinationCurrent.FileIccFile.Value)
                     {
-                        MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
+                        MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
                     }
                     if (MainProvider.StateMachineProperties.IsFileMode)
                     {

@@ -245,13 +245,13 @@ namespace Nextimage
                 case PARAMETER_ID.ctxParamDestFile_ApplicationOtherAppId:
                     if (MainProvider.ParamsDestinationCurrent.FileIccFile.Value != MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value)
                     {
-                        MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
+                        MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
                     }
                     break;
                 case PARAMETER_ID.ctxParamDestFile_PrinterIccFile:
                     if (MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value != MainProvider.ParamsDestinationCurrent.FileIccFile.Value)
                     {
-                        MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value = MainProvider.ParamsDestinationCurrent.FileIccFile.Value;
+                        MainProvider.ParamsDestinationCurrent.FileIccFile.Value = MainProvider.ParamsDestinationCurrent.PrintIccFileSource.Value;
                     }
                     // In file mode, the viewer also takes the new ICC source so the display
                     // matches the output profile.
