@@ -818,7 +818,7 @@ namespace Nextimage
             var text = GetInfoLabelText(props);
             // An empty or null text hides the label, and its old text is left as it was.
             MultipageInfoLabel.Visible = !string.IsNullOrEmpty(text);
-            if (MultipageInfoLabel.Visible)
+            if (!string.IsNullOrEmpty(text))
             {
                 Size labelSize = TextRenderer.MeasureText(text, MultipageInfoLabel.Font);
                 MultipageInfoLabel.Width = labelSize.Width + 5;

@@ -544,6 +544,19 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void MultipageInfoLabel_TakesItsTextBeforeTheWindowIsShown()
+        {
+            // As the main window sets the label before it is shown.
+            using (var form = new Form())
+            {
+                var infoLabel = new Nextimage.Controls.InfoLabelControl();
+                form.Controls.Add(infoLabel);
+                infoLabel.SetText("2 pages scanned");
+                Assert.Equal("2 pages scanned", infoLabel.Controls.OfType<Label>().Single().Text);
+            }
+        }
+
+        [Fact]
         public void ExportServiceFiles_WritesThePackageIntoTheChosenFolder()
         {
             StartEngine();

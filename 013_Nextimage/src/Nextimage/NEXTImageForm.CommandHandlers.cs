@@ -690,7 +690,7 @@ namespace Nextimage
       MultipageInfoLabel.SuspendLayout();
 
       MultipageInfoLabel.Visible = ShowMultipageInfoLabel(props);
-      if (MultipageInfoLabel.Visible)
+      if (ShowMultipageInfoLabel(props))
       {
         string labelText = GetMultipageInfoLabelText(props);
         Size size = TextRenderer.MeasureText(labelText, MultipageInfoLabel.Font);

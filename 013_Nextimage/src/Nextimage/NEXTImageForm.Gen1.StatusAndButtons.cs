@@ -424,10 +424,11 @@ namespace NEXTImage
 
             // The page label shows the pages scanned so far while a multipage output file is open
             // in Scan mode, or the current page of a loaded multipage file in File mode.
-            MultipageInfoLabel.Visible =
+            bool showInfoLabel =
                 (props.IsScanMode && BusinessEngine.Instance.ScanOperations.FileWriterInterface.MultipageFileOpen) ||
                 (props.IsFileMode && (BusinessEngine.Instance.MultipageController.MultipageFileIsLoaded));
-            if (MultipageInfoLabel.Visible)
+            MultipageInfoLabel.Visible = showInfoLabel;
+            if (showInfoLabel)
             {
                 // determine the pagenumber
                 String pageWords = this.MultipageSaveInProgress ? Properties.Resources.NEXTImageForm_MultipageInfo_Saving : Properties.Resources.MultipageDialog_Page;

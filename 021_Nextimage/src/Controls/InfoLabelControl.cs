@@ -48,9 +48,9 @@ namespace Nextimage.Controls
             this.SuspendLayout();
             Visible = !string.IsNullOrEmpty(text);
             label.Visible = buttonExpand.ButtonSimple == ExpandButtonState.Expanded;
-            if (Visible)
+            if (!string.IsNullOrEmpty(text))
             {
-                if (label.Visible)
+                if (buttonExpand.ButtonSimple == ExpandButtonState.Expanded)
                 {
                     Size textSize = TextRenderer.MeasureText(text, label.Font);
                     label.Visible = true;
