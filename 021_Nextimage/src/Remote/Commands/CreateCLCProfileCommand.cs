@@ -76,21 +76,19 @@ namespace Nextimage.Remote.Commands
             CLCWizard.BalanceBlue = 1.0;
             MainForm.Remote.IsRemotelyActivated = true;
             Task<TaskError> task = CLCWizard.ScanColorSheet();
-            // Blocks until the colour sheet is scanned. CreateProfile is called whether or not the
-            // scan reported an error.
+            // Blocks until the colour sheet is scanned.
             task.Wait();
-            CLCWizard.CreateProfile();
             var error = task.Result;
 
             if (!error.HasError)
             {
+                CLCWizard.CreateProfile();
                 CommandStatus = INextimage.Pipes.PipeCommandStatusType.Ok;
             }
             else
             {
-                // On a scan error the profile is deleted again, so no profile from a failed scan
-                // is kept. The error text is returned.
-                ColorManagement.Clc.DeleteProfile(profileName, true);
+                // On a scan error no profile is made, so one the media already has is kept. The
+                // error text is returned.
                 Result = error.Message;
             }
         }
