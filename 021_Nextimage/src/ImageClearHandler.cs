@@ -127,7 +127,7 @@ namespace Nextimage
         private void ClearImage(object sender, EventArgs e)
         {
             BusinessEngine.Instance.ScanOperations.ClearCurrentScan();
-            MainProvider.StateMachineProperties.State = GuiStateType.FileEmpty;
+            MainProvider.StateMachineProperties.State = GuiStateType.ScanEmpty;
             MainForm.StopScan();
         }
 

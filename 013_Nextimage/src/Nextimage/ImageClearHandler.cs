@@ -158,7 +158,7 @@ namespace Nextimage
         private void ClearImage(object sender, EventArgs e)
         {
             BusinessEngine.Instance.ScanOperations.ClearCurrentScan();
-            MainProvider.StateMachineProperties.State = GuiStateType.FileEmpty;
+            MainProvider.StateMachineProperties.State = GuiStateType.ScanEmpty;
             mainForm.StopScan();
         }
 
