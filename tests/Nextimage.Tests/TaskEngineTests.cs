@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Galretia.Errors;
+using IxnoRel.Primitives;
 using IxnoRel.Primitives.IO;
 using IxnoRel.TaskEngine;
 using IxnoRel.TaskEngine.Property;
@@ -116,6 +117,31 @@ namespace Nextimage.Tests
             Assert.False(license.CopyAllowed);
             Assert.Equal(0, license.OobSeconds);
             Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void FileReader_WidthAndLength_AreTakenAtEachFilesResolution()
+        {
+            // The original is 192 x 96 pixels at 96 dpi; the TIFF, 16 x 12 pixels with no
+            // resolution recorded, is read at 300.
+            string tiff = Path.Combine(folder, "page.tif");
+            ProgramTests.WritePages(tiff, Color.Red);
+            var reader = new FileReaderPropertyInterface(engine);
+            unitType units = GalretiaUnits.CurrentUnits;
+            GalretiaUnits.CurrentUnits = unitType.inch;
+            try
+            {
+                reader.CurrentFile = MakeOriginal();
+                Assert.Equal(2.0, reader.Width, 6);
+                Assert.Equal(1.0, reader.Length, 6);
+                reader.CurrentFile = tiff;
+                Assert.Equal(16 / 300.0, reader.Width, 6);
+                Assert.Equal(12 / 300.0, reader.Length, 6);
+            }
+            finally
+            {
+                GalretiaUnits.CurrentUnits = units;
+            }
         }
 
         [Fact]

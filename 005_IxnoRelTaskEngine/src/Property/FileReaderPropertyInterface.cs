@@ -113,9 +113,9 @@ namespace IxnoRel.TaskEngine.Property
         public string MultipageOriginalFile { get; set; }
         public int PageCount => documentInfo.pageCount;
         public int WidthInPixels => CurrentPageInfo.width;
-        public double Width => GalretiaUnits.File.ConvertToCurrent(WidthInPixels, unitType.pixels);
+        public double Width => GalretiaUnits.Convert(WidthInPixels, unitType.pixels, GalretiaUnits.CurrentUnits, Resolution);
         public int LengthInPixels => CurrentPageInfo.length;
-        public double Length => GalretiaUnits.File.ConvertToCurrent(LengthInPixels, unitType.pixels);
+        public double Length => GalretiaUnits.Convert(LengthInPixels, unitType.pixels, GalretiaUnits.CurrentUnits, Resolution);
         /// <summary>
         /// The product is widened to long and checked, so 50000 by 50000 gives 2500000000 instead
         /// of wrapping.

@@ -162,7 +162,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
 
         public double Width
         {
-            get { return GalretiaUnits.File.ConvertToCurrent(WidthInPixels, unitType.Pixels); }
+            get { return GalretiaUnits.Convert(WidthInPixels, unitType.Pixels, GalretiaUnits.CurrentUnits, Resolution); }
         }
 
         public int LengthInPixels
@@ -172,7 +172,7 @@ namespace IxnoRel.TaskEngine.PropertyInterface
 
         public double Length
         {
-            get { return GalretiaUnits.File.ConvertToCurrent(LengthInPixels, unitType.Pixels); }
+            get { return GalretiaUnits.Convert(LengthInPixels, unitType.Pixels, GalretiaUnits.CurrentUnits, Resolution); }
         }
 
         public long Pixels
