@@ -239,6 +239,7 @@ namespace IxroRo
         int startX = this.Padding.Left;
         int maxY = this.Padding.Top;
         int maxX = this.Width - this.Padding.Size.Width;
+        int rowHeight = 0;
         int currentTabIndex = 0;
 
         foreach (Control control in this.Controls)
@@ -256,18 +257,20 @@ namespace IxroRo
           Size controlSize = control.Size;
           int outerX = control.Padding.Horizontal + control.Margin.Horizontal + controlSize.Width;
           int outerY = control.Padding.Vertical + control.Margin.Vertical + controlSize.Height;
-          // A child that would pass the right edge starts a new row. The row advances by that
-          // child's outer height. With padding 1, width 100 and children 40 wide, the third child
-          // wraps, since 81 + 40 > 99.
+          // A child that would pass the right edge starts a new row. The row advances by the
+          // tallest outer height in the row before. With padding 1, width 100 and children 40
+          // wide, the third child wraps, since 81 + 40 > 99.
           if (startX + outerX > maxX)
           {
             startX = this.Padding.Left;
-            startY += outerY;
+            startY += rowHeight;
+            rowHeight = 0;
           }
 
           control.Location = new Point(startX, startY);
           maxY = Math.Max(maxY, control.Bottom);
           startX += outerX;
+          rowHeight = Math.Max(rowHeight, outerY);
         }
 
         maxY += this.Padding.Bottom;

@@ -210,6 +210,21 @@ namespace Nextimage.Tests
             }
         }
 
+        [Fact]
+        public void WrapPanel_TheNextRowStartsBelowTheTallestChildOfTheRowBefore()
+        {
+            using (var panel = new WrapPanel { Width = 100 })
+            {
+                panel.Controls.Add(new Panel { Size = new Size(40, 30), Margin = new Padding(0) });
+                panel.Controls.Add(new Panel { Size = new Size(40, 10), Margin = new Padding(0) });
+                var wrapped = new Panel { Size = new Size(40, 10), Margin = new Padding(0) };
+                panel.Controls.Add(wrapped);
+
+                Assert.Equal(new Point(1, 31), wrapped.Location);
+                Assert.Equal(1 + 30 + 10 + 1, panel.Height);
+            }
+        }
+
         private class MainForm : Form
         {
         }
