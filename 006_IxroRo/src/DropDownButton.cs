@@ -160,7 +160,7 @@ namespace IxroRo
                     IsDropdownShown = true;
                     form = new DropDownListForm();
                     DropDownListForm = form;
-                    form.Initialize(DropDownItems, Width, rectangle, align, screen, ScrollButtonsOverlap);
+                    form.Initialize(DropDownItems, Width, Height, rectangle, align, screen, ScrollButtonsOverlap);
                     form.ItemSelected += DropDownListFormOnItemSelected;
                     // Blocks this worker until the list form closes.
                     Application.Run(form);

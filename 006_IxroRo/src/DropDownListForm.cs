@@ -103,7 +103,7 @@ namespace IxroRo
             }
         }
 
-        public void Initialize(IEnumerable<MenuItemAdapter> itemAdapters, int controlWidth, Rectangle rectangle, HorizontalAlignment align, Screen screen, bool scrollButtonsOverlap)
+        public void Initialize(IEnumerable<MenuItemAdapter> itemAdapters, int controlWidth, int controlHeight, Rectangle rectangle, HorizontalAlignment align, Screen screen, bool scrollButtonsOverlap)
         {
             if (MenuItemList == null)
             {
@@ -177,14 +177,14 @@ namespace IxroRo
                 if (height > (screen.WorkingArea.Bottom - rectangle.Y - 5))
                 {
                     // Near the bottom third, the list opens above the launcher instead. It is
-                    // moved up by the form's current Height plus the list height, with at least 5
+                    // moved up by the launcher's height plus the list height, with at least 5
                     // from the top, and the height is then cut to the space left above.
                     if (rectangle.Y > (screen.WorkingArea.Top + screen.WorkingArea.Height * 0.66))
                     {
                         int testY = rectangle.Y;
                         //You are opening something close to the bottom of the screen
-                        rectangle.Y = Math.Max(screen.WorkingArea.Top + 5, rectangle.Y - Height - height);
-                        height = testY - Height - rectangle.Y;
+                        rectangle.Y = Math.Max(screen.WorkingArea.Top + 5, rectangle.Y - controlHeight - height);
+                        height = testY - controlHeight - rectangle.Y;
                     }
                     else
                     {

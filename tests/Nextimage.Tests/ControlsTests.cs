@@ -154,6 +154,20 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void DropDownList_LowOnTheScreenEndsAtTheLaunchersTop()
+        {
+            Rectangle area = Screen.PrimaryScreen.WorkingArea;
+            // A launcher 30 high whose bottom is 10 above the bottom of the screen.
+            var below = new Rectangle(area.Left + 50, area.Bottom - 10, 0, 0);
+            using (var list = new DropDownListForm())
+            {
+                list.Initialize(new[] { new MenuItemAdapter("A4"), new MenuItemAdapter("A5") }, 100, 30, below, HorizontalAlignment.Center, Screen.PrimaryScreen, false);
+
+                Assert.Equal(below.Y - 30, list.Top + list.FormSize.Height);
+            }
+        }
+
+        [Fact]
         public void FlowHeaderPanel_ExpandsToItsStackedContentAndCollapsesToTheHeader()
         {
             using (var panel = new FlowHeaderPanel { Width = 200 })
