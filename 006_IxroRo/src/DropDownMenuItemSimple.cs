@@ -147,19 +147,21 @@ namespace IxroRo
 
             Size size = TextRenderer.MeasureText(this.Text, Font);
 
-            var image = Resources.CheckMark;
-            // The text gets the width left after the check mark image and 16 px. It is drawn at x
-            // 25, or centred for Button, with the check mark at x 10.
-            var text = this.Text.GetCompressedString(Font, Width - image.Width - 16);
-            size = TextRenderer.MeasureText(text, Font);
-            using (Brush tb = new SolidBrush(this.Enabled ? this.ForeColor : Color.Gray))
+            using (var image = Resources.CheckMark)
             {
-                e.Graphics.DrawString(text, Font, tb, Style == MenuItemStyle.Button ? (Width - size.Width)/2 : 25, (Height-size.Height)/2);
-            }
-            // A selected item shows the check mark whatever its style.
-            if (selected)
-            {
-                e.Graphics.DrawImage(image, new Point(10, (this.Height - image.Height) / 2));
+                // The text gets the width left after the check mark image and 16 px. It is drawn at x
+                // 25, or centred for Button, with the check mark at x 10.
+                var text = this.Text.GetCompressedString(Font, Width - image.Width - 16);
+                size = TextRenderer.MeasureText(text, Font);
+                using (Brush tb = new SolidBrush(this.Enabled ? this.ForeColor : Color.Gray))
+                {
+                    e.Graphics.DrawString(text, Font, tb, Style == MenuItemStyle.Button ? (Width - size.Width)/2 : 25, (Height-size.Height)/2);
+                }
+                // A selected item shows the check mark whatever its style.
+                if (selected)
+                {
+                    e.Graphics.DrawImage(image, new Point(10, (this.Height - image.Height) / 2));
+                }
             }
         }
 
@@ -178,9 +180,11 @@ namespace IxroRo
                 // a press falls through to the gradient below.
                 if (this.mouseDown || !this.mouseOver)
                 {
-                    Image image = mouseDown ? Resources.spaceBar_4_On : Resources.spaceBar_4_Off;
-                    image = image.TransformNineGridImage(this.DisplayRectangle.Size);
-                    e.Graphics.DrawImage(image, this.DisplayRectangle);
+                    using (Image source = mouseDown ? Resources.spaceBar_4_On : Resources.spaceBar_4_Off)
+                    using (Image image = source.TransformNineGridImage(this.DisplayRectangle.Size))
+                    {
+                        e.Graphics.DrawImage(image, this.DisplayRectangle);
+                    }
                     return;
                 }
             }

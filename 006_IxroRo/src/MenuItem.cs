@@ -156,16 +156,17 @@ namespace IxroRo
             }
 
             // Text is painted first so the check mark at x = 10 lands on top of it.
-            var image = Resources.CheckMark; // 체크 마크
-
-            if (!String.IsNullOrEmpty(Text))
+            using (var image = Resources.CheckMark) // 체크 마크
             {
-                PaintText(e, image.Width);
-            }
+                if (!String.IsNullOrEmpty(Text))
+                {
+                    PaintText(e, image.Width);
+                }
 
-            if (selected)
-            {
-                checked { e.Graphics.DrawImage(image, new Point(10, (Height - image.Height) / 2)); }
+                if (selected)
+                {
+                    checked { e.Graphics.DrawImage(image, new Point(10, (Height - image.Height) / 2)); }
+                }
             }
         }
 
@@ -233,10 +234,11 @@ namespace IxroRo
             if (Style == MenuItemStyle.Button || Style == MenuItemStyle.PopUpMenuButton)
                 if (mouseDown || !mouseOver)
                 {
-                    Image image = mouseDown ? Resources.spaceBar_4_On : Resources.spaceBar_4_Off;
-
-                    image = NineGridHelper.TransformNineGridImage(image, DisplayRectangle.Size);
-                    e.Graphics.DrawImage(image, DisplayRectangle);
+                    using (Image source = mouseDown ? Resources.spaceBar_4_On : Resources.spaceBar_4_Off)
+                    using (Image image = NineGridHelper.TransformNineGridImage(source, DisplayRectangle.Size))
+                    {
+                        e.Graphics.DrawImage(image, DisplayRectangle);
+                    }
                     return;
                 }
 

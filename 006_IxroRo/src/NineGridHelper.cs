@@ -43,6 +43,7 @@ namespace IxroRo {
                 g.DrawImage(nineGridImage, new RectangleF(new PointF(0f, targetSize.Height - sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), new RectangleF(new PointF(0f, sliceSize.Height * 2f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
                 g.DrawImage(nineGridImage, new RectangleF(new PointF(sliceSize.Width, targetSize.Height - sliceSize.Height), new SizeF(targetSize.Width - sliceSize.Width * 2f, sliceSize.Height)), new RectangleF(new PointF(sliceSize.Width, sliceSize.Height * 2f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
                 g.DrawImage(nineGridImage, new RectangleF(new PointF(targetSize.Width - sliceSize.Width, targetSize.Height - sliceSize.Height), new SizeF(sliceSize.Width, sliceSize.Height)), new RectangleF(new PointF(sliceSize.Width * 2f, sliceSize.Height * 2f), new SizeF(sliceSize.Width, sliceSize.Height)), GraphicsUnit.Pixel);
+                g.Dispose();
 
                 return image;
             }
