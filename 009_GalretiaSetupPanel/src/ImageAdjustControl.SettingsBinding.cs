@@ -276,8 +276,8 @@ namespace Galretia.SetupPanel
 
         private void Localize()
         {
-            WhitePointSlider.Title = Resources.ImageAdjust_WhitePoint;
-            BlackPointSlider.Title = Resources.ImageAdjust_BlackPoint;
+            WhitePointSlider.Text = Resources.ImageAdjust_WhitePoint;
+            BlackPointSlider.Text = Resources.ImageAdjust_BlackPoint;
         }
 
         private void UpdateIndexedColorUI()

@@ -127,6 +127,17 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void Slider_TheImageAdjustPanelTitlesItsWhitePointSlider()
+        {
+            using (var panel = new Galretia.SetupPanel.ImageAdjustControl())
+            {
+                // The slider draws its Text as the title, and sizes the title column by it.
+                var slider = (SliderControl)panel.Controls.Find("WhitePointSlider", true).Single();
+                Assert.Equal("White point", slider.Text);
+            }
+        }
+
+        [Fact]
         public void ComboBox_SelectsItemsByIndexAndTextAndSkipsSeparators()
         {
             using (var combo = new IxroRo.ComboBox { Width = 200, Height = 24 })
