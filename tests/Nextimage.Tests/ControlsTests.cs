@@ -127,6 +127,17 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void Slider_TheImageAdjustPanelTitlesItsWhitePointSlider()
+        {
+            using (var panel = new Galretia.SetupPanel.ImageAdjustControl())
+            {
+                // The slider draws its Text as the title, and sizes the title column by it.
+                var slider = (SliderControl)panel.Controls.Find("WhitePointSlider", true).Single();
+                Assert.Equal("White point", slider.Text);
+            }
+        }
+
+        [Fact]
         public void ComboBox_SelectsItemsByIndexAndTextAndSkipsSeparators()
         {
             using (var combo = new IxroRo.ComboBox { Width = 200, Height = 24 })
@@ -150,6 +161,20 @@ namespace Nextimage.Tests
                 combo.SelectedString = "Legal";
                 Assert.Equal(-1, combo.SelectedIndex);
                 Assert.Equal("", combo.Text);
+            }
+        }
+
+        [Fact]
+        public void DropDownList_LowOnTheScreenEndsAtTheLaunchersTop()
+        {
+            Rectangle area = Screen.PrimaryScreen.WorkingArea;
+            // A launcher 30 high whose bottom is 10 above the bottom of the screen.
+            var below = new Rectangle(area.Left + 50, area.Bottom - 10, 0, 0);
+            using (var list = new DropDownListForm())
+            {
+                list.Initialize(new[] { new MenuItemAdapter("A4"), new MenuItemAdapter("A5") }, 100, 30, below, HorizontalAlignment.Center, Screen.PrimaryScreen, false);
+
+                Assert.Equal(below.Y - 30, list.Top + list.FormSize.Height);
             }
         }
 
@@ -207,6 +232,21 @@ namespace Nextimage.Tests
                 panel.HeaderOnly = true;
                 panel.Expand();
                 Assert.True(panel.IsCollapsed);
+            }
+        }
+
+        [Fact]
+        public void WrapPanel_TheNextRowStartsBelowTheTallestChildOfTheRowBefore()
+        {
+            using (var panel = new WrapPanel { Width = 100 })
+            {
+                panel.Controls.Add(new Panel { Size = new Size(40, 30), Margin = new Padding(0) });
+                panel.Controls.Add(new Panel { Size = new Size(40, 10), Margin = new Padding(0) });
+                var wrapped = new Panel { Size = new Size(40, 10), Margin = new Padding(0) };
+                panel.Controls.Add(wrapped);
+
+                Assert.Equal(new Point(1, 31), wrapped.Location);
+                Assert.Equal(1 + 30 + 10 + 1, panel.Height);
             }
         }
 
