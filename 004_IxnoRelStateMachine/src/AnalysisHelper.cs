@@ -677,7 +677,7 @@ namespace IxnoRel.StateMachine
                 if (generalOperations.Analysis.IsAutoUpdateEnabled(DetectionType.Palette) && !generalOperations.Analysis.DetectionResults.ColorMapDetected)
                 {
                     generalOperations.Analysis.DetectionResults.ColorMapClear();
-                    if (generalOperations.Analysis.DoAutoIndexColorOnScan())
+                    if (fileMode ? generalOperations.Analysis.DoAutoIndexColorOnFile() : generalOperations.Analysis.DoAutoIndexColorOnScan())
                         generalOperations.Analysis.DetectionResults.DetectorStack.Push(DetectionType.Palette);
                 }
 

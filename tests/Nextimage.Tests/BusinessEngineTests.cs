@@ -576,6 +576,21 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void OpenFile_ScannerOnIndexedColour_FileNotAnalysedForAPalette()
+        {
+            string input = PutPage("drawing.png", 3, 2, Color.Red);
+            // Auto indexed colour is on for both sides, but only the scanner is set to indexed colour.
+            Engine.ScanOperations.ScannerSettings.ScanMode.Value = ScanModeType.COLORINDEXED;
+            Assert.Equal(ScanModeType.COLORINDEXED, Engine.ScanOperations.ScannerSettings.ScanMode.Value);
+            Run(StateMachine.EventIdType.ToFile, StateMachine.StateType.EmptyFile, StateMachine.StateType.EmptyFile);
+
+            Engine.FileOperations.FileReaderInterface.CurrentFile = input;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingFile, StateMachine.StateType.EditFile, StateMachine.StateType.EmptyFile);
+
+            Assert.Equal("EmptyFile ImportingFile EditFile", Trail);
+        }
+
+        [Fact]
         public void FileModeSizeBox_ChangesTheFileOutputSize()
         {
             string input = PutPage("drawing.png", 3, 2, Color.Red);
