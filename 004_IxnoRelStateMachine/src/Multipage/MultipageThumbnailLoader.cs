@@ -112,11 +112,16 @@ namespace IxnoRel.StateMachine.Multipage
             // The file name uses the original page number, so a page keeps its thumbnail file even
             // after pages are reordered.
             string outputFile = System.IO.Path.Combine(this.WorkingFolder, "thumbnail_" + currentPage.PageInfo.OriginalPageNumber + ".tif");
+            // The shared reader is moved to this page only to read its size, and then put back on
+            // the page the user works on.
+            int pageShown = this.readerInterface.PageCurrent;
             this.readerInterface.PageCurrent = currentPage.PageInfo.OriginalPageNumber;
+            bool pageEmpty = this.readerInterface.Width < 0.000001 && this.readerInterface.Length < 0.000001;
+            this.readerInterface.PageCurrent = pageShown;
 
             // A page with near-zero width and length is reported without extraction and without
             // setting a path or error flag.
-            if (this.readerInterface.Width < 0.000001 && this.readerInterface.Length < 0.000001)
+            if (pageEmpty)
             {
                 currentPage.HasProcessed = true;
                 callback(currentPage.PageInfo);
