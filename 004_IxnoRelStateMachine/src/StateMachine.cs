@@ -18,12 +18,12 @@ namespace IxnoRel.StateMachine {
 		}
 
 		public void QueueEvent(EventIdType eventId) {
-			// Once a Cancel is waiting, every other event is dropped until Cancel itself has been
-			// dispatched.
-			if (eventList.Contains(EventIdType.Cancel)) {
-				return;
-			}
 			lock (queueLock) {
+				// Once a Cancel is waiting, every other event is dropped until Cancel itself has been
+				// dispatched.
+				if (eventList.Contains(EventIdType.Cancel)) {
+					return;
+				}
 				switch (eventId) {
 					case EventIdType.Cancel:
 						// Cancel discards all pending events and becomes the only queued entry.
