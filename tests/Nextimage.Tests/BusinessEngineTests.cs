@@ -576,6 +576,21 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void OpenFile_ScannerOnIndexedColour_FileNotAnalysedForAPalette()
+        {
+            string input = PutPage("drawing.png", 3, 2, Color.Red);
+            // Auto indexed colour is on for both sides, but only the scanner is set to indexed colour.
+            Engine.ScanOperations.ScannerSettings.ScanMode.Value = ScanModeType.COLORINDEXED;
+            Assert.Equal(ScanModeType.COLORINDEXED, Engine.ScanOperations.ScannerSettings.ScanMode.Value);
+            Run(StateMachine.EventIdType.ToFile, StateMachine.StateType.EmptyFile, StateMachine.StateType.EmptyFile);
+
+            Engine.FileOperations.FileReaderInterface.CurrentFile = input;
+            Run(StateMachine.EventIdType.Import, StateMachine.StateType.ImportingFile, StateMachine.StateType.EditFile, StateMachine.StateType.EmptyFile);
+
+            Assert.Equal("EmptyFile ImportingFile EditFile", Trail);
+        }
+
+        [Fact]
         public void FileModeSizeBox_ChangesTheFileOutputSize()
         {
             string input = PutPage("drawing.png", 3, 2, Color.Red);
@@ -827,6 +842,22 @@ namespace Nextimage.Tests
             BusinessEngine.CloseInstance();
             Assert.NotNull(BusinessEngine.Instance);
             Assert.Null(Record.Exception(() => BusinessEngine.CloseInstance()));
+        }
+
+        [Fact]
+        public void MultipageFile_ThumbnailsLoaded_OpenPageStaysCurrent()
+        {
+            string file = Path.Combine(folder, "two pages.tif");
+            ProgramTests.WritePages(file, Color.White, Color.Black);
+            // The file is opened on its first page, then the dialog loads the thumbnails.
+            Engine.FileOperations.FileReaderInterface.CurrentFile = file;
+            var controller = Engine.MultipageController;
+            controller.SetMultipageFile(file);
+            int loaded = 0;
+            controller.StartLoadingThumbnails(x => Interlocked.Increment(ref loaded));
+            WaitFor(() => loaded == 2);
+
+            Assert.Equal(0, controller.GetCurrentPageInfo().OriginalPageNumber);
         }
 
         [Fact]
