@@ -129,8 +129,7 @@ namespace IxnoRel.StateMachine.Multipage
                 return;
             }
 
-            // The extraction, the output name and the reader page all use the original page
-            // number.
+            // The extraction and the output name use the original page number.
             this.ExtractThumbnail(currentPage.PageInfo.OriginalPageNumber, outputFile, false)
                 .ContinueWith(x =>
                 {
