@@ -300,6 +300,32 @@ namespace Nextimage.Tests
         }
 
         [Fact]
+        public void ServicePassword_RefusesTheRightLettersInTheWrongCase()
+        {
+            string refusal = null;
+            using (var dialog = new PasswordDialog("Service1"))
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    if (!dialog.Visible) return;
+                    timer.Stop();
+                    var text = Control<IxroRo.TextBoxSimple>(dialog, "textBoxPassword");
+                    text.Text = "SERVICE1";
+                    refusal = AnswerMessageBox(() => Control<IxroRo.ButtonSimple>(dialog, "buttonSimpleOK").PerformClick());
+                    // The refusal keeps the dialog open for another try.
+                    text.Text = "Service1";
+                    Control<IxroRo.ButtonSimple>(dialog, "buttonSimpleOK").PerformClick();
+                };
+                timer.Start();
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                timer.Dispose();
+            }
+
+            Assert.Equal(Properties.Resources.PasswordDialog_InvalidPasswordText, refusal);
+        }
+
+        [Fact]
         public void DependencyCheck_WarnsWhenSystemSoftwareOrFirmwareIsTooOld()
         {
             var scanner = StartEngine().ScanOperations.ScannerPropertyInterface;

@@ -19,9 +19,9 @@ namespace Nextimage.Dialogs
 
         private void buttonSimpleOK_Click(object sender, EventArgs e)
         {
-            // Case is ignored, so "Abc" and "ABC" both pass. A wrong entry keeps the dialog open
+            // Case counts, so "ABC" does not pass for "Abc". A wrong entry keeps the dialog open
             // for another try.
-            if (this.textBoxPassword.Text.Equals(password, StringComparison.OrdinalIgnoreCase))
+            if (this.textBoxPassword.Text.Equals(password, StringComparison.Ordinal))
             {
                 this.DialogResult = DialogResult.OK;
                 Close();

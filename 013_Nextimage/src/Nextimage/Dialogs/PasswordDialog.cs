@@ -12,9 +12,9 @@ namespace NEXTImage.Dialogs {
         }
 
         private void buttonSimpleOK_Click(object sender, EventArgs e) {
-            // The comparison ignores case, so "Abc" matches "aBC". On a mismatch the dialog stays
-            // open for another try.
-            if (this.textBoxPassword.Text.Equals(this.password, StringComparison.OrdinalIgnoreCase)) {
+            // The comparison is case-sensitive, so "Abc" does not match "aBC". On a mismatch the
+            // dialog stays open for another try.
+            if (this.textBoxPassword.Text.Equals(this.password, StringComparison.Ordinal)) {
                 DialogResult = DialogResult.OK;
                 Close();
             } else {
