@@ -323,6 +323,7 @@ namespace Nextimage
 
                     break;
                 case ActionModes.Scan2Twain:
+                case ActionModes.TwainApp:
                 case ActionModes.File:
                     if (PreviewMode.Value)
                     {
