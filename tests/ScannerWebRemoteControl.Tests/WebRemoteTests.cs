@@ -215,6 +215,19 @@ namespace ScannerWebRemoteControl.Tests
         }
 
         [Fact]
+        public void ActionBarReadsTheStatusMessageTheProgramSends()
+        {
+            app.Answer(CommandType.GetStatusMessage, "Error:Jam:Open:cover");
+            // Built as the remote builds its page models, on the remote's services.
+            var bar = ActivatorUtilities.CreateInstance<ScannerWebRemoteControl.Pages.Partial._ActionBarModel>(app.Services);
+
+            bar.OnGet();
+
+            Assert.Equal(new[] { "Error", "Jam", "Open:cover" }, new[] { bar.Type, bar.Title, bar.Text });
+            Assert.Equal(CommandType.GetStatusMessage, app.Take().Single().Command);
+        }
+
+        [Fact]
         public async Task AutomaticMediaSourceStoresTheMediaTheProgramPicks()
         {
             app.Answer(CommandType.GetInputAutoMedia, "Bond Paper");

@@ -83,9 +83,16 @@ namespace ScannerWebRemoteControl.Pages.Partial
         }
 
         private PipeCommandFactory Factory { get; set; }
+        /// <summary>
+        /// The pages build this model with new and no factory, only to render the bar; built by
+        /// dependency injection it gets the remote's command factory for OnGet.
+        /// </summary>
+        public _ActionBarModel(PipeCommandFactory factory = null)
+        {
+            Factory = factory;
+        }
         public void OnGet()
         {
-            // Factory is never assigned in this class, so it must be set before OnGet runs.
             var command = Factory.CreateCommand(CommandType.GetStatusMessage, "", null);
             command.DoExecute();
             // Type, Title and Text stay unset when the command fails; the log line is written
