@@ -845,22 +845,6 @@ namespace Nextimage.Tests
         }
 
         [Fact]
-        public void MultipageFile_ThumbnailsLoaded_OpenPageStaysCurrent()
-        {
-            string file = Path.Combine(folder, "two pages.tif");
-            ProgramTests.WritePages(file, Color.White, Color.Black);
-            // The file is opened on its first page, then the dialog loads the thumbnails.
-            Engine.FileOperations.FileReaderInterface.CurrentFile = file;
-            var controller = Engine.MultipageController;
-            controller.SetMultipageFile(file);
-            int loaded = 0;
-            controller.StartLoadingThumbnails(x => Interlocked.Increment(ref loaded));
-            WaitFor(() => loaded == 2);
-
-            Assert.Equal(0, controller.GetCurrentPageInfo().OriginalPageNumber);
-        }
-
-        [Fact]
         public void MultipageFile_MovedPageLeft_ThumbnailShowsThatPage()
         {
             string file = Path.Combine(folder, "two pages.tif");
@@ -872,6 +856,8 @@ namespace Nextimage.Tests
             int loaded = 0;
             controller.StartLoadingThumbnails(x => Interlocked.Increment(ref loaded));
             WaitFor(() => loaded == 2);
+            // Loading the thumbnails leaves the file on the page it was opened on.
+            Assert.Equal(0, controller.GetCurrentPageInfo().OriginalPageNumber);
             // The dialog swaps the two pages, and the first page of the file is opened.
             var pageInfos = controller.GetPageInfos();
             pageInfos[0].CurrentPageNumber = 1;

@@ -689,8 +689,9 @@ namespace Nextimage
     {
       MultipageInfoLabel.SuspendLayout();
 
-      MultipageInfoLabel.Visible = ShowMultipageInfoLabel(props);
-      if (ShowMultipageInfoLabel(props))
+      bool showInfoLabel = ShowMultipageInfoLabel(props);
+      MultipageInfoLabel.Visible = showInfoLabel;
+      if (showInfoLabel)
       {
         string labelText = GetMultipageInfoLabelText(props);
         Size size = TextRenderer.MeasureText(labelText, MultipageInfoLabel.Font);
