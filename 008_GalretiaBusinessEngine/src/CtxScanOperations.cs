@@ -856,7 +856,7 @@ namespace Galretia.BusinessEngine
 				// with no retry offered.
 				if (this.PrescanTE.IsPropertySupported("ctxScannerProp_propScannerErrorNumbers"))
 				{
-					int numErrors = (Int32)this.PrescanTE.GetDefaultValue("ctxScannerProp_propScannerErrorNumbers");
+					int numErrors = Convert.ToInt32(this.PrescanTE.GetDefaultValue("ctxScannerProp_propScannerErrorNumbers"));
 					if (numErrors != 0)
 					{
 						object errors;

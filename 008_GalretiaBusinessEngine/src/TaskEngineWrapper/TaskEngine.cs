@@ -587,7 +587,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                     if (errorNumbersArray != null && (int)errorNumbersArray.GetValue(0) != (int)HRESULT.S_OK)
                     {
                         string message = (string)GetDefaultValue("galretiaScannerProp_propScannerErrors");
-                        int errorNumber = (int)GetDefaultValue("galretiaScannerProp_propScannerErrorNumbers");
+                        int errorNumber = Convert.ToInt32(GetDefaultValue("galretiaScannerProp_propScannerErrorNumbers"));
                         exception = new GalretiaErrorException(message, errorNumber);
                     }
                 }
@@ -720,6 +720,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
         /// Get the factory default value of the indicated 'name'.
         /// </summary>
         /// <param name="name">Name of the property</param>
+        /// <returns>The default value, or null if the get operation fails.</returns>
         public object GetDefaultValue(string name)
         {
             lock (thisLock)
@@ -735,7 +736,7 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
                     Log.WriteLine(Log.Level.ERROR, String.Format(
                     CultureInfo.InvariantCulture, "Exception in GetDefaultValue for property: {0}, error {1} ", name, ex.ToString()));
                     io(ex.ErrorCode, ex.Message);
-                    return false;
+                    return null;
                 }
             }
         }
@@ -1077,8 +1078,8 @@ namespace Galretia.BusinessEngine.TaskEngineWrapper
         {
             get
             {              
-                // The scanner mode property value is cast straight to ScanStatus.
-                return (ScanStatus)GetProperty("galretiaScannerProp_propScannerMode");
+                // The scanner mode property value is cast straight to ScanStatus; Unknown when it can't be read.
+                return (ScanStatus)(GetProperty("galretiaScannerProp_propScannerMode") ?? ScanStatus.Unknown);
             }
         }
 

@@ -81,7 +81,7 @@ namespace NEXTImage
         /// </summary>
         private bool TestScanToEmailIsReady()
         {
-            if (NEXTImageForm.TwainArgument != TwainArgumentType.None)
+            if (NEXTImageForm.TwainArgument != TwainArgumentType.Off)
                 return true;
 
             if (BusinessEngine.Instance.ScanOperations.DestinationSettings.FileDestination.Value

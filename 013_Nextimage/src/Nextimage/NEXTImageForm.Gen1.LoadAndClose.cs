@@ -92,7 +92,7 @@ namespace NEXTImage
 
             // Priority order: a TWAIN call or the embedded edition forces scan mode, a file to
             // open forces edit, otherwise the stored mode is used.
-            if (TwainArgument != TwainArgumentType.None || EmbeddedOptions.IsEmbeddedEdition)
+            if (TwainArgument != TwainArgumentType.Off || EmbeddedOptions.IsEmbeddedEdition)
                 startProgramMode = TaskTab.Visible.ScanExport;
             else if (!string.IsNullOrEmpty(openWithFile))
                 startProgramMode = TaskTab.Visible.Edit;
@@ -546,7 +546,7 @@ namespace NEXTImage
                 ViewerTimerStop();
                 BusinessEngine.Instance.AbortCurrentTask();
             }
-            else if (TwainArgument != TwainArgumentType.None)
+            else if (TwainArgument != TwainArgumentType.Off)
             {
                 // in resident mode, reset the event to unsignalled
                 UnattachedTwain = true;

@@ -91,7 +91,7 @@ namespace NEXTImage
 
             ToolsEnd();
 
-            if (TwainArgument != TwainArgumentType.None)
+            if (TwainArgument != TwainArgumentType.Off)
             {
                 // The named, machine-wide event is created once and reused. It is set for Autoscan
                 // and reset otherwise, so another process waiting on it can tell the mode.

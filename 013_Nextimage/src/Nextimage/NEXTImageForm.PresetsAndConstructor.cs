@@ -473,7 +473,7 @@ namespace Nextimage {
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             SetStyle(ControlStyles.UserPaint, true);
 
-            if (twainArgument != TwainArgumentType.None) {
+            if (twainArgument != TwainArgumentType.Off) {
                 TrayNotifyIcon.Text = "Nextimage TWAIN";
                 Twain.ApplicationEvent.Open();
 
